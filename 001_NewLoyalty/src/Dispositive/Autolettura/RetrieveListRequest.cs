@@ -1,0 +1,17 @@
+using NewLoyalty.Models.REST.Commons;
+using Newtonsoft.Json;
+
+namespace NewLoyalty.Dispositive.Autolettura
+{
+    public class RetrieveListRequest : HerokuBaseRequest
+    {
+        [JsonProperty("data")]
+        public DataContent content { get; set; }
+
+        public class DataContent
+        {
+            [JsonProperty("appVer")]
+            public string AppVer { get; set; }
+        }
+    }
+}

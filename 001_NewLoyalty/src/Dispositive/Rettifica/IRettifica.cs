@@ -1,0 +1,24 @@
+using NewLoyalty.Account.Model;
+using NewLoyalty.Account.Model.GetContactResponse;
+using NewLoyalty.Forniture.ViewModel;
+using NewLoyalty.Models.Dispositive;
+using NewLoyalty.Utils.Core;
+using NewLoyalty.WebViewFE;
+
+namespace NewLoyalty.Dispositive.Rettifica
+{
+    /// <summary>
+    /// The contract of the correction screen.
+    /// </summary>
+    public interface IRettifica : IBaseView
+    {
+        void ClosePage();
+
+        void SetPage(string titlePage, string title, string desc, string nameButton);
+
+        void StartDispositiva(SalesForceContainer container);
+
+        void AlertClosePage();
+    }
+    
+}

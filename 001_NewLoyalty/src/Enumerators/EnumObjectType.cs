@@ -1,0 +1,10 @@
+namespace NewLoyalty.Enumerators
+{
+    /// <summary>
+    /// The object types of walkthrough items.
+    /// </summary>
+    public enum EnumObjectType
+    {
+        CARD
+    }
+}

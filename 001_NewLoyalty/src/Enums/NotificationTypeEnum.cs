@@ -1,0 +1,31 @@
+namespace NewLoyalty.Enums
+{
+	/// <summary>
+	/// Members are numbered implicitly from 0, so GESTIONALE_AUTOLETTURA is the default and NONE
+	/// takes the highest value; add new types before NONE only if nothing depends on the stored
+	/// numbers.
+	/// </summary>
+	public enum NotificationTypeEnum
+	{
+		GESTIONALE_AUTOLETTURA,
+		GESTIONALE_SCADBOLLETTA,
+		GESTIONALE_SCADRATA,
+		GESTIONALE_BOLLETTA_WEB,
+		COMMERCIALE_PROMOSPOT,
+		LOYALTY_HP,
+		LOYALTY_ENROLL,
+		EVVANIX_PREMIA,
+		HOMEPAGE,
+        TAB_NEWS,
+        ACCOUNT,
+        SUPPORT,
+        MOGE,
+        LEAD_A_CALDO,
+        APRI_OFFERTA_FIBRA,
+        URL_EST,
+        SUBSCRIPTION,
+        FAQ,
+        WEB_VIEW,
+        NONE
+	}
+}

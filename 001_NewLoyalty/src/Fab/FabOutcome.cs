@@ -1,0 +1,10 @@
+namespace NewLoyalty.Fab
+{
+    public enum FabOutcome
+    {
+        FabSuccess,
+        FabDestroy,
+        FabCreate,
+        FabError
+    }
+}

@@ -1,0 +1,8 @@
+namespace NewLoyalty.Fab
+{
+    public enum FabResponse
+    {
+        FabNewConfiguration,
+        FabLastConfiguration
+    }
+}

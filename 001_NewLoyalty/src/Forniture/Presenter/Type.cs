@@ -1,0 +1,7 @@
+namespace NewLoyalty.Forniture.Presenter
+{
+    public enum Type
+    {
+        Order, Assistenza, Fibra, CardInformativa, Eumetra
+    }
+}

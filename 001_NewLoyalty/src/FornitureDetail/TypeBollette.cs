@@ -1,0 +1,10 @@
+namespace NewLoyalty.FornitureDetail
+{
+    public enum TypeBollette
+    {
+        STORICO, 
+        DETAIL, 
+        PLACEHOLDER, 
+        HEADER
+    }
+}

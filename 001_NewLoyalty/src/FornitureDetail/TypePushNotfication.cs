@@ -1,0 +1,12 @@
+namespace NewLoyalty.FornitureDetail
+{
+    public enum TypePushNotfication
+    {
+        STORICO, 
+        PLACEHOLDER,
+        HEADER,
+        FIRST_PUSH,
+        IS_LOADING,
+        ITEM_LIST
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using NewLoyalty.Utils.Core;
+
+namespace NewLoyalty.HomeProspect.Interface
+{
+	public interface IHomeProspectView : IBaseView
+	{
+		void GoToBrowser(String url);
+	}
+}

@@ -1,0 +1,9 @@
+namespace NewLoyalty.Interface
+{
+    public interface IAppVersionManager
+    {
+        string GetBuild();
+
+        string GetVersion();
+    }
+}

@@ -1,0 +1,7 @@
+namespace NewLoyalty.Interface.Salesforce
+{
+    public interface IActionBarSalesForceListener
+    {
+        void OnSalesForceActionBarBackClicked();
+    }
+}

@@ -1,0 +1,7 @@
+namespace NewLoyalty.Login.AutenticazioneForte
+{
+    public enum TypeAuthentication
+    {
+        Login, Merge
+    }
+}

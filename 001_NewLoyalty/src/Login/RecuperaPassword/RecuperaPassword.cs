@@ -1,0 +1,12 @@
+namespace NewLoyalty.Login.RecuperaPassword
+{
+    /// <summary>
+    /// Empty class with no members.
+    /// </summary>
+    public class RecuperaPassword
+    {
+        public RecuperaPassword()
+        {
+        }
+    }
+}

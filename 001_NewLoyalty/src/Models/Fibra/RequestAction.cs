@@ -1,0 +1,9 @@
+namespace NewLoyalty.Models.Fibra
+{
+    public enum RequestAction
+    {
+
+        CONFIG_PROCESS
+
+    }
+}

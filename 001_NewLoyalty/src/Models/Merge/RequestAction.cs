@@ -1,0 +1,9 @@
+namespace NewLoyalty.Models.Merge
+{
+    public enum RequestAction
+    {
+
+        CONFIG_PROCESS
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace NewLoyalty.Novita
+{
+    public enum TypeRow
+    {
+        Download,
+
+        PortaAmici
+    }
+}

@@ -1,0 +1,12 @@
+namespace NewLoyalty.OreFree
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class CalendarioOreFree
+    {
+        public CalendarioOreFree()
+        {
+        }
+    }
+}

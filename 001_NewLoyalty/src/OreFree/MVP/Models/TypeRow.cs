@@ -1,0 +1,11 @@
+namespace NewLoyalty.OreFree.MVP.Models
+{
+    public enum TypeRow
+    {
+        Header,
+
+        Row,
+
+        Description
+    }
+}

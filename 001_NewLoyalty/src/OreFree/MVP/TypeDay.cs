@@ -1,0 +1,11 @@
+namespace NewLoyalty.OreFree.MVP
+{
+    public enum TypeDay
+    {
+        CalendarDay,
+
+        NextDay,
+
+        PreviewDay
+    }
+}

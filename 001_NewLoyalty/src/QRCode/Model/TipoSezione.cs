@@ -1,0 +1,13 @@
+namespace NewLoyalty.QRCode.Model
+{
+    public enum TipoSezione
+    {
+        HEADER,
+
+        ROW,
+
+        LINE,
+
+        SPACE
+    }
+}

@@ -1,0 +1,10 @@
+namespace NewLoyalty.Registration
+{
+    /// <summary>
+    /// Empty placeholder type with no members.
+    /// </summary>
+    public class InterfaceRegistrazione
+    {
+        public InterfaceRegistrazione() { }
+    }
+}

@@ -1,0 +1,34 @@
+using Extensions;
+using Newtonsoft.Json;
+using NewLoyalty.Models.REST.Commons;
+using NewLoyalty.Models.UI;
+using NewLoyalty.Interfaces.Repositories;
+
+namespace NewLoyalty.Registration.UniqueId
+{
+    /// <summary>
+    /// Password recovery request; the app version and target address are serialized under "data".
+    /// </summary>
+    public class RecuperaPasswordRequest : HerokuBaseRequest
+    {
+        [JsonProperty("data")]
+        public DataContent Content { get; set; }
+
+        public class DataContent
+        {
+			[JsonProperty("appVer")]
+			public string AppVer
+			{
+				get;
+				set;
+			}
+
+			[JsonProperty("address")]
+            public string address
+			{
+				get;
+				set;
+			}
+		}
+    }
+}

@@ -1,0 +1,27 @@
+using NewLoyalty.Rest;
+
+using NewLoyalty.OreFree;
+using NewLoyalty.OreFree.Utilities;
+using NewLoyalty.Models;
+using NewLoyalty.Log;
+using NewLoyalty.Connectivity;
+using NewLoyalty.Exceptions;
+using NewLoyalty.FileHandler;
+using System.Net.Http;
+using NewLoyalty.Managers;
+using NewLoyalty.Security;
+
+namespace NewLoyalty.Subscription.Rest
+{
+    /// <summary>
+    /// Holds no data or behaviour; it only gives the type a name in the Rest namespace.
+    /// </summary>
+    public class TopEbox
+    {
+        public TopEbox()
+        {
+        }
+
+
+    }
+}

@@ -1,0 +1,175 @@
+using Android.App;
+using Android.Content;
+using NewLoyalty.Api.Helper.Api.CustomerCare;
+using NewLoyalty.Droid.Application.Home;
+using NewLoyalty.Enumerators;
+using NewLoyalty.Enums;
+using NewLoyalty.Home.Enums;
+using NewLoyalty.Services.Services;
+using NewLoyalty.Managers.Navigation;
+using NewLoyalty.Models.PushNotification;
+using NewLoyalty.Utils;
+using NewLoyalty.Helper;
+using NewLoyalty.Helper.Boot;
+
+namespace NewLoyalty.Droid.Application.Utility
+{
+    /// <summary>
+    /// Singleton that turns push notification and deep link payloads into navigation on
+    /// HomeActivity; the activity in front is read from CrossCurrentActivity.
+    /// </summary>
+    public class PushNavigationManager
+    {
+        private static PushNavigationManager _instance;
+
+        private PushNotificationModel _currentNotification;
+
+        private PushNavigationManager()
+        {
+        }
+
+        public static PushNavigationManager Instance
+        {
+            get
+            {
+                // Created on first access and reused for the rest of the process.
+                if (_instance == null)
+                {
+                    _instance = new PushNavigationManager();
+                }
+                return _instance;
+            }
+        }
+
+        /// <summary>
+        /// Call only while HomeActivity is in front, since the "as" cast gives null for any other
+        /// activity; a null bill is passed on as is.
+        /// </summary>
+        public void GoToBolletta()
+        {
+            (Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity as HomeActivity).GoToDettaglioBolletta(null);
+        }
+
+        public void NavigateFromDeepLink(NewLoyalty.Enums.NotificationTypeEnum notificationType)
+        {
+            Logger.Log("PushNavigationManager - NavigateTo - START");
+
+            // When another activity is in front this is null, and the deep link is dropped without
+            // navigating.
+            var homeActivity = Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity as HomeActivity;
+            if (homeActivity != null)
+            {
+                // Types with no case here, like the offer and joker types, leave the current
+                // screen unchanged.
+                switch (notificationType)
+                {
+                    //no redirect
+                    case NotificationTypeEnum.OFFERTA_PERSONALIZZATA:
+                    case NotificationTypeEnum.JOKER:
+                    case NotificationTypeEnum.JOKER_DARK:
+                        break;
+                    //redirect fibra tab
+                    case NotificationTypeEnum.FIBRA:
+                    case NotificationTypeEnum.FIBRA_DARK:
+                        homeActivity.GoToTab(Tabs.FIBRA);
+                        break;
+                    //redirect forniture tab
+                    case NotificationTypeEnum.FORNITURE:
+                        homeActivity.GoToTab(Tabs.FORNITURE);
+                        break;
+                    //redirect servizi tab
+                    case NotificationTypeEnum.SERVIZI:
+                        homeActivity.GoToTab(Tabs.SERVIZI);
+                        break;
+                    //redirect profilo tab
+                    case NotificationTypeEnum.CASHBACK:
+                        homeActivity.GoToTab(Tabs.PROFILO);
+                        break;
+                    case NotificationTypeEnum.PROFILO:
+                        homeActivity.GoToTab(Tabs.PROFILO);
+                        break;
+                    //redirect offers tab
+                    case NotificationTypeEnum.OFFERTE:
+                        homeActivity.GoToTab(Tabs.OFFERS);
+                        break;
+                    case NotificationTypeEnum.OFFERTE_DARK:
+                        homeActivity.GoToTab(Tabs.OFFERS);
+                        break;
+
+                    //customer care
+                    case NotificationTypeEnum.ASSISTENZA:
+                        homeActivity.GoToAssistenza();
+                        // Clears the stored deep link data string after the support screen is
+                        // opened.
+                        ServiceBoot.Instance.GetShareSettings.Set("PUTEXTRA_DEEPLINK_DATASTRING", "", true);
+                        break;
+
+                        //promo fibra
+                    case NotificationTypeEnum.C_LIGHT:
+                        homeActivity.GoToPromoFibra();
+                        break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// homeActivity is used without a null check; only nModel is tested.
+        /// </summary>
+        public void NavigateToSectionUsingPushNotification(HomeActivity homeActivity, NavigationModel nModel)
+        {
+            if (nModel != null)
+            {
+                switch (nModel.Destination)
+                {
+                    //BOLLETTE
+                    case EnumNavigation.BOLLETTE:
+                        // Model must be a Bolletta here, or the cast throws.
+                        homeActivity.GoToDettaglioBolletta((Bollette.Model.Bolletta)nModel.Model);
+                        break;
+                    //casi con TABS
+                    case EnumNavigation.PRODOTTI_FRUITORE_BSN:
+                    case EnumNavigation.BSN:
+                    case EnumNavigation.PRODOTTI_SW:
+                    case EnumNavigation.FIBRA:
+                    case EnumNavigation.AFFINITY:
+                        // Model must hold a boxed Tabs value for these destinations.
+                        homeActivity.GoToTab((Tabs)nModel.Model);
+                        break;
+                    //CARD FORNITURE o COMPLETE DETAIL
+                    case EnumNavigation.ENERGIA:
+                    case EnumNavigation.SIM:
+                    case EnumNavigation.FIBRA_REGIONI:
+                    case EnumNavigation.SERVIZI:
+                        // Model must be a Card for these destinations.
+                        homeActivity.GoToDettaglioFornitura((Forniture.Model.CardResponse.Card)nModel.Model);
+                        break;
+                    case EnumNavigation.FORNITURE:
+                        homeActivity.GoToPromoFibra();
+                        break;
+                    case EnumNavigation.EXTERNAL_LINK:
+                        homeActivity.GoToExternalLink(nModel.Args[0]);
+                        break;
+                    case EnumNavigation.OPEN_WEBVIEW:
+                        // Args needs at least two entries, or indexing throws.
+                        homeActivity.OpenWebView(nModel.Args[0], nModel.Args[1], NewLoyalty.Helper.ColorApp.MAGENTA);
+                        break;
+                    default:
+                        // No screen is opened, so the loader is turned off here.
+                        homeActivity.Loader(false);
+                        break;
+                }
+            }
+            else
+            {
+                Logger.Log("PushNavigationManager - NavigateToSectionUsingPushNotification - ACTIVITY NULL");
+            }
+        }
+
+        //methodutilizzato per verificare se siamo nella home
+        public static bool IsCurrActivityHome()
+        {
+             // False when no activity is in front, as "is" never matches null.
+             return (((Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity is HomeActivity)));
+            }
+    }
+}
