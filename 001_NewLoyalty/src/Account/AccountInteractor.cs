@@ -9,7 +9,6 @@ using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Logging.Piattaforma;
 using NewLoyalty.Managers;
-using NewLoyalty.Models.REST.ApiModels;
 using NewLoyalty.Models.REST.Commons;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Proxy;

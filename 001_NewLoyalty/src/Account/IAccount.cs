@@ -1,6 +1,6 @@
 using System;
 using System.Net.Http;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Models;
 using NewLoyalty.Models.Alert;
 using NewLoyalty.Models.Sia;

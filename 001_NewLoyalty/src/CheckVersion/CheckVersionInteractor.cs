@@ -8,7 +8,6 @@ using NewLoyalty.Interface;
 using NewLoyalty.Models.REST.Commons;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Proxy;
-using NewLoyalty.Sharecomponent;
 using NewLoyalty.Utils;
 
 namespace NewLoyalty.CheckVersion

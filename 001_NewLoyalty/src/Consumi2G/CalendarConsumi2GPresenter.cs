@@ -2,7 +2,6 @@ using NewLoyalty.Managers;
 using NewLoyalty.Proxy;
 using NewLoyalty.Models;
 using NewLoyalty.Utils;
-using ModernHttpClient;
 using NewLoyalty.Consumi2G.Model;
 using NewLoyalty.Consumi2G.Rest;
 using System.Net.Http;

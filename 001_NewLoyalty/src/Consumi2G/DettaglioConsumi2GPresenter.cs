@@ -2,14 +2,12 @@ using System;
 using System.Threading.Tasks;
 using NewLoyalty.Consumi2G.Model;
 using NewLoyalty.Consumi2G.Rest;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Managers;
-using NewLoyalty.Managers.Boot;
 using NewLoyalty.Models.Alert;
 using NewLoyalty.Models.REST.Responses;
-using NewLoyalty.Netwoking;
 using NewLoyalty.OreFree.Utilities;
 using NewLoyalty.Proxy;
 using NewLoyalty.ServiceError.Model;
@@ -144,7 +142,7 @@ namespace NewLoyalty.Consumi2G
             {
 
                 ErrorModel error = ErrorModel.ManagementResponse("Consumi 2G", response.Status, false);
-                if (error.cod == ErrorContainer.ErrorCode.ESSO)
+                if (error.cod == CodServiceError.ERROR_SESSION_EXPIRED)
                 {
                     return true;
                 }
@@ -162,7 +160,7 @@ namespace NewLoyalty.Consumi2G
                 ErrorModel error = ErrorModel.ManagementResponse("Consumi 2G", response.Status, false);
                 // On session expiry the session and connector are reset, and a single alert is
                 // shown that closes the page when dismissed.
-                if (error.cod == ErrorContainer.ErrorCode.ESSO)
+                if (error.cod == CodServiceError.ERROR_SESSION_EXPIRED)
                 {
                     SessionManager.Instance.ResetSession(false);
                     Connector.Instance.InvalidateConnector();

@@ -11,6 +11,8 @@ namespace NewLoyalty.Enumerators
         PHONENUMBER,
         ERROR,
         EXIST,
-        NOTEXIST
+        NOTEXIST,
+        LEGACY,
+        OFFLINE
     }
 }

@@ -7,7 +7,7 @@ using NewLoyalty.Forniture;
 using NewLoyalty.Utils;
 using NewLoyalty.Proxy;
 using NewLoyalty.Models.REST.Responses;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Managers;
 using NewLoyalty.Models.REST.Commons;
 using NewLoyalty.Fibra.autocomplete.Model;

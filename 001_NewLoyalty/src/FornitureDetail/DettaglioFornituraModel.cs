@@ -16,7 +16,7 @@ namespace NewLoyalty.FornitureDetail
 		public bool isVisibleInfo { get; set; }
 		public bool isLoader { get; set; }
 
-		public DettaglioFornituraModel(string title, TipoSezioneFornitura tipoSezione, bool isVisibleInfo)
+		public DettaglioFornituraModel(string title, TipoSezioneFornitura tipoSezione, bool isVisibleInfo = false)
 		{
 			this.title = title;
 			this.list = new List<SezioneDettaglioFornitura>();

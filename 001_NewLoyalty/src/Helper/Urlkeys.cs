@@ -107,11 +107,18 @@ namespace NewLoyalty.Helper
 			}
 		}
 
+		/// <summary>
+		/// When set, the backend address used in every environment, e.g. http://127.0.0.1:5080.
+		/// </summary>
+		private static string BackendUrlSetting => System.Environment.GetEnvironmentVariable("NEWLOYALTY_BACKEND_URL");
+
 		public static string BaseServiceUrl
 		{
 
 			get
 			{
+				if (!string.IsNullOrEmpty(BackendUrlSetting))
+					return BackendUrlSetting;
 				switch (Constants.TYPE_SERVICE_POINTER)
 				{
 					case BasePointerService.Dev:
@@ -131,6 +138,8 @@ namespace NewLoyalty.Helper
 
 			get
 			{
+				if (!string.IsNullOrEmpty(BackendUrlSetting))
+					return BackendUrlSetting;
 				switch (Constants.TYPE_SERVICE_POINTER)
 				{
 					case BasePointerService.Dev:

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using NewLoyalty.Analytics.Piattaforma;
 using NewLoyalty.Enumerators;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
@@ -176,8 +175,8 @@ namespace NewLoyalty.Login
                         SessionManager.Instance.IsLoginOk = false;
                         // Any non-success status with a result ends here first, even if a token
                         // came back; no credential-error model maps to ERROR, a business error to
-                        // PROSPECT_ANAGRAFICA_CARICATA, anything else to FORZA_TENTATIVI.
-                        type = errorModel == null ? TypeResponseLogin.ERROR : errorModel.isErrorBusiness ? TypeResponseLogin.PROSPECT_ANAGRAFICA_CARICATA : TypeResponseLogin.FORZA_TENTATIVI;
+                        // LOGIN_BUSINESS_ERROR, anything else to CREDENZIALI_ERRATE.
+                        type = errorModel == null ? TypeResponseLogin.ERROR : errorModel.isErrorBusiness ? TypeResponseLogin.LOGIN_BUSINESS_ERROR : TypeResponseLogin.CREDENZIALI_ERRATE;
                         LoginInteractor.ErrorMsg = string.IsNullOrEmpty(response.Status.description) ? "Errore Generico!" : response.Status.description;
                 }
                 else if (string.IsNullOrEmpty(data.token) && !string.IsNullOrEmpty(data.migrationToken))

@@ -11,9 +11,8 @@ namespace NewLoyalty.Login
     using Models.Alert;
     using Proxy;
     using Registration;
-    using Registration.UniqueId.PageUsernamePresenter;
+    using static Registration.UniqueId.PageUsernamePresenter;
     using Utils.Core;
-    using Boot;
 
 
     /// <summary>
@@ -100,7 +99,7 @@ namespace NewLoyalty.Login
             this.username = username;
             // The validation result is worked out first but only shown for a non-empty value, so
             // clearing the field never marks it as wrong.
-            var error = this.ValidateUsername() ? ValidationField.none : ValidationField.field;
+            var error = this.ValidateUsername() ? ValidationField.none : ValidationField.error;
 
             if (String.IsNullOrEmpty(username))
             {
@@ -203,7 +202,7 @@ namespace NewLoyalty.Login
                 view.GoToHomeProspect();
             }
 
-            else if (responseLogin == TypeResponseLogin.AUTHENTICATION_STRONG)
+            else if (responseLogin == TypeResponseLogin.AUTENTICAZIONE_FORTE)
             {
                 RegPushNotification();
                 view.GoToAutenticazioneForte();
@@ -376,7 +375,7 @@ namespace NewLoyalty.Login
                 RegPushNotification();
                 view.GoToHomeProspect();
             }
-            else if (responseLogin == TypeResponseLogin.AUTHENTICATION_STRONG)
+            else if (responseLogin == TypeResponseLogin.AUTENTICAZIONE_FORTE)
             {
                 RegPushNotification();
                 view.GoToAutenticazioneForte();

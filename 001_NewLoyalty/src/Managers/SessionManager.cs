@@ -1,11 +1,8 @@
 using Newtonsoft.Json;
 using NewLoyalty.Account.Model;
-using NewLoyalty.CategoryService.Business;
-using NewLoyalty.Certification.Model;
-using NewLoyalty.Dispositive.Autolettura.AutoletturaContoTerzi;
+using static NewLoyalty.Dispositive.Autolettura.AutoletturaContoTerzi;
 using NewLoyalty.Fibra.autocomplete.Model;
 using NewLoyalty.Helper.Boot;
-using NewLoyalty.Home.Adapters;
 using NewLoyalty.Home.Enums;
 using NewLoyalty.Home.Presenter;
 using NewLoyalty.Interface;
@@ -17,21 +14,14 @@ using NewLoyalty.Models.Chat;
 using NewLoyalty.Models.Dispositive;
 using NewLoyalty.Models.PushNotification;
 using NewLoyalty.Models.Rest;
-using NewLoyalty.OpenSSL;
 using NewLoyalty.OreFree.Interactor;
-using NewLoyalty.ProspectModule.Core;
-using NewLoyalty.ProspectModule.Utility.CheckAppVersion;
-using NewLoyalty.PubNubMessaging.Core;
 using NewLoyalty.QRCode.Model;
 using NewLoyalty.Registration;
 using NewLoyalty.Rest;
-using NewLoyalty.Security;
-using NewLoyalty.Security.Model;
 using NewLoyalty.ServiceError.Service;
 using NewLoyalty.ServiziStatoConti;
 using NewLoyalty.ServiziStatoConti.Rest;
 using NewLoyalty.Social;
-using NewLoyalty.ThirdParty.DevicePush;
 using NewLoyalty.Utils;
 using System;
 using System.Collections.Generic;
@@ -226,7 +216,7 @@ namespace NewLoyalty.Managers
         /// Clears the token, profile caches, account lists and maintenance state. With FromLogout
         /// false, the username, stored email, social flag and super-user flag survive.
         /// </summary>
-        public void ResetSession(bool FromLogout)
+        public void ResetSession(bool FromLogout = false)
         {           
             GWLogInteractor.TragetLogging("ResetSession FromLogout " + FromLogout, false);
             

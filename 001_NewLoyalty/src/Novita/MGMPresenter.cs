@@ -114,7 +114,7 @@ namespace NewLoyalty.Novita
                     Logger.Log("Config mgm okay");
                 });
             }
-            else if (row == TypeRow.Regolmanto)
+            else if (row == TypeRow.Download)
             {
                 // Same check as in OnViewReady, so this branch does nothing when the row was never
                 // shown.

@@ -63,7 +63,7 @@ namespace NewLoyalty.Novita
             {
                 // The loader is hidden after the fetch completes, whether it succeeded or failed.
                 iview.Loader(true);
-                await BackgroundRequest.Instance.GetPushList(CallbackResponse, CallbackErrorResponse).ContinueWith(arg => 
+                await BackgroundRequest.Instance.GetPushList(CallbackResponse, CallbackErrorResponse, Enumerators.ChiaviRicercaNotificheEnum.UNREAD).ContinueWith(arg => 
                 {
                     return;
                 });

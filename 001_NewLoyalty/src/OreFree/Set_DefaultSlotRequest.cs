@@ -2,7 +2,6 @@ using NewLoyalty.Models.REST.Commons;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Utils;
 using Newtonsoft.Json;
-using PCLCrypto;
 
 namespace NewLoyalty.OreFree
 {

@@ -14,21 +14,17 @@ using NewLoyalty.Helper.Boot;
 using NewLoyalty.Helper;
 using System.Linq;
 using System.Diagnostics;
-using NewLoyalty.Helper.ButtonClickManager;
 using NewLoyalty.Logging.Piattaforma;
-using System.Net.Http.Handlers;
 using ModernHttpClient;
 using NewLoyalty.Utils;
 using NewLoyalty.Utils.Pinning;
 using NewLoyalty.Rest;
+using WebResponse = NewLoyalty.Rest.WebResponse;
 using NewLoyalty.Enumerators;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Models.REST.Commons;
-using NewLoyalty.Config;
 using NewLoyalty.Managers;
-using SQLite;
 using NewLoyalty.Bollette.Model;
-using NewLoyalty.Menu;
 using NewLoyalty.Models.Rest.Responses;
 
 namespace NewLoyalty.Proxy
@@ -1836,7 +1832,7 @@ namespace NewLoyalty.Proxy
             // An alert is shown only for AutomaticShowAlert requests or an expired connection, and
             // only when no other alert is on screen. A second error while an alert is visible is
             // only logged.
-            if (typeRequest == TypeRequest.AutomaticShowAlert || errorModel.cod == ErrorCode.ExpiredConnection)
+            if (typeRequest == TypeRequest.AutomaticShowAlert || errorModel.cod == CodServiceError.ERROR_SESSION_EXPIRED)
             {
 
                 if (!ServiceBoot.Instance.GetErrorManager.IsAlertVisible())
@@ -1859,7 +1855,7 @@ namespace NewLoyalty.Proxy
 
             // An expired connection clears the session and drops the singleton, so the next
             // Instance access builds a client with no Authorization header.
-            if (errorModel.cod == ErrorCode.ExpiredConnection)
+            if (errorModel.cod == CodServiceError.ERROR_SESSION_EXPIRED)
             {
                 SessionManager.Instance.ResetSession();
                 InvalidateConnector();

@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Proxy;
 using NewLoyalty.Enumerators;

@@ -7,14 +7,13 @@ using NewLoyalty.Login;
 using NewLoyalty.Managers;
 using NewLoyalty.Models;
 using NewLoyalty.Models.Alert;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Models.Merge;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Proxy;
 using NewLoyalty.Registration.Interface;
 using NewLoyalty.Registration.UniqueId;
-using NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
-using NewLoyalty.Registration.UniqueId.RecuperaPassword;
+using static NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
 using NewLoyalty.ServiceError.Model;
 using NewLoyalty.Utils;
 
@@ -188,7 +187,7 @@ namespace NewLoyalty.Registration
 			}
 
 
-			if (result == ExistsResultEnum.NOT_EXISTS)
+			if (result == ExistsResultEnum.NOTEXIST)
 			{
 				// Not awaited; any exception from the task is dropped by the empty continuation.
 				CallOtpRequest(matchResponse.data.token).ContinueWith(a =>

@@ -200,7 +200,7 @@ namespace NewLoyalty.Registration
                     ServiceBoot.Instance.GetErrorManager.ShowAlert(ErrorModel.ErrorServiziNonDisponibileRiprovare());
                 }
             }
-            else if (res == OtpResult.otp_notvalid)
+            else if (res == OtpResult.otp_ko)
             {
                 if (!ServiceBoot.Instance.GetErrorManager.IsAlertVisible())
                 {

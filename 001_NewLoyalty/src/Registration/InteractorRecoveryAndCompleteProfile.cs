@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using NewLoyalty.Enumerators;
 using NewLoyalty.Managers;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Models.Merge;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Proxy;
@@ -38,7 +38,7 @@ namespace NewLoyalty.Registration
 		/// username. On success the returned verificationId is stored in the session and returned;
 		/// on any failure the result is null and the stored id is left unchanged.
 		/// </summary>
-		public async Task<string> OtpRequest(string contact, CONTACT_TYPE contactType, PROCESS_TYPE processType, string token)
+		public async Task<string> OtpRequest(string contact, CONTACT_TYPE contactType, PROCESS_TYPE processType, string token = null)
 		{
 			var request = new OTPRequest();
 			request.Content = new OTPRequest.DataContent()

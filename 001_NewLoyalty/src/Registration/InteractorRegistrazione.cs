@@ -6,7 +6,6 @@ using NewLoyalty.Helper;
 using Newtonsoft.Json;
 using NewLoyalty.Managers;
 using NewLoyalty.Proxy;
-using NewLoyalty.ServiceError.Manager;
 using NewLoyalty.Models.REST;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Login.Model;
@@ -217,14 +216,14 @@ namespace NewLoyalty.Registration
         
         /// <summary>
         /// Requests an SMS code for the contact. The process name follows the session registration
-        /// type: NuovaRegistrazione maps to REGISTRATION, CompletaDatiMancanti and RettificaNumero
+        /// type: PrimaRegistrazione maps to REGISTRATION, CompletaDatiMancanti and RettificaNumero
         /// map to MIGRATION, and anything else maps to CHANGE_PASSWORD. The new verificationId is
         /// returned, or null on failure.
         /// </summary>
         public async Task<string> OtpRequest(string contact, string token)
         {
             var procesOTP = OTP_REQUEST.CHANGE_PASSWORD;
-            if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == Registration.TipoRegitrazione.NuovaRegistrazione) {
+            if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == Registration.TipoRegitrazione.PrimaRegistrazione) {
                 procesOTP = OTP_REQUEST.REGISTRATION;
             }
             else if(SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == Registration.TipoRegitrazione.CompletaDatiMancanti){
@@ -268,7 +267,7 @@ namespace NewLoyalty.Registration
         /// Changes email and password. okay is true only when the response code is "0". A "409"
         /// code sets a message saying the email is already in use.
         /// </summary>
-        public async Task<ResultChangeCredential> ChangeCredential(string email, string pass, string cf, string userId)
+        public async Task<ResultChangeCredential> ChangeCredential(string email, string pass, string cf, string userId = null)
         {
             ResultChangeCredential result = new ResultChangeCredential();
             try{
@@ -358,7 +357,7 @@ namespace NewLoyalty.Registration
             
             if (result2 != null && result2.Data != null && result2.Data is OTPVerifyResponse)
             {
-                   return (result2.Data as OTPVerifyResponse).data.success ? OtpResult.ok : OtpResult.error;
+                   return (result2.Data as OTPVerifyResponse).data.success ? OtpResult.otp_ok : OtpResult.error;
             }
             return OtpResult.error;
         }
@@ -403,7 +402,7 @@ namespace NewLoyalty.Registration
                 {
                     return OtpResult.error;
                 }
-                   return (result.Data as OTPVerifyResponse).data.success ? OtpResult.ok : OtpResult.error;
+                   return (result.Data as OTPVerifyResponse).data.success ? OtpResult.otp_ok : OtpResult.error;
                
             }
             return OtpResult.error;

@@ -2,10 +2,8 @@ using System;
 using NewLoyalty.Helper;
 using NewLoyalty.Login;
 using NewLoyalty.Managers;
-using NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
+using static NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
 using System.Linq;
-using static NewLoyalty.PresenterSchedaPuntiCommon.EditProfilePresenter.Content;
-using NewLoyalty.Presenter.PresenterCommon.Registra;
 
 namespace NewLoyalty.Registration
 {
@@ -155,7 +153,7 @@ namespace NewLoyalty.Registration
         }
 
         public void TapButtonExitPage() {
-            if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.Registra)
+            if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.PrimaRegistrazione)
             {
                     view.BackPage();
 

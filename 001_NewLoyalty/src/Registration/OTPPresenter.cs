@@ -1,7 +1,6 @@
 using System;
 using NewLoyalty.Helper;
 using NewLoyalty.Managers;
-using NewLoyalty.Presenter.PresenterCommon.Registra;
 using System.Threading.Tasks;
 
 namespace NewLoyalty.Registration
@@ -88,12 +87,12 @@ namespace NewLoyalty.Registration
         /// </summary>
         private async Task OtpVerify(string otp)
         {
-            // The loader is turned off only in the Registra branch and inside SavePhoneNumber; the
+            // The loader is turned off only in the PrimaRegistrazione branch and inside SavePhoneNumber; the
             // merge and email paths leave it to the next page.
             view.Loader(true);
             if (emailType == EmailType.registrazione)
             {
-                if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.Registra)
+                if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.PrimaRegistrazione)
                 {
                     var request = new NuovaRegistrationAccountRequest
                     {
@@ -255,7 +254,7 @@ namespace NewLoyalty.Registration
                     Helper.Boot.ServiceBoot.Instance.GetErrorManager.ShowAlert(ServiceError.Model.ErrorModel.ErrorServiziNonDisponibileRiprovare(), null, null, null);
                 }
             }
-            else if (result == OtpResult.errore_otp)
+            else if (result == OtpResult.otp_ko)
             {
                 if (!Helper.Boot.ServiceBoot.Instance.GetErrorManager.IsAlertVisible())
                 {

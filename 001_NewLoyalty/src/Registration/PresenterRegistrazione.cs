@@ -1,6 +1,5 @@
 using System;
 using NewLoyalty.Login;
-using NewLoyalty.Logging.Piattaforma;
 using NewLoyalty.Models.Alert;
 using NewLoyalty.Managers;
 using System.Text.RegularExpressions;

@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Models.Merge;
 using NewLoyalty.Models.REST.Commons;
 using NewLoyalty.Models.REST.Responses;   

@@ -8,6 +8,7 @@ namespace NewLoyalty.Registration
         PrimaRegistrazione,
         CompletaDatiMancanti,
         CompletaConsensi,
-        RettificaNumero
+        RettificaNumero,
+        AggiornaCredenziali
     }
 }

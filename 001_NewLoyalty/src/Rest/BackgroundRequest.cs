@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using NewLoyalty.Models.REST.Requests;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Home.Model;
 using NewLoyalty.Forniture.Model;
@@ -344,7 +343,7 @@ namespace NewLoyalty.Rest
                     visore = stuffResponse.Data as GetVisoreResponse;
                     // Stores the encrypted account id for later banner use; a response without
                     // entityList throws here and is logged, and null is returned.
-                    Managers.SessionManager.Instance.AccountIdSolrivex = visore.entityList.accountIdCrypt;
+                    Managers.SessionManager.Instance.AccountIdJakala = visore.entityList.accountIdCrypt;
                     return visore;
                 }
 

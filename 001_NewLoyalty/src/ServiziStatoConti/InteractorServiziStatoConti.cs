@@ -47,7 +47,7 @@ namespace NewLoyalty.ServiziStatoConti
         /// Fire-and-forget: the ContinueWith swallows any fault, so a failed request never reaches
         /// the caller and complete is not raised.
         /// </summary>
-        public void EliminaCacheForRateizzaEPullToRefresch(EventHandler complete)
+        public void EliminaCacheForRateizzaEPullToRefresch(EventHandler complete = null)
         {
             this.InternalEliminaCacheForRateizzaEPullToRefresch(complete).ContinueWith(task => { });
         }

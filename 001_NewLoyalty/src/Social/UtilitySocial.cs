@@ -15,7 +15,7 @@ namespace NewLoyalty.Social
                 case "Google":
                     return TypeSocial.google;
                 case "Apple":
-                    return TypeSocial.apple_eeit;
+                    return TypeSocial.apple_dordefen;
                 default:
                     return TypeSocial.facebook;
             }
@@ -33,7 +33,7 @@ namespace NewLoyalty.Social
                     return "Facebook";
                 case TypeSocial.google:
                     return "Google";
-                case TypeSocial.apple_eeit:
+                case TypeSocial.apple_dordefen:
                     return "Apple";
                 default:
                     return "Facebook";

@@ -7,7 +7,6 @@ using NewLoyalty.Models.Rest.Responses;
 using NewLoyalty.OreFree.Utilities;
 using NewLoyalty.Managers;
 using NewLoyalty.Enumerators;
-using ModernHttpClient;
 using System.Net.Http;
 using NewLoyalty.Helper;
 using System.Net.Http.Headers;

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using NewLoyalty.Monitor.Service;
 using NewLoyalty.Enumerators;
 using NewLoyalty.ServiceError.Service;
 using NewLoyalty.Proxy;
-using NewLoyalty.StructureBase.Presenter;
 using NewLoyalty.Models.REST.Commons;
 using NewLoyalty.Models.REST.Responses;
 using Newtonsoft.Json;
 using NewLoyalty.Login.Model;
-using NewLoyalty.Helper.Service;
 
 namespace NewLoyalty.SuperUser
 {

@@ -3,11 +3,9 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Managers;
-using NewLoyalty.Monitor.Service;
 using NewLoyalty.ServiceError.Model;
 using NewLoyalty.ServiceError.Service;
 using NewLoyalty.Proxy;
-using NewLoyalty.StructureBase.Presenter;
 using NewLoyalty.Helper;
 
 namespace NewLoyalty.SuperUser

@@ -1,4 +1,4 @@
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Utils.Core;
 
 namespace NewLoyalty.Supporto

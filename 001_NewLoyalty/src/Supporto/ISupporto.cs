@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using NewLoyalty.Models.Alert;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Supporto.Model;
 using NewLoyalty.Utils.Core;
 using NewLoyalty.WebViewFE;

@@ -10,7 +10,6 @@ using NewLoyalty.Models.PushNotification;
 using NewLoyalty.PushNotification.Services;
 using System.Threading.Tasks;
 using NewLoyalty.Models.REST.Responses;
-using NewLoyalty.Classi.REST.Services;
 using System.Linq;
 using NewLoyalty.ServiceError.Model;
 using NewLoyalty.Helper.Boot;
@@ -266,7 +265,7 @@ namespace NewLoyalty.Supporto
             }
             else
             {
-				if (cta.cta == CTANotificationType.ACTION_GO_TO_URL)
+				if (cta.cta == CTANotificationType.ACTION_URL)
                 {
 					string content = ServiceBoot.Instance.GetAnalyticsManager.VisitorAppend(cta.content);
                     content = ConstantAnalytics.AddAppCid(content, ConstantAnalytics.TypeAddAppCid.AppCidNovitaBanner, "null");

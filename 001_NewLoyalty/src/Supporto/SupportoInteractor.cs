@@ -34,7 +34,7 @@ namespace NewLoyalty.Supporto
 			content.tipoChatDescr = "chat";
 			request.Content = content;
             string path = !string.IsNullOrEmpty(Managers.SessionManager.Instance.Token) ? "voip/v1/dispoperatori" : "voip/v1/prelogin/dispoperatori";
-            var response = await Proxy.Connector.Instance.PostRequestAsync<CheckAgentsAvailabilityResponse>(path, request, Enumerators.MicroservicesNames.CHAT, Proxy.TypeRequest.ManualShowAlertWithStatus, timeoutInSec:1000);
+            var response = await Proxy.Connector.Instance.PostRequestAsync<CheckAgentsAvailabilityResponse>(path, request, Enumerators.MicroservicesNames.CHAT, Proxy.TypeRequest.ManualShowAlertWithStatus, timeMock:1000);
 			// Null, unsuccessful or wrongly typed replies all fall back to the default response.
 			if (response != null && response.IsResponseSuccess() && response.Data !=null && response.Data is CheckAgentsAvailabilityResponse)
 			{				
@@ -52,7 +52,7 @@ namespace NewLoyalty.Supporto
 			// The path comes from sistemaChiamante, so renaming "chatPost" would send logged-in
 			// users to the pre-login endpoint.
 			string path = content.sistemaChiamante.Equals("chatPost") ? "voip/v1/hermesparametri" : "voip/v1/prelogin/hermesparametri";
-			var response = await Proxy.Connector.Instance.PostRequestAsync<CheckChatAvailabilityResponse>(path, request, Enumerators.MicroservicesNames.CHAT, Proxy.TypeRequest.ManualShowAlertWithStatus, timeoutInSec:1000);
+			var response = await Proxy.Connector.Instance.PostRequestAsync<CheckChatAvailabilityResponse>(path, request, Enumerators.MicroservicesNames.CHAT, Proxy.TypeRequest.ManualShowAlertWithStatus, timeMock:1000);
 			if (response != null && response.IsResponseSuccess() && response.Data !=null && response.Data is CheckChatAvailabilityResponse)
 			{				
 				return response;
@@ -69,7 +69,7 @@ namespace NewLoyalty.Supporto
 			content.sistemaChiamante = "voipApp";
 			request.Content = content;
 			string path = !string.IsNullOrEmpty(Managers.SessionManager.Instance.Token) ? "voip/v1/hermesparametri" : "voip/v1/prelogin/hermesparametri";
-			var response = await Proxy.Connector.Instance.PostRequestAsync<CheckChatAvailabilityResponse>(path, request, Enumerators.MicroservicesNames.CHAT, Proxy.TypeRequest.ManualShowAlertWithStatus, timeoutInSec:1000);
+			var response = await Proxy.Connector.Instance.PostRequestAsync<CheckChatAvailabilityResponse>(path, request, Enumerators.MicroservicesNames.CHAT, Proxy.TypeRequest.ManualShowAlertWithStatus, timeMock:1000);
 			if (response != null && response.IsResponseSuccess() && response.Data !=null && response.Data is CheckChatAvailabilityResponse)
 			{				
 				return response;

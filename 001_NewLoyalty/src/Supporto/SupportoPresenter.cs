@@ -1,7 +1,6 @@
 using NewLoyalty.Fab;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
-using NewLoyalty.Helper.Security;
 using NewLoyalty.Managers;
 using NewLoyalty.Models;
 using NewLoyalty.Models.Alert;
@@ -497,8 +496,8 @@ namespace NewLoyalty.Supporto
                 var infoMessageChatBody = isInFascia ? checkResponse?.infoMessageChatBodyInFascia : checkResponse?.infoMessageChatBodyFuoriFascia;
                 iview.GoToSnodoChat(string.IsNullOrEmpty(infoMessageChatTitle) ? string.Empty : infoMessageChatTitle,
                                     string.IsNullOrEmpty(infoMessageChatBody) ? string.Empty : infoMessageChatBody,
-                                    isInFascia ? ChatOperationType.INFASCIA : ChatOperationType.FUORIFASCIA);
-                ConstantAnalytics.TracciaChatApp(isInFascia ? ChatType.inFascia : ChatType.fuoriFascia, ConstantAnalytics.Chat.ChatAppState, type);
+                                    isInFascia ? ChatOperationType.AVVIA_CHAT : ChatOperationType.RICHIEDI_SUPPORTO);
+                ConstantAnalytics.TracciaChatApp(isInFascia ? ChatType.infascia : ChatType.fuorifascia, ConstantAnalytics.Chat.ChatAppState, type);
             }
             else
             {

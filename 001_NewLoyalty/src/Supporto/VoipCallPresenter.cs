@@ -1,8 +1,6 @@
 using System;
-using NewLoyalty.Classi.REST.Services;
 using NewLoyalty.Enumerators;
 using NewLoyalty.Models;
-using NewLoyalty.Models.REST.Requests;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Proxy;
 using System.Net;

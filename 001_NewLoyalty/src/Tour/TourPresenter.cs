@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using NewLoyalty.CheckVersion;
-using NewLoyalty.Controls.TutorialView;
-using NewLoyalty.Controls.TutorialView.Delegates;
 using NewLoyalty.Helper;
 using NewLoyalty.Login;
 using NewLoyalty.Managers;

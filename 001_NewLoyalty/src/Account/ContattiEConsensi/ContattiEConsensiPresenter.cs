@@ -6,7 +6,6 @@ using NewLoyalty.Helper.Boot;
 using NewLoyalty.Helper.Dispositive;
 using NewLoyalty.Loyalty.Iscrizione.Interactor;
 using NewLoyalty.Managers.Dispositive;
-using NewLoyalty.Managers.ErrorManager;
 using NewLoyalty.Models.Dispositive;
 using NewLoyalty.Models.Rest;
 using NewLoyalty.Utils;
@@ -66,7 +65,7 @@ namespace NewLoyalty.Account.ContattiEConsensi
                 getContactResponse = result.Data as GetContactResponse;
                 // The configuration is fetched only after a valid contact response; on failure
                 // both fields keep their previous values.
-                getDispositivesConfResponse = await SalesForceManager.GetDispositivesConfigurations(SalesForceHelper.GetChiaveServizio(3));
+                getDispositivesConfResponse = await SalesForceManager.GetDispositivesConfigurations(SalesForceHelper.GetChiaveServizio(3), null);
                 // newContact must be set before ModificaContatti, which reads its email and
                 // landline.
                 newContact = CreateContactFromGetDispositive(getContactResponse?.contatti, getDispositivesConfResponse);

@@ -1,5 +1,5 @@
 using NewLoyalty.Account.ContattiEConsensi;
-using NewLoyalty.Account.Model.GetContactResponse;
+using static NewLoyalty.Account.Model.GetContactResponse;
 using NewLoyalty.Models.Dispositive;
 using NewLoyalty.Utils.Core;
 

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using NewLoyalty.Core.Models;
 using NewLoyalty.Account.DatiPersonali.Model;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Managers;
@@ -16,8 +15,9 @@ using NewLoyalty.Home.Model;
 using NewLoyalty.Helper;
 using NewLoyalty.Models.Alert;
 using NewLoyalty.ServiceError.Model;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Proxy;
+using NewLoyalty.Login.Model;
 
 namespace NewLoyalty.Account.DatiPersonali
 {

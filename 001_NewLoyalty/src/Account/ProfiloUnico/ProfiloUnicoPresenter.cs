@@ -123,7 +123,7 @@ namespace NewLoyalty.Account.ProfiloUnico
         {
             iview?.Loader(true);
             var username = SessionManager.Instance.Username;
-            InteractorRecoveryAndCompleteProfile.CONTACT_TYPE contactType = username.Contains("@") ? InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.EMAIL : InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.TEL;
+            InteractorRecoveryAndCompleteProfile.CONTACT_TYPE contactType = username.Contains("@") ? InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.EMAIL : InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.PHONE;
             var response = await this.interactor.CallProfileAccount(username, contactType);
             iview?.Loader(false);
 
@@ -132,7 +132,7 @@ namespace NewLoyalty.Account.ProfiloUnico
             if (response != null && response.data != null && response.data.accounts != null && response.data.accounts.Count > 0)
             {
                 Registration.Account account = null;
-                if (contactType == InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.TEL)
+                if (contactType == InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.PHONE)
                 {
                     account = response.data.accounts.Where(content => content.phoneNumber == SessionManager.Instance.Username).FirstOrDefault();
                 }

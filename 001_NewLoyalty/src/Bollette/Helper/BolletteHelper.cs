@@ -3,7 +3,7 @@ using NewLoyalty.Bollette.Model;
 using System;
 using NewLoyalty.FornitureDetail;
 using NewLoyalty.Managers;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using System.Linq;
 using NewLoyalty.Rest;
 using NewLoyalty.Proxy;
@@ -12,9 +12,6 @@ using NewLoyalty.Helper;
 using System.Globalization;
 using NewLoyalty.Bollette.TopBollette;
 using NewLoyalty.OreFree.Utilities;
-using NewLoyalty.Contestazioni.Model;
-using NewLoyalty.ServiziPostVendita.Model;
-using NewLoyalty.Assistenza.Helper;
 using NewLoyalty.Utils;
 using NewLoyalty.Models.REST.Responses;
 

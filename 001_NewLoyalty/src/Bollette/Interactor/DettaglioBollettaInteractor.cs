@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Acr.UserDialogs;
 using NewLoyalty.Bollette.Model;
 using NewLoyalty.Forniture.Model;
 using NewLoyalty.Helper;
@@ -11,7 +10,6 @@ using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Proxy;
 using NewLoyalty.Utils;
 using NewLoyalty.Utils.Core;
-using Xamarin.Forms;
 
 namespace NewLoyalty.Bollette.Interactor
 {
@@ -24,14 +22,14 @@ namespace NewLoyalty.Bollette.Interactor
         #region Private Method
 
         /// <summary>
-        /// Maps the document kind to the service code: "BS" printable, "BD" detailed, any other
+        /// Maps the document kind to the service code: "BS" summary, "BD" detailed, any other
         /// kind falls through to "BU", so a new enum value silently gets the utility version.
         /// </summary>
         private string GetValueForServices(TipoSectionDocumentoBolletta Type)
         {
             switch (Type)
             {
-                case TipoSectionDocumentoBolletta.PDF_STAMPABILE:
+                case TipoSectionDocumentoBolletta.PDF_SINTESI:
                     return "BS";
                 case TipoSectionDocumentoBolletta.PDF_DETTAGLIO:
                     return "BD";

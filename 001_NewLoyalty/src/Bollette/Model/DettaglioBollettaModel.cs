@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using NewLoyalty.Bollette.TopBollette.Model.StatoContiResponse;
+using static NewLoyalty.Bollette.TopBollette.Model.StatoContiResponse;
 using NewLoyalty.Forniture.Model;
 using NewLoyalty.Helper;
 using NewLoyalty.Models.REST;
 using NewLoyalty.Utils;
 using NewLoyalty.Utils.Core;
-using Xamarin.Forms;
 
 namespace NewLoyalty.Bollette.Model
 {
@@ -25,7 +24,7 @@ namespace NewLoyalty.Bollette.Model
         public TipoSezioneBolletta tipoSezione { get; set; }
         public List<SezioneDettaglioBolletta> list { get; set; }
 
-        public DettaglioBollettaModel(string title, TipoSezioneBolletta tipoSezione, bool isVisibleInfo)
+        public DettaglioBollettaModel(string title, TipoSezioneBolletta tipoSezione, bool isVisibleInfo = false)
         {
             this.title = title;
             this.tipoSezione = tipoSezione;

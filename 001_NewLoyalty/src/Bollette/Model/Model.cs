@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NewLoyalty.Bollette.TopBollette.Model.StatoContiResponse;
+using static NewLoyalty.Bollette.TopBollette.Model.StatoContiResponse;
 using NewLoyalty.Forniture.Model;
 using NewLoyalty.Helper;
 using NewLoyalty.Models.REST;

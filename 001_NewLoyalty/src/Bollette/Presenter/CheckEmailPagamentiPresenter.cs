@@ -1,7 +1,7 @@
 using System;
 
 using NewLoyalty.ServiziStatoConti.Rest;
-using NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
+using static NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
 using NewLoyalty.Login;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
@@ -71,7 +71,7 @@ namespace NewLoyalty.Bollette.Presenter
 		public void CheckEmail(string email)
 		{
 			this.email = email;
-			ValidationField validation = ValidateEmail() ? ValidationField.none : ValidationField.email;
+			ValidationField validation = ValidateEmail() ? ValidationField.none : ValidationField.error;
 			// An empty field shows no error, but the button still stays disabled through
 			// EnableButton.
 			if (String.IsNullOrEmpty(email))

@@ -2,14 +2,12 @@ using System;
 using NewLoyalty.Bollette.Model;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using NewLoyalty.Models.ApiGateway;
 using Newtonsoft.Json;
 using NewLoyalty.Models;
 using NewLoyalty.Bollette.Interactor;
 using NewLoyalty.Bollette.Interface;
 using NewLoyalty.ServiceError.Model;
 using NewLoyalty.Models.Sia;
-using NewLoyalty.Wallet.ModelView;
 using NewLoyalty.ServiziStatoConti;
 using NewLoyalty.Bollette.Helper;
 using NewLoyalty.Utils.Core;
@@ -79,7 +77,7 @@ namespace NewLoyalty.Bollette.Presenter
                 if (isPianoDiRateizzazione)
                 {
                     SetRiepilogoBolletteRateizzate();
-                    Helper.ConstantAnalytics.RootFornitureTrackState(Helper.ConstantAnalytics.TypeTrackFornitura.PIANO_DI_RIENTRO, "", false);
+                    NewLoyalty.Helper.ConstantAnalytics.RootFornitureTrackState(NewLoyalty.Helper.ConstantAnalytics.TypeTrackFornitura.PIANO_DI_RIENTRO, "", false);
                     return;
                 }
 
@@ -572,7 +570,7 @@ namespace NewLoyalty.Bollette.Presenter
             (error, e) =>
             {
                 // On error the alert sends the user back from the page when dismissed.
-                Helper.Boot.ServiceBoot.Instance.GetErrorManager.ShowAlert(NewLoyalty.ServiceError.Model.ErrorModel.ErrorMGM(), (sender, eeee) => iview.BackPage(), null, null);
+                NewLoyalty.Helper.Boot.ServiceBoot.Instance.GetErrorManager.ShowAlert(NewLoyalty.ServiceError.Model.ErrorModel.ErrorMGM(), (sender, eeee) => iview.BackPage(), null, null);
             });
             }
             catch (Exception ex)
@@ -669,7 +667,7 @@ namespace NewLoyalty.Bollette.Presenter
             if (model == null || bolletta == null || iview == null)
             {
                 var error = ErrorModel.ErrorGeneric();
-                Helper.Boot.ServiceBoot.Instance.GetErrorManager.ShowAlert(error, null, null, null);
+                NewLoyalty.Helper.Boot.ServiceBoot.Instance.GetErrorManager.ShowAlert(error, null, null, null);
                 return;
             }
 
@@ -686,15 +684,15 @@ namespace NewLoyalty.Bollette.Presenter
                 }
                 else
                 {
-                    var type = ((model as SectionDocumentoBolletta).tipoDocumento == TipoSectionDocumentoBolletta.DEFAULT) ? Helper.ConstantAnalytics.TypeTrackFornitura.VISUALIZZA_BOLLETTA_SINTETICA : Helper.ConstantAnalytics.TypeTrackFornitura.VISUALIZZA_BOLLETTA_ANALITICA;
+                    var type = ((model as SectionDocumentoBolletta).tipoDocumento == TipoSectionDocumentoBolletta.DEFAULT) ? NewLoyalty.Helper.ConstantAnalytics.TypeTrackFornitura.PDF_SINTESI : NewLoyalty.Helper.ConstantAnalytics.TypeTrackFornitura.PDF_DETTAGLIO;
                     if (bolletta.IsRicevuta())
                     {
-                        var typo = ((model as SectionDocumentoBolletta).tipoDocumento == TipoSectionDocumentoBolletta.DEFAULT) ? Helper.ConstantAnalytics.Subscription.visualizzaBollettaSintetica : Helper.ConstantAnalytics.Subscription.visualizzaBollettaAnalitica;
-                        Helper.ConstantAnalytics.TracciaSubscription(typo, string.Empty, "", false);
+                        var typo = ((model as SectionDocumentoBolletta).tipoDocumento == TipoSectionDocumentoBolletta.DEFAULT) ? NewLoyalty.Helper.ConstantAnalytics.Subscription.actionSintesi : NewLoyalty.Helper.ConstantAnalytics.Subscription.actionDettaglio;
+                        NewLoyalty.Helper.ConstantAnalytics.TracciaSubscription(typo, string.Empty, "", false);
                     }
                     else
                     {
-                        Helper.ConstantAnalytics.RootFornitureAction(type);
+                        NewLoyalty.Helper.ConstantAnalytics.RootFornitureAction(type);
                     }
                     DownloadPdfAsync((model as SectionDocumentoBolletta).tipoDocumento).ContinueWith((arg) => { });
 
@@ -712,7 +710,7 @@ namespace NewLoyalty.Bollette.Presenter
                 {
                     if (isPianoDiRateizzazione)
                     {
-                        Helper.ConstantAnalytics.RootFornitureTrackState(Helper.ConstantAnalytics.TypeTrackFornitura.PIANO_DI_RIENTRO_RATA, "", false);
+                        NewLoyalty.Helper.ConstantAnalytics.RootFornitureTrackState(NewLoyalty.Helper.ConstantAnalytics.TypeTrackFornitura.PIANO_DI_RIENTRO_RATA, "", false);
                     }
                     iview.GoToDettaglioRata((model as SectionRate).rata);
                 }
@@ -734,12 +732,12 @@ namespace NewLoyalty.Bollette.Presenter
 
                 if (bolletta.IsRicevuta())
                 {
-                    Helper.ConstantAnalytics.TracciaSubscription(Helper.ConstantAnalytics.Subscription.actionPagaOra, "", "", false);
+                    NewLoyalty.Helper.ConstantAnalytics.TracciaSubscription(NewLoyalty.Helper.ConstantAnalytics.Subscription.actionPagaOra, "", "", false);
                 }
                 else
                 {
-                    var typeFornitura = bolletta.IsRata() ? Helper.ConstantAnalytics.TypeTrackFornitura.PAGA_ORA_RATA_BOLLETTA : Helper.ConstantAnalytics.TypeTrackFornitura.PAGA_ORA_BOLLETTA;
-                    Helper.ConstantAnalytics.RootFornitureAction(typeFornitura);
+                    var typeFornitura = bolletta.IsRata() ? NewLoyalty.Helper.ConstantAnalytics.TypeTrackFornitura.PAGA_ORA_RATA : NewLoyalty.Helper.ConstantAnalytics.TypeTrackFornitura.PAGA_ORA_BOLLETTA;
+                    NewLoyalty.Helper.ConstantAnalytics.RootFornitureAction(typeFornitura);
                 }
 
 
@@ -759,7 +757,7 @@ namespace NewLoyalty.Bollette.Presenter
             // config strings is shown instead.
             if (string.IsNullOrEmpty(responseHtml))
             {
-                Helper.ConstantAnalytics.TracciaSubscription(Helper.ConstantAnalytics.Subscription.ricevutaNonDisponibile, string.Empty, "",false);
+                NewLoyalty.Helper.ConstantAnalytics.TracciaSubscription(NewLoyalty.Helper.ConstantAnalytics.Subscription.ricevutaNonDisponibile, string.Empty, "",false);
 
                 var titoloOv = string.Empty;
                 var descrOv = string.Empty;
@@ -781,7 +779,7 @@ namespace NewLoyalty.Bollette.Presenter
             }
             else
             {
-                Helper.ConstantAnalytics.TracciaSubscription(Helper.ConstantAnalytics.Subscription.visualizzaRicevuta, string.Empty, "", false);
+                NewLoyalty.Helper.ConstantAnalytics.TracciaSubscription(NewLoyalty.Helper.ConstantAnalytics.Subscription.visualizzaRicevuta, string.Empty, "", false);
                 iview.GoToRicevuta(responseHtml, dati.titleViewer);
             }
         }
@@ -805,7 +803,7 @@ namespace NewLoyalty.Bollette.Presenter
             {
                 interactorServiziStatoConti.EliminaStatoConti(null, bolletta.numeroDocumento, null);
             }
-            Helper.Boot.ServiceBoot.Instance.GetShareSettings.Set("REFRESH_TOP_BILLS", "REFRESH_TOP_BILLS",true);
+            NewLoyalty.Helper.Boot.ServiceBoot.Instance.GetShareSettings.Set("REFRESH_TOP_BILLS", "REFRESH_TOP_BILLS",true);
 
             bolletta.note = "in pagamento";
 
@@ -818,7 +816,7 @@ namespace NewLoyalty.Bollette.Presenter
 
             if (bolletta.dettaglioStatoPagamento != null && bolletta.dettaglioStatoPagamento.statoPagamentoTextColor != null)
             {
-                bolletta.dettaglioStatoPagamento.statoPagamentoTextColor = Helper.ColorApp.YELLOW;
+                bolletta.dettaglioStatoPagamento.statoPagamentoTextColor = NewLoyalty.Helper.ColorApp.YELLOW;
             }
 
             return bolletta;

@@ -7,7 +7,6 @@ using NewLoyalty.ServiceError.Model;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Models.Alert;
 using NewLoyalty.ServiziStatoConti;
-using NewLoyalty.Helper.Settings;
 using NewLoyalty.Utils;
 using NewLoyalty.Home.Presenter;
 

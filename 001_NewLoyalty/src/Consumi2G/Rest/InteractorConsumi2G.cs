@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NewLoyalty.Consumi2G.Responses;
 using NewLoyalty.Enumerators;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Proxy;

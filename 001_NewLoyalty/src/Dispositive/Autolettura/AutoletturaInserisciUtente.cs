@@ -14,7 +14,7 @@ using NewLoyalty.ServiceError.Model;
 using NewLoyalty.Utils;
 using NewLoyalty.Utils.Core;
 using NewLoyalty.Enumerators.Dispositive;
-using NewLoyalty.Dispositive.Autolettura.AutoletturaContoTerzi;
+using static NewLoyalty.Dispositive.Autolettura.AutoletturaContoTerzi;
 using NewLoyalty.Enumerators;
 
 namespace NewLoyalty.Dispositive.Autolettura

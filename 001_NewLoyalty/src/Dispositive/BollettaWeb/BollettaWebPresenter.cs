@@ -1,5 +1,5 @@
 using NewLoyalty.Enumerators.Dispositive;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Helper.Dispositive;
@@ -56,7 +56,7 @@ namespace NewLoyalty.Dispositive.BollettaWeb
 			model = new BollettaWebModel();
 			// Every label below branches on the same flag: not activated gives the activate texts
 			// and empty contacts, activated gives the modify texts and the stored contacts.
-			model.statoBollettaWeb = ((!card.isBollettaWebActivated) ? StatoBollettaWeb.DaAttivare : StatoBollettaWeb.Modifica);
+			model.statoBollettaWeb = ((!card.isBollettaWebActivated) ? StatoBollettaWeb.DaAttivare : StatoBollettaWeb.Attivata);
 			model.titleSection = ((!card.isBollettaWebActivated) ? "Attiva Bolletta Web" : "Bolletta Web è attiva");
 			model.title = "Bolletta Web è la soluzione che ti fa risparmiare tempo.";
 			model.subTitle = "Stai ricevendo le tue bollette e le notifiche di emissione a questi contatti:";
@@ -75,13 +75,13 @@ namespace NewLoyalty.Dispositive.BollettaWeb
 		}
 
 		/// <summary>
-		/// Any state other than Modifica or DaAttivare, including Revoca, falls back to the revoke
+		/// Any state other than Attivata or DaAttivare, including Revoca, falls back to the revoke
 		/// CTA.
 		/// </summary>
 		private TrackingModel CreateTrackingModel(StatoBollettaWeb stato)
 		{
 			TrackingModel.CTA cTA = TrackingModel.CTA.REVOCA_BOLLETTA_WEB;
-			if (stato == StatoBollettaWeb.Modifica)
+			if (stato == StatoBollettaWeb.Attivata)
 			{
 				cTA = TrackingModel.CTA.MODIFICA_BOLLETTA_WEB;
 			}
@@ -112,7 +112,7 @@ namespace NewLoyalty.Dispositive.BollettaWeb
 				return;
 			}
 			TrackingModel trackingModel = CreateTrackingModel(statoBollettaWeb);
-			if (statoBollettaWeb == StatoBollettaWeb.Modifica)
+			if (statoBollettaWeb == StatoBollettaWeb.Attivata)
 			{
 				SFWebViewSettings settingsAtt = new SFWebViewSettings(SectionColor.MAGENTA, "MODIFICA BOLLETTA WEB");
 				SalesForceContainer devtinationMBFModify = CreateSaleFoceContainer(settingsAtt, trackingModel, "Modifica");

@@ -1,6 +1,5 @@
 using NewLoyalty.Forniture.Model;
-using NewLoyalty.Forniture.Model.CardResponse;
-using NewLoyalty.Forniture.Model.InternetFisso;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Models.Dispositive;
 using NewLoyalty.Utils.Core;
 

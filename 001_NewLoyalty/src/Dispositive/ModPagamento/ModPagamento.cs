@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using NewLoyalty.Enumerators;
 using NewLoyalty.Forniture.Model;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Interface;

@@ -1,6 +1,5 @@
 using NewLoyalty.Account.Model;
-using NewLoyalty.Account.Model.GetContactResponse;
-using NewLoyalty.Forniture.ViewModel;
+using static NewLoyalty.Account.Model.GetContactResponse;
 using NewLoyalty.Models.Dispositive;
 using NewLoyalty.Utils.Core;
 using NewLoyalty.WebViewFE;

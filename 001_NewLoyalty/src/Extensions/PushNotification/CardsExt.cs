@@ -1,4 +1,4 @@
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using System.Collections.Generic;
 using System.Linq;
 

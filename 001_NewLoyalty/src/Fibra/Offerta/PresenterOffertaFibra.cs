@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using NewLoyalty.Helper;
 using NewLoyalty.Managers;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Utils;
 
 namespace NewLoyalty.Fibra.Offerta

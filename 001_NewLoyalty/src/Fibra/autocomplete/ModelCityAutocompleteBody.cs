@@ -23,11 +23,6 @@ namespace NewLoyalty.Fibra.autocomplete
 
     }
 
-    public enum TypeLabelHint
-    {
-        comune,indirizzo,civico
-    }
-
     /// <summary>
     /// One input row: caption, placeholder, current text, whether it can be edited, and which
     /// lookup step it drives.

@@ -7,11 +7,10 @@ using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Managers;
 using NewLoyalty.Models.Alert;
-using NewLoyalty.StructFe;
 using NewLoyalty.Utils;
 using System.Text;
 using NewLoyalty.Models;
-using NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
+using static NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
 using NewLoyalty.Utils.Core;
 
 namespace NewLoyalty.Fibra.leadACaldo
@@ -145,11 +144,11 @@ namespace NewLoyalty.Fibra.leadACaldo
                             model.SubTitle = SessionManager.Instance.AppConfig.app.fibra.typageFibra.descAttivazione;
                             break;
                         case TypeLeadFibra.RichiestaAggiornamentoCopertura:
-                            ConstantAnalytics.TracciaFibra(ConstantAnalytics.FibraType.FibraConfermaCopertura);
+                            ConstantAnalytics.TracciaFibra(ConstantAnalytics.FibraType.FibraIndirizzoDatiRicevuti_nonCoperto);
                             model.SubTitle = SessionManager.Instance.AppConfig.app.fibra.typageFibra.descNonPresente;
                             break;
                         case TypeLeadFibra.RichiestaAggiornamentoIndirizzo:
-                            ConstantAnalytics.TracciaFibra(ConstantAnalytics.FibraType.FibraConfermaIndirizzo);
+                            ConstantAnalytics.TracciaFibra(ConstantAnalytics.FibraType.FibraIndirizzoDatiRicevuti_nonPresente);
                             model.SubTitle = SessionManager.Instance.AppConfig.app.fibra.typageFibra.descNonPresente;
                             break;
                     }

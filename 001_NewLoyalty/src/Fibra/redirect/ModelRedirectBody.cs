@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using NewLoyalty.Helper;
 using NewLoyalty.Managers;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 
 namespace NewLoyalty.Fibra.redirect
 {

@@ -1,5 +1,5 @@
 using NewLoyalty.Helper;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Utils;
 
 namespace NewLoyalty.Fibra.redirect

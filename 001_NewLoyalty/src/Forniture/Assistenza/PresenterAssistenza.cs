@@ -12,14 +12,13 @@ using NewLoyalty.Rest;
 using NewLoyalty.ServiceError.Model;
 using NewLoyalty.Models.REST.Commons;
 using NewLoyalty.Models.REST.Responses;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using Newtonsoft.Json;
-using NewLoyalty.Forniture.Module;
 using NewLoyalty.Registration;
 using NewLoyalty.Forniture.Model;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Account.Model;
-using NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
+using static NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
 using NewLoyalty.Interface;
 using NewLoyalty.Utils.Core;
 namespace NewLoyalty.Forniture.Assistenza
@@ -265,7 +264,7 @@ namespace NewLoyalty.Forniture.Assistenza
             var username = SessionManager.Instance.Username;
             // The username decides how the account is matched: an "@" means e-mail, anything else
             // is treated as a phone number.
-            InteractorRecoveryAndCompleteProfile.CONTACT_TYPE contactType = username.Contains("@") ? InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.EMAIL : InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.PHONE_NUMBER;
+            InteractorRecoveryAndCompleteProfile.CONTACT_TYPE contactType = username.Contains("@") ? InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.EMAIL : InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.PHONE;
             var interactor = new InteractorRecoveryAndCompleteProfile();
             ProfileAccountResponse response = await interactor.CallProfileAccount(username, contactType);
             iview?.Loader(false);
@@ -273,7 +272,7 @@ namespace NewLoyalty.Forniture.Assistenza
                 response.data.accounts != null && response.data.accounts.Count > 0)
             {
                 NewLoyalty.Registration.Account account = null;
-                if (contactType == InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.PHONE_NUMBER)
+                if (contactType == InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.PHONE)
                 {
                     account = response.data.accounts.Where(content => content.phoneNumber == SessionManager.Instance.Username).FirstOrDefault();
                 }
@@ -358,7 +357,7 @@ namespace NewLoyalty.Forniture.Assistenza
         {
             // An empty number reports ValidationField.none so no error is shown, yet it still
             // counts as invalid for enabling the button.
-            ValidationField validationField = ValidateNumber(telephoneNumber) ? ValidationField.success : ValidationField.failable;
+            ValidationField validationField = ValidateNumber(telephoneNumber) ? ValidationField.success : ValidationField.error;
             if (string.IsNullOrEmpty(telephoneNumber))
             {
                 iview.ErrorNumber(ValidationField.none);
@@ -426,7 +425,7 @@ namespace NewLoyalty.Forniture.Assistenza
             var thankyoupage = new ThankYouModel();
             // Both outcomes share the "Home" button and the ASSISTENZA close event; only title and
             // subtitle differ.
-            thankyoupage.typeThankYouPage = isSuccess ? TypeThankYouPage.OK : TypeThankYouPage.KO;
+            thankyoupage.typeThankYouPage = isSuccess ? TypeThankYouPage.OK_PAGE : TypeThankYouPage.KO_PAGE;
             thankyoupage.FirstButton = "Home";
             thankyoupage.CloseTypeEvent = CloseEventType.ASSISTENZA;
 

@@ -1,9 +1,9 @@
-using NewLoyalty.Forniture.Model.CardResponse;
-using NewLoyalty.Home.Model.GetVisoreResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Home.Model.GetVisoreResponse;
 using NewLoyalty.Utils.Core;
 using System.Collections.Generic;
 using NewLoyalty.Forniture.Model;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.WebViewFE;
 using NewLoyalty.OreFree.MVP;
 

@@ -1,4 +1,4 @@
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Utils.Core;
 using System.Collections.Generic;
 

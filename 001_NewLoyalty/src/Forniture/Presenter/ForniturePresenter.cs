@@ -1,4 +1,3 @@
-using NewLoyalty.CustomControl.GraficoMensile.Model;
 using NewLoyalty.Forniture.Interface;
 using NewLoyalty.Presenter;
 using System;
@@ -6,7 +5,7 @@ using System.Collections.Generic;
 using NewLoyalty.Managers;
 using System.Threading.Tasks;
 using System.Linq;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Fibra.autocomplete.Model;
 using NewLoyalty.Models.PushNotification;
 using NewLoyalty.PushNotification.Services;
@@ -720,7 +719,7 @@ namespace NewLoyalty.Forniture.Presenter
                 Helper.ConstantAnalytics.LeadACaldo(Helper.ConstantAnalytics.Type.LeadACaldo_Apertura);
                 iview.GoToAssistenza();
             }
-            else if (type == Type.OrderCard)
+            else if (type == Type.Order)
             {
                 iview.GoToOrderCard();
             }else if(type == Type.Fibra)

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using NewLoyalty.Forniture.Interface;
-using NewLoyalty.Forniture.Model.CardResponse;
-using NewLoyalty.FornitureDetail.Model.BolletteAuto;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Models.Alert;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Models.Dispositive;
 using NewLoyalty.OreFree.MVP;
 using NewLoyalty.ScegliTu.Model;

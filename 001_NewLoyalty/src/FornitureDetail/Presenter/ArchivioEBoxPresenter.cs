@@ -1,14 +1,11 @@
 using NewLoyalty;
 using NewLoyalty.Forniture.Model;
 using NewLoyalty.Helper;
-using NewLoyalty.HomeSubscription.Model;
 using NewLoyalty.Managers;
 using NewLoyalty.Models.Alert;
 using NewLoyalty.Subscription.Helper;
 using NewLoyalty.Subscription.Rest;
-using NewLoyalty.Subscription.Repository;
 using NewLoyalty.Utils;
-using NewLoyalty.ViewModel;
 
 namespace NewLoyalty.FornitureDetail.Presenter
 {

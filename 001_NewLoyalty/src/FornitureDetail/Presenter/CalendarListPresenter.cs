@@ -1,4 +1,3 @@
-using NewLoyalty.DetailCommodity;
 using NewLoyalty.Forniture.Model;
 using NewLoyalty.Forniture.Service;
 using NewLoyalty.Helper;
@@ -8,10 +7,7 @@ using NewLoyalty.OreFree.Utilities;
 using NewLoyalty.Subscription.Helper;
 using NewLoyalty.Subscription.Model;
 using NewLoyalty.Subscription.Rest;
-using NewLoyalty.Subscription.Service;
-using NewLoyalty.Subscription.UI;
 using NewLoyalty.Utils;
-using NewLoyalty.ViewModel;
 
 namespace NewLoyalty.FornitureDetail.Presenter
 {

@@ -1,8 +1,7 @@
 using NewLoyalty.Helper;
 using NewLoyalty.Managers;
 using NewLoyalty.Subscription.Rest;
-using NewLoyalty.Subscription.Rest.ResponsePlanDetail;
-using NewLoyalty.WebView;
+using static NewLoyalty.Subscription.Rest.ResponsePlanDetail;
 
 namespace NewLoyalty.FornitureDetail.Presenter
 {

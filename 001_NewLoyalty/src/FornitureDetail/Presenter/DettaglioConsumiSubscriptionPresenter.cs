@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Threading.Tasks;
 using NewLoyalty;
-using NewLoyalty.DetailCommodity;
 using NewLoyalty.Forniture.Model;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Forniture.Service;
 using NewLoyalty.Forniture.Utility;
 using NewLoyalty.Helper;
-using NewLoyalty.HomeSubscription.Model;
-using NewLoyalty.InvoicePaymentSystem;
 using NewLoyalty.Managers;
 using NewLoyalty.Models.Alert;
 using NewLoyalty.Models.REST.Responses;
@@ -19,11 +16,8 @@ using NewLoyalty.Rest;
 using NewLoyalty.Subscription;
 using NewLoyalty.Subscription.Helper;
 using NewLoyalty.Subscription.Model;
-using NewLoyalty.Subscription.Repository;
 using NewLoyalty.Subscription.Rest;
-using NewLoyalty.Subscription.UI;
 using NewLoyalty.Utils;
-using NewLoyalty.ViewModel;
 
 namespace NewLoyalty.FornitureDetail.Presenter
 {

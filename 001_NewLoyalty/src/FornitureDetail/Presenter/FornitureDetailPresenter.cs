@@ -8,14 +8,14 @@ using NewLoyalty.Bollette.TopBollette;
 using NewLoyalty.Bollette.TopBollette.Model;
 using NewLoyalty.Consumi2G.Rest;
 using NewLoyalty.Enumerators.Dispositive;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.FornitureDetail.Interface;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Interface;
 using NewLoyalty.Lettura;
 using NewLoyalty.Models.Alert;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Models.Configuration;
 using NewLoyalty.Models.Dispositive;
 using NewLoyalty.Models.PushNotification;
@@ -227,8 +227,8 @@ namespace NewLoyalty.FornitureDetail.Presenter
             {
                 //invia l'analitycs 6 se foritura non è subscription gas, 7: luce
                 ConstantAnalytics.TypeTrackFornitura type = card.commodity == "Gas" ?
-                    ConstantAnalytics.TypeTrackFornitura.FORNITURA_DETTAGLIO_GAS :
-                    ConstantAnalytics.TypeTrackFornitura.FORNITURA_DETTAGLIO_LUCE;
+                    ConstantAnalytics.TypeTrackFornitura.DETAIL_FORNITURE_GAS :
+                    ConstantAnalytics.TypeTrackFornitura.DETAIL_FORNITURE_LUCE;
                 // Fibre overrides the Gas/Luce choice. The comparison needs a non-null commodity.
                 if (card.commodity.ToLower() == "fibra".ToLower())
                     type = ConstantAnalytics.TypeTrackFornitura.DETAIL_FORNITURE_FIBRA;
@@ -487,7 +487,7 @@ namespace NewLoyalty.FornitureDetail.Presenter
                     MostraPopUpOreFree();
 
                     modelGestioneOreFree = new DettaglioFornituraModel("Gestisci Ore Free", TipoSezioneFornitura.GESTISCI_ORE_FREE);
-                    sectionGestioneOreFree = new SectionGestioneOreFree("Gestisci Ore Free", "                          ", "                          ", "                          ", "                          ");
+                    sectionGestioneOreFree = new SectionGestioneOreFree("Gestisci Ore Free", "                          ", "                          ", "                          ", "                          ", true);
                     modelGestioneOreFree.list.Add(sectionGestioneOreFree);
                     // The initial instance is a default; TryGetValue sets obj to null when the key
                     // is absent, and the null-conditional check below covers that case.
@@ -1221,7 +1221,7 @@ namespace NewLoyalty.FornitureDetail.Presenter
             desc = card.descrizione ?? string.Empty;
             
             if (card.GetStatoFornitura == StatoFornituraTipo.IN_ATTIVAZIONE ||
-                card.GetStatoFornitura == StatoFornituraTipo.None || card.isSubscription)
+                card.GetStatoFornitura == StatoFornituraTipo.EMPTY || card.isSubscription)
             {
                 desc = string.Empty;
             }
@@ -1315,7 +1315,7 @@ namespace NewLoyalty.FornitureDetail.Presenter
 
             modelSectionGrafico.placeholder = "Il grafico dei costi sarà presto disponibile";
             sectionGrafico = new SectionGrafico(modelSectionGrafico.placeholder, card?.codiceFornitura, card?.commodity,
-                card.isOreFree ? SectionGrafico.GraphType.ORE_FREE : SectionGrafico.GraphType.BOLLETTE, card);
+                card.isOreFree ? SectionGrafico.GraphType.CONSUMI : SectionGrafico.GraphType.IMPORTI, card);
             modelSectionGrafico.list.Add(sectionGrafico);
             AddSection(TipoSezioneFornitura.GRAFICO, modelSectionGrafico);
         }
@@ -1377,11 +1377,11 @@ namespace NewLoyalty.FornitureDetail.Presenter
                 {
                     List<SectionStatoDiAttivazione> listFibra = steps.Where(timeline =>
                                            timeline.chiave.ToUpper().Equals(chiave.ToUpper())).ToList();
-                    // The starting state is NON_DISPONIBILE when the key matches some step,
+                    // The starting state is ABILITATO when the key matches some step,
                     // ignoring case, and DISABILITATO when it matches none. The loop below
                     // compares keys case-sensitively.
                     StateItemTimeLine stato = (listFibra != null && listFibra.Count > 0)
-                        ? StateItemTimeLine.NON_DISPONIBILE
+                        ? StateItemTimeLine.ABILITATO
                         : StateItemTimeLine.DISABILITATO;
 
                     foreach (SectionStatoDiAttivazione timeline in steps)
@@ -1493,10 +1493,10 @@ namespace NewLoyalty.FornitureDetail.Presenter
                             step.stateItemTimeLine = StateItemTimeLine.ATTIVO;
                         }
 
-                        // On fibre cards, steps that are not reached show no titles and no
+                        // On fibre cards, ABILITATO and DISABILITATO steps show no titles and no
                         // descriptions.
                         if (step.stateItemTimeLine == StateItemTimeLine.DISABILITATO ||
-                            step.stateItemTimeLine == StateItemTimeLine.NON_DISPONIBILE)
+                            step.stateItemTimeLine == StateItemTimeLine.ABILITATO)
                         {
                             if (card.IsFibra)
                             {
@@ -1913,7 +1913,7 @@ namespace NewLoyalty.FornitureDetail.Presenter
             if (item != null && item is SectionBollette && iview != null && card != null)
             {
                 SectionBollette sectionBolletta = item as SectionBollette;
-                if (TypeBollette.TITLE == sectionBolletta.typeBollette)
+                if (TypeBollette.STORICO == sectionBolletta.typeBollette)
                 {
                     // Navigation happens only when the disservice check returns false. Otherwise
                     // it has shown its own warning, whose action opens support.

@@ -1,4 +1,4 @@
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Helper;
 
 namespace NewLoyalty.FornitureDetail.Presenter

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Helper;
-using NewLoyalty.HomeSubscription.Model;
-using NewLoyalty.InvoicePaymentSystem;
 using NewLoyalty.Managers;
 using NewLoyalty.Models.PushNotification;
 using NewLoyalty.OreFree.Utilities;
@@ -15,8 +13,6 @@ using NewLoyalty.FornitureDetail.Interface;
 using NewLoyalty.Subscription;
 using System.Threading.Tasks;
 using NewLoyalty.Models.REST.Responses;
-using NewLoyalty.Subscription.Repository;
-using NewLoyalty.ViewModel;
 
 
 namespace NewLoyalty.FornitureDetail.Presenter

@@ -6,7 +6,7 @@ using NewLoyalty.Forniture.Model;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Managers;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.ServiceError.Model;
 using NewLoyalty.ServiceError.Service;
 using NewLoyalty.ServiziStatoConti;

@@ -3,7 +3,7 @@ using NewLoyalty.Utils.Core;
 using NewLoyalty.Managers.Navigation;
 using System.Collections.Generic;
 using NewLoyalty.Subscription.Rest;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.WebViewFE;
 using NewLoyalty.Helper;
 

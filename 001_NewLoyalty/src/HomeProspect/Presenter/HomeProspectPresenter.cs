@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using NewLoyalty.HomeProspect.Interface;
 using NewLoyalty.Managers;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
 

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Managers;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Models.Alert;
 using NewLoyalty.Proxy;
 using NewLoyalty.Rest;

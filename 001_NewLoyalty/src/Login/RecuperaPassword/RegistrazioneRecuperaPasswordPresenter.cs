@@ -67,7 +67,7 @@ namespace NewLoyalty.Login.RecuperaPassword
         /// </summary>
         public void SetEmail(string email)
         {
-            ValidationField validation = ValidateEmail(email) ? ValidationField.success : ValidationField.fail;
+            ValidationField validation = ValidateEmail(email) ? ValidationField.success : ValidationField.error;
 
             if (String.IsNullOrEmpty(email))
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using NewLoyalty.Logs;
 using NewLoyalty.Models;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Rest;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using NewLoyalty.Models;
 using NewLoyalty.Models.REST.Responses;
-using NewLoyalty.Resources;
 
 namespace NewLoyalty.Loyalty.Home
 {

@@ -3,8 +3,6 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using NewLoyalty.Models.Rest;
 using NewLoyalty.Models.Dispositive;
-using NewLoyalty.Models.Sector;
-using NewLoyalty.Conditions;
 using NewLoyalty.Logging.Piattaforma;
 using NewLoyalty.Dispositive.Services;
 using NewLoyalty.Helper.Dispositive;
@@ -17,10 +15,7 @@ using Newtonsoft.Json;
 using NewLoyalty.Interface.Salesforce;
 using NewLoyalty.ServiziStatoConti;
 using NewLoyalty.Models.Alert;
-using NewLoyalty.Analytics;
-using NewLoyalty.Fornitura.Forniture;
-using NewLoyalty.Models.AppConfig;
-using NewLoyalty.Models.Offerte;
+using static NewLoyalty.Models.AppConfig;
 
 namespace NewLoyalty.Managers.Dispositive
 {
@@ -320,7 +315,7 @@ namespace NewLoyalty.Managers.Dispositive
                                 watchDurataLoading?.Stop();
                                 // Only the first completed loading is logged as the first-loading
                                 // phase.
-                                var dphase = (isPrimoLoading) ? SFDCPhase.LOADING_FIRSTDURATION : SFDCPhase.LOADING_DURATION;
+                                var dphase = (isPrimoLoading) ? SFDCPhase.FIRST_LOADING_DURATION : SFDCPhase.LOADING_DURATION;
                                 GWLogInteractor.LogToServer($"processId[{model.message.FlowData.ID_PROCESSO}] dispositive[{model.message.FlowData.NOME_PROCESSO}] phase[{dphase}] millis[{watchDurataLoading.ElapsedMilliseconds}]", GWLogTypes.TIMETRACK);
                                 isPrimoLoading = false;
                             }
@@ -458,7 +453,7 @@ namespace NewLoyalty.Managers.Dispositive
                             break;
                         case 7:
                             ConstantAnalytics.TracciaSubscription(status == TypeThankYouPage.OK_PAGE
-                                ? ConstantAnalytics.Subscription.ThankPageOk : ConstantAnalytics.Subscription.ThankPageKo, "", "", false);
+                                ? ConstantAnalytics.Subscription.actionNuovaEmailOk : ConstantAnalytics.Subscription.actionNuovaEmailko, "", "", false);
                             return;
                         case 2:
                             type = ConstantAnalytics.Type.ThankPage_BollettaWeb;

@@ -3,7 +3,7 @@ using NewLoyalty.Bollette.Model;
 using NewLoyalty.Enumerators;
 using NewLoyalty.Enums;
 using NewLoyalty.Extensions.PushNotification;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.FornitureDetail.Presenter;
 using NewLoyalty.Helper;
 using NewLoyalty.Home.Enums;

@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 using NewLoyalty.Dispositive.ModPagamento;
 using NewLoyalty.Enumerators;
 using NewLoyalty.Forniture.Model;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Interface.Sia;
@@ -100,7 +100,7 @@ namespace NewLoyalty.Managers.Pagamenti
             this._paymentModeResponse = await this.interactor.GetUrlPaga(this._pagamentiModel, tipo);
             if (this._paymentModeResponse != null)
             {
-                ServiceBoot.Instance.GetShareSettings.Set("paymentData" + SessionManager.Instance.Username, this._paymentModeResponse.idPagamento + "/" + (this._action == ActionPayment.QR_CODE_SIA ? AnnullaOperazioneSiaRequest.TipoPagamento.QrCode : AnnullaOperazioneSiaRequest.TipoPagamento.Carta).ToString(), true);
+                ServiceBoot.Instance.GetShareSettings.Set("paymentData" + SessionManager.Instance.Username, this._paymentModeResponse.idPagamento + "/" + (this._action == ActionPayment.QR_CODE_SIA ? AnnullaOperazioneSiaRequest.TipoPagamento.QRCODE : AnnullaOperazioneSiaRequest.TipoPagamento.M).ToString(), true);
                 this.OpenPagamentiWebView(this._paymentModeResponse);
             }
         }
@@ -329,9 +329,9 @@ namespace NewLoyalty.Managers.Pagamenti
                 }
 
                 request.processo = processo;
-                request.tipoOperazione = (annullatoInApp ? AnnullaOperazioneSiaRequest.TipoOperazione.Annulla : AnnullaOperazioneSiaRequest.TipoOperazione.Chiudi).ToString();
+                request.tipoOperazione = (annullatoInApp ? AnnullaOperazioneSiaRequest.TipoOperazione.Annulla : AnnullaOperazioneSiaRequest.TipoOperazione.Back).ToString();
                 request.paginaDestinazione = string.Empty;
-                request.tipoPagamento = _action == ActionPayment.QR_CODE_SIA ? AnnullaOperazioneSiaRequest.TipoPagamento.QrCode.ToString() : AnnullaOperazioneSiaRequest.TipoPagamento.Carta.ToString();
+                request.tipoPagamento = _action == ActionPayment.QR_CODE_SIA ? AnnullaOperazioneSiaRequest.TipoPagamento.QRCODE.ToString() : AnnullaOperazioneSiaRequest.TipoPagamento.M.ToString();
                 Logger.Log("TracciaAnnullamentoSia - In Avvio");
                 this.interactor.TracciaAnnullamentoSia(request).ContinueWith(arg => { });
             }
@@ -483,7 +483,7 @@ namespace NewLoyalty.Managers.Pagamenti
             }
             else if (_action == ActionPayment.QR_CODE_SIA)
             {
-                ConstantAnalytics.QrCode oreFreeAction = model.typeThankYouPage == TypeThankYouPage.OK_PAGE ? ConstantAnalytics.QrCode.QrCode_Success : ConstantAnalytics.QrCode.QrCode_Error;
+                ConstantAnalytics.QrCode oreFreeAction = model.typeThankYouPage == TypeThankYouPage.OK_PAGE ? ConstantAnalytics.QrCode.Esito_ok : ConstantAnalytics.QrCode.Esito_ko;
                 ConstantAnalytics.TracciaOreFree(oreFreeAction);
             }
             _iview?.ShowThankYouPage(model);

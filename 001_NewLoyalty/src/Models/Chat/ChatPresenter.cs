@@ -2,18 +2,12 @@ using NewLoyalty.Managers;
 using NewLoyalty.Proxy;
 using NewLoyalty.Models;
 using NewLoyalty.Fab;
-using NewLoyalty.Models.ShareSettings;
 using NewLoyalty.Models.Alert;
 using NewLoyalty.Models.Rest.Responses;
 using NewLoyalty.Utils;
-using NewLoyalty.Models.Json;
-using NewLoyalty.PCL.Helpers;
 using NewLoyalty.Helper;
-using NewLoyalty.Models.BusinessLogic;
 using NewLoyalty.Helper.Boot;
-using NewLoyalty.Helper.IntegrazioneFE;
 using NewLoyalty.WebViewFE;
-using NewLoyalty.ConnectivityProvider;
 
 namespace NewLoyalty.Models.Chat
 {
@@ -289,7 +283,7 @@ namespace NewLoyalty.Models.Chat
 		{
 			switch (value)
 			{
-				case RequestAction.configProcess:
+				case RequestAction.CONFIG_PROCESS:
 					{
 						return "configProcess";
 					}

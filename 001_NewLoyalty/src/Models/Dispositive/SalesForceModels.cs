@@ -89,14 +89,14 @@ namespace NewLoyalty.Models.Dispositive
 		}
 
 		/// <summary>
-		/// contoTerzi selects AUTOLETTURA_CONTOTERZI instead of GESTIONE_AUTOLETTURA as the
+		/// contoTerzi selects AUTOLETTURA_CONTO_TERZI instead of NONE as the
 		/// tracking CTA.
 		/// </summary>
 		public void ConfigAutoread(string fornitura,bool contoTerzi = false)
 		{
 			this.fornitura = fornitura;
 			this.contoTerzi = contoTerzi;
-			this.trackingModel = new TrackingModel (TrackingModel.SectionEnum.MYEE,TrackingModel.PageName.AUTOLETTURA,(contoTerzi ? TrackingModel.CTA.AUTOLETTURA_CONTOTERZI : TrackingModel.CTA.GESTIONE_AUTOLETTURA),"");
+			this.trackingModel = new TrackingModel (TrackingModel.SectionEnum.MYEE,TrackingModel.PageName.AUTOLETTURA,(contoTerzi ? TrackingModel.CTA.AUTOLETTURA_CONTO_TERZI : TrackingModel.CTA.NONE),"");
 		}
         /// <summary>
         /// Overwrites only the fields named here; fornitura and tipoOp keep any earlier value.

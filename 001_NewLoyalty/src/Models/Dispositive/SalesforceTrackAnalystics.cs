@@ -1,4 +1,3 @@
-using NewLoyalty.Models.Json;
 
 namespace NewLoyalty.Models.Dispositive
 {

@@ -6,7 +6,6 @@ using NewLoyalty.Utils;
 using NewLoyalty.Proxy;
 using NewLoyalty.Models.Rest.Responses;
 using NewLoyalty.WebViewFE;
-using NewLoyalty.Helper.WebView;
 namespace NewLoyalty.Models.Eumetra
 {
     public class Eumetra

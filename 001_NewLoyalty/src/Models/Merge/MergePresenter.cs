@@ -1,5 +1,4 @@
 using NewLoyalty.Helper.Boot;
-using NewLoyalty.Helper.IntegrazioneFE;
 using NewLoyalty.Login;
 using NewLoyalty.Managers;
 using NewLoyalty.Registration;

@@ -2,13 +2,11 @@ using Newtonsoft.Json;
 using NewLoyalty.Utils;
 using NewLoyalty.ServiceError.Service;
 using NewLoyalty.Models.Rest;
-using NewLoyalty.Models.Parameters;
 using NewLoyalty.Login;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Managers;
 using NewLoyalty.Models.Fibra;
 using NewLoyalty.Helper;
-using NewLoyalty.Helper.IntegrazioneFE;
 
 namespace NewLoyalty.Models.Merge
 {

@@ -1,4 +1,3 @@
-using NewLoyalty.Models.Login.Request;
 using NewLoyalty.Models.REST.Commons;
 using Newtonsoft.Json;
 

@@ -1,4 +1,3 @@
-using NewLoyalty.Models.Login.Request;
 using NewLoyalty.Models.REST.Commons;
 using NewLoyalty.Models.REST.Responses;
 using NewLoyalty.Models.PushNotification;

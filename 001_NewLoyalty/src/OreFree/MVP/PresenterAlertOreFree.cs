@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Managers;
@@ -109,7 +109,7 @@ namespace NewLoyalty.OreFree.MVP
             };
 
             var model = await interactor.CommandResetSlot(request);
-            ConstantAnalytics.TracciaOreFree( model.isOkResult ? ConstantAnalytics.OreFree.TrackAction_OK_RipristinoFasciaBase : ConstantAnalytics.OreFree.TrackAction_KO_RipristinoFasciaBase
+            ConstantAnalytics.TracciaOreFree( model.isOkResult ? ConstantAnalytics.OreFree.TrackAction_OK_Ripristino : ConstantAnalytics.OreFree.TrackAction_KO_Ripristino
                  ,ConstantAnalytics.FasciaBaseOreFree);
 
             Iview.Loader(false);

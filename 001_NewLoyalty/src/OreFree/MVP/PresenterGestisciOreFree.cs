@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.OreFree.Interactor;
 using NewLoyalty.OreFree.MVP.Models;
 using System.Linq;

@@ -1,4 +1,4 @@
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Models.Alert;
 using NewLoyalty.OreFree.Interactor;
 using NewLoyalty.OreFree.MVP.Models;
@@ -124,7 +124,7 @@ namespace NewLoyalty.OreFree.MVP
         {
             this.dateNow = today;
             string descr = string.Empty;
-            var response = await this.interactor.DailyConsumption(this.card.pod, today);
+            var response = await this.interactor.DailyConsumption(this.card.pod, today, false);
             this.dailySlot = null;
             if (response != null && response.dailySlot != null)
             {
@@ -193,13 +193,13 @@ namespace NewLoyalty.OreFree.MVP
         {
             switch (typeDay)
             {
-                case TypeDay.Data:
+                case TypeDay.CalendarDay:
                     // Passes the day on screen to the calendar so it opens on that day.
                     DataFormatter.DateVisible = dateNow;
                     Iview.ShowCalendar();
                     return;
 
-                case TypeDay.PreviousDay:
+                case TypeDay.PreviewDay:
                 case TypeDay.NextDay:
                     break;
 
@@ -231,7 +231,7 @@ namespace NewLoyalty.OreFree.MVP
 
             switch (typeInfo)
             {
-                case TypeInfo.INFO_PLA_CLASSE_3_EXPORT:
+                case TypeInfo.INFO_CALENDARIO:
                     {
                         title = "Consumo giornaliero";
                         subTitle = "I consumi sono esposti a partire dalle 48 ore successive alla rilevazione. E’ possibile consultare il grafico con uno storico massimo di 6 mesi per ogni giorno in cui sono disponibili i dati di consumo. Per maggiori informazioni consulta le FAQ.";

@@ -12,12 +12,8 @@ namespace NewLoyalty.OreFree.Utilities
     /// return "-" when formatting throws, and shared static state carries the selected dates
     /// between screens.
     /// </summary>
-    public class DataFormatter
+    public static class DataFormatter
     {
-        public DataFormatter()
-        {
-
-        }
         /// <summary>
         /// Clears the three date slots to empty; LastDate, DateVisible and CalendardaySelected are
         /// left as they are.
@@ -248,7 +244,7 @@ namespace NewLoyalty.OreFree.Utilities
         /// culture-aware general conversion; never throws, and returns DateTime.MinValue when
         /// nothing matches (including null input).
         /// </summary>
-        public static DateTime TryParse(string data, string selectedFormat = "")
+        public static DateTime TryParse(this string data, string selectedFormat = "")
         {
             var dataTime = DateTime.MinValue;
 
@@ -300,13 +296,13 @@ namespace NewLoyalty.OreFree.Utilities
             return dataTime;
         }
 
-        public static DateTime GetFirstDayOfMonth(DateTime date)
+        public static DateTime GetFirstDayOfMonth(this DateTime date)
         {
             return new DateTime(date.Year, date.Month, 1);
 
         }
 
-        public static DateTime GetLastDayOfMonth(DateTime date)
+        public static DateTime GetLastDayOfMonth(this DateTime date)
         {
             return new DateTime(date.Year, date.Month, DateTime.DaysInMonth(date.Year, date.Month));
 

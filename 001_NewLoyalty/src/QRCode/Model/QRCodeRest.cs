@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Newtonsoft.Json;
 using NewLoyalty.Models.REST.Commons;
 using NewLoyalty.Models.REST.Responses;
@@ -55,5 +56,21 @@ namespace NewLoyalty.QRCode.Model
 		public string CodiceEsito { get; set; }
 		public string DescrizioneEsito { get; set; }
 		public string Controcontrattuale { get; set; }
+	}
+
+	/// <summary>
+	/// QR-code payment history: one entry per payment.
+	/// </summary>
+	public class ReponseArchivioQRcode : BaseResponse
+	{
+		public List<ArchivioQRcode> pagamenti { get; set; }
+	}
+
+	public class ArchivioQRcode
+	{
+		public string dataPagamento { get; set; }
+		public string numeroDocPagato { get; set; }
+		public string numeroCliente { get; set; }
+		public string importo { get; set; }
 	}
 }

@@ -4,7 +4,7 @@ using NewLoyalty.Login;
 using NewLoyalty.Managers;
 using NewLoyalty.Registration.Interface;
 using NewLoyalty.Registration.UniqueId;
-using NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
+using static NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
 using NewLoyalty.ServiceError.Model;
 using NewLoyalty.Utils;
 using System;
@@ -48,7 +48,7 @@ namespace NewLoyalty.Registration.RecoveryUSername_ModificaNumero
         public void SetNumber(string telephoneNumber)
         {
             this.telephoneNumber = telephoneNumber;
-            var errorValidation = ValidateNumber() ? ValidationField.ok : ValidationField.ko;
+            var errorValidation = ValidateNumber() ? ValidationField.success : ValidationField.error;
             if (string.IsNullOrEmpty(telephoneNumber))
             {
                 view.ErrorNumber(ValidationField.none);
@@ -111,7 +111,7 @@ namespace NewLoyalty.Registration.RecoveryUSername_ModificaNumero
                 Logger.Log(ex);
             }
 
-            if (existResult == Enumerators.ExistsResultEnum.NOT_EXIST)
+            if (existResult == Enumerators.ExistsResultEnum.NOTEXIST)
             {
                 // In cases 3 and 4 only the phone is missing, so the OTP is sent straight away.
                 // Other states collect the CF first.

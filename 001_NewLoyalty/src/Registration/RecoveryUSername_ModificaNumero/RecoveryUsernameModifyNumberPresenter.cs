@@ -45,7 +45,7 @@ namespace NewLoyalty.Registration.RecoveryUSername_ModificaNumero
 
             // An empty field shows no error even though the button stays disabled, so the user is
             // not flagged before typing.
-            ValidationField err = ValidateNumber() ? ValidationField.none : ValidationField.telephone;
+            ValidationField err = ValidateNumber() ? ValidationField.none : ValidationField.error;
             if (string.IsNullOrEmpty(telephoneNumber))
             {
                 view.ErrorNumber(ValidationField.none);
@@ -101,7 +101,7 @@ namespace NewLoyalty.Registration.RecoveryUSername_ModificaNumero
         }
 
         /// <summary>
-        /// INVALID means no account uses the number, so that is the path that proceeds to the
+        /// NOTEXIST means no account uses the number, so that is the path that proceeds to the
         /// one-time code.
         /// </summary>
         public void CheckCredentialResult(MatchResponse matchResponse)
@@ -117,7 +117,7 @@ namespace NewLoyalty.Registration.RecoveryUSername_ModificaNumero
             {
                 Logger.Log(ex);
             }
-            if (credential == ExistsResultEnum.INVALID)
+            if (credential == ExistsResultEnum.NOTEXIST)
             {
                 this.CallOtpRequest(matchResponse.data.token).ContinueWith((arg) => { });
             }

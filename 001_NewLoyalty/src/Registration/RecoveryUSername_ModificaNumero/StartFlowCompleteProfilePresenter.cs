@@ -1,7 +1,6 @@
 using System;
 using NewLoyalty.Helper;
 using NewLoyalty.Login;
-using NewLoyalty.ManageCard.Dettaglio.Utils;
 using NewLoyalty.Managers;
 using NewLoyalty.Models;
 using NewLoyalty.Models.Alert;

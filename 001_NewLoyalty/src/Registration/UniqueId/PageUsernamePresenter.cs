@@ -11,10 +11,7 @@ using NewLoyalty.Helper.Boot;
 using NewLoyalty.Login;
 using NewLoyalty.Managers;
 using NewLoyalty.Models.Alert;
-using NewLoyalty.Models.AppConfig;
-using NewLoyalty.Models.Response.TYP;
-using NewLoyalty.Models.UI;
-using NewLoyalty.Models.User;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.ServiceError.Model;
 using NewLoyalty.Utils;
 using NewLoyalty.Utils.Core;
@@ -271,7 +268,7 @@ namespace NewLoyalty.Registration.UniqueId
 			public void SetUsername(string username)
 			{
 				this.username = username;
-				var validationField = ValidateUsername() ? ValidationField.valid : ValidationField.invalid;
+				var validationField = ValidateUsername() ? ValidationField.success : ValidationField.error;
 				// An empty field shows the neutral state instead of an error while the user has
 				// not typed yet.
 				if (string.IsNullOrEmpty(username))

@@ -127,7 +127,7 @@ namespace NewLoyalty.Registration.UniqueId
 		public void SetUsername(string contact)
 		{
 			this.contact = contact;
-			ValidationField validationField = (!this.ValidateUsername()) ? ValidationField.invalid : ValidationField.valid;
+			ValidationField validationField = (!this.ValidateUsername()) ? ValidationField.error : ValidationField.success;
 
 			if (string.IsNullOrEmpty(contact))
 			{

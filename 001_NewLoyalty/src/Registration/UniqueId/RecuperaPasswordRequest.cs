@@ -1,8 +1,5 @@
-using Extensions;
 using Newtonsoft.Json;
 using NewLoyalty.Models.REST.Commons;
-using NewLoyalty.Models.UI;
-using NewLoyalty.Interfaces.Repositories;
 
 namespace NewLoyalty.Registration.UniqueId
 {

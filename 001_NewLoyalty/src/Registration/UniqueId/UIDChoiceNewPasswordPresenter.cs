@@ -163,7 +163,7 @@ namespace NewLoyalty.Registration.UniqueId
 		{
 			this.iUIDChoiceNewPassword.Loader(true);
 
-			string res = await this.interactorRecoveryPassword.OtpRequest(Contact, IsPhoneUsername ? InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.SMS : InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.MAIL, InteractorRecoveryAndCompleteProfile.PROCESS_TYPE.RESET_PASSWORD, token);
+			string res = await this.interactorRecoveryPassword.OtpRequest(Contact, IsPhoneUsername ? InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.PHONE : InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.EMAIL, InteractorRecoveryAndCompleteProfile.PROCESS_TYPE.RESET_PASSWORD, token);
 
 			this.iUIDChoiceNewPassword.Loader(false);
 			if (Constants.TYPE_SERVICE_POINTER == BasePointerService.Mock)

@@ -46,7 +46,7 @@ namespace NewLoyalty.Registration.UniqueId
         public static async Task<Enumerators.ExistsResultEnum> ExistsAccountEvvanix(IBaseView view,string username=null,string personalId=null)
         {
             view.Loader(true);
-            Login.InteractorAccount interactorAccount = new Login.InteractorAccount();
+            Registration.InteractorAccount interactorAccount = new Registration.InteractorAccount();
             var response = await interactorAccount.Match(personalId, username, String.Empty,"1");
             view.Loader(false);
             var existResult = Enumerators.ExistsResultEnum.ERROR;

@@ -1,7 +1,7 @@
 using NewLoyalty.Interface;
 using System;
 using System.Collections.Generic;
-using NewLoyalty.Hash;
+using NewLoyalty.Helper;
 using NewLoyalty.Managers;
 using NewLoyalty.Models;
 using NewLoyalty.Models.Alert;

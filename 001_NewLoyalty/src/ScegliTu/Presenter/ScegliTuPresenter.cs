@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NewLoyalty.Hash;
 using NewLoyalty.Helper;
 using NewLoyalty.Managers;
 using NewLoyalty.Models;

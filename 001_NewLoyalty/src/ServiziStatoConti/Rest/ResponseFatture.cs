@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using NewLoyalty.Models.REST.Responses;
-using NewLoyalty.Statics;
 
 namespace NewLoyalty.ServiziStatoConti.Rest
 {

@@ -1,4 +1,3 @@
-using NewLoyalty.Connectivity;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Interface;
 using NewLoyalty.Managers;
@@ -6,8 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Newtonsoft.Json;
-using NewLoyalty.Models.AppConfig;
-using NewLoyalty.Threading;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.OreFree.Utilities;
 
 namespace NewLoyalty.Subscription.Disservice

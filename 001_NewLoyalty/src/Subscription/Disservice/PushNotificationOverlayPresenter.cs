@@ -1,4 +1,4 @@
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Managers;
 

@@ -2,7 +2,7 @@ using NewLoyalty.Helper;
 using NewLoyalty.Managers;
 using NewLoyalty.OreFree.Utilities;
 using NewLoyalty.Subscription.Rest;
-using NewLoyalty.Subscription.Rest.ResponseTopEbox;
+using static NewLoyalty.Subscription.Rest.ResponseTopEbox;
 using NewLoyalty.Utils;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using NewLoyalty.Forniture.Utility;
-using NewLoyalty.Forniture.Widgets.Helper;
 using NewLoyalty.Models.REST.Responses;
 
 namespace NewLoyalty.Subscription.Rest

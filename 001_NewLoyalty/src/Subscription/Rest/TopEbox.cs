@@ -3,13 +3,8 @@ using NewLoyalty.Rest;
 using NewLoyalty.OreFree;
 using NewLoyalty.OreFree.Utilities;
 using NewLoyalty.Models;
-using NewLoyalty.Log;
-using NewLoyalty.Connectivity;
-using NewLoyalty.Exceptions;
-using NewLoyalty.FileHandler;
 using System.Net.Http;
 using NewLoyalty.Managers;
-using NewLoyalty.Security;
 
 namespace NewLoyalty.Subscription.Rest
 {

@@ -1,4 +1,4 @@
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using System;
 using System.Linq;
 using NewLoyalty.Helper;
@@ -56,7 +56,7 @@ namespace NewLoyalty.Supporto.Faq
 			{
 				faqReturn.resetService = false;
 				// Only the account id is URL-encoded; the token and device name go in raw.
-				string accountId = WebUtility.UrlEncode(SessionManager.Instance.AccountIdSolrivex);
+				string accountId = WebUtility.UrlEncode(SessionManager.Instance.AccountIdJakala);
 				string deviceName = this.device.GetDeviceName();
 				// resetService is true only when the account id placeholder is also present.
 				if (first.description.Contains(FAQConstants.TAG_ACCOUNT_ID))

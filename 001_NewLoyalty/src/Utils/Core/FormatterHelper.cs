@@ -3,7 +3,6 @@ using System.Globalization;
 using Newtonsoft.Json;
 using NewLoyalty.Managers;
 using NewLoyalty.Models;
-using NewLoyalty.Models.Responses;
 using NewLoyalty.OreFree.Utilities;
 using NewLoyalty.Models.Sia;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ModernHttpClient;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Managers;
 
 namespace NewLoyalty.Utils.Pinning

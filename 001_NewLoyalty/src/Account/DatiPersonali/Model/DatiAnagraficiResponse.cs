@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using NewLoyalty.Utils;
 using NewLoyalty.Bollette.Model;
-using NewLoyalty.FAQ.Model;
-using NewLoyalty.Preferiti.Reperibilita;
 
 namespace NewLoyalty.Account.DatiPersonali.Model
 {

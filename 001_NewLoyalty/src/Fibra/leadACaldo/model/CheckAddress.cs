@@ -1,6 +1,4 @@
-using NewLoyalty.StructFe;
 using System.Collections.Generic;
-using NewLoyalty.Forniture.Model.InternetFisso;
 namespace NewLoyalty.Fibra.leadACaldo.model
 {
     /// <summary>

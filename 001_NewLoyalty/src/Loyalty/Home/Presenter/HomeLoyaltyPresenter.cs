@@ -1,11 +1,9 @@
-using EvvanixEnergia;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using Newtonsoft.Json;
 using NewLoyalty.Managers.Dispositive;
-using NewLoyalty.Launcher;
 using NewLoyalty.Utils;
 using NewLoyalty.WebViewFE;
 using NewLoyalty.Helper.Boot;
@@ -14,7 +12,7 @@ using NewLoyalty.Loyalty.Home.Model;
 using NewLoyalty.Helper;
 using NewLoyalty.Home.Presenter;
 using NewLoyalty.Home.Enums;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.ServiceError.Model;
 using NewLoyalty.Rest;
 

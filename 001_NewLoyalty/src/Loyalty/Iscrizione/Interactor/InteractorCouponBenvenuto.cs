@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using EvvanixEnergia;
 using NewLoyalty.Enumerators;
 using NewLoyalty.Home.Rest;
 using NewLoyalty.Models.REST.Responses;
@@ -9,7 +8,6 @@ using NewLoyalty.Loyalty.Iscrizione.Presenter;
 using NewLoyalty.Account.Model;
 using NewLoyalty.Managers;
 using NewLoyalty.Models.Rest;
-using NewLoyalty.Account.Interactor;
 using NewLoyalty.Helper.Boot;
 
 namespace NewLoyalty.Loyalty.Iscrizione.Interactor

@@ -2,6 +2,12 @@ using NewLoyalty.Utils.Core;
 
 namespace NewLoyalty.Loyalty.Iscrizione.Interface
 {
+    /// <summary>
+    /// Base of the enrollment views; the presenter casts it to the step it drives.
+    /// </summary>
+    public interface IIscrizioneLoyalty
+    {
+    }
 
     /// <summary>
     /// Both enrollment steps build on IIscrizioneLoyalty; step 2 adds IBaseView itself.

@@ -1,4 +1,3 @@
-using NewLoyalty.Loyalty.Home.Utility;
 using NewLoyalty.Utils;
 using System;
 using System.Text;
@@ -6,16 +5,15 @@ using System.Threading.Tasks;
 using NewLoyalty.Loyalty.Iscrizione.Interface;
 using NewLoyalty.Presenter;
 using NewLoyalty.Loyalty.Iscrizione.Interactor;
-using NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
+using static NewLoyalty.Registration.UniqueId.PageUsernamePresenter;
 using NewLoyalty.Login;
 using NewLoyalty.Managers.Dispositive;
-using NewLoyalty.Models.REST.Requests;
 using NewLoyalty.Helper.Dispositive;
 using NewLoyalty.Interface;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Helper;
 using NewLoyalty.Models.Rest;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Account.Model;
 
 namespace NewLoyalty.Loyalty.Iscrizione.Presenter
@@ -160,7 +158,7 @@ namespace NewLoyalty.Loyalty.Iscrizione.Presenter
 
             bool usernameIsValid = ValidateUsername();
 
-            ValidationField validationType = (usernameIsValid) ? ValidationField.none : ValidationField.emailField;
+            ValidationField validationType = (usernameIsValid) ? ValidationField.none : ValidationField.error;
 
             (iview as IIscrizioneLoyaltyStep2)?.EnableButtonEntra(usernameIsValid && flagCheck);
 

@@ -4,7 +4,6 @@ using NewLoyalty.Helper.Boot;
 using NewLoyalty.Interface;
 using NewLoyalty.Managers;
 using NewLoyalty.Utils.Core;
-using NewLoyalty.Utils.Device;
 using Newtonsoft.Json;
 
 namespace NewLoyalty.Models.REST.Commons
