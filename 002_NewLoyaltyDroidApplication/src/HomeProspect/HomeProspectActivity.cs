@@ -19,7 +19,7 @@ using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Filler;
 using NewLoyalty.Droid.Application.HomeProspect.Ui;
 using NewLoyalty.Droid.Application.Utility;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.HomeProspect.Presenter;
 using NewLoyalty.HomeProspect.Interface;
 

@@ -9,7 +9,7 @@ using NewLoyalty.Droid.Application.Login;
 using NewLoyalty.Droid.Application.Snodo;
 using NewLoyalty.Droid.Application.UID.RecuperaUsername;
 using NewLoyalty.Helper;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.ServiceError.Model;
 using NewLoyalty.Utils;
 using Uri = Android.Net.Uri;

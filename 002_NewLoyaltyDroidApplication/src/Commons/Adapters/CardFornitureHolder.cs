@@ -14,7 +14,7 @@ using NewLoyalty.Droid.Application.Commons.Adapters.CardFornitureHolders;
 using NewLoyalty.Droid.Application.DettaglioFornitura.Ui;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Forniture.Model;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Forniture.Service;
 using NewLoyalty.Utils;
 using NewLoyalty.Utils.Core;

@@ -21,7 +21,7 @@ using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.DettaglioFornitura.Ui;
 using NewLoyalty.Droid.Application.Supporto.Fragments;
 using NewLoyalty.Droid.Application.Utility;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Home.Enums;
 using NewLoyalty.Managers;
 using NewLoyalty.Models;

@@ -17,7 +17,7 @@ using NewLoyalty.Droid.Application.DettaglioBollettaRata;
 using NewLoyalty.Droid.Application.DettaglioFornitura.Activity;
 using NewLoyalty.Droid.Application.DettaglioFornitura.Ui;
 using NewLoyalty.Droid.Application.Home;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.FornitureDetail;
 using NewLoyalty.FornitureDetail.Interface;
 using NewLoyalty.FornitureDetail.Presenter;

@@ -1,4 +1,4 @@
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Models.Alert;
 using NewLoyalty.OreFree.MVP;
 using NewLoyalty.OreFree.MVP.Models;

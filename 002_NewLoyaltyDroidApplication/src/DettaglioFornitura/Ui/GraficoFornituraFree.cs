@@ -3,7 +3,7 @@ using Android.Graphics.Drawables;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.OreFree.MVP.Models;
 using System.Collections.Generic;
 using Android.Graphics;

@@ -5,7 +5,7 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using NewLoyalty.Droid.Application.Core.Ui;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.OreFree.MVP;
 using NewLoyalty.OreFree.Utilities;
 using Plugin.CurrentActivity;

@@ -4,7 +4,7 @@ using Android.Views;
 using Android.Widget;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Utility;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using NewLoyalty.Helper;
 using NewLoyalty.OreFree.MVP;
 

@@ -3,7 +3,7 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using NewLoyalty.Droid.Application.Utility;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 
 namespace NewLoyalty.Droid.Application.Fibra.Adapters
 {

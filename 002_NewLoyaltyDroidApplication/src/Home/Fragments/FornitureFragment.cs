@@ -22,7 +22,7 @@ using NewLoyalty.Forniture.Interface;
 using NewLoyalty.Forniture.Presenter;
 using NewLoyalty.Utils.Core;
 using NewLoyalty.Home.Model;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.OreFree.MVP;
 using NewLoyalty.Utils;
 using NewLoyalty.WebViewFE;

@@ -2,7 +2,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 
-using NewLoyalty.Dispositive.Autolettura.AutoletturaInserisciUtente;
+using static NewLoyalty.Dispositive.Autolettura.AutoletturaInserisciUtente;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Droid.Application.Utility.Dispositive;

@@ -6,8 +6,8 @@ using Android.Widget;
 
 using AndroidX.RecyclerView.Widget;
 
-using NewLoyalty.Dispositive.Autolettura.AutoletturaContoTerzi;
-using NewLoyalty.Dispositive.Autolettura.RetrieveListResponse;
+using static NewLoyalty.Dispositive.Autolettura.AutoletturaContoTerzi;
+using static NewLoyalty.Dispositive.Autolettura.RetrieveListResponse;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Novita.Adapters;
 using NewLoyalty.Droid.Application.Utility;

@@ -9,7 +9,7 @@ using NewLoyalty.Droid.Application.Novita.Adapters;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Models.PushNotification;
 using NewLoyalty.Novita;
-using NewLoyalty.Novita.MessaggiNovita;
+using static NewLoyalty.Novita.MessaggiNovita;
 using NewLoyalty.Utils;
 
 using System.Collections.Generic;

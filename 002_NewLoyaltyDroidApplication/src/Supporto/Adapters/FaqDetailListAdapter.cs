@@ -5,7 +5,7 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Droid.Resources.Layout;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 
 namespace NewLoyalty.Droid.Application.Supporto.Adapters
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Android.Views;
 using NewLoyalty.Droid.Resources.Layout;
 using Android.Widget;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Managers;
 using Newtonsoft.Json;

@@ -5,7 +5,7 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Supporto.Adapters;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using Newtonsoft.Json;
 
 namespace NewLoyalty.Droid.Application.Supporto.Fragments

@@ -6,7 +6,7 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Supporto.Adapters;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Supporto;
 using NewLoyalty.Supporto.Faq;
 using AndroidX.Fragment.App;

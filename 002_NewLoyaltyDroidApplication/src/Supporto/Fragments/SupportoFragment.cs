@@ -13,7 +13,7 @@ using NewLoyalty.Supporto;
 using AndroidX.Fragment.App;
 using NewLoyalty.Droid.Resources.Animation;
 using NewLoyalty.Interface;
-using NewLoyalty.Models.AppConfig;
+using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Models.Alert;
 using Android.Graphics;
 using NewLoyalty.Droid.Application.Core.Ui;

@@ -2,7 +2,7 @@ using Android.Views;
 using AndroidX.RecyclerView.Widget;
 using Android.Content;
 using Android.Runtime;
-using NewLoyalty.Forniture.Model.CardResponse;
+using static NewLoyalty.Forniture.Model.CardResponse;
 using Android.Widget;
 using NewLoyalty.Forniture.Service;
 using AndroidX.CardView.Widget;

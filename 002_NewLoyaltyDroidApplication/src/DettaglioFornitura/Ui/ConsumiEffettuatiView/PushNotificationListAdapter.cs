@@ -33,7 +33,7 @@ using Object = Java.Lang.Object;
 using AndroidX.AppCompat.Widget;
 using Google.Android.Material.Switch;
 
-namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui.ConsumiEffettuatiView
+namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
 {
     /// <summary>
     /// Renders a mixed list of inbox rows (loading, placeholder, archive entry, header,

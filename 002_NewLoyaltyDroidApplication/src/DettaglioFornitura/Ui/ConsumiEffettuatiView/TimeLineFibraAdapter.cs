@@ -7,7 +7,7 @@ using Android.Content;
 using NewLoyalty.FornitureDetail;
 using NewLoyalty.Droid.Application.Utility;
 
-namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui.ConsumiEffettuatiView
+namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
 {
     /// <summary>
     /// Draws a vertical timeline for the fibre activation steps; the first and last steps drop the

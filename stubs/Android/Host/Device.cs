@@ -1,0 +1,429 @@
+// Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
+// screen, tap ID, type ID TEXT, row LISTID N, back, wait MS, quit on the UI thread of the Mono.Android stand-in.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Xml;
+using Android.App;
+using Android.Content;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using AndroidX.ViewPager.Widget;
+
+namespace Android.Host
+{
+    /// <summary>The device. Its state is the process's (static): run one device at a time; Start resets it.</summary>
+    public sealed class Device
+    {
+        private const string AndroidNs = DeviceRuntime.AndroidNs;
+        private readonly Assembly app;
+        private bool started;
+
+        public Device() : this(Assembly.Load("NewLoyalty.Droid")) { }
+        public Device(Assembly app) { this.app = app; }
+
+        /// <summary>How long a command may keep the UI thread busy before the next one is read.</summary>
+        public int IdleTimeoutMillis { get; set; } = 10000;
+
+        /// <summary>The exception that ended the app, if any.</summary>
+        public Exception Crash => DeviceRuntime.Crash;
+
+        /// <summary>Reads commands line by line, echoing each as "> LINE" before its output; 1 when the app crashed.</summary>
+        public int Run(TextReader input, TextWriter output)
+        {
+            AppDomain.CurrentDomain.UnhandledException += (s, e) =>
+            {
+                DeviceRuntime.ReportCrash((Exception)e.ExceptionObject);
+                output.Write(CrashReport());
+                output.Flush();
+            };
+            output.Write(Start());
+            output.Flush();
+            string line;
+            while (Crash == null && !NotResponding && (line = input.ReadLine()) != null)
+            {
+                if (line.Trim() == "")
+                    continue;
+                output.WriteLine("> " + line);
+                if (line.Trim() == "quit")
+                    break;
+                output.Write(Execute(line));
+                output.Flush();
+            }
+            if (NotResponding && Crash == null)
+            {
+                output.WriteLine("ANR in " + DeviceRuntime.PackageName + ": the UI thread did not respond for " + IdleTimeoutMillis + " ms");
+                return 1;
+            }
+            if (Crash == null)
+                return 0;
+            output.Write(CrashReport());
+            output.Flush();
+            return 1;
+        }
+
+        /// <summary>Creates the application from the manifest, calls OnCreate and starts the launcher activity.</summary>
+        public string Start()
+        {
+            if (started)
+                return "";
+            started = true;
+            DeviceRuntime.Reset();
+            DeviceRuntime.RegisterApp(app);
+            var manifest = DeviceRuntime.LoadXml("AndroidManifest.xml");
+            var root = manifest?.DocumentElement;
+            DeviceRuntime.PackageName = root?.GetAttribute("package") is string p && p != "" ? p : app.GetName().Name.ToLowerInvariant();
+            DeviceRuntime.VersionName = root?.GetAttribute("versionName", AndroidNs) is string v && v != "" ? v : "1.0";
+            DeviceRuntime.VersionCode = int.TryParse(root?.GetAttribute("versionCode", AndroidNs), out var code) ? code : 1;
+            var application = manifest?.GetElementsByTagName("application").OfType<XmlElement>().FirstOrDefault();
+            var appType = FindType(application?.GetAttribute("name", AndroidNs))
+                ?? app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ApplicationAttribute>() != null) ?? typeof(Application);
+            var launcher = FindType(manifest?.GetElementsByTagName("activity").OfType<XmlElement>()
+                    .FirstOrDefault(a => a.GetElementsByTagName("category").OfType<XmlElement>().Any(c => c.GetAttribute("name", AndroidNs) == Intent.CategoryLauncher))
+                    ?.GetAttribute("name", AndroidNs))
+                ?? app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            if (launcher == null)
+                return "error: the app has no MAIN/LAUNCHER activity\n";
+            Invoke(() =>
+            {
+                var ctor = appType.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(IntPtr), typeof(JniHandleOwnership) }, null);
+                var instance = (Application)(ctor != null ? ctor.Invoke(new object[] { IntPtr.Zero, JniHandleOwnership.DoNotTransfer }) : Activator.CreateInstance(appType));
+                DeviceRuntime.Application = instance;
+                instance.OnCreate();
+                var intent = new Intent(instance, launcher).SetAction(Intent.ActionMain).AddCategory(Intent.CategoryLauncher).AddFlags(ActivityFlags.NewTask);
+                instance.StartActivity(intent);
+            });
+            return WaitIdle();
+        }
+
+        private Type FindType(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+                return null;
+            if (name.StartsWith("."))
+                name = DeviceRuntime.PackageName + name;
+            return app.GetTypes().FirstOrDefault(t => string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>Carries out one command line and returns its output.</summary>
+        public string Execute(string line)
+        {
+            Start();
+            var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            var result = "";
+            if (NotResponding)
+                return "error: the app is not responding\n";
+            switch (parts[0])
+            {
+                case "screen":
+                    Invoke(() => result = Screen());
+                    return result;
+                case "wait":
+                    if (parts.Length < 2 || !int.TryParse(parts[1], out var millis))
+                        return "error: wait MS\n";
+                    Thread.Sleep(millis);
+                    return WaitIdle();
+                case "tap" when parts.Length >= 2:
+                    Invoke(() => result = Tap(line.Trim().Substring(4).Trim()));
+                    break;
+                case "type" when parts.Length >= 2:
+                    Invoke(() => result = Type(parts[1], parts.Length > 2 ? parts[2] : ""));
+                    break;
+                case "row" when parts.Length == 3 && int.TryParse(parts[2], out var n):
+                    Invoke(() => result = Row(parts[1], n));
+                    break;
+                case "back":
+                    Invoke(() => result = Back());
+                    break;
+                default:
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, back, wait MS, quit)\n";
+            }
+            return result + WaitIdle();
+        }
+
+        /// <summary>Set when the UI thread stopped responding (an ANR): the device then takes no more commands.</summary>
+        public bool NotResponding { get; private set; }
+
+        private void Invoke(Action action)
+        {
+            if (!NotResponding && !DeviceRuntime.Invoke(action, IdleTimeoutMillis))
+                NotResponding = true;
+        }
+
+        private string WaitIdle() => DeviceRuntime.WaitIdle(IdleTimeoutMillis) || Crash != null ? "" : "(the app is still busy)\n";
+
+        public string CrashReport()
+        {
+            var e = Crash;
+            if (e == null)
+                return "";
+            var text = new StringBuilder("FATAL EXCEPTION: main\nProcess: " + DeviceRuntime.PackageName + "\n");
+            for (var level = 0; e != null && level < 3; level++, e = e.InnerException ?? (e as InflateException)?.Inner)
+            {
+                text.Append(level == 0 ? "" : "Caused by: ").Append(e.GetType().FullName + ": " + e.Message + "\n");
+                foreach (var frame in (e.StackTrace ?? "").Split('\n').Where(f => f.Trim() != "").Take(6))
+                    text.Append("\t" + frame.Trim() + "\n");
+            }
+            return text.ToString();
+        }
+
+        #region commands
+
+        private static Activity Current => DeviceRuntime.CurrentActivity;
+        private static Dialog TopDialog => DeviceRuntime.Dialogs.LastOrDefault();
+
+        private static View Root(Activity activity) => activity?.Window.DecorView;
+
+        /// <summary>The first shown view with that id name (in the top dialog, else the activity).</summary>
+        private static View Find(string idName, out string error)
+        {
+            error = null;
+            var id = DeviceRuntime.FindResourceId("id", idName);
+            if (id == 0)
+            {
+                error = "error: the app has no id '" + idName + "'\n";
+                return null;
+            }
+            var root = TopDialog != null ? TopDialog.ContentView : Root(Current);
+            var views = All(root).Where(v => v.Id == id).ToList();
+            var view = views.FirstOrDefault(v => v.IsShown);
+            if (view == null)
+                error = views.Count > 0 ? "error: '" + idName + "' is not visible\n"
+                    : TopDialog != null && All(Root(Current)).Any(v => v.Id == id) ? "error: '" + idName + "' is behind the dialog\n"
+                    : "error: no view '" + idName + "' on the screen\n";
+            return view;
+        }
+
+        private static IEnumerable<View> All(View view)
+        {
+            if (view == null)
+                yield break;
+            yield return view;
+            if (view is ViewGroup group)
+                for (var i = 0; i < group.ChildCount; i++)
+                    foreach (var child in All(group.GetChildAt(i)))
+                        yield return child;
+        }
+
+        private string Tap(string target)
+        {
+            var dialog = TopDialog;
+            if (dialog != null && dialog.TapButton(target))
+                return "";
+            var menu = Current?.OptionsMenu;
+            var menuId = DeviceRuntime.FindResourceId("id", target);
+            var item = dialog == null && menuId != 0 ? menu?.FindItem(menuId) : null;
+            if (item != null && item.IsVisible)
+            {
+                if (!item.IsEnabled)
+                    return "error: menu item '" + target + "' is disabled\n";
+                Current.SelectMenuItem(item);
+                return "";
+            }
+            var view = Find(target, out var error);
+            if (view == null)
+                return error;
+            if (!view.Enabled)
+                return "error: '" + target + "' is disabled\n";
+            if (view is EditText)
+                view.RequestFocus();
+            view.PerformClick();
+            return "";
+        }
+
+        private string Type(string idName, string text)
+        {
+            var view = Find(idName, out var error);
+            if (view == null)
+                return error;
+            if (!(view is EditText edit))
+                return "error: '" + idName + "' is a " + view.GetType().Name + ", not an edit field\n";
+            if (!edit.Enabled)
+                return "error: '" + idName + "' is disabled\n";
+            edit.RequestFocus();
+            edit.Text = text;
+            edit.SetSelection(edit.Text.Length);
+            return "";
+        }
+
+        private string Row(string idName, int n)
+        {
+            var view = Find(idName, out var error);
+            if (view == null)
+                return error;
+            var count = Rows(view)?.Count;
+            if (count == null)
+                return "error: '" + idName + "' is not a list\n";
+            if (n < 0 || n >= count)
+                return "error: '" + idName + "' has " + count + " rows\n";
+            switch (view)
+            {
+                case AutoCompleteTextView complete:
+                    complete.TapRow(n);
+                    return "";
+                case AdapterView list:
+                    list.TapRow(n);
+                    return "";
+                case ViewPager pager:
+                    pager.SetCurrentItem(n, false);
+                    return Click(pager.PageView(n), idName, n, false);
+                default:
+                    return Click(((RecyclerView)view).GetChildAt(n), idName, n, true);
+            }
+        }
+
+        /// <summary>Clicks the row, or the first shown, enabled view in it that has a click handler.</summary>
+        private static string Click(View row, string idName, int n, bool required)
+        {
+            var target = All(row).FirstOrDefault(v => v.HasClickHandler && v.IsShown && v.Enabled);
+            if (target != null)
+                target.PerformClick();
+            return target == null && required ? "error: row " + n + " of '" + idName + "' has nothing to tap\n" : "";
+        }
+
+        private string Back()
+        {
+            var dialog = TopDialog;
+            if (dialog != null)
+            {
+                if (dialog.Cancelable)
+                    dialog.Cancel();
+                return "";
+            }
+            if (Current == null)
+                return "error: no activity\n";
+            Current.OnBackPressed();
+            return "";
+        }
+
+        #endregion
+
+        #region screen
+
+        /// <summary>The rows of a list view (its texts per row), or null when the view is not a list.</summary>
+        private static List<string> Rows(View view)
+        {
+            switch (view)
+            {
+                case RecyclerView recycler:
+                    return Enumerable.Range(0, recycler.ChildCount).Select(i => Texts(recycler.GetChildAt(i))).ToList();
+                case AdapterView list:
+                    return Enumerable.Range(0, list.ChildCount).Select(i => Texts(list.GetChildAt(i))).ToList();
+                case AutoCompleteTextView complete:
+                    var adapter = complete.Adapter;
+                    return complete.PopupShowing && adapter != null
+                        ? Enumerable.Range(0, adapter.Count).Select(i => Texts(adapter.GetView(i, null, null))).ToList() : new List<string>();
+                case ViewPager pager:
+                    return Enumerable.Range(0, pager.Items.Count).Select(i => Texts(pager.PageView(i))).ToList();
+                default:
+                    return null;
+            }
+        }
+
+        private static string Texts(View row)
+            => string.Join(" | ", All(row).Where(v => v.IsShown || v == row).Select(v => v is CompoundButton c ? (c.Checked ? "[x] " : "[ ] ") + c.Text : (v as TextView)?.Text)
+                .Where(t => !string.IsNullOrWhiteSpace(t)).Select(Quote));
+
+        private static string Quote(string text) => "\"" + string.Join(" ", (text ?? "").Split((char[])null, StringSplitOptions.RemoveEmptyEntries)) + "\"";
+
+        private string Screen()
+        {
+            var text = new StringBuilder();
+            var activity = Current;
+            text.Append("activity: " + (activity?.GetType().Name ?? "(none)") + "\n");
+            if (activity != null)
+                Describe(Root(activity), 1, text);
+            foreach (var item in Enumerable.Range(0, activity?.OptionsMenu?.Size() ?? 0).Select(i => activity.OptionsMenu.GetItem(i)).Where(i => i.IsVisible))
+                text.Append("menu: " + DeviceRuntime.ResourceName(item.ItemId) + " " + Quote(item.ToString()) + (item.IsEnabled ? "" : " disabled") + "\n");
+            foreach (var dialog in DeviceRuntime.Dialogs)
+            {
+                text.Append("dialog:" + (dialog.ScreenTitle != null ? " " + Quote(dialog.ScreenTitle) : "") + (dialog.ScreenMessage != null ? " " + Quote(dialog.ScreenMessage) : "")
+                    + string.Concat(dialog.ScreenButtons.Select(b => " [" + b + "]")) + "\n");
+                Describe(dialog.ContentView, 1, text);
+            }
+            var now = DateTime.UtcNow;
+            foreach (var e in DeviceRuntime.Events.Where(e => !e.Shown || e.Until > now))
+            {
+                text.Append(e.Kind + ": " + Quote(e.Text) + "\n");
+                e.Shown = true;
+            }
+            DeviceRuntime.Events.RemoveAll(e => e.Shown && e.Until <= now);
+            return text.ToString();
+        }
+
+        private static void Describe(View view, int depth, StringBuilder text)
+        {
+            if (view == null || view.Visibility != ViewStates.Visible)
+                return;
+            var rows = Rows(view);
+            var line = Line(view, rows);
+            if (line != null)
+            {
+                text.Append(new string(' ', depth * 2) + line + "\n");
+                depth++;
+            }
+            if (rows != null && !(view is ViewPager))
+            {
+                for (var i = 0; i < rows.Count; i++)
+                    text.Append(new string(' ', depth * 2) + "row " + i + ": " + rows[i] + "\n");
+                return;
+            }
+            if (view is ViewPager pager)
+            {
+                Describe(pager.PageView(pager.CurrentItem), depth, text);
+                return;
+            }
+            if (view is ViewGroup group)
+                for (var i = 0; i < group.ChildCount; i++)
+                    Describe(group.GetChildAt(i), depth, text);
+        }
+
+        /// <summary>"id: Type "text" state", or null for a view with neither id nor anything to show.</summary>
+        private static string Line(View view, List<string> rows)
+        {
+            var id = view.Id == -1 || view.Id == Android.Resource.Id.Content ? null : DeviceRuntime.ResourceName(view.Id);
+            var parts = new List<string>();
+            switch (view)
+            {
+                case TextView tv:
+                    if (tv.Text != "" || tv is EditText) parts.Add(Quote(tv.Text));
+                    if (tv.Text == "" && !string.IsNullOrEmpty(tv.Hint)) parts.Add("hint=" + Quote(tv.Hint));
+                    if (!string.IsNullOrEmpty(tv.Error)) parts.Add("error=" + Quote(tv.Error));
+                    if (tv is CompoundButton cb) parts.Add(cb.Checked ? "checked" : "unchecked");
+                    break;
+                case Google.Android.Material.TextField.TextInputLayout til:
+                    if (!string.IsNullOrEmpty(til.Hint)) parts.Add("hint=" + Quote(til.Hint));
+                    if (!string.IsNullOrEmpty(til.Error)) parts.Add("error=" + Quote(til.Error));
+                    break;
+                case Google.Android.Material.AppBar.CollapsingToolbarLayout ctl when !string.IsNullOrEmpty(ctl.Title):
+                    parts.Add(Quote(ctl.Title));
+                    break;
+                case AndroidX.AppCompat.Widget.Toolbar toolbar when !string.IsNullOrEmpty(toolbar.Title):
+                    parts.Add(Quote(toolbar.Title));
+                    break;
+                case ViewPager pager:
+                    parts.Add("page " + pager.CurrentItem + " of " + rows.Count);
+                    break;
+                case Spinner spinner when spinner.SelectedItemPosition >= 0:
+                    parts.Add("selected=" + spinner.SelectedItemPosition);
+                    break;
+                case ProgressBar bar when !bar.Indeterminate && bar.Progress > 0:
+                    parts.Add("progress=" + bar.Progress + "/" + bar.Max);
+                    break;
+            }
+            if (rows != null && !(view is ViewPager) && (rows.Count > 0 || !(view is AutoCompleteTextView))) parts.Add(rows.Count + " rows");
+            if (!view.Enabled) parts.Add("disabled");
+            if (id == null && parts.Count == 0)
+                return null;
+            return (id ?? "-") + ": " + view.GetType().Name + (parts.Count > 0 ? " " + string.Join(" ", parts) : "");
+        }
+
+        #endregion
+    }
+}
