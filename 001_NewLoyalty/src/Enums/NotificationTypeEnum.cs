@@ -1,9 +1,8 @@
 namespace NewLoyalty.Enums
 {
 	/// <summary>
-	/// Members are numbered implicitly from 0, so GESTIONALE_AUTOLETTURA is the default and NONE
-	/// takes the highest value; add new types before NONE only if nothing depends on the stored
-	/// numbers.
+	/// Members are numbered implicitly from 0, so GESTIONALE_AUTOLETTURA is the default; the types
+	/// after NONE were added there so that the stored numbers of the others stay the same.
 	/// </summary>
 	public enum NotificationTypeEnum
 	{
@@ -26,6 +25,7 @@ namespace NewLoyalty.Enums
         SUBSCRIPTION,
         FAQ,
         WEB_VIEW,
-        NONE
+        NONE,
+        OFFERTA_PERSONALIZZATA, JOKER, JOKER_DARK, FIBRA, FIBRA_DARK, SERVIZI, CASHBACK, OFFERTE, OFFERTE_DARK, ASSISTENZA
 	}
 }

@@ -259,7 +259,8 @@ namespace NewLoyalty.FornitureDetail
         public enum FornitureType
         {
             LUCE,
-            GAS
+            GAS,
+            Rvc
         }
 
         public SectionGrafico.GraphType tipo { set; get; }

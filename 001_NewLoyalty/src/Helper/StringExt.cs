@@ -60,6 +60,15 @@ namespace NewLoyalty.Helper
         }
 
         /// <summary>
+        /// Outside production the app's web resources sit behind Basic authentication
+        /// (Constants.BASIC_BASIC_AUTH_NO_PROD), so every http(s) url needs it there; null is false.
+        /// </summary>
+        public static bool IsUrlWithBasicAuth(this string url)
+        {
+            return !Constants.IsProd() && url != null && url.StartsWith("http", StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
         /// Keeps only the digits and a leading "+": "+39 333-12.34" gives "+393331234".
         /// </summary>
         public static string StripNumber(this string value)

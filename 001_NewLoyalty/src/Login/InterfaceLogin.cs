@@ -14,7 +14,7 @@ namespace NewLoyalty.Login
 
     public enum ValidationField
     {
-        success, error, none
+        success, error, none, EMPTY
     }
 
     /// <summary>

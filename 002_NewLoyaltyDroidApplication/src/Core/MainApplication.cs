@@ -45,7 +45,7 @@ namespace NewLoyalty.Droid.Application.Core
             // Defaults to COLL. With PROD the asset becomes ADBMobileConfigPROD.json, otherwise
             // ADBMobileConfigCOLL.json.
             var selectedEnvironment = "COLL";
-            if (Constants.TYPE_SERVICE_POINTER.Equals(BasePointerService.PROD))
+            if (Constants.TYPE_SERVICE_POINTER.Equals(BasePointerService.Prod))
                     selectedEnvironment ="PROD";
             // Created before any activity callback can call CheckAppConfig on it.
             basePresenter = new BasePresenter();

@@ -2,7 +2,6 @@ using Android.App;
 using Android.OS;
 using NewLoyalty.Droid.Application.Commons.Activity.Conferma;
 using NewLoyalty.Droid.Application.Core.Ui;
-using NewLoyalty.Droid.Application.Core.Utils;
 using NewLoyalty.Droid.Application.Snodo;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Login;
@@ -51,7 +50,7 @@ namespace NewLoyalty.Droid.Application.UID
 
             // The presenter is built before the views are configured because PopulateView reads
             // its texts.
-            presenter = new CheckEmailPresenter(this, EmailType.REGISTRAZIONE_EMAIL);
+            presenter = new CheckEmailPresenter(this, EmailType.registrazione);
             InitUiRefs();
             ConfigUiRefs();
             PopulateView();
@@ -179,12 +178,12 @@ namespace NewLoyalty.Droid.Application.UID
         }
 
         /// <summary>
-        /// Maps the validation state to the icon at the end of the field: check for OK, error icon
-        /// for KO, and no icon for any other state.
+        /// Maps the validation state to the icon at the end of the field: check for success, error
+        /// icon for error, and no icon for any other state.
         /// </summary>
         public void ErrorEmail(ValidationField validation)
         {
-            if (validation.Equals(ValidationField.OK))
+            if (validation.Equals(ValidationField.success))
             {
                 Drawable img = ContextCompat.GetDrawable(this, Resource.Drawable.icon_check_registrazione_account);
                 // These bounds are replaced, since SetCompoundDrawablesWithIntrinsicBounds applies
@@ -192,7 +191,7 @@ namespace NewLoyalty.Droid.Application.UID
                 img.SetBounds(0, 0, 10, 10);
                 emailEt.SetCompoundDrawablesWithIntrinsicBounds(null, null, img, null);
             }
-            else if (validation.Equals(ValidationField.KO))
+            else if (validation.Equals(ValidationField.error))
             {
                 emailEt.SetCompoundDrawablesWithIntrinsicBounds(0, 0, Resource.Drawable.icon_error_check_registrazione_account, 0);
             }
@@ -203,13 +202,13 @@ namespace NewLoyalty.Droid.Application.UID
         }
         public void ErrorEmailConferma(ValidationField validation)
         {
-            if (validation.Equals(ValidationField.OK))
+            if (validation.Equals(ValidationField.success))
             {
                 Drawable img = ContextCompat.GetDrawable(this, Resource.Drawable.icon_check_registrazione_account);
                 img.SetBounds(0, 0, 10, 10);
                 emailEtConferma.SetCompoundDrawablesWithIntrinsicBounds(null, null, img, null);
             }
-            else if (validation.Equals(ValidationField.KO))
+            else if (validation.Equals(ValidationField.error))
             {
                 emailEtConferma.SetCompoundDrawablesWithIntrinsicBounds(0, 0, Resource.Drawable.icon_error_check_registrazione_account, 0);
             }
@@ -251,12 +250,12 @@ namespace NewLoyalty.Droid.Application.UID
 
         public void GoToCodiceFiscale()
         {
-            GoToStatiLegacy(StatiLegacy.UID_FISCALCODE, false);
+            GoToStatiLegacy(StatiLegacy.CodFisc, false);
         }
 
         public void GoToNumeroDiCellulare()
         {
-            GoToStatiLegacy(StatiLegacy.UID_PHONENUMBER, false);
+            GoToStatiLegacy(StatiLegacy.PhoneNumber, false);
         }
 
         public void ConfirmEmailEt_TextChanged(object sender, TextChangedEventArgs e)
@@ -268,18 +267,18 @@ namespace NewLoyalty.Droid.Application.UID
 
         public void GoToNomeCognome()
         {
-            GoToStatiLegacy(StatiLegacy.UID_NAMESURNAME, false);
+            GoToStatiLegacy(StatiLegacy.Nome, false);
 
         }
 
         public void GoToEmail()
         {
-            GoToStatiLegacy(StatiLegacy.UID_EMAIL, false);
+            GoToStatiLegacy(StatiLegacy.Email, false);
         }
 
         public void GoToAccettaTermini()
         {
-            GoToStatiLegacy(StatiLegacy.CHECKPRIVACY, false);
+            GoToStatiLegacy(StatiLegacy.Consents, false);
         }
 
         public void BackPage()
@@ -297,7 +296,7 @@ namespace NewLoyalty.Droid.Application.UID
         /// </summary>
         public void GoToHome(TypeGoToLogin street)
         {
-            GoToStatiLegacy(StatiLegacy.HOME, true);
+            GoToStatiLegacy(StatiLegacy.Home, true);
 
         }
 

@@ -2,7 +2,6 @@ using Android.App;
 using Android.OS;
 using Android.Widget;
 using NewLoyalty.Droid.Application.Core.Ui;
-using NewLoyalty.Droid.Application.Core.Utils;
 using NewLoyalty.Registration;
 using NewLoyalty.Droid.Application.Utility;
 using Android.Graphics;

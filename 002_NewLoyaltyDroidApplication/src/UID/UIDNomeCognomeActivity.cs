@@ -2,7 +2,6 @@ using Android.App;
 using Android.OS;
 using NewLoyalty.Droid.Application.Commons.Activity.Conferma;
 using NewLoyalty.Droid.Application.Core.Ui;
-using NewLoyalty.Droid.Application.Core.Utils;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Login;
 using NewLoyalty.Managers;
@@ -202,28 +201,28 @@ namespace NewLoyalty.Droid.Application.UID
 
         public void GoToCodiceFiscale()
         {
-            GoToStatiLegacy(StatiLegacy.UID_FISCALCODE, false);
+            GoToStatiLegacy(StatiLegacy.CodFisc, false);
         }
 
         public void GoToNumeroDiCellulare()
         {
-            GoToStatiLegacy(StatiLegacy.UID_PHONENUMBER, false);
+            GoToStatiLegacy(StatiLegacy.PhoneNumber, false);
         }
 
         public void GoToNomeCognome()
         {
-            GoToStatiLegacy(StatiLegacy.UID_NAMESURNAME, false);
+            GoToStatiLegacy(StatiLegacy.Nome, false);
 
         }
 
         public void GoToEmail()
         {
-            GoToStatiLegacy(StatiLegacy.UID_EMAIL, false);
+            GoToStatiLegacy(StatiLegacy.Email, false);
         }
 
         public void GoToAccettaTermini()
         {
-            GoToStatiLegacy(StatiLegacy.CHECKPRIVACY, false);
+            GoToStatiLegacy(StatiLegacy.Consents, false);
         }
 
         public void BackPage()
@@ -237,13 +236,13 @@ namespace NewLoyalty.Droid.Application.UID
         }
 
         /// <summary>
-        /// Only BACK_TO_HOME navigates; any other street value leaves the user on this screen.
+        /// Only HOME navigates; any other street value leaves the user on this screen.
         /// </summary>
         public void GoToHome(TypeGoToLogin street)
         {
-            if (street == TypeGoToLogin.BACK_TO_HOME)
+            if (street == TypeGoToLogin.HOME)
             {
-                GoToStatiLegacy(StatiLegacy.HOME, true);
+                GoToStatiLegacy(StatiLegacy.Home, true);
             }
         }
 

@@ -211,27 +211,27 @@ namespace NewLoyalty.Droid.Application.UID
 
         public void GoToCodiceFiscale()
         {
-            GoToStatiLegacy(Login.StatiLegacy.Fidelity_CF);
+            GoToStatiLegacy(NewLoyalty.Login.StatiLegacy.CodFisc);
         }
 
         public void GoToNumeroDiCellulare()
         {
-            GoToStatiLegacy(Login.StatiLegacy.Fidelity_Reg_Cellulare);
+            GoToStatiLegacy(NewLoyalty.Login.StatiLegacy.PhoneNumber);
         }
 
         public void GoToNomeCognome()
         {
-            GoToStatiLegacy(Login.StatiLegacy.Fidelity_Reg_Nome);
+            GoToStatiLegacy(NewLoyalty.Login.StatiLegacy.Nome);
         }
 
         public void GoToEmail()
         {
-            GoToStatiLegacy(Login.StatiLegacy.Fidelity_Reg_Email);
+            GoToStatiLegacy(NewLoyalty.Login.StatiLegacy.Email);
         }
 
         public void GoToAccettaTermini()
         {
-            GoToStatiLegacy(Login.StatiLegacy.Terms);
+            GoToStatiLegacy(NewLoyalty.Login.StatiLegacy.Consents);
         }
 
         public void BackPage()
@@ -262,10 +262,10 @@ namespace NewLoyalty.Droid.Application.UID
             telefonoEt.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(limit) });
         }
 
-        public void GoToHome(Login.TypeGoToLogin street)
+        public void GoToHome(NewLoyalty.Login.TypeGoToLogin street)
         {
-            // The street argument is not used; every call goes to the same starting state.
-            GoToStatiLegacy(Login.StatiLegacy.Fidelity_Start, true);
+            // The street argument is not used; every call goes home.
+            GoToStatiLegacy(NewLoyalty.Login.StatiLegacy.Home, true);
         }
 
         public void ThankYouPage(ThankYouModel model)

@@ -10,16 +10,11 @@ using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Models.Alert;
 using NewLoyalty.Registration;
-using NewLoyalty.Utils.Core.AppManager.Setting;
-using NewLoyalty.Utils.Core.AppManager.Settings;
 using Android.Util;
 using Android.Runtime;
 using Android.Content.PM;
 using Android.Views;
-using NewLoyalty.LocalDB;
-using NewLoyalty.Socket;
 using NewLoyalty.Managers;
-using NewLoyalty.Utils.Core.Code.Utils;
 
 namespace NewLoyalty.Droid.Application.UID
 {
@@ -56,7 +51,7 @@ namespace NewLoyalty.Droid.Application.UID
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.activity_password_uid);
 
-            presenter = new CheckPasswordPresenter(this, EmailType.REGISTRAZIONE_PASSWORD);
+            presenter = new CheckPasswordPresenter(this, EmailType.registrazione);
 
             InitUiRefs();
             ConfigUiRefs();

@@ -103,7 +103,7 @@ namespace NewLoyalty.Droid.Application.Utility
                 var handler = new Android.OS.Handler();
                 Action runnable = () =>
                 {
-                    Helper.Boot.ServiceBoot.Instance.GetErrorManager.ShowAlert(new ErrorModel(recoveryUsernameDisservice.titleMessage,recoveryUsernameDisservice.bodyMessage,"ok", "", "",CodServiceError.Empty));
+                    Helper.Boot.ServiceBoot.Instance.GetErrorManager.ShowAlert(new ErrorModel(recoveryUsernameDisservice.titleMessage,recoveryUsernameDisservice.bodyMessage,"ok", "", "",CodServiceError.INFO));
                 };
                 handler.PostDelayed(runnable, 500);
 
@@ -197,7 +197,7 @@ namespace NewLoyalty.Droid.Application.Utility
         {
             if (Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity is HomeActivity home)
             {
-                home.GoToTab(NewLoyalty.Home.Enums.Tabs.Loyalty);
+                home.GoToTab(NewLoyalty.Home.Enums.Tabs.LOYALTY);
             }
         }
 

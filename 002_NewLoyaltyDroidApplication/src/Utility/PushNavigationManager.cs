@@ -1,11 +1,9 @@
 using Android.App;
 using Android.Content;
-using NewLoyalty.Api.Helper.Api.CustomerCare;
 using NewLoyalty.Droid.Application.Home;
 using NewLoyalty.Enumerators;
 using NewLoyalty.Enums;
 using NewLoyalty.Home.Enums;
-using NewLoyalty.Services.Services;
 using NewLoyalty.Managers.Navigation;
 using NewLoyalty.Models.PushNotification;
 using NewLoyalty.Utils;
@@ -74,7 +72,7 @@ namespace NewLoyalty.Droid.Application.Utility
                         homeActivity.GoToTab(Tabs.FIBRA);
                         break;
                     //redirect forniture tab
-                    case NotificationTypeEnum.FORNITURE:
+                    case NotificationTypeEnum.HOMEPAGE:
                         homeActivity.GoToTab(Tabs.FORNITURE);
                         break;
                     //redirect servizi tab
@@ -83,10 +81,10 @@ namespace NewLoyalty.Droid.Application.Utility
                         break;
                     //redirect profilo tab
                     case NotificationTypeEnum.CASHBACK:
-                        homeActivity.GoToTab(Tabs.PROFILO);
+                        homeActivity.GoToTab(Tabs.ACCOUNT);
                         break;
-                    case NotificationTypeEnum.PROFILO:
-                        homeActivity.GoToTab(Tabs.PROFILO);
+                    case NotificationTypeEnum.ACCOUNT:
+                        homeActivity.GoToTab(Tabs.ACCOUNT);
                         break;
                     //redirect offers tab
                     case NotificationTypeEnum.OFFERTE:
@@ -105,7 +103,7 @@ namespace NewLoyalty.Droid.Application.Utility
                         break;
 
                         //promo fibra
-                    case NotificationTypeEnum.C_LIGHT:
+                    case NotificationTypeEnum.APRI_OFFERTA_FIBRA:
                         homeActivity.GoToPromoFibra();
                         break;
                 }
@@ -122,34 +120,33 @@ namespace NewLoyalty.Droid.Application.Utility
                 switch (nModel.Destination)
                 {
                     //BOLLETTE
-                    case EnumNavigation.BOLLETTE:
+                    case EnumNavigation.DettaglioBolletta:
                         // Model must be a Bolletta here, or the cast throws.
                         homeActivity.GoToDettaglioBolletta((Bollette.Model.Bolletta)nModel.Model);
                         break;
                     //casi con TABS
-                    case EnumNavigation.PRODOTTI_FRUITORE_BSN:
-                    case EnumNavigation.BSN:
-                    case EnumNavigation.PRODOTTI_SW:
-                    case EnumNavigation.FIBRA:
-                    case EnumNavigation.AFFINITY:
+                    case EnumNavigation.HomePage:
+                    case EnumNavigation.Loyalty:
+                    case EnumNavigation.Novita:
+                    case EnumNavigation.Account:
+                    case EnumNavigation.Supporto:
                         // Model must hold a boxed Tabs value for these destinations.
                         homeActivity.GoToTab((Tabs)nModel.Model);
                         break;
                     //CARD FORNITURE o COMPLETE DETAIL
-                    case EnumNavigation.ENERGIA:
-                    case EnumNavigation.SIM:
-                    case EnumNavigation.FIBRA_REGIONI:
-                    case EnumNavigation.SERVIZI:
+                    case EnumNavigation.DettaglioFornitura:
+                    case EnumNavigation.DettaglioAutolettura:
+                    case EnumNavigation.Subscription:
                         // Model must be a Card for these destinations.
                         homeActivity.GoToDettaglioFornitura((Forniture.Model.CardResponse.Card)nModel.Model);
                         break;
-                    case EnumNavigation.FORNITURE:
+                    case EnumNavigation.Apri_Fibra:
                         homeActivity.GoToPromoFibra();
                         break;
-                    case EnumNavigation.EXTERNAL_LINK:
+                    case EnumNavigation.url_est:
                         homeActivity.GoToExternalLink(nModel.Args[0]);
                         break;
-                    case EnumNavigation.OPEN_WEBVIEW:
+                    case EnumNavigation.WebView:
                         // Args needs at least two entries, or indexing throws.
                         homeActivity.OpenWebView(nModel.Args[0], nModel.Args[1], NewLoyalty.Helper.ColorApp.MAGENTA);
                         break;

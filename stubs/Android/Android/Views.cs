@@ -65,6 +65,7 @@ namespace Android.Views
         public virtual bool Enabled { get; set; } = true;
         public bool Clickable { get; set; }
         public bool LongClickable { get; set; }
+        public bool SaveEnabled { get; set; } = true;
         public bool Focusable { get; set; }
         public bool FocusableInTouchMode { get; set; }
         public bool Selected { get; set; }

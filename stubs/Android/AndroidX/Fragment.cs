@@ -180,6 +180,8 @@ namespace AndroidX.Fragment.App
 
         public IList<Fragment> Fragments => added.ToList();
         public int BackStackEntryCount => backStack.Count;
+        /// <summary>Raised after an entry is added to or popped from the back stack.</summary>
+        public event EventHandler BackStackChanged;
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
         public Fragment FindFragmentById(int id) => added.LastOrDefault(f => f.Id == id) ?? added.LastOrDefault(f => f.View?.Id == id);
         public Fragment FindFragmentByTag(string tag) => added.LastOrDefault(f => f.Tag == tag);
@@ -193,6 +195,7 @@ namespace AndroidX.Fragment.App
             var transaction = backStack[backStack.Count - 1];
             backStack.RemoveAt(backStack.Count - 1);
             transaction.Reverse();
+            BackStackChanged?.Invoke(this, EventArgs.Empty);
             return true;
         }
 
@@ -205,7 +208,10 @@ namespace AndroidX.Fragment.App
                 pending.RemoveAt(0);
                 transaction.Run();
                 if (transaction.OnBackStack)
+                {
                     backStack.Add(transaction);
+                    BackStackChanged?.Invoke(this, EventArgs.Empty);
+                }
             }
             return any;
         }

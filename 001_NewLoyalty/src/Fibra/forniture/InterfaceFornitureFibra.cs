@@ -8,7 +8,7 @@ namespace NewLoyalty.Fibra.forniture
     /// </summary>
     public enum TypeFornituraFibra
     {
-        FORNITURA_GAS, FORNITURA_LUCE, FORNITURA_ATTIVA
+        FORNITURA_GAS, FORNITURA_LUCE, FORNITURA_ATTIVA, fibra, xdsl, stopADF
     }
 
     public interface InterfaceFornitureFibra : IBaseView

@@ -774,7 +774,8 @@ namespace NewLoyalty.Forniture.Model
 			CESSATA,
 			RIDOTTA,
 			ANNULLATA,
-			EMPTY
+			EMPTY,
+			IN_DELIBERA
 		}
 	}
 }

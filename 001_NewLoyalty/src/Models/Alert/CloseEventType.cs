@@ -54,7 +54,11 @@ namespace NewLoyalty.Models.Alert
 
         CHAT,
 
-        ELIMINA_PROFILO
+        ELIMINA_PROFILO,
+
+        HOME, SNODO, LOGIN, CLOSE, RIPRENDI_PRODOTTO, CLOSE_KO_USERNAME_PASSWORD_FIRST_ACCESS, MOSTRADATI_PAGAMENTO,
+        BACK_TO_LOYALTY_CARD, MODIFICA_PAGAMENTO, LOG_OUT_ALERT, GoToSnodo, GoToSalesForce, GoToSalesforceAndContinuousQualification,
+        GoToProfile, RedirectedNewPontsQRGoesToLogin, ActivateAccountGoesToLogin, AccountDeletedGoesToLogin
         
     }
 }

@@ -11,7 +11,9 @@ namespace NewLoyalty.Models.Alert
 
         REGISTRATION,
 
-        LOGIN
+        LOGIN,
+
+        TypeTwo
         
     }
 }

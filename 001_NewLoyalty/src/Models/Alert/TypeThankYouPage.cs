@@ -5,6 +5,7 @@ namespace NewLoyalty.Models.Alert
     /// </summary>
     public enum TypeThankYouPage {
         KO_PAGE,
-        OK_PAGE
+        OK_PAGE,
+        Registration
     }
 }

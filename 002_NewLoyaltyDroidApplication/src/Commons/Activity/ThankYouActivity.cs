@@ -107,7 +107,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                 subTitle.TextFormatted = Tools.GetSpannedFromHtml(model?.SubTitle);
                 firstButton.Text = model?.FirstButton;
                 
-                if(model?.typeThankYouPage == TypeThankYouPage.ALERT_KO)
+                if(model?.typeThankYouPage == TypeThankYouPage.KO_PAGE)
                     this.icon.SetImageResource(Resource.Drawable.punto_domanda_pink);
                 else
                     this.icon.SetImageResource(Resource.Drawable.notification_success);
@@ -137,9 +137,9 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     secondButton.SetOnClickListener(this);
                 }
 
-                // Subtitle links reach OnLinkClick only for this event and RECOVER_USERNAME. Other
+                // Subtitle links reach OnLinkClick only for this event and LOGIN_CREDENZIALI_ERRATE. Other
                 // events install no link handler.
-                if (model?.CloseTypeEvent == CloseEventType.LOGIN_FOR_FIRST_OPERATION)
+                if (model?.CloseTypeEvent == CloseEventType.CHAT)
                 {
                     subTitle.SetLinkTextColor(Tools.GetColor(ColorApp.MAGENTA));
                     var tvHandler = new TextViewLinkHandler();
@@ -149,7 +149,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     subTitle.SetHighlightColor(Tools.GetColor("#00FFFFFF"));   
                 }
                 
-                if (model?.CloseTypeEvent == CloseEventType.RECOVER_USERNAME)
+                if (model?.CloseTypeEvent == CloseEventType.LOGIN_CREDENZIALI_ERRATE)
                 {
                     var tvHandler = new TextViewLinkHandler();
                     tvHandler.SetLinkListener(this);
@@ -181,14 +181,14 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
             {
                 case Resource.Id.firstButton:
                     // Only a real tap on the first button sets this flag.
-                    // LOGIN_FOR_FIRST_OPERATION uses it to tell a button tap from a back press or
+                    // CHAT uses it to tell a button tap from a back press or
                     // footer tap.
                     isFirstButtonClicked = true;
                     OnFirstButtonClick();
                     break;
                 case Resource.Id.footer:
                     // Footers reuse the first-button routing. Their flags are forwarded only in
-                    // the RECOVER_USERNAME case.
+                    // the LOGIN_CREDENZIALI_ERRATE case.
                     model.IsUnderlineClicked = true;
                     OnFirstButtonClick();
                     break;
@@ -220,7 +220,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                 case CloseEventType.SNODO:
                     NavigationManager.GoToSnodo();
                     break;
-                case CloseEventType.NEW_DEVICE:
+                case CloseEventType.DISPOSITIVA:
                     var intentDispositive = new Intent(this, typeof(SalesForceActivity));
                     SetResult(Result.Ok, intentDispositive);
                     Close();
@@ -230,7 +230,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     if(model.showInAppReview && SessionManager.Instance.AppConfig.app.inappreview.autoletturaAndroid)
                         InAppReview();
                     break;
-                case CloseEventType.PAGAMENTO_PRO:
+                case CloseEventType.SIAWEBVIEW:
                     var intentPro = new Intent(this, typeof(SiaActivity));
                     SetResult(Result.Ok, intentPro);
                     Close();
@@ -242,7 +242,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     SetResult(Result.Ok, intentRiprendi);
                     Close();
                     break;
-                case CloseEventType.RECOVER_USERNAME:
+                case CloseEventType.LOGIN_CREDENZIALI_ERRATE:
                     var intentUname = new Intent(this, typeof(LoginActivity));
                     // Both flags are false when the first button or back press led here. The
                     // caller can then tell which footer was tapped.
@@ -251,7 +251,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     SetResult(Result.Ok, intentUname);
                     Close();
                     break;
-                case CloseEventType.LINK_BUTTON_FIRST:
+                case CloseEventType.LOGIN_BUSINESS_ERROR:
                     // The screen stays open after the link is opened, and back press repeats this.
                     OpenExternalLink(model?.externalWebUrl);
                     ConstantAnalytics.AccedidaWeb();
@@ -279,7 +279,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                 case CloseEventType.CLOSE:
                     Close();
                     break;
-                case CloseEventType.LOGIN_FOR_FIRST_OPERATION:
+                case CloseEventType.CHAT:
                     // The CTA is returned only for a first-button tap. Back press and footers
                     // close without setting a result, so the caller gets the default cancelled
                     // result.
@@ -293,9 +293,9 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                 case CloseEventType.LOG_OUT_ALERT:
                     var logOutIntent = new Intent();
                     logOutIntent.PutExtra(KEY_LOGOUT, ACTION_LOGOUT);
-                    // The logout result and the static flag are set only for ALERT_KO pages. Other
+                    // The logout result and the static flag are set only for KO_PAGE pages. Other
                     // pages just close.
-                    if (model.typeThankYouPage == TypeThankYouPage.ALERT_KO)
+                    if (model.typeThankYouPage == TypeThankYouPage.KO_PAGE)
                     {
                         SetResult(Result.Ok, logOutIntent);
                         Home.Fragments.ProfiloUnicoFragment.LOG_OUT = true;
@@ -312,10 +312,10 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
             {
                 // Only these two events react to the second button. Any other event leaves the
                 // screen open.
-                case CloseEventType.LINK_BUTTON_FIRST:
+                case CloseEventType.LOGIN_BUSINESS_ERROR:
                     Close();
                     break;
-                case CloseEventType.LOGIN_FOR_FIRST_OPERATION:
+                case CloseEventType.CHAT:
                     Close();
                     break;
             }
@@ -324,7 +324,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
         {
             switch (model.CloseTypeEvent)
             {
-                case CloseEventType.RECOVER_USERNAME:
+                case CloseEventType.LOGIN_CREDENZIALI_ERRATE:
                     NavigationManager.GoToRecoveryUsername(this);
                     break;
             }
@@ -336,10 +336,9 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
         public void Close()
         {
             Finish();
-            if (model.CloseTypeEvent == CloseEventType.LOGIN_FOR_FIRST_OPERATION)
+            if (model.CloseTypeEvent == CloseEventType.CHAT)
             {
-                // Clears the session flag so a later KO page for a first operation can be shown
-                // again.
+                // Clears the session flag so a later chat KO page can be shown again.
                 SessionManager.Instance.IsShowedKoPage = false;
             }
             OverridePendingTransition(Resource.Animation.FadeIn, Resource.Animation.FadeOut);

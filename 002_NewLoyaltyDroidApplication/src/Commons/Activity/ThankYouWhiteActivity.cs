@@ -27,7 +27,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
         private const string KEY_THANK_YOU_MODEL = "KEY_THANK_YOU_MODEL";
         /// <summary>
         /// Result extra set to true when a logged-in registration page closes through
-        /// LogoutActionClean.
+        /// CHANGE_CREDENTIAL.
         /// </summary>
         public const string KEY_LOGOUT = "KEY_LOGOUT";
 
@@ -121,7 +121,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
 
                 // Registration-to-login pages replace the button with underlined text showing the
                 // same label. Both views are handled by OnClick and run OnFirstButtonClick.
-                if(model.CloseTypeEvent == CloseEventType.RegistrationGoesToLogin)
+                if(model.CloseTypeEvent == CloseEventType.REGISTRAZIONE)
                 {
                     firstButton.Visibility = ViewStates.Gone;
                     registrationTv.Visibility = ViewStates.Visible;
@@ -173,7 +173,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
             // nothing, and the screen stays open.
             switch (model.CloseTypeEvent)
             {
-                case CloseEventType.GoToHome:
+                case CloseEventType.COMPLETE_PROFILE:
                     var intent = new Intent(this, typeof(Home.HomeActivity));
                     SetResult(Result.Ok, intent);
                     Close();
@@ -201,7 +201,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     Close();
                     break;
 
-                case CloseEventType.LogoOutAndGoToLogin:
+                case CloseEventType.RECOVERY_ACCESS_DATA:
                     var intentLogout = new Intent(this, typeof(Login.LoginActivity));
                     // Both underline flags are forwarded to the login screen so it can act on
                     // which link the user tapped.
@@ -212,8 +212,8 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     Close();
                     break;
 
-                case CloseEventType.RegistrationGoesToLogin:
-                case CloseEventType.ActivationGoesToHome:
+                case CloseEventType.REGISTRAZIONE:
+                case CloseEventType.COMPLETE_PROFILE_LOGIN:
                     var intentLogin = new Intent(this, typeof(Login.LoginActivity));
                     // ClearTop reuses a LoginActivity already in the task and finishes every
                     // activity above it, this one included.
@@ -223,7 +223,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     OverridePendingTransitionWithSlide();
                     break;
 
-                case CloseEventType.GoToHomeWithResult:
+                case CloseEventType.RETTIFICA_NUMERO:
                     var intentHome = new Intent(this, typeof(Home.HomeActivity));
                     SetResult(Result.Ok, intentHome);
 
@@ -238,13 +238,13 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
 
                     OverridePendingTransitionWithSlide();
                     break;
-                case CloseEventType.ProspectGoesToHome:
-                case CloseEventType.HVCGoesToHome:
+                case CloseEventType.COMPLETE_PROFILE_PROSPECT:
+                case CloseEventType.RETTIFICA_NUMERO_PROSPECT:
                     Utility.NavigationManager.GoToHomeProspect(true);
                     break;
 
-                case CloseEventType.GoToMerge:
-                case CloseEventType.GoToMergeUidOrderActivity:
+                case CloseEventType.COMPLETE_PROFILE_MERGE:
+                case CloseEventType.RETTIFICA_NUMERO_MERGE:
                     GoToMergeUID(UrlKeys.GetUrlMerge);
                     break;
 
@@ -256,7 +256,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     OverridePendingTransitionWithSlide();
                     break;
 
-                case CloseEventType.LogoutActionClean:
+                case CloseEventType.CHANGE_CREDENTIAL:
                     // Logged-in users are returned to the caller. Logged-out users are sent to
                     // login instead.
                     if (SessionManager.Instance.IsUserLoggedIn())

@@ -113,7 +113,7 @@ namespace NewLoyalty.Droid.Application.Commons.Ui
         {
             fornitureTv.Text = homePresenter.GetTitle(Tabs.FORNITURE);
             supportoTv.Text = homePresenter.GetTitle(Tabs.SUPPORTO);
-            positiveEnergyTv.Text = homePresenter.GetTitle(Tabs.POSITIVE_ENERGY);
+            positiveEnergyTv.Text = homePresenter.GetTitle(Tabs.LOYALTY);
             novitaTv.Text = homePresenter.GetTitle(Tabs.NOVITA);
             accountTv.Text = homePresenter.GetTitle(Tabs.ACCOUNT);
 
@@ -136,7 +136,7 @@ namespace NewLoyalty.Droid.Application.Commons.Ui
                     break;
 
                 case Resource.Id.view_tab_footer_positiveEnergyLl:
-                    ClickTab(Tabs.POSITIVE_ENERGY);
+                    ClickTab(Tabs.LOYALTY);
                     break;
                 case Resource.Id.view_tab_footer_novitaLl:
                     ClickTab(Tabs.NOVITA);
@@ -168,8 +168,8 @@ namespace NewLoyalty.Droid.Application.Commons.Ui
                     Listener?.OnTabSelected(Tabs.SUPPORTO);
                     break;
 
-                case Tabs.POSITIVE_ENERGY:
-                    Listener?.OnTabSelected(Tabs.POSITIVE_ENERGY);
+                case Tabs.LOYALTY:
+                    Listener?.OnTabSelected(Tabs.LOYALTY);
                     break;
 
                 case Tabs.NOVITA:
@@ -214,7 +214,7 @@ namespace NewLoyalty.Droid.Application.Commons.Ui
                     supportoTv.SetTextColor(Resources.GetColor(Resource.Color.turquoise3));
                     break;
 
-                case Tabs.POSITIVE_ENERGY:
+                case Tabs.LOYALTY:
                     positiveEnergyIv.SetImageResource(Resource.Drawable.ic_positive_energy_tab_selected);
                     positiveEnergyTv.SetTextColor(Resources.GetColor(Resource.Color.turquoise3));
                     break;
@@ -266,7 +266,7 @@ namespace NewLoyalty.Droid.Application.Commons.Ui
                     supportoBadgeIv.Visibility = isVisible ? ViewStates.Visible : ViewStates.Gone;
                     break;
 
-                case Tabs.POSITIVE_ENERGY:
+                case Tabs.LOYALTY:
                     positiveEnergyBadgeIv.Visibility = isVisible ? ViewStates.Visible : ViewStates.Gone;
                     break;
 

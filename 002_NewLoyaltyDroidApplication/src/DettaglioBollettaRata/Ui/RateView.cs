@@ -9,7 +9,6 @@ using NewLoyalty.Droid.Application.DettaglioBollettaRata.Adapters;
 using AndroidX.RecyclerView.Widget;
 using Android.Views;
 using Android.Widget;
-using NewLoyalty.Droid.Application.BaseClasses;
 
 namespace NewLoyalty.Droid.Application.DettaglioBollettaRata.Ui
 {

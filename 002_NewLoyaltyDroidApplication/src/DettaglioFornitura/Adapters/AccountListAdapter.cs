@@ -96,18 +96,18 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                 arrowIv.Visibility = ViewStates.Visible;
 
                 // A null model throws here, so the later "model?." checks have no effect.
-                if (model.tipo == TipoRiga.header)
+                if (model.tipo == TipoRiga.HEADER)
                 {
                     headerRl.Visibility = ViewStates.Visible;
                     headerTv.Text = model.title;
                     separatorView.Visibility = ViewStates.Gone;
                 }
-                else if (model.tipo == TipoRiga.normal)
+                else if (model.tipo == TipoRiga.ROW)
                 {
                     itemRl.Visibility = ViewStates.Visible;
                     titleTv.Text = model?.title;
                 }
-                else if (model.tipo == TipoRiga.greyedOut)
+                else if (model.tipo == TipoRiga.LOGOUT)
                 {
                     arrowIv.Visibility = ViewStates.Gone;
                     itemRl.Visibility = ViewStates.Visible;
@@ -123,7 +123,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                     }
 
                 }
-                else if (model.tipo == TipoRiga.empty)
+                else if (model.tipo == TipoRiga.SPACE)
                 {
                     emptyView.Visibility = ViewStates.Visible;
                 }
@@ -133,7 +133,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                 // separator.
                 if (position + 1 < list.Count)
                 {
-                    if (model.tipo == TipoRiga.header)
+                    if (model.tipo == TipoRiga.HEADER)
                     {
                         separatorView.Visibility = ViewStates.Gone;
                     } 

@@ -140,9 +140,9 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                 // explicitly.
                 ResetVisibility();
 
-                bool isPlaceholder = model?.typeBollette == TypeBollette.Placeholder;
-                bool isArchivio = model?.typeBollette == TypeBollette.Archivio;
-                bool isHeader = model?.typeBollette == TypeBollette.Header;
+                bool isPlaceholder = model?.typeBollette == TypeBollette.PLACEHOLDER;
+                bool isArchivio = model?.typeBollette == TypeBollette.STORICO;
+                bool isHeader = model?.typeBollette == TypeBollette.HEADER;
 
 
                 arrowImage.Visibility = ViewStates.Visible;
@@ -162,7 +162,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
 
                     infoImage.Click += (c, d) =>
                     {
-                        sectionListener?.OnInfoClicked(TipoSezioneFornitura.bollette);
+                        sectionListener?.OnInfoClicked(TipoSezioneFornitura.BOLLETTE);
                     };
                 }
 
@@ -240,7 +240,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                 // No separator is drawn above a following placeholder row. For example, with
                 // [bill, placeholder], the bill at position 0 hides its separator.
                 if (position + 1 < list.Count &&
-                    ((SectionBollette) list[position + 1]).typeBollette == TypeBollette.Placeholder)
+                    ((SectionBollette) list[position + 1]).typeBollette == TypeBollette.PLACEHOLDER)
                 {
                     separatorView.Visibility = ViewStates.Gone;
                 }

@@ -2,7 +2,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using NewLoyalty.Droid.Application.DettaglioFornitura.Ui.HomeDettaglioFornitura;
 using NewLoyalty.Subscription.Model;
 using System.Collections.Generic;
 

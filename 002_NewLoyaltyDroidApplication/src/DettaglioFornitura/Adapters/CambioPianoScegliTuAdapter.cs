@@ -57,15 +57,15 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
 
             foreach (var piano in planList)
             {
-                if (piano.status == Status.selected)
+                if (piano.status == Status.SELECTED)
                 {
-                    piano.status = Status.notSelected;
+                    piano.status = Status.ENABLED;
                 }
             }
 
-            if (planList[index].status != Status.disabled)
+            if (planList[index].status != Status.DISABLED)
             {
-                planList[index].status = Status.selected;
+                planList[index].status = Status.SELECTED;
             }
 
             // A full refresh is needed because both the old and the new selected cards change
@@ -110,14 +110,14 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                 cardPianoScegliTu.SetCardElevation(8);
                 switch (pianoScegliTu.status)
                 {
-                    case Status.notSelected:
+                    case Status.ENABLED:
                         cardPianoScegliTu.SetCardBackground(Resource.Drawable.bg_cambio_piano_unselected);
                         cardPianoScegliTu.SetTitleColor(ColorApp.MAGENTA);
                         cardPianoScegliTu.SetSubTitleColor("#222222");
                         cardPianoScegliTu.SetFasciaOrariaDescriptionColor("#222222");
                         break;
 
-                    case Status.disabled:
+                    case Status.DISABLED:
                         cardPianoScegliTu.SetCardBackground(Resource.Drawable.bg_cambio_piano_disabled);
                         cardPianoScegliTu.SetTitleColor("#707070");
                         cardPianoScegliTu.SetSubTitleColor("#707070");
@@ -125,7 +125,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                         cardPianoScegliTu.SetCardElevation(0);
                         break;
 
-                    case Status.selected:
+                    case Status.SELECTED:
                         cardPianoScegliTu.SetCardBackground(Resource.Drawable.bg_cambio_piano_selected);
                         cardPianoScegliTu.SetTitleColor(ColorApp.MAGENTA);
                         cardPianoScegliTu.SetSubTitleColor("#222222");

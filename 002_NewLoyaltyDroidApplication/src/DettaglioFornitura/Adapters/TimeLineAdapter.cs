@@ -109,7 +109,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                 // description visibility left from the previous bind.
                 switch (timeLine.stateItemTimeLine)
                 {
-                    case StateItemTimeLine.complete:
+                    case StateItemTimeLine.ABILITATO:
                         Icon.SetImageResource(Resource.Drawable.IconRectActive);
                         Description.Visibility = ViewStates.Gone;
                         Title.SetTextColor(context.Resources.GetColor(Resource.Color.dark_grey));
@@ -119,7 +119,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
 
                     // Only the current activated step shows its description. Its bottom line is
                     // drawn in the not-active colour, which marks where progress stops.
-                    case StateItemTimeLine.activated:
+                    case StateItemTimeLine.ATTIVO:
                         Icon.SetImageResource(Resource.Drawable.IconRectActive);
                         Description.Visibility = ViewStates.Visible;
                         Title.SetTextColor(GetColor(timeLine.colorActive));
@@ -129,7 +129,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                         BottomLine.SetBackgroundColor(GetColor(timeLine.colorRectNotActive));
                         break;
 
-                    case StateItemTimeLine.greyOut:
+                    case StateItemTimeLine.DISABILITATO:
                         Icon.SetImageResource(Resource.Drawable.IconRect);
                         Description.Visibility = ViewStates.Gone;
                         TopLine.SetBackgroundColor(GetColor(timeLine.colorRectNotActive));

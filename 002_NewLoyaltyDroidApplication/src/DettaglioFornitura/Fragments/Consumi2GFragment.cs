@@ -15,7 +15,6 @@ using CrossCurrentActivity = Plugin.CurrentActivity.CrossCurrentActivity;
 using NewLoyalty.Consumi2G;
 using NewLoyalty.Consumi2G.Model;
 using NewLoyalty.Droid.Application.Commons.Activity;
-using NewLoyalty.Droid.Application.Commons.Activity.Alert;
 using NewLoyalty.Droid.Application.Commons.Activity.Conferma;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.DettaglioFornitura.Ui;

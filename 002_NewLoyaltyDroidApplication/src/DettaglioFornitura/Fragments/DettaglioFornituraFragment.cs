@@ -12,7 +12,6 @@ using NewLoyalty.Bollette.Model;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Dispositive;
-using NewLoyalty.Droid.Application.Dispositive.Fragments;
 using NewLoyalty.Droid.Application.DettaglioBollettaRata;
 using NewLoyalty.Droid.Application.DettaglioFornitura.Activity;
 using NewLoyalty.Droid.Application.DettaglioFornitura.Ui;
@@ -37,7 +36,6 @@ using AndroidX.Core.App;
 using NewLoyalty.Droid.Application.Commons.Activity;
 using NewLoyalty.Droid.Application.Commons.Activity.Conferma;
 using AndroidX.Fragment.App;
-using NewLoyalty.Droid.Application.DettaglioFornitura.Activity.OreFree;
 using NewLoyalty.OreFree.MVP.Models;
 using Android.Graphics;
 
@@ -316,7 +314,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
                 item.SetEnabled(false);
                 return;
             }
-            else if (card.GetStatoFornitura == StatoFornituraTipo.Sospesa || card.GetStatoFornitura == StatoFornituraTipo.Bloccata)
+            else if (card.GetStatoFornitura == StatoFornituraTipo.SOSPESA || card.GetStatoFornitura == StatoFornituraTipo.RIDOTTA)
             {
                 item.SetIcon(Resource.Drawable.modifica_off);
                 item.SetEnabled(true);
@@ -337,8 +335,8 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
                 // The alias editor opens for active supplies, for subscriptions that are not yet
                 // active, and for fibre, whatever its state. A suspended or blocked item that
                 // shows as enabled falls through here and returns false.
-                var isVisible   = card.GetStatoFornitura == StatoFornituraTipo.Attiva
-                                  || (card.isSubscription && card.GetStatoFornitura == StatoFornituraTipo.NonAttiva)
+                var isVisible   = card.GetStatoFornitura == StatoFornituraTipo.ATTIVA
+                                  || (card.isSubscription && card.GetStatoFornitura == StatoFornituraTipo.IN_ATTIVAZIONE)
                                   || card.IsFibra;
 
                 // It also requires the fragment in content_home to be this detail screen, so a tap
@@ -406,7 +404,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
                     case TipoSezioneFornitura.BOLLETTE:
                         CreateBolletteView();
                         break;
-                    case TipoSezioneFornitura.TIMELINE:
+                    case TipoSezioneFornitura.STATO_DI_ATTIVAZIONE:
                         CreateTimeLineView();
                         break;
                     case TipoSezioneFornitura.GRAFICO:
@@ -414,13 +412,13 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
                         break;
                     // The ore-free chart entry drives three views: the chart, the day info list
                     // and the day selector header.
-                    case TipoSezioneFornitura.INFO_GRAFICO_OREFREE:
+                    case TipoSezioneFornitura.GESTISCI_ORE_FREE:
                         CreateGraficoViewFree();
                         // The day list shows its day selector only for ore-free cards.
                         CreateInfoDayFree(card.isOreFree);
                         CreateHeader();
                         break;
-                    case TipoSezioneFornitura.INFO_ATTIVAZIONE_OREFREE:
+                    case TipoSezioneFornitura.INFO_ORE_FREE_ATTIVAZIONE:
                         CreateBoxInfo();
                         break;
                     case TipoSezioneFornitura.EBOX:
@@ -432,7 +430,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
                     case TipoSezioneFornitura.GRAFICO_CIRCOLARE:
                         CreateGraficoCircolareView();
                         break;
-                    case TipoSezioneFornitura.PUSH_NOTIFICHE:
+                    case TipoSezioneFornitura.PUSH_NOTIFICATION:
                         CreatePushNotificationView();
                         break;
                 }
@@ -474,7 +472,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
 
         public void GoToLandingPageBollettaWeb()
         {
-            dettaglioFornituraService?.PushFragmentInTab(Activity, LandingBollettaWebFragment.CreateInstance(card), Tabs.Bollette);
+            dettaglioFornituraService?.PushFragmentInTab(Activity, LandingBollettaWebFragment.CreateInstance(card), Tabs.FORNITURE);
         }
 
         #endregion
@@ -511,7 +509,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             {
                 // The status bar takes the header colour only for suspended or blocked supplies;
                 // any other state resets it to the default.
-                if (card.GetStatoFornitura == StatoFornituraTipo.Sospesa || card.GetStatoFornitura == StatoFornituraTipo.Bloccata)
+                if (card.GetStatoFornitura == StatoFornituraTipo.SOSPESA || card.GetStatoFornitura == StatoFornituraTipo.RIDOTTA)
                 {
                     ((BaseActivity)Activity).SetStatusBarColor(infoGeneriche.colori.coloreSfondoHeader);
                 }
@@ -528,7 +526,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
 
             // Suspended and blocked supplies use the light back arrow and the matching title
             // style, set for both the expanded and collapsed title.
-            if (card.GetStatoFornitura == StatoFornituraTipo.Sospesa || card.GetStatoFornitura == StatoFornituraTipo.Bloccata)
+            if (card.GetStatoFornitura == StatoFornituraTipo.SOSPESA || card.GetStatoFornitura == StatoFornituraTipo.RIDOTTA)
             {
                 backIv.SetImageResource(Resource.Drawable.arrow_back_light);
                 collapsingToolbarLayout.SetExpandedTitleTextAppearance(Resource.Style.toolbarExpandedTitleStyleDialogOrario);
@@ -623,7 +621,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
 
         private void CreateInfoDayFree(bool dayVisible)
         {
-            var sectionInfoOreFree = presenter.GetDataBySection(TipoSezioneFornitura.INFO_GRAFICO_OREFREE);
+            var sectionInfoOreFree = presenter.GetDataBySection(TipoSezioneFornitura.GESTISCI_ORE_FREE);
 
             if (sectionInfoOreFree != null && sectionInfoOreFree.list != null && sectionInfoOreFree.list.Count > 0)
             {
@@ -663,7 +661,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
 
         private void CreatePushNotificationView()
         {
-            var sectionPushNotificationView = presenter.GetDataBySection(TipoSezioneFornitura.PUSH_NOTIFICHE);
+            var sectionPushNotificationView = presenter.GetDataBySection(TipoSezioneFornitura.PUSH_NOTIFICATION);
             if (sectionPushNotificationView != null)
             {
                 pushNotificationView.Visibility = ViewStates.Visible;
@@ -700,7 +698,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         /// </summary>
         private void CreateTimeLineView()
         {
-            var sectionTimeLineFornituraView = presenter.GetDataBySection(TipoSezioneFornitura.TIMELINE);
+            var sectionTimeLineFornituraView = presenter.GetDataBySection(TipoSezioneFornitura.STATO_DI_ATTIVAZIONE);
             if (sectionTimeLineFornituraView != null)
             {
 
@@ -742,7 +740,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         /// </summary>
         void CreateBoxInfo()
         {
-            var sectionInfo = presenter.GetDataBySection(TipoSezioneFornitura.INFO_ATTIVAZIONE_OREFREE);
+            var sectionInfo = presenter.GetDataBySection(TipoSezioneFornitura.INFO_ORE_FREE_ATTIVAZIONE);
             if (sectionInfo != null && sectionInfo.list != null && sectionInfo.list.Count > 0)
             {
                 infoAttivazione.Visibility = ViewStates.Visible;
@@ -809,7 +807,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
                     {
                         sezioneConsumiEffettuatiView.PopulateView(modelSection.title, card.GetInUpdate(), card.GetInError(), modelSection.list[0] as SectionGraficoCircolare);
                     }
-                    else if (modelSection.tipoSezione == TipoSezioneFornitura.PUSH_NOTIFICHE)
+                    else if (modelSection.tipoSezione == TipoSezioneFornitura.PUSH_NOTIFICATION)
                     {
                         pushNotificationView.PopulateView(modelSection.list);
                     }
@@ -852,7 +850,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
                         headerDaySelect.PopulateView(card, modelSection.title, modelSection.isVisibleInfo);
                     }
                 }
-                else if (modelSection.tipoSezione == TipoSezioneFornitura.INFO_GRAFICO_OREFREE)
+                else if (modelSection.tipoSezione == TipoSezioneFornitura.GESTISCI_ORE_FREE)
                 {
                     // An ore-free info update always shows the day selector and brings back the
                     // extra chart info.
@@ -958,7 +956,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         public void GoToScegliTu(List<PianoScegliTu> piani, string codiceFornitura, ScegliTuResult esitoScegliTuModel)
         {
 
-            ((BaseActivity)Activity).PushFragmentInTab(ScegliTuFragment.CreateInstance(piani, codiceFornitura, esitoScegliTuModel), Tabs.Bollette);
+            ((BaseActivity)Activity).PushFragmentInTab(ScegliTuFragment.CreateInstance(piani, codiceFornitura, esitoScegliTuModel), Tabs.FORNITURE);
         }
 
         #region OreFree
@@ -1021,12 +1019,12 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
 
         public void GoToGestisciOreFree()
         {
-            ((BaseActivity)Activity).PushFragmentInTab(ListOreFreeFragment.CreateInstance(card), Tabs.Bollette);
+            ((BaseActivity)Activity).PushFragmentInTab(ListOreFreeFragment.CreateInstance(card), Tabs.FORNITURE);
         }
 
         public void GoToModificaFascia(ModelGestioneOreFree item)
         {
-            ((BaseActivity)Activity).PushFragmentInTab(ModificaFasciaFragment.CreateInstance(item), Tabs.Bollette);
+            ((BaseActivity)Activity).PushFragmentInTab(ModificaFasciaFragment.CreateInstance(item), Tabs.FORNITURE);
         }
 
         #endregion
@@ -1087,7 +1085,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         public void GoToPlanDetail(string idPianoAttivo, ResponsePlanDetail responsePlan)
         {
             Loader(false);
-            ((BaseActivity)Activity).PushFragmentInTab(DettaglioPianoSubscriptionFragment.CreateInstance(responsePlan, card, idPianoAttivo, false), Tabs.Bollette);
+            ((BaseActivity)Activity).PushFragmentInTab(DettaglioPianoSubscriptionFragment.CreateInstance(responsePlan, card, idPianoAttivo, false), Tabs.FORNITURE);
         }
 
         public void GoToModificaEmailRecapitoRicevuta(SalesForceContainer container)
@@ -1103,7 +1101,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         public void GoToTuttiIPiani(string idPianoAttivo, List<Plan> plansList)
         {
             Loader(false);
-            ((BaseActivity)Activity).PushFragmentInTab(TuttiPianiSubscriptionFragment.CreateInstance(plansList, card, idPianoAttivo, presenter.IsInfoMessageVisbile()), Tabs.Bollette);
+            ((BaseActivity)Activity).PushFragmentInTab(TuttiPianiSubscriptionFragment.CreateInstance(plansList, card, idPianoAttivo, presenter.IsInfoMessageVisbile()), Tabs.FORNITURE);
         }
 
         #endregion
@@ -1156,7 +1154,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
 
         public void GotToPushList(DettaglioFornituraModel model, Card card)
         {
-            ((BaseActivity)Activity).PushFragmentInTab(PushNotificationListFragment.CreateInstance(model?.list, card),Tabs.Bollette);
+            ((BaseActivity)Activity).PushFragmentInTab(PushNotificationListFragment.CreateInstance(model?.list, card),Tabs.FORNITURE);
         }
 
         public void RefreshFirstPushInFornitureDetail()
@@ -1172,12 +1170,12 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         /// </summary>
         public void GoToConsumptionDetailWithErrorOrUpdate(string code)
         {
-            ((BaseActivity)Activity).PushFragmentInTab(DettaglioConsumiSubscriptionFragment.CreateInstance(new List<SubscriptionDailyConsumption>(), new Recap(), card, string.Empty, string.Empty, code), Tabs.Bollette);
+            ((BaseActivity)Activity).PushFragmentInTab(DettaglioConsumiSubscriptionFragment.CreateInstance(new List<SubscriptionDailyConsumption>(), new Recap(), card, string.Empty, string.Empty, code), Tabs.FORNITURE);
         }
 
         public void GoToConsumptionDetail(List<SubscriptionDailyConsumption> getLastDailyConsumptions, Recap recap, string startDate, string endDate)
         {
-            ((BaseActivity)Activity).PushFragmentInTab(DettaglioConsumiSubscriptionFragment.CreateInstance(getLastDailyConsumptions, recap, card,startDate,endDate, "0"), Tabs.Bollette);
+            ((BaseActivity)Activity).PushFragmentInTab(DettaglioConsumiSubscriptionFragment.CreateInstance(getLastDailyConsumptions, recap, card,startDate,endDate, "0"), Tabs.FORNITURE);
         }
 
         public void RefreshPage()
@@ -1188,7 +1186,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         public void GoToStoricoEBox(List<ResponseTopEbox.MoneyBox> moneyBoxList, Summary summary)
         {
             Loader(false);
-            ((BaseActivity)Activity).PushFragmentInTab(ArchivioEBoxFragment.CreateInstance(sectionEbox, moneyBoxList, summary, presenter.IsInfoMessageVisbile()), Tabs.Bollette);
+            ((BaseActivity)Activity).PushFragmentInTab(ArchivioEBoxFragment.CreateInstance(sectionEbox, moneyBoxList, summary, presenter.IsInfoMessageVisbile()), Tabs.FORNITURE);
         }
 
         public void GoToSupport()
@@ -1196,7 +1194,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             // Switching to the support tab is only possible when hosted by HomeActivity; otherwise
             // nothing happens.
             if (Activity is NewLoyalty.Droid.Application.Home.HomeActivity)
-                ((NewLoyalty.Droid.Application.Home.HomeActivity)Activity).HomeTabClicked(Tabs.Supporto);
+                ((NewLoyalty.Droid.Application.Home.HomeActivity)Activity).HomeTabClicked(Tabs.SUPPORTO);
         }
 
         #endregion
@@ -1211,7 +1209,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         #region Callback
         public void GoToDettaglioConsumi2G(BaseResponse responseAggregateConsumption)
         {
-            ((BaseActivity)Activity).PushFragmentInTab(Consumi2GFragment.CreateInstance(card), Tabs.Bollette);
+            ((BaseActivity)Activity).PushFragmentInTab(Consumi2GFragment.CreateInstance(card), Tabs.FORNITURE);
         }
 
         /// <summary>

@@ -93,11 +93,11 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             {
                 sectionContainer.Click += (c, d) =>
                 {
-                    infoListener?.OnSectionClicked(TipoSezioneFornitura.RemainingPlan);
+                    infoListener?.OnSectionClicked(TipoSezioneFornitura.GRAFICO_CIRCOLARE);
                 };
                 infoImage.Click += (c, d) =>
                 {
-                   infoListener?.OnInfoClicked(TipoSezioneFornitura.RemainingPlan);
+                   infoListener?.OnInfoClicked(TipoSezioneFornitura.GRAFICO_CIRCOLARE);
                 };
                 isFirstTime = false;
             }

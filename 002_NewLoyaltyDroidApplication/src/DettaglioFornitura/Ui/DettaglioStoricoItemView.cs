@@ -49,10 +49,10 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
         {
             // Meter header rows show both texts empty; model is dereferenced here before the
             // null-conditional access, so a null model throws.
-            leftTv.Text = model.tipoSezione != TipoSezione.HEADER_METER ? model?.title : "";
-            rightTv.Text = model.tipoSezione != TipoSezione.HEADER_METER ? model?.desc : "";
+            leftTv.Text = model.tipoSezione != TipoSezione.SPACE ? model?.title : "";
+            rightTv.Text = model.tipoSezione != TipoSezione.SPACE ? model?.desc : "";
             // Only tariff header rows show the separator line.
-            separator.Visibility = model.tipoSezione == TipoSezione.HEADER_TARIFF ? ViewStates.Visible : ViewStates.Gone;
+            separator.Visibility = model.tipoSezione == TipoSezione.LINE ? ViewStates.Visible : ViewStates.Gone;
 
             // Bold is only ever added, never cleared, so a reused view keeps bold text from an
             // earlier row.

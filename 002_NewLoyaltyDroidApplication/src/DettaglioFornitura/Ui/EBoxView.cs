@@ -64,7 +64,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
                 infoImage = FindViewById(Resource.Id.info_image);
                 infoImage.Click += (c, d) =>
                 {
-                    infoListener?.OnInfoClicked(TipoSezioneFornitura.Ebox);
+                    infoListener?.OnInfoClicked(TipoSezioneFornitura.EBOX);
                 };
             }
 
@@ -83,7 +83,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             {
                 sectionContainer.Click += (c, d) =>
                 {
-                    infoListener?.OnSectionClicked(TipoSezioneFornitura.Ebox);
+                    infoListener?.OnSectionClicked(TipoSezioneFornitura.EBOX);
                 };
                 isSectionClickSet = true;
             }

@@ -94,21 +94,21 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             switch (v.Id)
             {
                 case Resource.Id.button_grafico_r:
-                    presenter.TapCalendar(TypeDay.RIGHT);
+                    presenter.TapCalendar(TypeDay.NextDay);
                     break;
 
                 case Resource.Id.button_grafico_l:
-                    presenter.TapCalendar(TypeDay.LEFT);
+                    presenter.TapCalendar(TypeDay.PreviewDay);
                     break;
 
                 case Resource.Id.header_info:
-                    presenter.TapInfo(TypeInfo.HEADER);
+                    presenter.TapInfo(TypeInfo.INFO_CALENDARIO);
                     break;
 
                 // Both the band text and the day text open the calendar.
                 case Resource.Id.fascia_free:
                 case Resource.Id.formatted_day:
-                    presenter.TapCalendar(TypeDay.CENTER);
+                    presenter.TapCalendar(TypeDay.CalendarDay);
                     break;
             }
         }

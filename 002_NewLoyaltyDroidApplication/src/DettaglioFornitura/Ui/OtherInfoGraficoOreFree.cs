@@ -85,11 +85,11 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             switch (v.Id)
             {
                 case Resource.Id.info_consumo:
-                    presenter.TapInfo(TypeInfo.CONSUMO);
+                    presenter.TapInfo(TypeInfo.INFO_CONSUMO);
                     break;
 
                 case Resource.Id.info_spesa:
-                    presenter.TapInfo(TypeInfo.SPESA);
+                    presenter.TapInfo(TypeInfo.INFO_COMPONENTE_ENERGIA);
                     break;
             }
         }

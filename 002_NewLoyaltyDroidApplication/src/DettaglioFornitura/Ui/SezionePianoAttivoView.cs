@@ -93,7 +93,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             {
                 sectionContainer.Click += (c, d) =>
                 {
-                    sectionListener?.OnSectionClicked(TipoSezioneFornitura.SubscriptionPlan);
+                    sectionListener?.OnSectionClicked(TipoSezioneFornitura.PIANO_ATTIVO);
                 };
                 isFirstTime = false;
             }

@@ -5,7 +5,6 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using NewLoyalty.Droid.Application.DettaglioFornitura.Adapters;
 using NewLoyalty.FornitureDetail;
-using static NewLoyalty.Droid.Application.DettaglioFornitura.Ui.ClassicTopUpGestisciView;
 
 namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
 {

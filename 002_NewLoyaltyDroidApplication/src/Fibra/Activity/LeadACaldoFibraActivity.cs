@@ -8,7 +8,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using NewLoyalty.Droid.Application.Core.Listener;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Extensions.IntegrazioneFE;
 using NewLoyalty.Droid.Application.Fibra.Adapters;

@@ -7,7 +7,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 
-using NewLoyalty.Droid.Application.Core.Listener;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Core.Util;
 using NewLoyalty.Droid.Application.Extensions.IntegrazioneFE;
@@ -195,7 +194,7 @@ namespace NewLoyalty.Droid.Application.Fibra.Activity
         {
             if (!comuneACTV.IsPerformingCompletion)
             {
-                presenter.ShouldChangeCharacters(comuneACTV.Text, TypeLabelHint.COMUNE);
+                presenter.ShouldChangeCharacters(comuneACTV.Text, TypeLabelHint.comune);
             }
         }
 
@@ -203,7 +202,7 @@ namespace NewLoyalty.Droid.Application.Fibra.Activity
         {
             if (!indirizzoACTV.IsPerformingCompletion)
             {
-                presenter.ShouldChangeCharacters(indirizzoACTV.Text, TypeLabelHint.INDIRIZZO);
+                presenter.ShouldChangeCharacters(indirizzoACTV.Text, TypeLabelHint.indirizzo);
             }
         }
 
@@ -211,7 +210,7 @@ namespace NewLoyalty.Droid.Application.Fibra.Activity
         {
             if (!numeroCivicoACTV.IsPerformingCompletion)
             {
-                presenter.ShouldChangeCharacters(numeroCivicoACTV.Text, TypeLabelHint.NUMEROCIVICO);
+                presenter.ShouldChangeCharacters(numeroCivicoACTV.Text, TypeLabelHint.civico);
             }
         }
 

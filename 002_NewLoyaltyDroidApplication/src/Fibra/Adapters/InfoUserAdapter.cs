@@ -96,7 +96,7 @@ namespace NewLoyalty.Droid.Application.Fibra.Adapters
                 // which may come from a recycled row.
                 switch (contactInfo.type)
                 {
-                    case TypeInfoUserFibra.phone:
+                    case TypeInfoUserFibra.telefono_cellulare:
                         infoEt.InputType = Android.Text.InputTypes.ClassPhone;
                         break;
                     case TypeInfoUserFibra.email:

@@ -13,7 +13,6 @@ using NewLoyalty.Droid.Application.Home.Adapters;
 using NewLoyalty.Droid.Application.Commons.Activity;
 using NewLoyalty.Droid.Application.Commons.Adapters;
 using NewLoyalty.Droid.Application.Core.Ui;
-using NewLoyalty.Droid.Application.Behaviors;
 using NewLoyalty.Droid.Application.DettaglioFornitura.Fragments;
 using NewLoyalty.Droid.Application.Home.Fragments.Visore;
 using NewLoyalty.Droid.Application.Utility;
@@ -232,24 +231,24 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
 
         public void GoToAttivazione(Forniture.Model.CardResponse.Card card)
         {
-            ((BaseActivity)Activity).PushFragmentInTab(DettaglioFornituraFragment.CreateInstance(card), NewLoyalty.Home.Enums.Tabs.TAB_FORNITURE);
+            ((BaseActivity)Activity).PushFragmentInTab(DettaglioFornituraFragment.CreateInstance(card), NewLoyalty.Home.Enums.Tabs.FORNITURE);
         }
 
         public void GoToRidotta(Forniture.Model.CardResponse.Card card)
         {
-            ((BaseActivity)Activity).PushFragmentInTab(DettaglioFornituraFragment.CreateInstance(card), NewLoyalty.Home.Enums.Tabs.TAB_FORNITURE);
+            ((BaseActivity)Activity).PushFragmentInTab(DettaglioFornituraFragment.CreateInstance(card), NewLoyalty.Home.Enums.Tabs.FORNITURE);
         }
 
         public void GoToCessataCard(Forniture.Model.CardResponse.Card card)
         {
             ((BaseActivity)Activity).PushFragmentInTab(DettaglioFornituraFragment.CreateInstance(card),
-                NewLoyalty.Home.Enums.Tabs.TAB_FORNITURE);
+                NewLoyalty.Home.Enums.Tabs.FORNITURE);
         }
 
         public void GoToSospesa(Forniture.Model.CardResponse.Card card)
         {
             ((BaseActivity)Activity).PushFragmentInTab(DettaglioFornituraFragment.CreateInstance(card),
-                NewLoyalty.Home.Enums.Tabs.TAB_FORNITURE);
+                NewLoyalty.Home.Enums.Tabs.FORNITURE);
         }
 
         public void ReloadCards()
@@ -357,16 +356,16 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
 
         public void OnSpecialCardClick()
         {
-            presenter.Tap(Forniture.Presenter.Type.SpecialCard);
+            presenter.Tap(Forniture.Presenter.Type.Fibra);
         }
         public void OnFibraCardClick()
         {
-            presenter.Tap(Forniture.Presenter.Type.FIBRA);
+            presenter.Tap(Forniture.Presenter.Type.Fibra);
         }
 
         public void OnCardInformativaClick()
         {
-            presenter.Tap(Forniture.Presenter.Type.Informativa);
+            presenter.Tap(Forniture.Presenter.Type.CardInformativa);
         }
 
         #endregion
@@ -490,7 +489,7 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
         {
             if (base.Activity is HomeActivity)
             {
-                ((HomeActivity) Activity).HomeTabClicked(NewLoyalty.Home.Enums.Tabs.TAB_SUPPORT, false);
+                ((HomeActivity) Activity).HomeTabClicked(NewLoyalty.Home.Enums.Tabs.SUPPORTO, false);
             }
         }
     }

@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using NewLoyalty.Account.ProfiloUnico;
 using NewLoyalty.Droid.Application.Adapters;
 using NewLoyalty.Droid.Application.Core.Ui;
-using NewLoyalty.Droid.Application.Models;
 using NewLoyalty.Models.Alert;
 using System.Collections.Generic;
 
@@ -165,10 +164,10 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
             {
                 list = new List<ItemDatiProfiloUnico>();
             }
-            list.Add(new ItemDatiProfiloUnico("Username email", email, TipoRigaProfilo.EmailUsername));
-            list.Add(new ItemDatiProfiloUnico("Username email", email, TipoRigaProfilo.PhoneNumberUsername));
-            list.Add(new ItemDatiProfiloUnico("Username cellulare", phoneNumber, TipoRigaProfilo.PhoneNumberUsername));
-            list.Add(new ItemDatiProfiloUnico("Password", "********", TipoRigaProfilo.PhoneNumberUsername));
+            list.Add(new ItemDatiProfiloUnico("Username email", email, TipoRigaProfilo.ROW));
+            list.Add(new ItemDatiProfiloUnico("Username email", email, TipoRigaProfilo.ROW));
+            list.Add(new ItemDatiProfiloUnico("Username cellulare", phoneNumber, TipoRigaProfilo.ROW));
+            list.Add(new ItemDatiProfiloUnico("Password", "********", TipoRigaProfilo.ROW));
 
             // A fresh adapter and layout manager are bound each time the data arrives.
             adapter = new ProfiloUnicoListAdapter(list);

@@ -113,7 +113,7 @@ namespace NewLoyalty.Droid.Application.Novita.Fragments
 
         public void GoToInserisciUtente()
         {
-            ((BaseActivity)this.Activity).PushFragmentInTab(AggiungiUtenzaFragment.CreateInstance(), Tabs.MenuTab);
+            ((BaseActivity)this.Activity).PushFragmentInTab(AggiungiUtenzaFragment.CreateInstance(), Tabs.NOVITA);
         }
 
         public void GoToDispoAutoletturaContoTerzi(SalesForceContainer container)

@@ -171,12 +171,12 @@ namespace NewLoyalty.Droid.Application.Novita.Fragments
 
         public void OpenRegistroContoTerzi()
         {
-            ((BaseActivity)Activity).PushFragmentInTab(AutoletturaContoTerziFragment.CreateInstance(), Tabs.MenuTab);
+            ((BaseActivity)Activity).PushFragmentInTab(AutoletturaContoTerziFragment.CreateInstance(), Tabs.NOVITA);
         }
 
         public void OpenMessaggi()
         {
-            ((BaseActivity)Activity).PushFragmentInTab(MessaggiFragment.CreateInstance(), Tabs.MenuTab);
+            ((BaseActivity)Activity).PushFragmentInTab(MessaggiFragment.CreateInstance(), Tabs.NOVITA);
         }
 
         public void RefreshList()
@@ -189,18 +189,18 @@ namespace NewLoyalty.Droid.Application.Novita.Fragments
         {
             // The MGM button goes through the same row path as menu rows, using a synthetic mgm
             // item labelled with the button text.
-            presenter.TapRow(new ItemNovita(TypeNovita.mgm, MGMButton.Text));
+            presenter.TapRow(new ItemNovita(TypeNovita.rowMgm, MGMButton.Text));
         }
 
         public void OpenMgm(Promo promo)
         {
             Logger.Log("Open MGM Native");
-            ((BaseActivity)Activity).PushFragmentInTab(MGMLandingFragment.CreateInstance(promo), Tabs.PayTab);
+            ((BaseActivity)Activity).PushFragmentInTab(MGMLandingFragment.CreateInstance(promo), Tabs.NOVITA);
         }
 
         public void GoToQRCode()
         {
-            ((BaseActivity)Activity).PushFragmentInTab(LandingPagaQrFragment.CreateInstance(), Tabs.PayTab);
+            ((BaseActivity)Activity).PushFragmentInTab(LandingPagaQrFragment.CreateInstance(), Tabs.NOVITA);
         }
 
 

@@ -4,7 +4,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using NewLoyalty.Droid.Application.Utility;
-using NewLoyalty.Droid.Resources.Layout;
 using static NewLoyalty.Models.AppConfig;
 
 namespace NewLoyalty.Droid.Application.Supporto.Adapters

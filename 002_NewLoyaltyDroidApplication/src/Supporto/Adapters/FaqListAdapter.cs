@@ -1,7 +1,6 @@
 using AndroidX.RecyclerView.Widget;
 using System.Collections.Generic;
 using Android.Views;
-using NewLoyalty.Droid.Resources.Layout;
 using Android.Widget;
 using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Droid.Application.Utility;

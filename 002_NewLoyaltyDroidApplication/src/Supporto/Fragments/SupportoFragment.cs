@@ -3,33 +3,24 @@ using AndroidX.RecyclerView.Widget;
 using System.Collections.Generic;
 using Android.Views;
 using Android.OS;
-using NewLoyalty.Droid.Resources.Layout;
 using Android.Widget;
-using NewLoyalty.Droid.Application.Config;
 using Android.Locations;
-using NewLoyalty.Supporto.Impl;
 using NewLoyalty.Droid.Application.Supporto.Adapters;
 using NewLoyalty.Supporto;
 using AndroidX.Fragment.App;
-using NewLoyalty.Droid.Resources.Animation;
 using NewLoyalty.Interface;
 using static NewLoyalty.Models.AppConfig;
 using NewLoyalty.Models.Alert;
 using Android.Graphics;
 using NewLoyalty.Droid.Application.Core.Ui;
-using NewLoyalty.Droid.Application.Vantaggi.Fragments;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
-using NewLoyalty.RestCalls.Manager;
-using NewLoyalty.RestCalls.ServiceResponse;
 using NewLoyalty.Utils;
-using NewLoyalty.Utils.Utils;
 using NewLoyalty.WebViewFE;
 using Newtonsoft.Json;
 using Android.App;
 using NewLoyalty.Droid.Application.Commons.Activity;
 using NewLoyalty.Managers;
-using NewLoyalty.Droid.Application.MyOffers.Fragments;
 using System.Timers;
 using System;
 
@@ -323,7 +314,7 @@ namespace NewLoyalty.Droid.Application.Supporto.Fragments
                 {
                     fragment = FaqFragment.CreateInstance();
                     ((FaqFragment)fragment).list = _faqs;
-                    ((BaseActivity)this.Activity).PushFragmentInTab(fragment, Home.Enums.Tabs.SUPPORTO);
+                    ((BaseActivity)this.Activity).PushFragmentInTab(fragment, NewLoyalty.Home.Enums.Tabs.SUPPORTO);
                     FaqFragment.FROM_VANTAGGI = false;
                 }
             }
@@ -524,7 +515,7 @@ namespace NewLoyalty.Droid.Application.Supporto.Fragments
             ((BaseActivity)Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity)?.OpenFEWebView(url, title, color, config);
         }
 
-        public void GoToSnodoChat(string title, string subTitle, Supporto.Model.ChatOperationType chatOperationType)
+        public void GoToSnodoChat(string title, string subTitle, NewLoyalty.Supporto.Model.ChatOperationType chatOperationType)
         {
             if (string.IsNullOrEmpty(SessionManager.Instance.Token))
             {
@@ -548,7 +539,7 @@ namespace NewLoyalty.Droid.Application.Supporto.Fragments
                 }
                 else
                 {
-                    ((BaseActivity)this.Activity).PushFragmentInTab(SnodoChatFragment.CreateInstance(title, subTitle, chatOperationType), Home.Enums.Tabs.SUPPORTO);
+                    ((BaseActivity)this.Activity).PushFragmentInTab(SnodoChatFragment.CreateInstance(title, subTitle, chatOperationType), NewLoyalty.Home.Enums.Tabs.SUPPORTO);
                 }
             }
         }

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using NewLoyalty.Helper;
 using NewLoyalty.Interface;
 using NewLoyalty.Logging.NavigationPath;
-using NewLoyalty.Models.AdobeAnalytic;
 using NewLoyalty.Utils;
 
 namespace NewLoyalty.Droid.Application.Utility.Boot

@@ -8,21 +8,13 @@ using System.Net.Http;
 using Android.Content;
 using Android.Views;
 using NewLoyalty.Droid.Application.Utility;
-using NewLoyalty.Droid.Application.Ali;
 using NewLoyalty.Subscription.Model;
-using NewLoyalty.Subscription.Utilities;
-using NewLoyalty.Fingerprint;
 using AndroidX.ViewPager.Widget;
-using NewLoyalty.Droid.Application.DettaglioFornitura.Lib;
-using NewLoyalty.Droid.Application.VisionCamAssistanceCenter;
 using Android.App;
-using NewLoyalty.Droid.Application.DettaglioFornitura.Dialog;
-using NewLoyalty.Droid.Application.Homepage.Ui.DettaglioFornitura;
+using static NewLoyalty.Droid.Application.DettaglioFornitura.Ui.ConsumiEffettuatiView;
 using NewLoyalty.Droid.Application.DettaglioFornitura.Adapters;
 using AndroidX.Core.Content;
 using Android.Graphics;
-using NewLoyalty.Droid.Application.Utils;
-using NewLoyalty.Droid.Application.Util;
 using AndroidX.SwipeRefreshLayout.Widget;
 using Android.Util;
 using Xamarin.Essentials;
@@ -117,11 +109,11 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                 // hidden before the current type shows its own.
                 ResetVisibility();
                 bool isPlaceholder = model?.typePushNotfication == TypePushNotfication.PLACEHOLDER;
-                bool isArchivio = model?.typePushNotfication == TypePushNotfication.ARCHIVIO;
+                bool isArchivio = model?.typePushNotfication == TypePushNotfication.STORICO;
                 bool isHeader = model?.typePushNotfication == TypePushNotfication.HEADER;
-                bool isloading = model?.typePushNotfication == TypePushNotfication.LOADING;
-                // NODATA rows use the same layout as a real notification.
-                bool isItemPush = model?.typePushNotfication == TypePushNotfication.PUSH || model?.typePushNotfication == TypePushNotfication.NODATA;
+                bool isloading = model?.typePushNotfication == TypePushNotfication.IS_LOADING;
+                // List items use the same layout as the latest notification.
+                bool isItemPush = model?.typePushNotfication == TypePushNotfication.FIRST_PUSH || model?.typePushNotfication == TypePushNotfication.ITEM_LIST;
 
                 // The separator is shown by default; only the archive row hides it again.
                 separatorView.Visibility = ViewStates.Visible;

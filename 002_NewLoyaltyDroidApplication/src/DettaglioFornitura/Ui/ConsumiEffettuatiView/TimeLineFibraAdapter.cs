@@ -114,14 +114,14 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                     {
                         // The colour comes from a resource here, while the other states read
                         // colours from the model through Tools.GetColor.
-                        case StateItemTimeLine.completed:
+                        case StateItemTimeLine.ABILITATO:
                             Icon.SetImageResource(Resource.Drawable.ic_check_circle_el);
                             Title.SetTextColor(context.Resources.GetColor(Resource.Color.newBlack));
                             TopLine.SetBackgroundColor(Tools.GetColor(timeLine.colorActive));
                             BottomLine.SetBackgroundColor(Tools.GetColor(timeLine.colorActive));
                             fibraTrackingLo.Visibility = ViewStates.Gone;
                             break;
-                        case StateItemTimeLine.notActive:
+                        case StateItemTimeLine.DISABILITATO:
                             Icon.SetImageResource(Resource.Drawable.ic_radio_button_unchecked);
                             TopLine.SetBackgroundColor(Tools.GetColor(timeLine.colorRectNotActive));
                             BottomLine.SetBackgroundColor(Tools.GetColor(timeLine.colorRectNotActive));
@@ -130,7 +130,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                         // An in-progress step fills the line above with the active colour and
                         // leaves the line below inactive, so the timeline shows the progress
                         // stopping at this step.
-                        case StateItemTimeLine.progress:
+                        case StateItemTimeLine.ATTIVO:
                             Icon.SetImageResource(Resource.Drawable.ic_check_circle_el);
                             Title.SetTextColor(Tools.GetColor(timeLine.colorTitoloAttivazioneInCorso));
 
@@ -159,7 +159,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                             break;
                         // Same as progress except that the line below also takes the active
                         // colour.
-                        case StateItemTimeLine.complete:
+                        case StateItemTimeLine.ATTIVO_COMPLETATO:
                             Icon.SetImageResource(Resource.Drawable.ic_check_circle_el);
                             Title.SetTextColor(Tools.GetColor(timeLine.colorTitoloAttivazioneInCorso));
 

@@ -148,7 +148,7 @@ namespace NewLoyalty.Droid.Application.Loyalty.Home.Adapters
 
                     // tile is dereferenced here without a null check, so a null tile ends in the
                     // catch after the gradient step fails.
-                    if (tile.tipoCard == CardType.Generic)
+                    if (tile.tipoCard == CardType.OTHER)
                     {
                         genericItemRl.Visibility = ViewStates.Visible;
                         titleTv.Text = tile?.title;
@@ -158,7 +158,7 @@ namespace NewLoyalty.Droid.Application.Loyalty.Home.Adapters
                         descriptionTv.TextFormatted = Tools.GetSpannedFromHtml(tile?.description);
                         descriptionTv.SetTextColor(Tools.GetColor(tile?.textColorLow));
                     }
-                    else if (tile.tipoCard == CardType.Wallet)
+                    else if (tile.tipoCard == CardType.WALLET)
                     {
                         walletItemRl.Visibility = ViewStates.Visible;
                         walletDayLeftTv.Text = tile?.daysLeft;

@@ -157,7 +157,7 @@ namespace NewLoyalty.Droid.Application.Loyalty.Iscrizione.Fragments.Step2 {
         public void ErrorEmail(ValidationField validation) {
             // Each state swaps the end drawable, and any other value clears it, so a fixed email
             // drops the error icon.
-            if (validation.Equals(ValidationField.INVALID)) {
+            if (validation.Equals(ValidationField.error)) {
                 emailEt.SetCompoundDrawablesWithIntrinsicBounds(0, 0, Resource.Drawable.ic_input_validation_error_24dp, 0);
             } else if (validation.Equals(ValidationField.EMPTY)) {
                 emailEt.SetCompoundDrawablesWithIntrinsicBounds(0, 0, Resource.Drawable.ic_mantello_error_singup, 0);
@@ -189,8 +189,8 @@ namespace NewLoyalty.Droid.Application.Loyalty.Iscrizione.Fragments.Step2 {
         }
 
         public void DismissPage() {
-            // The home screen opens on the IscrizioneLoyalty tab before this page closes.
-            ShowHomeActivity(Tabs.IscrizioneLoyalty, false);
+            // The home screen opens on the LOYALTY tab before this page closes.
+            ShowHomeActivity(Tabs.LOYALTY, false);
             this.Finish();
         }
 

@@ -1,0 +1,34 @@
+using Android.Content;
+using NewLoyalty.Droid.Application.UID.RecuperaUsername;
+using NewLoyalty.Interface.Salesforce;
+using NewLoyalty.Managers.Dispositive;
+
+namespace NewLoyalty.Droid.Application.ClassService
+{
+    /// <summary>
+    /// Helpers of NavigationManager for the recovery flow and the dispositive web component.
+    /// </summary>
+    public class NavigationManagerService
+    {
+        /// <summary>
+        /// Password recovery starts on the same recovery screen as username recovery; the caller
+        /// adds the KEY_LINK_PSW extra that tells the two apart.
+        /// </summary>
+        public Intent GetUIDPasswordRecoveryIntent(Android.App.Activity activity)
+        {
+            return new Intent(activity, typeof(UIDUsernameCFActivity));
+        }
+
+        /// <summary>
+        /// A dispositive page whose process has started is asked to abort it; before the start the
+        /// page is closed at once. Other activities are left alone.
+        /// </summary>
+        public void CheckAbortProcess(Android.App.Activity activity)
+        {
+            if (activity is InterfaceSalesForce salesForce)
+            {
+                new SalesForceManager(salesForce).CheckAbortProcess();
+            }
+        }
+    }
+}

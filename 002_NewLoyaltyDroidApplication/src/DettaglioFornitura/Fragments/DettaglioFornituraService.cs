@@ -1,0 +1,73 @@
+using System;
+using AndroidX.Fragment.App;
+using NewLoyalty.Bollette.Model;
+using NewLoyalty.Droid.Application.Core.Ui;
+using NewLoyalty.Droid.Application.Home;
+using NewLoyalty.Home.Enums;
+using NewLoyalty.Utils;
+using static NewLoyalty.Forniture.Model.CardResponse;
+
+namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
+{
+    /// <summary>
+    /// Navigation of the supply detail to the screens it opens.
+    /// </summary>
+    public class DettaglioFornituraService
+    {
+        private EventHandler backStackChanged;
+
+        /// <summary>
+        /// Makes the page the back helper of its activity: when the back stack changes and the page
+        /// is on screen again, it is refreshed. A later call replaces the earlier registration.
+        /// </summary>
+        public void IBackhelperDetail(FragmentActivity activity, DettaglioFornituraFragment fragment)
+        {
+            var manager = activity?.SupportFragmentManager;
+            if (manager == null)
+            {
+                return;
+            }
+            if (backStackChanged != null)
+            {
+                manager.BackStackChanged -= backStackChanged;
+            }
+            backStackChanged = (sender, e) =>
+            {
+                if (fragment.IsVisible)
+                {
+                    fragment.RefreshPage();
+                }
+            };
+            manager.BackStackChanged += backStackChanged;
+        }
+
+        /// <summary>
+        /// The bill archive screen is not part of this app, so the tap is only logged.
+        /// </summary>
+        public void GoToStoricoBollette(FragmentActivity activity, string contoContrattuale, string codiceFornitura, string commodity, bool isFibra, bool isSubscription)
+        {
+            Logger.Log("DettaglioFornituraService: no bill archive screen for " + contoContrattuale);
+        }
+
+        /// <summary>
+        /// The bill detail opens from the home screen, the same way a notification opens it.
+        /// </summary>
+        public void GoToDettaglioBolletta(FragmentActivity activity, Bolletta bolletta)
+        {
+            (activity as HomeActivity)?.GoToDettaglioBolletta(bolletta);
+        }
+
+        /// <summary>
+        /// The payment-method landing screen is not part of this app, so the tap is only logged.
+        /// </summary>
+        public void GoToLandingModalitaPagamento(FragmentActivity activity, Card card)
+        {
+            Logger.Log("DettaglioFornituraService: no payment-method landing for " + card?.codiceFornitura);
+        }
+
+        public void PushFragmentInTab(FragmentActivity activity, Fragment fragment, Tabs tab)
+        {
+            (activity as BaseActivity)?.PushFragmentInTab(fragment, tab);
+        }
+    }
+}

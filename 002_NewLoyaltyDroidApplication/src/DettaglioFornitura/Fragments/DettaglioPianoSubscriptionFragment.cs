@@ -1,0 +1,17 @@
+using NewLoyalty.Subscription.Rest;
+using static NewLoyalty.Forniture.Model.CardResponse;
+using NewLoyalty.Droid.Application.Core.Ui;
+
+namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
+{
+    /// <summary>
+    /// Screen not yet written: declared so that its callers compile.
+    /// </summary>
+    public class DettaglioPianoSubscriptionFragment : BaseFragment
+    {
+        public static DettaglioPianoSubscriptionFragment CreateInstance(ResponsePlanDetail responsePlan, Card card, string idPianoAttivo, bool isInfoMessageVisible)
+        {
+            return new DettaglioPianoSubscriptionFragment();
+        }
+    }
+}

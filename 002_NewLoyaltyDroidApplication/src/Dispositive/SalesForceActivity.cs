@@ -1,0 +1,17 @@
+using Android.App;
+using Android.Content.PM;
+using NewLoyalty.Droid.Application.Core.Ui;
+
+namespace NewLoyalty.Droid.Application.Dispositive
+{
+    /// <summary>
+    /// Screen not yet written: declared so that its callers compile.
+    /// </summary>
+    [Activity(Theme = "@style/AppTheme", ScreenOrientation = ScreenOrientation.Portrait)]
+    public class SalesForceActivity : BaseActivity
+    {
+        protected override bool SecureActivity => false;
+
+        public const string CONTAINER = "CONTAINER";
+    }
+}

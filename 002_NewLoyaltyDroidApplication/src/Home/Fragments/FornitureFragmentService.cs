@@ -1,0 +1,85 @@
+using System;
+using Android.Content;
+using AndroidX.Fragment.App;
+using NewLoyalty.Droid.Application.Core.Ui;
+using NewLoyalty.Droid.Application.Fibra.Activity;
+using NewLoyalty.Utils;
+using NewLoyalty.Droid.Application.Extensions.IntegrazioneFE;
+using NewLoyalty.Fibra.leadACaldo;
+
+namespace NewLoyalty.Droid.Application.Home.Fragments
+{
+    /// <summary>
+    /// Navigation of the supplies page to the screens it opens.
+    /// </summary>
+    public class FornitureFragmentService
+    {
+        private EventHandler backStackChanged;
+
+        /// <summary>
+        /// Makes the page the back helper of its activity: when the back stack changes and the page
+        /// is on screen again, it is refreshed. A later call replaces the earlier registration.
+        /// </summary>
+        public void IBackhelperForniture(FragmentActivity activity, FornitureFragment fragment)
+        {
+            var manager = activity?.SupportFragmentManager;
+            if (manager == null)
+            {
+                return;
+            }
+            if (backStackChanged != null)
+            {
+                manager.BackStackChanged -= backStackChanged;
+            }
+            backStackChanged = (sender, e) =>
+            {
+                if (fragment.IsVisible)
+                {
+                    fragment.RefreshPage();
+                }
+            };
+            manager.BackStackChanged += backStackChanged;
+        }
+
+        public void GoToIscrizioneLoyalty(FragmentActivity activity)
+        {
+            (activity as BaseActivity)?.GoToIscrizioneLoyalty();
+        }
+
+        /// <summary>
+        /// The card-ordering screen is not part of this app, so the tap is only logged.
+        /// </summary>
+        public void GoToOrdinamentoForniture(FragmentActivity activity)
+        {
+            Logger.Log("FornitureFragmentService: no card-ordering screen");
+        }
+
+        /// <summary>
+        /// Assistance is the call-back request for a new supply.
+        /// </summary>
+        public void GoToAssistenza(FragmentActivity activity)
+        {
+            if (activity == null)
+            {
+                return;
+            }
+            var intent = new Intent(activity, typeof(LeadACaldoFibraActivity));
+            intent.PutExtra<TypeLeadFibra>(LeadACaldoFibraActivity.TypeLeadFibra, TypeLeadFibra.RichiestaAttivazione);
+            activity.StartActivity(intent);
+            (activity as BaseActivity)?.OverridePendingTransitionWithSlide();
+        }
+
+        /// <summary>
+        /// The fibre offer starts from the coverage check of an address.
+        /// </summary>
+        public void GoToPromoFibra(FragmentActivity activity)
+        {
+            if (activity == null)
+            {
+                return;
+            }
+            activity.StartActivity(new Intent(activity, typeof(VerificaCoperturaActivity)));
+            (activity as BaseActivity)?.OverridePendingTransitionWithSlide();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Android.App;
+using Android.Content.PM;
+using NewLoyalty.Droid.Application.Core.Ui;
+
+namespace NewLoyalty.Droid.Application.Loyalty.Iscrizione.Fragments
+{
+    /// <summary>
+    /// Screen not yet written: declared so that its callers compile.
+    /// </summary>
+    [Activity(Theme = "@style/AppTheme", ScreenOrientation = ScreenOrientation.Portrait)]
+    public class CouponBenvenutoActivity : BaseActivity
+    {
+        protected override bool SecureActivity => false;
+    }
+}

@@ -1,0 +1,26 @@
+using Android.Content;
+using AndroidX.Fragment.App;
+using NewLoyalty.Droid.Application.Core.Ui;
+using NewLoyalty.Droid.Application.Fibra.Activity;
+
+namespace NewLoyalty.Droid.Application.Novita.Fragments
+{
+    /// <summary>
+    /// Navigation of the news page to the screens it opens.
+    /// </summary>
+    public class NovitaFragmentService
+    {
+        /// <summary>
+        /// The fibre offer starts from the coverage check of an address.
+        /// </summary>
+        public void GoToPromoFibra(FragmentActivity activity)
+        {
+            if (activity == null)
+            {
+                return;
+            }
+            activity.StartActivity(new Intent(activity, typeof(VerificaCoperturaActivity)));
+            (activity as BaseActivity)?.OverridePendingTransitionWithSlide();
+        }
+    }
+}
