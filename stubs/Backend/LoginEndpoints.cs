@@ -1,6 +1,6 @@
 // Stand-in for the supplier's backend: the log-in job (password, social and silent log-in, strong
 // authentication, log-out) and the calls the app makes right after it (unique-profile users and
-// consents, legacy user, consent list, super-user check).
+// consents, legacy user, consent list, super-user check, the properties loaded on log-out).
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -181,6 +181,20 @@ namespace Backend
                 }
                 var consents = state.Consents.Where(c => c.Group == group && (string.IsNullOrEmpty(channel) || c.Channel == channel) && (string.IsNullOrEmpty(language) || c.Language == language));
                 return Gateway.OkNested(new { consents });
+            });
+
+            // DispositiveInteractor.GetPropertiesBy, also on log-out and session expiry (ResetSession
+            // builds HomePresenter, which loads SFDC_CONSTANT): data {appVer, categoria}; "ALL" = every
+            // category. App configuration, so no session is needed.
+            app.MapPost(Gateway.App("utility", "v1/getproperties"), async (HttpRequest request) =>
+            {
+                string categoria = Gateway.Text(await Gateway.Data(request), "categoria");
+                if (categoria == null)
+                {
+                    return Gateway.Missing("categoria");
+                }
+                var properties = state.Properties.Where(p => categoria == "ALL" || p.Categoria == categoria);
+                return Gateway.Ok(new { properties });
             });
         }
 

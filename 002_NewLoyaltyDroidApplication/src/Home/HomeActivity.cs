@@ -1,8 +1,10 @@
 using Android.App;
 using Android.Content.PM;
+using Android.OS;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Bollette.Model;
 using NewLoyalty.Home.Enums;
+using NewLoyalty.Home.Presenter;
 using NewLoyalty.WebViewFE;
 using static NewLoyalty.Forniture.Model.CardResponse;
 
@@ -18,6 +20,15 @@ namespace NewLoyalty.Droid.Application.Home
 
         public const string KEY_TAB = "KEY_TAB";
         public const string KEY_FROM_PUSH = "KEY_FROM_PUSH";
+
+        private HomePresenter presenter;
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            // The home's presenter holds the session; it stores the login token for the next start.
+            presenter = HomePresenter.Instance;
+        }
 
         public void GoToTab(Tabs tab) { }
         public void HomeTabClicked(Tabs tab, bool fromPush = false) { }

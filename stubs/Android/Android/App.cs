@@ -130,6 +130,8 @@ namespace Android.App
         public string Title { get; set; }
         public ScreenOrientation RequestedOrientation { get; set; }
         public ComponentName ComponentName => new ComponentName(this, GetType());
+        /// <summary>The activity that started this one for a result, or null.</summary>
+        public ComponentName CallingActivity => (ResultTo as Activity ?? (ResultTo as AndroidX.Fragment.App.Fragment)?.Activity)?.ComponentName;
         public Window Window => window ??= new Window(this);
         public IWindowManager WindowManager => (IWindowManager)GetSystemService(WindowService);
         public LayoutInflater LayoutInflater => new LayoutInflater(this);

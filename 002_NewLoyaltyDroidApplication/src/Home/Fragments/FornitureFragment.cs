@@ -356,7 +356,7 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
 
         public void OnSpecialCardClick()
         {
-            presenter.Tap(Forniture.Presenter.Type.Fibra);
+            presenter.Tap(Forniture.Presenter.Type.Assistenza);
         }
         public void OnFibraCardClick()
         {
@@ -460,9 +460,9 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
             presenter.Tap(Forniture.Presenter.Type.Eumetra);
         }
 
-        public void HiddenCardEumetra(bool visible)
+        public void HiddenCardEumetra(bool hidden)
         {
-            cardEumetra.IsVisible = visible;
+            cardEumetra.IsVisible = !hidden;
         }
 
         public void SetCardEumetraTitle(string title)

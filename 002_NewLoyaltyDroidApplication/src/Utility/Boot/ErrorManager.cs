@@ -14,14 +14,18 @@ namespace NewLoyalty.Droid.Application.Utility.Boot
     {
         private static AlertDialog dialog;
         private static bool visible;
+        private static Activity owner;
 
-        public bool IsAlertVisible() => visible;
+        /// <summary>
+        /// An alert goes with its activity: once another activity is current, it no longer counts.
+        /// </summary>
+        public bool IsAlertVisible() => visible && owner == CrossCurrentActivity.Current.Activity;
 
         public void ShowAlert(ErrorModel error, EventHandler eventHandlerOk = null, EventHandler eventHandlerKo = null, EventHandler eventHandlerNeutral = null)
         {
             // Marked at once, so a second error raised before the alert appears is not shown.
             visible = true;
-            var activity = CrossCurrentActivity.Current.Activity;
+            var activity = owner = CrossCurrentActivity.Current.Activity;
             activity.RunOnUiThread(() =>
             {
                 var builder = new AlertDialog.Builder(activity).SetTitle(error.title).SetMessage(error.descr).SetCancelable(false);

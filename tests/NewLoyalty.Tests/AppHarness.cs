@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using Android.Host;
+using NewLoyalty.Droid.Application.Core;
+using NewLoyalty.Home.Presenter;
+using NewLoyalty.Managers;
+using Xunit;
+
+// The device stand-in keeps one app per process, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace NewLoyalty.Tests
+{
+    /// <summary>
+    /// The backend replacement in its own process on a free 127.0.0.1 port, with its log.
+    /// </summary>
+    public sealed class BackendProcess : IDisposable
+    {
+        private readonly Process process;
+        private readonly List<string> log = new List<string>();
+
+        public string Url { get; }
+
+        public BackendProcess()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var configuration = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
+            var dll = Path.Combine(RepoRoot(), "stubs", "Backend", "bin", configuration, "net10.0", "Backend.dll");
+            var start = new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {Url}") { RedirectStandardOutput = true, RedirectStandardError = true };
+            process = Process.Start(start);
+            process.OutputDataReceived += (s, e) => { lock (log) log.Add(e.Data); };
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            using var client = new System.Net.Http.HttpClient();
+            for (var i = 0; i < 100; i++)
+            {
+                try
+                {
+                    client.GetAsync(Url).Wait();
+                    return;
+                }
+                catch (AggregateException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            throw new InvalidOperationException("the backend did not start: " + dll);
+        }
+
+        /// <summary>
+        /// Waits up to two seconds for a log line containing the text.
+        /// </summary>
+        public bool Logged(string text)
+        {
+            for (var i = 0; i < 20; i++, Thread.Sleep(100))
+            {
+                lock (log)
+                {
+                    if (log.Exists(l => l != null && l.Contains(text)))
+                        return true;
+                }
+            }
+            return false;
+        }
+
+        public void Dispose()
+        {
+            process.Kill();
+            process.WaitForExit();
+        }
+
+        private static string RepoRoot()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "NewLoyalty.sln")))
+                dir = dir.Parent;
+            return dir.FullName;
+        }
+    }
+
+    /// <summary>
+    /// The app started on the device stand-in, as the host starts it, against a backend address and
+    /// a device data folder (a new one unless given, i.e. a first install).
+    /// </summary>
+    public sealed class AppSession
+    {
+        public Device Device { get; }
+
+        public string DataDir { get; }
+
+        public string StartScreen { get; }
+
+        public AppSession(string backendUrl, string dataDir = null)
+        {
+            // Each start is a new process: the app's singletons start empty.
+            foreach (var type in new[] { typeof(SessionManager), typeof(HomePresenter) })
+                type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            DataDir = dataDir ?? Directory.CreateTempSubdirectory("newloyalty-device").FullName;
+            Environment.SetEnvironmentVariable("NEWLOYALTY_DATA_DIR", DataDir);
+            Environment.SetEnvironmentVariable("NEWLOYALTY_BACKEND_URL", backendUrl);
+            Device = new Device(typeof(MainApplication).Assembly);
+            Device.Start();
+            StartScreen = Run("screen");
+        }
+
+        /// <summary>
+        /// Runs host commands, one per line, and returns their output; a crash fails the test.
+        /// </summary>
+        public string Run(params string[] commands)
+        {
+            var output = string.Join("", Array.ConvertAll(commands, Device.Execute));
+            Assert.True(Device.Crash == null, Device.CrashReport());
+            return output;
+        }
+    }
+}
