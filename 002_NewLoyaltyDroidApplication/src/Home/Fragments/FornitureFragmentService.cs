@@ -16,29 +16,9 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
     {
         private EventHandler backStackChanged;
 
-        /// <summary>
-        /// Makes the page the back helper of its activity: when the back stack changes and the page
-        /// is on screen again, it is refreshed. A later call replaces the earlier registration.
-        /// </summary>
         public void IBackhelperForniture(FragmentActivity activity, FornitureFragment fragment)
         {
-            var manager = activity?.SupportFragmentManager;
-            if (manager == null)
-            {
-                return;
-            }
-            if (backStackChanged != null)
-            {
-                manager.BackStackChanged -= backStackChanged;
-            }
-            backStackChanged = (sender, e) =>
-            {
-                if (fragment.IsVisible)
-                {
-                    fragment.RefreshPage();
-                }
-            };
-            manager.BackStackChanged += backStackChanged;
+            backStackChanged = BaseFragment.RefreshOnBackStackChange(activity, fragment, backStackChanged);
         }
 
         public void GoToIscrizioneLoyalty(FragmentActivity activity)
