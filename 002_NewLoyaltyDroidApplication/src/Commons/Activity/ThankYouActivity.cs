@@ -378,6 +378,21 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
            
         }
 
+        /// <summary>
+        /// The credential choice of ConfirmPage: the first button recovers the password, the second
+        /// the username; closing the choice stays here.
+        /// </summary>
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            if (requestCode != CONFERMA_REQUEST || data == null)
+                return;
+            if (data.GetStringExtra(Conferma.ConfermaActivity.KEY_FIRST_BUTTON) != null)
+                NavigationManager.GoToRecoveryPassword();
+            else if (data.GetStringExtra(Conferma.ConfermaActivity.KEY_SECOND_BUTTON) != null)
+                NavigationManager.GoToRecoveryUsername(this);
+        }
+
         public void OnLinkClick(string url)
         {
             // The match ignores case, so "Recupera" and "RECUPERA" both open the credential
