@@ -183,14 +183,17 @@ namespace Android.Locations
         void OnStatusChanged(string provider, [GeneratedEnum] Availability status, Bundle extras);
     }
 
-    /// <summary>The device stands in Milan (45.4642 N, 9.19 E); a requested update arrives on the UI thread.</summary>
+    /// <summary>The device stands in Milan (45.4642 N, 9.19 E) unless the host's "location" command moves it or turns
+    /// location off (Position null); a requested update arrives on the UI thread.</summary>
     public class LocationManager : Java.Lang.Object
     {
         public const string GpsProvider = "gps";
         public const string NetworkProvider = "network";
 
-        private static Location Here(string provider) => new Location(provider) { Latitude = 45.4642, Longitude = 9.19 };
-        public bool IsProviderEnabled(string provider) => true;
+        public static (double Latitude, double Longitude)? Position { get; set; } = (45.4642, 9.19);
+        static LocationManager() => DeviceRuntime.Resetting += () => Position = (45.4642, 9.19);
+        private static Location Here(string provider) => new Location(provider) { Latitude = Position?.Latitude ?? 0, Longitude = Position?.Longitude ?? 0 };
+        public bool IsProviderEnabled(string provider) => Position != null;
         public Location GetLastKnownLocation(string provider) => Here(provider);
         public void RequestSingleUpdate(Criteria criteria, ILocationListener listener, Looper looper)
             => DeviceRuntime.Post(() => listener.OnLocationChanged(Here(GpsProvider)));
@@ -297,7 +300,7 @@ namespace Android.Preferences
 namespace Android.Webkit
 {
     /// <summary>Loads nothing; keeps the address it was given.</summary>
-    public class WebView : View
+    public partial class WebView : View
     {
         public WebView(Context context) : base(context) { }
         public WebView(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }

@@ -1,5 +1,5 @@
 // Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
-// screen, tap ID, type ID TEXT, row LISTID N, back, wait MS, quit on the UI thread of the Mono.Android stand-in.
+// screen, tap ID, type ID TEXT, row LISTID N, back, voip STEP, location LAT LNG|off, wait MS, quit on the UI thread of the Mono.Android stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -141,8 +141,23 @@ namespace Android.Host
                 case "back":
                     Invoke(() => result = Back());
                     break;
+                case "voip" when parts.Length == 2:
+                    Android.Webkit.WebView page = null;
+                    Invoke(() => page = VoiceCall.Page(Current));
+                    var lines = page == null ? null : VoiceCall.Lines(parts[1], page.Url);
+                    if (lines == null)
+                        return page == null ? "error: no page on the screen\n" : "error: voip call|connect|end\n";
+                    Invoke(() => Array.ForEach(lines, page.PageConsole));
+                    break;
+                case "location" when parts.Length == 2 && parts[1] == "off":
+                    Android.Locations.LocationManager.Position = null;
+                    return "";
+                case "location" when parts.Length == 3 && double.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lat)
+                        && double.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lng):
+                    Android.Locations.LocationManager.Position = (lat, lng);
+                    return "";
                 default:
-                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, back, wait MS, quit)\n";
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, back, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
             }
             return result + WaitIdle();
         }

@@ -1,15 +1,20 @@
-using NewLoyalty.Droid.Application.Core.Ui;
+using Android.OS;
+using NewLoyalty.Supporto;
 
 namespace NewLoyalty.Droid.Application.Supporto.Fragments
 {
     /// <summary>
-    /// Screen not yet written: declared so that its callers compile.
+    /// The support page opened from the 2G consumption page: the same page in the 2G support context
+    /// (its own title, the 2G list of channels).
     /// </summary>
-    public class Supporto2GFragment : BaseFragment
+    public class Supporto2GFragment : SupportoFragment
     {
         public static Supporto2GFragment CreateInstance()
         {
-            return new Supporto2GFragment();
+            var bundle = new Bundle();
+            bundle.PutString("deep_link", string.Empty);
+            bundle.PutInt(KEY_CONTEXT, (int)ContextSupport.SUPPORTO_CONSUMI_2G);
+            return new Supporto2GFragment { Arguments = bundle };
         }
     }
 }

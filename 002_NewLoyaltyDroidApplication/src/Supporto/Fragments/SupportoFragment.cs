@@ -54,7 +54,7 @@ namespace NewLoyalty.Droid.Application.Supporto.Fragments
         bool tapDomandeFrequenti;
 
         const string KEY_SECOND_BUTTON = "KEY_SECOND_BUTTON";
-        const string KEY_CONTEXT = "KEY_CONTEXT";
+        protected const string KEY_CONTEXT = "KEY_CONTEXT";
 
         TextView titleTv;
         TextView subTitleTv;
@@ -95,7 +95,7 @@ namespace NewLoyalty.Droid.Application.Supporto.Fragments
         {
             base.OnCreate(savedInstanceState);
 
-            presenter = new SupportoPresenter(this);
+            presenter = new SupportoPresenter(this, (ContextSupport)(Arguments?.GetInt(KEY_CONTEXT) ?? 0));
             supportoFragmentService = new SupportoFragmentService();
 
             //Chiamo il metodo GetLocation dell'interfaccia ILocationProvider
