@@ -12,6 +12,11 @@ namespace Backend
         public static string App(string microservice, string url) => "/msa/app/r3/" + microservice + "/" + url;
 
         /// <summary>
+        /// Calls whose url carries the "gestione web" marker.
+        /// </summary>
+        public static string Web(string microservice, string url) => "/msa/web/" + microservice + "/" + url;
+
+        /// <summary>
         /// Calls whose url carries the "gestione unique id" marker.
         /// </summary>
         public static string UniqueId(string microservice, string url) => "/msa/enelid/" + microservice + "/" + url;
@@ -54,6 +59,21 @@ namespace Backend
             {
                 var body = await JsonNode.ParseAsync(request.Body);
                 return body?["data"] as JsonObject ?? new JsonObject();
+            }
+            catch (System.Text.Json.JsonException)
+            {
+                return new JsonObject();
+            }
+        }
+
+        /// <summary>
+        /// The whole posted body (web calls send their request plain, not inside "data"); empty when absent.
+        /// </summary>
+        public static async Task<JsonObject> Body(HttpRequest request)
+        {
+            try
+            {
+                return await JsonNode.ParseAsync(request.Body) as JsonObject ?? new JsonObject();
             }
             catch (System.Text.Json.JsonException)
             {

@@ -1,20 +1,42 @@
+using System;
+using System.Collections.Generic;
 using Android.App;
+using Android.Content;
 using Android.Content.PM;
 using Android.OS;
+using Android.Views;
+using Android.Widget;
+using NewLoyalty.Droid.Application.Commons.Ui;
 using NewLoyalty.Droid.Application.Core.Ui;
+using NewLoyalty.Droid.Application.DettaglioFornitura.Fragments;
+using NewLoyalty.Droid.Application.Home.Fragments;
+using NewLoyalty.Droid.Application.Loyalty.Home.Fragments;
+using NewLoyalty.Droid.Application.Novita.Fragments;
+using NewLoyalty.Droid.Application.Supporto;
+using NewLoyalty.Droid.Application.Supporto.Fragments;
+using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Bollette.Model;
+using NewLoyalty.Fab;
+using NewLoyalty.Helper;
 using NewLoyalty.Home.Enums;
+using NewLoyalty.Home.Interface;
 using NewLoyalty.Home.Presenter;
+using NewLoyalty.Managers;
+using NewLoyalty.Managers.Navigation;
+using NewLoyalty.Subscription.Rest;
 using NewLoyalty.WebViewFE;
 using static NewLoyalty.Forniture.Model.CardResponse;
+using Fragment = AndroidX.Fragment.App.Fragment;
 
 namespace NewLoyalty.Droid.Application.Home
 {
     /// <summary>
-    /// Screen not yet written: declared so that its callers compile.
+    /// The logged-in home: the footer tabs and, above them, the tab's pages in content_home. Tab
+    /// taps go through HomePresenter, which calls HomeTabClicked back (or opens the loyalty
+    /// enrolment); push notifications navigate through PushPresenter and PushNavigationManager.
     /// </summary>
     [Activity(Theme = "@style/AppTheme", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class HomeActivity : BaseActivity
+    public class HomeActivity : BaseActivity, IHome, IFabView, TabFooterView.ITabFooterListener
     {
         protected override bool SecureActivity => false;
 
@@ -22,21 +44,233 @@ namespace NewLoyalty.Droid.Application.Home
         public const string KEY_FROM_PUSH = "KEY_FROM_PUSH";
 
         private HomePresenter presenter;
+        private TabFooterView footer;
+        private Button fab;
+        private Action fabAction;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            SetContentView(Resource.Layout.activity_home);
+            footer = FindViewById<TabFooterView>(Resource.Id.activity_home_footer);
+            footer.Listener = this;
             // The home's presenter holds the session; it stores the login token for the next start.
             presenter = HomePresenter.Instance;
+            presenter.SetIView(this, this);
+            PushPresenter.Instance.SetIView(this);
+            presenter.TrackLogin(this);
+            footer.InitView(presenter, TabFrom(Intent));
+            presenter.FabReadyView();
         }
 
-        public void GoToTab(Tabs tab) { }
-        public void HomeTabClicked(Tabs tab, bool fromPush = false) { }
-        public void GoToAssistenza() { }
-        public void GoToPromoFibra() { }
+        protected override void OnResume()
+        {
+            base.OnResume();
+            presenter.OnResume();
+        }
+
+        /// <summary>
+        /// ShowHomeActivity brings the home back to the front with the tab to show.
+        /// </summary>
+        protected override void OnNewIntent(Intent intent)
+        {
+            base.OnNewIntent(intent);
+            Intent = intent;
+            presenter.ClickTabHome(TabFrom(intent), intent.GetBooleanExtra(KEY_FROM_PUSH, false));
+        }
+
+        private static Tabs TabFrom(Intent intent)
+        {
+            return Enum.TryParse(intent?.GetStringExtra(KEY_TAB), out Tabs tab) && tab != Tabs.NONE ? tab : Tabs.FORNITURE;
+        }
+
+        #region Tabs
+
+        public void OnTabSelected(Tabs tab)
+        {
+            presenter.ClickTabHome(tab);
+        }
+
+        /// <summary>
+        /// Selects a tab as a tap on the footer does.
+        /// </summary>
+        public void GoToTab(Tabs tab)
+        {
+            presenter.ClickTabHome(tab);
+        }
+
+        /// <summary>
+        /// Shows the tab's first page, dropping the pages pushed in the previous tab.
+        /// </summary>
+        public void HomeTabClicked(Tabs tab, bool fromPush = false)
+        {
+            var page = RootPage(tab);
+            if (page == null)
+                return;
+            while (SupportFragmentManager.PopBackStackImmediate()) { }
+            SupportFragmentManager.BeginTransaction().Replace(Resource.Id.content_home, page).Commit();
+            footer.SelectTab(tab);
+        }
+
+        private Fragment RootPage(Tabs tab)
+        {
+            switch (tab)
+            {
+                case Tabs.FORNITURE:
+                    return FornitureFragment.CreateInstance();
+                case Tabs.SUPPORTO:
+                    return SupportoFragment.CreateInstance(null);
+                case Tabs.LOYALTY:
+                    return HomeLoyaltyFragment.CreateInstance();
+                case Tabs.NOVITA:
+                    return NovitaFragment.CreateInstance();
+                case Tabs.ACCOUNT:
+                    return ProfiloUnicoFragment.CreateInstance();
+            }
+            return null;
+        }
+
+        public void UpdateFooterBar()
+        {
+            RunOnUiThread(() =>
+            {
+                foreach (var tab in new[] { Tabs.FORNITURE, Tabs.SUPPORTO, Tabs.LOYALTY, Tabs.NOVITA, Tabs.ACCOUNT })
+                    footer.SetBadgeVisibility(tab, SessionManager.Instance.PushBadgeDictionary.TryGetValue(tab, out var unread) && unread);
+            });
+        }
+
+        public void UpdateAppIconBadge(int number)
+        {
+            Tools.UpdateBadge(this, number);
+        }
+
+        #endregion
+
+        #region Navigation
+
+        public void GoToDettaglioFornitura(Card card)
+        {
+            HomeTabClicked(Tabs.FORNITURE);
+            PushFragmentInTab(DettaglioFornituraFragment.CreateInstance(card), Tabs.FORNITURE);
+        }
+
+        public void GoToConsumptionDetail(List<SubscriptionDailyConsumption> getLastDailyConsumptions, Recap recap, string startDate, string endDate, Card card)
+        {
+            Loader(false);
+            PushFragmentInTab(DettaglioConsumiSubscriptionFragment.CreateInstance(getLastDailyConsumptions, recap, card, startDate, endDate, "0"), Tabs.FORNITURE);
+        }
+
+        public void GoToConsumptionDetailWithErrorOrUpdate(Card card, string code)
+        {
+            Loader(false);
+            PushFragmentInTab(DettaglioConsumiSubscriptionFragment.CreateInstance(new List<SubscriptionDailyConsumption>(), new Recap(), card, string.Empty, string.Empty, code), Tabs.FORNITURE);
+        }
+
+        public void GoToSection(NavigationModel nModel)
+        {
+            PushNavigationManager.Instance.NavigateToSectionUsingPushNotification(this, nModel);
+        }
+
+        public void GoToAssistenza()
+        {
+            new FornitureFragmentService().GoToAssistenza(this);
+        }
+
+        public void GoToPromoFibra()
+        {
+            new FornitureFragmentService().GoToPromoFibra(this);
+        }
+
         public void GoToDettaglioBolletta(Bolletta bolletta) { }
-        public void GoToDettaglioFornitura(Card card) { }
-        public void GoToEumetra(ConfigWebView configWebView) { }
-        public void GoToExternalLink(string url) { }
+
+        public void GoToEumetra(ConfigWebView configWebView)
+        {
+            OpenFEWebView(configWebView.url, SessionManager.Instance.AppConfig?.app?.eumetra?.cardTitle, ColorApp.MAGENTA, configWebView);
+        }
+
+        public void OpenUrlInterno(string url, string title, string color, ConfigWebView config)
+        {
+            OpenFEWebView(url, title, color, config);
+        }
+
+        public void GoToFibra(string url, string title, TypeWebView type = TypeWebView.FIBRA)
+        {
+            OpenFEWebView(url, title, ColorApp.MAGENTA, new ConfigWebView { url = url, typeWebView = type });
+        }
+
+        public void GoToExternalLink(string url)
+        {
+            OpenExternalLink(url);
+        }
+
+        public void OpenChiamataVoip()
+        {
+            StartActivity(new Intent(this, typeof(VoipCallActivity)));
+            OverridePendingTransitionWithSlide();
+        }
+
+        public void CheckVoip()
+        {
+            CheckVoipIsRunning(false);
+        }
+
+        public void GoToConsents() { }
+
+        /// <summary>
+        /// Biometric sign-in, when the customer turned it on, else the standard credentials.
+        /// </summary>
+        public ConstantAnalytics.TypeRiconoscimento GetRiconoscimento()
+        {
+            return GetSharedPreferences("biometricsAbilitato", FileCreationMode.Private).GetBoolean("localauthattivato", false)
+                ? ConstantAnalytics.TypeRiconoscimento.RICONOSCIMENTO_ANDROID : ConstantAnalytics.TypeRiconoscimento.CREDENZIALI_STANDARD;
+        }
+
+        #endregion
+
+        #region Fab
+
+        /// <summary>
+        /// The chat or voice-call button of the logged-in session, over the home.
+        /// </summary>
+        public bool DragFab(FabState fabType)
+        {
+            RunOnUiThread(() =>
+            {
+                if (fab == null)
+                {
+                    fab = new Button(this) { Id = Resource.Id.activity_home_fab };
+                    fab.Click += (sender, e) => fabAction?.Invoke();
+                }
+                fab.Text = fabType.ToString();
+                if (fab.Parent == null)
+                    ((ViewGroup)Window.DecorView).AddView(fab);
+            });
+            return true;
+        }
+
+        public bool RemoveFab()
+        {
+            RunOnUiThread(() => (fab?.Parent as ViewGroup)?.RemoveView(fab));
+            return true;
+        }
+
+        public bool SetHandlerFab(Action action)
+        {
+            fabAction = action;
+            return true;
+        }
+
+        public bool GoToSection(FabState fabType)
+        {
+            if (fabType == FabState.FabChat)
+                presenter.TapChat();
+            else if (fabType == FabState.FabVoip)
+                presenter.TapVoip();
+            else
+                return false;
+            return true;
+        }
+
+        #endregion
     }
 }

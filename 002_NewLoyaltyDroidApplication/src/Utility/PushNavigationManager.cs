@@ -69,7 +69,7 @@ namespace NewLoyalty.Droid.Application.Utility
                     //redirect fibra tab
                     case NotificationTypeEnum.FIBRA:
                     case NotificationTypeEnum.FIBRA_DARK:
-                        homeActivity.GoToTab(Tabs.FIBRA);
+                        homeActivity.GoToPromoFibra();
                         break;
                     //redirect forniture tab
                     case NotificationTypeEnum.HOMEPAGE:
@@ -77,7 +77,7 @@ namespace NewLoyalty.Droid.Application.Utility
                         break;
                     //redirect servizi tab
                     case NotificationTypeEnum.SERVIZI:
-                        homeActivity.GoToTab(Tabs.SERVIZI);
+                        homeActivity.GoToTab(Tabs.FORNITURE);
                         break;
                     //redirect profilo tab
                     case NotificationTypeEnum.CASHBACK:
@@ -88,10 +88,10 @@ namespace NewLoyalty.Droid.Application.Utility
                         break;
                     //redirect offers tab
                     case NotificationTypeEnum.OFFERTE:
-                        homeActivity.GoToTab(Tabs.OFFERS);
+                        homeActivity.GoToTab(Tabs.NOVITA);
                         break;
                     case NotificationTypeEnum.OFFERTE_DARK:
-                        homeActivity.GoToTab(Tabs.OFFERS);
+                        homeActivity.GoToTab(Tabs.NOVITA);
                         break;
 
                     //customer care

@@ -47,6 +47,9 @@ namespace AndroidX.RecyclerView.Widget
         public void SmoothScrollToPosition(int position) { }
         public ViewHolder FindViewHolderForAdapterPosition(int position) => position >= 0 && position < Holders.Count ? Holders[position] : null;
 
+        /// <summary>The drag-and-drop helper attached to this list, which the device's drag gesture goes through.</summary>
+        public ItemTouchHelper TouchHelper { get; internal set; }
+
         internal void RequestRows()
         {
             if (layoutPosted)
@@ -148,5 +151,57 @@ namespace AndroidX.RecyclerView.Widget
         public GridLayoutManager(Context context, int spanCount) : base(context) { SpanCount = spanCount; }
         public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout) : base(context, orientation, reverseLayout) { SpanCount = spanCount; }
         public int SpanCount { get; set; }
+    }
+
+    /// <summary>
+    /// Drag to reorder: the device's drag gesture (the host's drag command) moves a row one place at a time through
+    /// the callback's OnMove, as the real helper does while the finger passes the rows, then calls ClearView.
+    /// </summary>
+    public class ItemTouchHelper : Java.Lang.Object
+    {
+        public const int Up = 1, Down = 2, Left = 4, Right = 8;
+        private readonly Callback callback;
+        private RecyclerView attached;
+
+        public ItemTouchHelper(Callback callback) { this.callback = callback; }
+
+        public void AttachToRecyclerView(RecyclerView recyclerView)
+        {
+            attached = recyclerView;
+            recyclerView.TouchHelper = this;
+        }
+
+        /// <summary>The app starts a drag from a handle; the gesture itself comes from the device.</summary>
+        public void StartDrag(RecyclerView.ViewHolder viewHolder) { }
+
+        /// <summary>Drags row from to position to; false when the callback refuses a step.</summary>
+        public bool Drag(int from, int to)
+        {
+            var holder = attached.FindViewHolderForAdapterPosition(from);
+            if (holder == null || attached.FindViewHolderForAdapterPosition(to) == null)
+                return false;
+            for (var step = from < to ? 1 : -1; from != to; from += step)
+            {
+                var target = attached.FindViewHolderForAdapterPosition(from + step);
+                if (!callback.OnMove(attached, holder, target))
+                    return false;
+                holder.Position = from + step;
+                target.Position = from;
+                attached.Holders[from] = target;
+                attached.Holders[from + step] = holder;
+            }
+            callback.ClearView(attached, holder);
+            return true;
+        }
+
+        public abstract class Callback : Java.Lang.Object
+        {
+            public static int MakeMovementFlags(int dragFlags, int swipeFlags) => dragFlags << 16 | swipeFlags;
+            public abstract int GetMovementFlags(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder);
+            public abstract bool OnMove(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder, RecyclerView.ViewHolder target);
+            public abstract void OnSwiped(RecyclerView.ViewHolder viewHolder, int direction);
+            public virtual bool IsLongPressDragEnabled => true;
+            public virtual void ClearView(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder) { }
+        }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
-// screen, tap ID, type ID TEXT, row LISTID N, back, wait MS, quit on the UI thread of the Mono.Android stand-in.
+// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, back, wait MS, quit on the UI thread of the Mono.Android stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -138,11 +138,15 @@ namespace Android.Host
                 case "row" when parts.Length == 3 && int.TryParse(parts[2], out var n):
                     Invoke(() => result = Row(parts[1], n));
                     break;
+                case "drag" when parts.Length == 3 && parts[2].Split(' ') is var ends && ends.Length == 2
+                        && int.TryParse(ends[0], out var from) && int.TryParse(ends[1], out var to):
+                    Invoke(() => result = Drag(parts[1], from, to));
+                    break;
                 case "back":
                     Invoke(() => result = Back());
                     break;
                 default:
-                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, back, wait MS, quit)\n";
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, back, wait MS, quit)\n";
             }
             return result + WaitIdle();
         }
@@ -276,6 +280,16 @@ namespace Android.Host
                 default:
                     return Click(((RecyclerView)view).GetChildAt(n), idName, n, true);
             }
+        }
+
+        /// <summary>Drags row FROM of a list to position TO, as a finger does on a list the app made reorderable.</summary>
+        private string Drag(string idName, int from, int to)
+        {
+            if (!(Find(idName, out var error) is RecyclerView list))
+                return error ?? "error: '" + idName + "' is not a list\n";
+            if (list.TouchHelper == null)
+                return "error: the rows of '" + idName + "' cannot be dragged\n";
+            return list.TouchHelper.Drag(from, to) ? "" : "error: '" + idName + "' has no rows " + from + " and " + to + "\n";
         }
 
         /// <summary>Clicks the row, or the first shown, enabled view in it that has a click handler.</summary>

@@ -5,6 +5,6 @@ namespace NewLoyalty.Home.Enums
     /// </summary>
     public enum Tabs
     {
-        FORNITURE, SUPPORTO, LOYALTY, NOVITA, ACCOUNT, FIBRA, SERVIZI, OFFERS, NONE
+        FORNITURE, SUPPORTO, LOYALTY, NOVITA, ACCOUNT, NONE
     }
 }

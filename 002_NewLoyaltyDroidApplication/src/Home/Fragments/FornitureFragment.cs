@@ -384,6 +384,19 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
         }
         #endregion
 
+        /// <summary>
+        /// The survey and the Ore Free confirmation come back here: the loader shown while they
+        /// were open is hidden.
+        /// </summary>
+        public override void OnActivityResult(int requestCode, int resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            if (requestCode == CONFERMA_REQUEST)
+            {
+                Loader(false);
+            }
+        }
+
         #region OreFree
         public void GoToAlert(AlertOreFree model)
         {

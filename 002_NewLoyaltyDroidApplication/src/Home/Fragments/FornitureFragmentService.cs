@@ -27,11 +27,12 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
         }
 
         /// <summary>
-        /// The card-ordering screen is not part of this app, so the tap is only logged.
+        /// The page that puts the supply cards in order; the supplies page reloads when it shows again.
         /// </summary>
         public void GoToOrdinamentoForniture(FragmentActivity activity)
         {
-            Logger.Log("FornitureFragmentService: no card-ordering screen");
+            activity?.StartActivity(new Intent(activity, typeof(OrderActivity)));
+            (activity as BaseActivity)?.OverridePendingTransitionWithSlide();
         }
 
         /// <summary>

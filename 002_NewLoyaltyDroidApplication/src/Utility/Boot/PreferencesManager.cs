@@ -20,11 +20,11 @@ namespace NewLoyalty.Droid.Application.Utility.Boot
         public long GetLong(string key, long defValue = 0) => Preferences.GetLong(key, defValue);
 
         /// <summary>
-        /// A missing key gives null.
+        /// A missing key gives an empty string, which the callers parse or compare as they are.
         /// </summary>
         public string GetString(string key, bool crypto = true)
         {
-            var value = Preferences.GetString(key, null);
+            var value = Preferences.GetString(key, string.Empty);
             return crypto && !string.IsNullOrEmpty(value) ? StorageManager.DecryptText(value) : value;
         }
 
