@@ -98,7 +98,7 @@ namespace Backend
                 ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
                 {
                     ["cards"] = new JsonArray(customer.Supplies.Select(s => System.Text.Json.JsonSerializer.SerializeToNode(s, State.Json)).ToArray()),
-                    ["today"] = DateTime.Today.ToString("dd/MM/yyyy")
+                    ["today"] = DateTime.Today.ToString("yyyyMMdd")
                 })));
 
             // BackgroundRequest.GetStaticAnagrafica (DatiAnagraficiRequest {appVer}).

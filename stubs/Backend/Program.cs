@@ -11,7 +11,8 @@ if (string.IsNullOrEmpty(builder.Configuration["urls"]))
 }
 builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
 var app = builder.Build();
-var state = State.Load(Path.Combine(AppContext.BaseDirectory, "data"));
+// --data FOLDER loads another copy of the data (tests change the configuration there).
+var state = State.Load(builder.Configuration["data"] ?? Path.Combine(AppContext.BaseDirectory, "data"));
 
 // One request at a time, since the handlers read and change the shared state.
 var gate = new SemaphoreSlim(1);

@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using System.Threading;
 using Android.Host;
 using NewLoyalty.Droid.Application.Core;
@@ -22,20 +23,49 @@ namespace NewLoyalty.Tests
     /// </summary>
     public sealed class BackendProcess : IDisposable
     {
-        private readonly Process process;
+        private Process process;
         private readonly List<string> log = new List<string>();
+        private readonly string arguments;
 
         public string Url { get; }
 
-        public BackendProcess()
+        /// <summary>
+        /// editConf changes a copy of the app configuration the backend hands out (data/conf.json).
+        /// </summary>
+        public BackendProcess(Action<JsonObject> editConf = null)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             var configuration = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
-            var dll = Path.Combine(RepoRoot(), "stubs", "Backend", "bin", configuration, "net10.0", "Backend.dll");
-            var start = new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {Url}") { RedirectStandardOutput = true, RedirectStandardError = true };
+            var bin = Path.Combine(RepoRoot(), "stubs", "Backend", "bin", configuration, "net10.0");
+            arguments = $"\"{Path.Combine(bin, "Backend.dll")}\" --urls {Url}";
+            if (editConf != null)
+            {
+                var data = Directory.CreateTempSubdirectory("newloyalty-data").FullName;
+                foreach (var file in Directory.GetFiles(Path.Combine(bin, "data")))
+                    File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+                var conf = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "conf.json"))).AsObject();
+                editConf(conf);
+                File.WriteAllText(Path.Combine(data, "conf.json"), conf.ToJsonString());
+                arguments += $" --data \"{data}\"";
+            }
+            Start();
+        }
+
+        /// <summary>
+        /// Stops the backend and starts it again on the same address: its sessions are gone.
+        /// </summary>
+        public void Restart()
+        {
+            Dispose();
+            Start();
+        }
+
+        private void Start()
+        {
+            var start = new ProcessStartInfo("dotnet", arguments) { RedirectStandardOutput = true, RedirectStandardError = true };
             process = Process.Start(start);
             process.OutputDataReceived += (s, e) => { lock (log) log.Add(e.Data); };
             process.BeginOutputReadLine();
@@ -53,7 +83,7 @@ namespace NewLoyalty.Tests
                     Thread.Sleep(100);
                 }
             }
-            throw new InvalidOperationException("the backend did not start: " + dll);
+            throw new InvalidOperationException("the backend did not start: " + arguments);
         }
 
         /// <summary>

@@ -16,6 +16,8 @@ using NewLoyalty.Droid.Application.Supporto;
 using NewLoyalty.Droid.Application.Supporto.Fragments;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Bollette.Model;
+using NewLoyalty.Enums;
+using NewLoyalty.Helper.Boot;
 using NewLoyalty.Fab;
 using NewLoyalty.Helper;
 using NewLoyalty.Home.Enums;
@@ -61,6 +63,7 @@ namespace NewLoyalty.Droid.Application.Home
             presenter.TrackLogin(this);
             footer.InitView(presenter, TabFrom(Intent));
             presenter.FabReadyView();
+            OpenFromNotification(Intent);
         }
 
         protected override void OnResume()
@@ -77,6 +80,26 @@ namespace NewLoyalty.Droid.Application.Home
             base.OnNewIntent(intent);
             Intent = intent;
             presenter.ClickTabHome(TabFrom(intent), intent.GetBooleanExtra(KEY_FROM_PUSH, false));
+            OpenFromNotification(intent);
+        }
+
+        /// <summary>
+        /// A tapped notification names its treatment, which the push list leads to; a deep link
+        /// names its type and carries its data string for the page it opens.
+        /// </summary>
+        private void OpenFromNotification(Intent intent)
+        {
+            var treatment = intent.GetStringExtra(Constants.PUTEXTRA_CURRENT_NOTIFICATION);
+            if (!string.IsNullOrEmpty(treatment))
+            {
+                SessionManager.Instance.CurrentNotification = treatment;
+                presenter.OnNotificationReceived();
+            }
+            if (Enum.TryParse(intent.GetStringExtra(Constants.PUTEXTRA_DEEPLINK_TYPE), out NotificationTypeEnum deepLink))
+            {
+                ServiceBoot.Instance.GetShareSettings.Set(Constants.PUTEXTRA_DEEPLINK_DATASTRING, intent.GetStringExtra(Constants.PUTEXTRA_DEEPLINK_DATASTRING) ?? string.Empty, true);
+                PushNavigationManager.Instance.NavigateFromDeepLink(deepLink);
+            }
         }
 
         private static Tabs TabFrom(Intent intent)

@@ -1,5 +1,5 @@
 // Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
-// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, back, wait MS, quit on the UI thread of the Mono.Android stand-in.
+// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, wait MS, quit on the UI thread of the Mono.Android stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -142,11 +142,14 @@ namespace Android.Host
                         && int.TryParse(ends[0], out var from) && int.TryParse(ends[1], out var to):
                     Invoke(() => result = Drag(parts[1], from, to));
                     break;
+                case "open" when parts.Length >= 2:
+                    Invoke(() => result = Open(parts[1], parts.Length > 2 ? parts[2] : ""));
+                    break;
                 case "back":
                     Invoke(() => result = Back());
                     break;
                 default:
-                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, back, wait MS, quit)\n";
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, wait MS, quit)\n";
             }
             return result + WaitIdle();
         }
@@ -280,6 +283,26 @@ namespace Android.Host
                 default:
                     return Click(((RecyclerView)view).GetChildAt(n), idName, n, true);
             }
+        }
+
+        /// <summary>
+        /// Starts an activity of the app with string extras, as the system does when the user taps a notification
+        /// or a link addressed to it: an instance already on top receives the intent as a new one.
+        /// </summary>
+        private string Open(string name, string extras)
+        {
+            var type = app.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && (t.Name == name || t.FullName == name || t.FullName.EndsWith("." + name)));
+            if (type == null)
+                return "error: the app has no activity '" + name + "'\n";
+            var from = (Context)Current ?? DeviceRuntime.Application;
+            var intent = new Intent(from, type).AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop | ActivityFlags.NewTask);
+            foreach (var pair in extras.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+            {
+                var kv = pair.Split('=', 2);
+                intent.PutExtra(kv[0], kv.Length > 1 ? kv[1] : "");
+            }
+            from.StartActivity(intent);
+            return "";
         }
 
         /// <summary>Drags row FROM of a list to position TO, as a finger does on a list the app made reorderable.</summary>
