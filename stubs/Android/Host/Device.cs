@@ -1,5 +1,6 @@
 // Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
-// screen, tap ID, type ID TEXT, row LISTID N, back, voip STEP, location LAT LNG|off, wait MS, quit on the UI thread of the Mono.Android stand-in.
+// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, voip STEP, location LAT LNG|off,
+// wait MS, quit on the UI thread of the Mono.Android stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -138,6 +139,13 @@ namespace Android.Host
                 case "row" when parts.Length == 3 && int.TryParse(parts[2], out var n):
                     Invoke(() => result = Row(parts[1], n));
                     break;
+                case "drag" when parts.Length == 3 && parts[2].Split(' ') is var ends && ends.Length == 2
+                        && int.TryParse(ends[0], out var from) && int.TryParse(ends[1], out var to):
+                    Invoke(() => result = Drag(parts[1], from, to));
+                    break;
+                case "open" when parts.Length >= 2:
+                    Invoke(() => result = Open(parts[1], parts.Length > 2 ? parts[2] : ""));
+                    break;
                 case "back":
                     Invoke(() => result = Back());
                     break;
@@ -157,7 +165,7 @@ namespace Android.Host
                     Android.Locations.LocationManager.Position = (lat, lng);
                     return "";
                 default:
-                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, back, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
             }
             return result + WaitIdle();
         }
@@ -291,6 +299,36 @@ namespace Android.Host
                 default:
                     return Click(((RecyclerView)view).GetChildAt(n), idName, n, true);
             }
+        }
+
+        /// <summary>
+        /// Starts an activity of the app with string extras, as the system does when the user taps a notification
+        /// or a link addressed to it: an instance already on top receives the intent as a new one.
+        /// </summary>
+        private string Open(string name, string extras)
+        {
+            var type = app.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && (t.Name == name || t.FullName == name || t.FullName.EndsWith("." + name)));
+            if (type == null)
+                return "error: the app has no activity '" + name + "'\n";
+            var from = (Context)Current ?? DeviceRuntime.Application;
+            var intent = new Intent(from, type).AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop | ActivityFlags.NewTask);
+            foreach (var pair in extras.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+            {
+                var kv = pair.Split('=', 2);
+                intent.PutExtra(kv[0], kv.Length > 1 ? kv[1] : "");
+            }
+            from.StartActivity(intent);
+            return "";
+        }
+
+        /// <summary>Drags row FROM of a list to position TO, as a finger does on a list the app made reorderable.</summary>
+        private string Drag(string idName, int from, int to)
+        {
+            if (!(Find(idName, out var error) is RecyclerView list))
+                return error ?? "error: '" + idName + "' is not a list\n";
+            if (list.TouchHelper == null)
+                return "error: the rows of '" + idName + "' cannot be dragged\n";
+            return list.TouchHelper.Drag(from, to) ? "" : "error: '" + idName + "' has no rows " + from + " and " + to + "\n";
         }
 
         /// <summary>Clicks the row, or the first shown, enabled view in it that has a click handler.</summary>
