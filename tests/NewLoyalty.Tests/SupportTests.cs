@@ -1,0 +1,141 @@
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace NewLoyalty.Tests
+{
+    /// <summary>
+    /// Support before and after log-in: FAQ and answers, live chat and VoIP availability from the
+    /// backend's support timetable, the support form with the encrypted identifiers, "find us" with
+    /// the device's position.
+    /// </summary>
+    public class SupportTests : IClassFixture<SupportTests.SharedBackend>
+    {
+        /// <summary>
+        /// The backend asked on a Saturday at 10:00: the customers' chat is open; the pre-login chat and
+        /// the customers' phone line (Monday to Friday) are closed; the pre-login phone line is off.
+        /// </summary>
+        public sealed class SharedBackend : IDisposable
+        {
+            public BackendProcess Backend { get; }
+
+            public SharedBackend()
+            {
+                Environment.SetEnvironmentVariable("SupportClock", "2025-06-07T10:00");
+                try
+                {
+                    Backend = new BackendProcess();
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("SupportClock", null);
+                }
+            }
+
+            public void Dispose() => Backend.Dispose();
+        }
+
+        private readonly BackendProcess backend;
+
+        public SupportTests(SharedBackend shared)
+        {
+            backend = shared.Backend;
+        }
+
+        private static AppSession PreLoginSupport(string url)
+        {
+            // The app refuses a second tap on the support list within a second (ClickManager, static):
+            // the previous test's taps must be older.
+            var app = new AppSession(url);
+            Assert.Contains("activity: SupportoLoginActivity", app.Run("tap activity_tour_LeftText", "tap activity_snodo_floatingLayout_supportButton", "wait 1000", "screen"));
+            return app;
+        }
+
+        private static AppSession CustomerSupport(string url)
+        {
+            var app = new AppSession(url);
+            Assert.Contains("row 4: \"Chiamaci\"", HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", "tap view_tab_footer_supportoLl", "wait 500", "screen"));
+            return app;
+        }
+
+        [Fact]
+        public void PreLoginSupport_OpensTheFaqAndAnAnswer()
+        {
+            var app = PreLoginSupport(backend.Url);
+            var faqs = app.Run("row supportoRv 1", "screen");
+            Assert.Contains("faqRv: RecyclerView 2 rows", faqs);
+            Assert.DoesNotContain("IBAN", faqs);
+            Assert.DoesNotContain("Domanda nascosta", faqs);
+            var answer = app.Run("row faqRv 1", "screen");
+            Assert.Contains("titleTv: TextView \"Come leggo la bolletta?\"", answer);
+            Assert.Contains("row 1: \"I consumi\" | \"Nella seconda pagina trovi le letture e i consumi fatturati.\"", answer);
+        }
+
+        [Fact]
+        public void PreLoginChat_OutOfHours_ShowsTheLinesMessage_AndItsCtaOpensTheForm()
+        {
+            var app = PreLoginSupport(backend.Url);
+            var chat = app.Run("row supportoRv 3", "wait 1500", "screen");
+            Assert.True(backend.Logged("prelogin/dispoperatori -> 200"));
+            Assert.Contains("subTitleTv: TextView \"La chat è chiusa\"", chat);
+            Assert.Contains("dal lunedì al venerdì dalle 8 alle 20", chat);
+            var form = app.Run("tap ctaBtn", "wait 1000", "screen");
+            Assert.Contains("https://www.energy-portal.example/supporto/scrivici?canale=app&so=ANDROID", form);
+            Assert.DoesNotContain("CF=", form);
+        }
+
+        [Fact]
+        public void CustomerChat_InHours_OpensTheChatPage()
+        {
+            var app = CustomerSupport(backend.Url);
+            var chat = app.Run("row supportoRv 3", "wait 1500", "screen");
+            Assert.Contains("subTitleTv: TextView \"Un operatore ti aspetta\"", chat);
+            Assert.Contains("ctaBtn: Button \"Avvia chat\"", chat);
+            Assert.Contains("https://chat.energy-portal.example/app/chat", app.Run("tap ctaBtn", "screen"));
+        }
+
+        [Fact]
+        public void CustomerCall_WithNoOperator_GoesUnavailable_AndTheFormGetsEncryptedIdentifiers()
+        {
+            var app = CustomerSupport(backend.Url);
+            Assert.Contains("activity: VoipCallActivity", app.Run("row supportoRv 4", "wait 1500", "screen"));
+            var ringing = app.Run("voip call", "screen");
+            Assert.Contains("Gli operatori rispondono dal lunedì al venerdì", ringing);
+            Assert.Contains("notification: \"Evvanix Voip", ringing);
+
+            var unavailable = app.Run("voip connect", "screen");
+            Assert.Contains("voipStatusTv: TextView \"Nessun operatore disponibile", unavailable);
+            Assert.Contains("voipScriviciBtn: Button \"Scrivici\"", unavailable);
+
+            var form = app.Run("tap voipScriviciBtn", "wait 1500", "screen");
+            Assert.True(backend.Logged("feintegration/v1/encryption -> 200"));
+            Assert.Matches(new Regex(@"supporto/scrivici\?canale=app&CF=[\w-]{20,}&email=[\w-]{20,}&so="), form);
+            Assert.DoesNotContain("RSSMRA80A01H501U", form);
+            Assert.DoesNotContain("mario.rossi%40example.it", form);
+            // The call ended: back leaves the screen without asking to hang up.
+            Assert.Contains("activity: HomeActivity", app.Run("back", "screen"));
+        }
+
+        [Fact]
+        public void PreLoginCall_SwitchedOff_ShowsTheAppsAlert_AndItsSecondButtonTheCantLogInPage()
+        {
+            var app = PreLoginSupport(backend.Url);
+            var alert = app.Run("row supportoRv 4", "wait 1500", "screen");
+            Assert.Contains("activity: ConfermaActivity", alert);
+            Assert.Contains("conferma_title_tv: TextView \"Servizio non disponibile\"", alert);
+            var page = app.Run("tap conferma_second_btn", "screen");
+            Assert.Contains("activity: VoipCallActivity", page);
+            Assert.Contains("titleTv: TextView \"Non riesco ad accedere\"", page);
+        }
+
+        [Fact]
+        public void FindUs_SendsTheDevicesPosition_OrNoneWhenLocationIsOff()
+        {
+            var app = CustomerSupport(backend.Url);
+            var rome = app.Run("location 41.9028 12.4964", "row supportoRv 7", "wait 500", "screen");
+            Assert.Contains("spazi-evvanix?appVer=1.0&Os=ANDROID-1.0&startLat=41.9028&startLng=12.4964", rome);
+            var off = app.Run("location off", "wait 1000", "row supportoRv 7", "wait 500", "screen");
+            Assert.Contains("spazi-evvanix?appVer=1.0&Os=ANDROID-1.0\"", off);
+        }
+    }
+}
