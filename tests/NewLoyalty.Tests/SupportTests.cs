@@ -106,6 +106,7 @@ namespace NewLoyalty.Tests
             var unavailable = app.Run("voip connect", "screen");
             Assert.Contains("voipStatusTv: TextView \"Nessun operatore disponibile", unavailable);
             Assert.Contains("voipScriviciBtn: Button \"Scrivici\"", unavailable);
+            Assert.DoesNotContain("notification:", unavailable);
 
             var form = app.Run("tap voipScriviciBtn", "wait 1500", "screen");
             Assert.True(backend.Logged("feintegration/v1/encryption -> 200"));

@@ -573,17 +573,27 @@ namespace Android.App
         public string Name { get; }
     }
 
-    /// <summary>Posted notifications appear among the device's events.</summary>
+    /// <summary>Posted notifications appear among the device's events; a cancelled one leaves the screen.</summary>
     public class NotificationManager : Java.Lang.Object
     {
+        private static readonly Dictionary<int, DeviceEvent> posted = new Dictionary<int, DeviceEvent>();
         private readonly List<NotificationChannel> channels = new List<NotificationChannel>();
         public IList<NotificationChannel> NotificationChannels => channels.ToList();
         public bool AreNotificationsEnabled() => true;
         public void CreateNotificationChannel(NotificationChannel channel) { channels.RemoveAll(c => c.Id == channel.Id); channels.Add(channel); }
         public void CreateNotificationChannelGroup(NotificationChannelGroup group) { }
         public NotificationChannel GetNotificationChannel(string id) => channels.FirstOrDefault(c => c.Id == id);
-        public void Notify(int id, Notification notification) => DeviceRuntime.AddEvent("notification", notification.Title + ": " + notification.Text, 10);
-        public void Cancel(int id) { }
+        public void Notify(int id, Notification notification)
+        {
+            DeviceRuntime.AddEvent("notification", notification.Title + ": " + notification.Text, 10);
+            posted[id] = DeviceRuntime.Events[DeviceRuntime.Events.Count - 1];
+        }
+
+        public void Cancel(int id)
+        {
+            if (posted.Remove(id, out var shown))
+                DeviceRuntime.Events.Remove(shown);
+        }
         public void CancelAll() { }
     }
 
