@@ -13,8 +13,9 @@ using System.Threading.Tasks;
 namespace NewLoyalty.Registration
 {
     /// <summary>
-    /// Presenter for the tax-code step. Validates the code's format, and when credentials are being
-    /// updated it also checks the code against the name and its check letter.
+    /// Presenter for the tax-code step. Validates the code's format, and in a first registration or
+    /// when credentials are being updated it also checks the code against the name and its check
+    /// letter.
     /// </summary>
     public class CheckCFPresenter
     {
@@ -86,7 +87,10 @@ namespace NewLoyalty.Registration
             // hold only uppercase keys.
             cf = cf?.ToUpper();
             SessionManager.Instance.RegisterRequest.Content.cf = cf?.ToUpper();
-            if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.AggiornaCredenziali)
+            // A first registration goes on to the password through the same check (the name came
+            // on the step before); the missing-data flow lets ManagerNavigation pick the next step.
+            if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.AggiornaCredenziali ||
+                SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.PrimaRegistrazione)
             {
                 // The continuation swallows the task, so an exception thrown inside the check is
                 // never observed here.

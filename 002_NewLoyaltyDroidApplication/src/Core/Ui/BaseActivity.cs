@@ -80,13 +80,15 @@ namespace NewLoyalty.Droid.Application.Core.Ui
         /// </summary>
         public void GoToStatiLegacy(StatiLegacy state, bool clearStack = false)
         {
-            // The tax-code step has no screen in this app yet, so it opens nothing.
             var screen = state switch
             {
                 StatiLegacy.Consents => typeof(UIDTerminiCondizioniActivity),
                 StatiLegacy.Email => typeof(UIDEmailActivity),
                 StatiLegacy.PhoneNumber => typeof(UIDNumeroTelefonoActivity),
                 StatiLegacy.Nome => typeof(UIDNomeCognomeActivity),
+                StatiLegacy.CodFisc => typeof(UIDCodiceFiscaleActivity),
+                StatiLegacy.Password => typeof(UIDPasswordActivity),
+                StatiLegacy.Login => typeof(Login.LoginActivity),
                 StatiLegacy.Home => typeof(HomeActivity),
                 _ => null
             };
