@@ -72,6 +72,17 @@ namespace NewLoyalty.Tests
             return false;
         }
 
+        /// <summary>
+        /// The last log line containing the text (e.g. the one-time code sent to a contact), or null.
+        /// </summary>
+        public string LastLogged(string text)
+        {
+            if (!Logged(text))
+                return null;
+            lock (log)
+                return log.FindLast(l => l != null && l.Contains(text));
+        }
+
         public void Dispose()
         {
             process.Kill();
