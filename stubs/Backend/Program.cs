@@ -34,4 +34,5 @@ StartupEndpoints.Map(app, state);
 LoginEndpoints.Map(app, state);
 SignInEndpoints.Map(app, state);
 HomeEndpoints.Map(app, state);
+RegistrationEndpoints.Map(app, state);
 app.Run();

@@ -8,20 +8,13 @@ namespace NewLoyalty.Tests
     /// The home after log-in: the customer's supply cards, their order, navigation from a link,
     /// the maintenance notice, the in-app survey and a refused card list.
     /// </summary>
-    public class HomeTests : IClassFixture<HomeTests.SharedBackend>
+    public class HomeTests : IClassFixture<BackendProcess>
     {
-        public sealed class SharedBackend : IDisposable
-        {
-            public BackendProcess Backend { get; } = new BackendProcess();
-
-            public void Dispose() => Backend.Dispose();
-        }
-
         private readonly BackendProcess backend;
 
-        public HomeTests(SharedBackend shared)
+        public HomeTests(BackendProcess backend)
         {
-            backend = shared.Backend;
+            this.backend = backend;
         }
 
         internal static string LogIn(AppSession app, string username, string password, params string[] then)
@@ -84,7 +77,7 @@ namespace NewLoyalty.Tests
         [Fact]
         public void MaintenanceNoticeShowsUntilTheCustomerDismissesIt()
         {
-            using var maintenance = new BackendProcess(conf => conf["app"]["disservice"]["manutenzioneStraordinaria"] = new JsonObject
+            using var maintenance = BackendProcess.WithConf(conf => conf["app"]["disservice"]["manutenzioneStraordinaria"] = new JsonObject
             {
                 ["isClosed"] = true, ["eventID"] = "EV-2025-1", ["titleMessage"] = "Manutenzione straordinaria",
                 ["bodyMessage"] = "Stasera alcuni servizi non saranno disponibili.", ["footerMessage"] = "Non mostrare più"
@@ -102,7 +95,7 @@ namespace NewLoyalty.Tests
         [Fact]
         public void SurveyVoteReachesTheEventService()
         {
-            using var survey = new BackendProcess(conf => conf["app"]["questions"] = new JsonObject
+            using var survey = BackendProcess.WithConf(conf => conf["app"]["questions"] = new JsonObject
             {
                 ["nps1"] = new JsonObject { ["title"] = "La tua opinione", ["question"] = "Quanto ti piace l'app?", ["button"] = "Invia", ["hidden"] = false }
             });
