@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android (Android, Android.Util, Android.Animation, Android.Locations, Android.Net, Android.Net.Wifi,
-// Android.Provider, Android.Preferences, Android.Webkit, Android.Telephony, Android.Opengl), written from this app's calls.
+// Android.Provider, Android.Preferences, Android.Telephony, Android.Opengl), written from this app's calls.
 using System;
 using System.IO;
 using Path = System.IO.Path;
@@ -291,18 +291,6 @@ namespace Android.Preferences
     {
         public static ISharedPreferences GetDefaultSharedPreferences(Context context)
             => context.GetSharedPreferences(DeviceRuntime.PackageName + "_preferences", FileCreationMode.Private);
-    }
-}
-
-namespace Android.Webkit
-{
-    /// <summary>Loads nothing; keeps the address it was given.</summary>
-    public class WebView : View
-    {
-        public WebView(Context context) : base(context) { }
-        public WebView(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
-        public string Url { get; private set; }
-        public void LoadUrl(string url) => Url = url;
     }
 }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
-// screen, tap ID, type ID TEXT, row LISTID N, back, wait MS, quit on the UI thread of the Mono.Android stand-in.
+// screen, tap ID, type ID TEXT, row LISTID N, back, page ..., wait MS, quit on the UI thread of the Mono.Android stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -141,8 +141,14 @@ namespace Android.Host
                 case "back":
                     Invoke(() => result = Back());
                     break;
+                case "page" when parts.Length >= 2:
+                    // What the shown page sends to the app (Android.Webkit.WebView.Deliver), off the UI thread.
+                    Android.Webkit.WebView web = null;
+                    Invoke(() => web = All(TopDialog?.ContentView ?? Root(Current)).OfType<Android.Webkit.WebView>().FirstOrDefault(v => v.IsShown));
+                    result = web == null ? "error: no web view on the screen\n" : Android.Webkit.WebView.Deliver(web, line.Trim().Substring(4));
+                    break;
                 default:
-                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, back, wait MS, quit)\n";
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, back, page url URL, page js NAME.METHOD ARGS, wait MS, quit)\n";
             }
             return result + WaitIdle();
         }
@@ -412,6 +418,9 @@ namespace Android.Host
                     break;
                 case Spinner spinner when spinner.SelectedItemPosition >= 0:
                     parts.Add("selected=" + spinner.SelectedItemPosition);
+                    break;
+                case Android.Webkit.WebView web:
+                    parts.Add(web.ScreenText);
                     break;
                 case ProgressBar bar when !bar.Indeterminate && bar.Progress > 0:
                     parts.Add("progress=" + bar.Progress + "/" + bar.Max);

@@ -99,9 +99,12 @@ namespace NewLoyalty.Droid.Application.Core.Ui
             OverridePendingTransitionWithSlide();
         }
 
+        /// <summary>
+        /// The merge page, driven by MergePresenter: back from it the app logs in with its token.
+        /// </summary>
         public void GoToMergeUID(string url)
         {
-            OpenWebView(url, string.Empty, ColorApp.MAGENTA);
+            OpenFEWebView(url, string.Empty, ColorApp.MAGENTA, new ConfigWebView { typeWebView = TypeWebView.MERGE });
         }
 
         public void GoToIscrizioneLoyalty()
@@ -188,7 +191,7 @@ namespace NewLoyalty.Droid.Application.Core.Ui
         #region Links
 
         /// <summary>
-        /// Pages open in the browser: the app has no web screen of its own.
+        /// Opens the link in the browser (or the app that handles it).
         /// </summary>
         public void OpenExternalLink(string url)
         {
@@ -206,12 +209,26 @@ namespace NewLoyalty.Droid.Application.Core.Ui
 
         public void OpenWebView(string url, string title, string color)
         {
-            OpenExternalLink(url);
+            OpenFEWebView(url, title, color, null);
         }
 
+        /// <summary>
+        /// The app's web view (WebViewFEActivity) with the title on a bar of the colour; the
+        /// config's type picks the presenter of the page (chat, merge, fibre, Eumetra).
+        /// </summary>
         public void OpenFEWebView(string url, string title, string color, ConfigWebView config)
         {
-            OpenExternalLink(url);
+            url = url ?? config?.url;
+            if (string.IsNullOrEmpty(url))
+                return;
+            var intent = new Intent(this, typeof(WebViewFEActivity));
+            intent.PutExtra(WebViewFEActivity.KEY_URL, url);
+            intent.PutExtra(WebViewFEActivity.KEY_TITLE, title);
+            intent.PutExtra(WebViewFEActivity.KEY_COLOR, color);
+            if (config != null)
+                intent.PutExtra(WebViewFEActivity.KEY_CONFIG, JsonConvert.SerializeObject(config));
+            StartActivity(intent);
+            OverridePendingTransitionWithSlide();
         }
 
         /// <summary>
