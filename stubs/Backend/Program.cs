@@ -32,5 +32,6 @@ app.Use(async (context, next) =>
 StartupEndpoints.Map(app, state);
 LoginEndpoints.Map(app, state);
 SignInEndpoints.Map(app, state);
+HomeEndpoints.Map(app, state);
 DispositiveEndpoints.Map(app, state);
 app.Run();
