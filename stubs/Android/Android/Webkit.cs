@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Android.Content;
 using Android.Graphics;
@@ -145,7 +146,8 @@ namespace Android.Webkit
                 return "error: page url URL | page js NAME.METHOD [ARG | ARG ...]\n";
             var name = parts[1].Substring(0, parts[1].IndexOf('.'));
             var methodName = parts[1].Substring(name.Length + 1);
-            var args = parts.Length > 2 ? parts[2].Split(" | ") : new string[0];
+            // Arguments are parted by a "|" standing alone between spaces; an empty one is nothing between two.
+            var args = parts.Length > 2 ? Regex.Split(parts[2], @"\s*(?<=^|\s)\|(?=\s|$)\s*") : new string[0];
             if (!view.interfaces.TryGetValue(name, out var target))
                 return "error: the page has no interface '" + name + "'" + (view.interfaces.Count > 0 ? " (it has " + string.Join(", ", view.interfaces.Keys) + ")" : "") + "\n";
             var method = target.GetType().GetMethods().FirstOrDefault(m => m.GetCustomAttribute<JavascriptInterfaceAttribute>() != null
