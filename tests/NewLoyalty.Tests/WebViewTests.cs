@@ -14,22 +14,21 @@ namespace NewLoyalty.Tests
     /// The app's web pages: the FE web view and its bridge, the merge page's return, the dispositive
     /// component (configuration, outcome, abort).
     /// </summary>
-    public class WebViewTests : IClassFixture<BackendProcess>
+    public class WebViewTests : IClassFixture<HomeTests.SharedBackend>
     {
         private const string Mario = "mario.rossi@example.it Energia2024!";
         private readonly BackendProcess backend;
 
-        public WebViewTests(BackendProcess backend)
+        public WebViewTests(HomeTests.SharedBackend shared)
         {
-            this.backend = backend;
+            backend = shared.Backend;
         }
 
         private static AppSession LogIn(BackendProcess backend, string credentials)
         {
             var app = new AppSession(backend.Url);
             var parts = credentials.Split(' ');
-            app.Run("tap activity_tour_LeftText", "tap activity_snodo_accediButton", "type activity_login_username_et " + parts[0],
-                "type activity_login_password_et " + parts[1], "tap activity_login_accedi_btn", "wait 2500");
+            HomeTests.LogIn(app, parts[0], parts[1]);
             return app;
         }
 
