@@ -35,4 +35,5 @@ LoginEndpoints.Map(app, state);
 SignInEndpoints.Map(app, state);
 HomeEndpoints.Map(app, state);
 RegistrationEndpoints.Map(app, state);
+DispositiveEndpoints.Map(app, state);
 app.Run();
