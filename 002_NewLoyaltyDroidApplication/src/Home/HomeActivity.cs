@@ -125,7 +125,7 @@ namespace NewLoyalty.Droid.Application.Home
                 case Tabs.NOVITA:
                     return NovitaFragment.CreateInstance();
                 case Tabs.ACCOUNT:
-                    return ProfiloUnicoFragment.CreateInstance();
+                    return AccountFragment.CreateInstance();
             }
             return null;
         }
@@ -214,7 +214,11 @@ namespace NewLoyalty.Droid.Application.Home
             CheckVoipIsRunning(false);
         }
 
-        public void GoToConsents() { }
+        public void GoToConsents()
+        {
+            HomeTabClicked(Tabs.ACCOUNT);
+            PushFragmentInTab(ContattiEConsensiFragment.CreateInstance(), Tabs.ACCOUNT);
+        }
 
         /// <summary>
         /// Biometric sign-in, when the customer turned it on, else the standard credentials.

@@ -16,6 +16,7 @@ using NewLoyalty.Droid.Application.Supporto;
 using NewLoyalty.Droid.Application.UID;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Helper;
+using AndroidX.Biometric;
 using NewLoyalty.Helper.Boot;
 using NewLoyalty.Login;
 using NewLoyalty.Models.Alert;
@@ -41,6 +42,7 @@ namespace NewLoyalty.Droid.Application.Login
         private TextInputLayout usernameIl, passwordIl;
         private TextInputEditText usernameEt, passwordEt;
         private Button accediBt;
+        private bool biometricLogin;
 
         protected override bool SecureActivity => false;
 
@@ -53,6 +55,32 @@ namespace NewLoyalty.Droid.Application.Login
             ConfigUiRefs();
             PopulateView();
             presenter.OnViewReady();
+            if (!Intent.GetBooleanExtra(KEY_SECONDO_ACCESSO, false) && CheckLocalAuth() && CheckBiometricsAvailability())
+                SignInWithBiometrics();
+        }
+
+        /// <summary>
+        /// Biometric sign-in: the platform's prompt, then the log-in with the credentials it keeps.
+        /// Locked out after too many unknown fingers, it is turned off until the account turns it on.
+        /// </summary>
+        private void SignInWithBiometrics()
+        {
+            var credentials = LocalAuthentication.Credentials(this);
+            if (credentials == null)
+                return;
+            LocalAuthentication.Prompt(this, () =>
+            {
+                biometricLogin = true;
+                usernameEt.Text = credentials[0];
+                presenter.TapAccedi(credentials[0], credentials[1]);
+            }, error =>
+            {
+                if (error == BiometricPrompt.ErrorLockout)
+                {
+                    LocalAuthentication.SetActive(this, false);
+                    ServiceBoot.Instance.GetErrorManager.ShowAlert(ErrorModel.TentativiErratiLogin());
+                }
+            });
         }
 
         protected override void OnResume()
@@ -126,6 +154,7 @@ namespace NewLoyalty.Droid.Application.Login
             {
                 case Resource.Id.activity_login_accedi_btn:
                     HideKeyboard();
+                    biometricLogin = false;
                     presenter.TapAccedi(usernameEt.Text, passwordEt.Text);
                     break;
                 case Resource.Id.activity_login_recupera_password_tv:
@@ -200,11 +229,13 @@ namespace NewLoyalty.Droid.Application.Login
         }
 
         /// <summary>
-        /// The app has no super-user screen: the super user goes to the home.
+        /// The super user chooses on its own screen the customer to act for.
         /// </summary>
         public void GoToSuperUser()
         {
-            GoToHome(TypeGoToLogin.HOME);
+            StartActivity(new Intent(this, typeof(SuperUserActivity)));
+            Finish();
+            OverridePendingTransitionWithSlide();
         }
 
         public void GoToAutenticazioneForte()
@@ -282,17 +313,35 @@ namespace NewLoyalty.Droid.Application.Login
             return Application.BaseContext.GetSharedPreferences("biometricsAbilitato", FileCreationMode.Private).GetBoolean("localauthattivato", false);
         }
 
+        public bool CheckBiometricsAvailability() => LocalAuthentication.IsAvailable(this);
+
         /// <summary>
-        /// This device has no biometric sensor, so neither biometric sign-in nor a biometric
-        /// login type exist here.
+        /// True when the last log-in was the biometric one.
         /// </summary>
-        public bool CheckBiometricsAvailability() => false;
+        public bool CheckTypeLogin() => biometricLogin;
 
-        public bool CheckTypeLogin() => false;
-
+        /// <summary>
+        /// After a log-in with the password on a device with a sensor: biometric sign-in, once turned
+        /// on through the platform's prompt, keeps these credentials; then the log-in goes on.
+        /// </summary>
         public void GoToLocalAuthentication()
         {
-            presenter.ContinueToHome();
+            RunOnUiThread(() =>
+            {
+                if (biometricLogin || CheckLocalAuth())
+                {
+                    if (!biometricLogin)
+                        LocalAuthentication.SaveCredentials(this, usernameEt.Text, passwordEt.Text);
+                    presenter.ContinueToHome();
+                    return;
+                }
+                LocalAuthentication.Prompt(this, () =>
+                {
+                    LocalAuthentication.SetActive(this, true);
+                    LocalAuthentication.SaveCredentials(this, usernameEt.Text, passwordEt.Text);
+                    presenter.ContinueToHome();
+                }, error => presenter.ContinueToHome());
+            });
         }
 
         public void PasswordAggiornata()

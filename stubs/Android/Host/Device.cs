@@ -142,6 +142,9 @@ namespace Android.Host
                         && int.TryParse(ends[0], out var from) && int.TryParse(ends[1], out var to):
                     Invoke(() => result = Drag(parts[1], from, to));
                     break;
+                case "biometric" when parts.Length == 2 && (parts[1] == "ok" || parts[1] == "fail"):
+                    Invoke(() => result = Biometric(parts[1] == "ok"));
+                    break;
                 case "back":
                     Invoke(() => result = Back());
                     break;
@@ -299,6 +302,15 @@ namespace Android.Host
             if (target != null)
                 target.PerformClick();
             return target == null && required ? "error: row " + n + " of '" + idName + "' has nothing to tap\n" : "";
+        }
+
+        /// <summary>A recognised (ok) or unknown (fail) finger on the sensor while the biometric prompt is shown.</summary>
+        private static string Biometric(bool recognised)
+        {
+            if (!(TopDialog is AndroidX.Biometric.BiometricPrompt.PromptDialog prompt))
+                return "error: no biometric prompt on the screen\n";
+            prompt.Touch(recognised);
+            return "";
         }
 
         private string Back()

@@ -290,6 +290,11 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     }
                     Close();
                     break;
+                case CloseEventType.ELIMINA_PROFILO:
+                    // The profile is deleted: the profile page logs out when it is on screen again.
+                    Home.Fragments.ProfiloUnicoFragment.LOG_OUT = true;
+                    Close();
+                    break;
                 case CloseEventType.LOG_OUT_ALERT:
                     var logOutIntent = new Intent();
                     logOutIntent.PutExtra(KEY_LOGOUT, ACTION_LOGOUT);
