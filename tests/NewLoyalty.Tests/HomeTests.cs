@@ -58,7 +58,7 @@ namespace NewLoyalty.Tests
             LogIn(app, "mario.rossi@example.it", "Energia2024!");
             var account = app.Run("open HomeActivity PUTEXTRA_DEEPLINK_TYPE=ACCOUNT", "wait 1500", "screen");
             Assert.DoesNotContain("fornitureRv", account);
-            Assert.Contains("Username email", account);
+            Assert.Contains("Profilo Unico", account);
         }
 
         [Fact]
