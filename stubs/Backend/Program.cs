@@ -35,4 +35,7 @@ LoginEndpoints.Map(app, state);
 SignInEndpoints.Map(app, state);
 SupportEndpoints.Map(app, state);
 HomeEndpoints.Map(app, state);
+RegistrationEndpoints.Map(app, state);
+DispositiveEndpoints.Map(app, state);
+ProfileEndpoints.Map(app, state);
 app.Run();

@@ -29,10 +29,14 @@ namespace NewLoyalty.Tests
 
         public string Url { get; }
 
+        public BackendProcess() : this(null) { }
+
         /// <summary>
-        /// editConf changes a copy of the app configuration the backend hands out (data/conf.json).
+        /// A backend whose app configuration (data/conf.json) is a copy changed by editConf.
         /// </summary>
-        public BackendProcess(Action<JsonObject> editConf = null)
+        public static BackendProcess WithConf(Action<JsonObject> editConf) => new BackendProcess(editConf);
+
+        private BackendProcess(Action<JsonObject> editConf)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -100,6 +104,17 @@ namespace NewLoyalty.Tests
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// The last log line containing the text (e.g. the one-time code sent to a contact), or null.
+        /// </summary>
+        public string LastLogged(string text)
+        {
+            if (!Logged(text))
+                return null;
+            lock (log)
+                return log.FindLast(l => l != null && l.Contains(text));
         }
 
         public void Dispose()

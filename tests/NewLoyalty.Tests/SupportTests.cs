@@ -91,7 +91,10 @@ namespace NewLoyalty.Tests
             var chat = app.Run("row supportoRv 3", "wait 1500", "screen");
             Assert.Contains("subTitleTv: TextView \"Un operatore ti aspetta\"", chat);
             Assert.Contains("ctaBtn: Button \"Avvia chat\"", chat);
-            Assert.Contains("https://chat.energy-portal.example/app/chat", app.Run("tap ctaBtn", "screen"));
+            var page = app.Run("tap ctaBtn", "screen");
+            Assert.Contains("activity: WebViewFEActivity", page);
+            Assert.Contains("WebView POST https://www.energy-portal.example/chat body=\"sorgente=App_post_login&token=", page);
+            Assert.Contains("userData[VAG]=ChatdaApp&", page);
         }
 
         [Fact]
@@ -102,6 +105,8 @@ namespace NewLoyalty.Tests
             var ringing = app.Run("voip call", "screen");
             Assert.Contains("Gli operatori rispondono dal lunedì al venerdì", ringing);
             Assert.Contains("notification: \"Evvanix Voip", ringing);
+            Assert.Contains("WebView GET https://www.energy-portal.example/supporto/chiamaci?canale=app&system=APPEE&vag=APP2_VOIP", ringing);
+            Assert.Contains("\"clientName\":\"Mario Rossi\"", ringing);
 
             var unavailable = app.Run("voip connect", "screen");
             Assert.Contains("voipStatusTv: TextView \"Nessun operatore disponibile", unavailable);
@@ -110,11 +115,11 @@ namespace NewLoyalty.Tests
 
             var form = app.Run("tap voipScriviciBtn", "wait 1500", "screen");
             Assert.True(backend.Logged("feintegration/v1/encryption -> 200"));
-            Assert.Matches(new Regex(@"supporto/scrivici\?canale=app&CF=[\w-]{20,}&email=[\w-]{20,}&so="), form);
+            Assert.Matches(new Regex(@"WebView GET https://www.energy-portal.example/supporto/scrivici\?canale=app&CF=[\w-]{20,}&email=[\w-]{20,}&so="), form);
             Assert.DoesNotContain("RSSMRA80A01H501U", form);
             Assert.DoesNotContain("mario.rossi%40example.it", form);
             // The call ended: back leaves the screen without asking to hang up.
-            Assert.Contains("activity: HomeActivity", app.Run("back", "screen"));
+            Assert.Contains("activity: HomeActivity", app.Run("back", "back", "screen"));
         }
 
         [Fact]
@@ -134,9 +139,10 @@ namespace NewLoyalty.Tests
         {
             var app = CustomerSupport(backend.Url);
             var rome = app.Run("location 41.9028 12.4964", "row supportoRv 7", "wait 500", "screen");
-            Assert.Contains("spazi-evvanix?appVer=1.0&Os=ANDROID-1.0&startLat=41.9028&startLng=12.4964", rome);
-            var off = app.Run("location off", "wait 1000", "row supportoRv 7", "wait 500", "screen");
-            Assert.Contains("spazi-evvanix?appVer=1.0&Os=ANDROID-1.0\"", off);
+            Assert.Contains("WebView GET https://www.energy-portal.example/spazi-evvanix?appVer=1.0&Os=ANDROID-1.0&startLat=41.9028&startLng=12.4964", rome);
+            var off = app.Run("back", "location off", "wait 1000", "row supportoRv 7", "wait 500", "screen");
+            Assert.Contains("WebView GET https://www.energy-portal.example/spazi-evvanix?appVer=1.0&Os=ANDROID-1.0", off);
+            Assert.DoesNotContain("startLat", off);
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
-// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, voip STEP, location LAT LNG|off,
-// wait MS, quit on the UI thread of the Mono.Android stand-in.
+// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page ..., voip STEP,
+// location LAT LNG|off, wait MS, quit on the UI thread of the Mono.Android stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -146,8 +146,18 @@ namespace Android.Host
                 case "open" when parts.Length >= 2:
                     Invoke(() => result = Open(parts[1], parts.Length > 2 ? parts[2] : ""));
                     break;
+                case "biometric" when parts.Length == 2 && (parts[1] == "ok" || parts[1] == "fail"):
+                    Invoke(() => result = Biometric(parts[1] == "ok"));
+                    break;
                 case "back":
                     Invoke(() => result = Back());
+                    break;
+                case "page" when parts.Length >= 2:
+                    // What the page of the current screen sends to the app (Android.Webkit.WebView.Deliver), off the UI
+                    // thread; a page still hidden by the app runs its script all the same.
+                    Android.Webkit.WebView web = null;
+                    Invoke(() => web = All(TopDialog?.ContentView ?? Root(Current)).OfType<Android.Webkit.WebView>().FirstOrDefault());
+                    result = web == null ? "error: no web view on the screen\n" : Android.Webkit.WebView.Deliver(web, line.Trim().Substring(4));
                     break;
                 case "voip" when parts.Length == 2:
                     Android.Webkit.WebView page = null;
@@ -165,7 +175,7 @@ namespace Android.Host
                     Android.Locations.LocationManager.Position = (lat, lng);
                     return "";
                 default:
-                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page url URL, page js NAME.METHOD ARGS, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
             }
             return result + WaitIdle();
         }
@@ -340,6 +350,15 @@ namespace Android.Host
             return target == null && required ? "error: row " + n + " of '" + idName + "' has nothing to tap\n" : "";
         }
 
+        /// <summary>A recognised (ok) or unknown (fail) finger on the sensor while the biometric prompt is shown.</summary>
+        private static string Biometric(bool recognised)
+        {
+            if (!(TopDialog is AndroidX.Biometric.BiometricPrompt.PromptDialog prompt))
+                return "error: no biometric prompt on the screen\n";
+            prompt.Touch(recognised);
+            return "";
+        }
+
         private string Back()
         {
             var dialog = TopDialog;
@@ -465,6 +484,9 @@ namespace Android.Host
                     break;
                 case Spinner spinner when spinner.SelectedItemPosition >= 0:
                     parts.Add("selected=" + spinner.SelectedItemPosition);
+                    break;
+                case Android.Webkit.WebView web:
+                    parts.Add(web.ScreenText);
                     break;
                 case ProgressBar bar when !bar.Indeterminate && bar.Progress > 0:
                     parts.Add("progress=" + bar.Progress + "/" + bar.Max);
