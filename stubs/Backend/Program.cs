@@ -33,6 +33,7 @@ app.Use(async (context, next) =>
 StartupEndpoints.Map(app, state);
 LoginEndpoints.Map(app, state);
 SignInEndpoints.Map(app, state);
+SupportEndpoints.Map(app, state);
 HomeEndpoints.Map(app, state);
 RegistrationEndpoints.Map(app, state);
 DispositiveEndpoints.Map(app, state);

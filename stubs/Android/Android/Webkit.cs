@@ -1,7 +1,8 @@
 // Stand-in for Mono.Android (Android.Webkit), written from this app's calls: a web view that fetches and runs nothing.
 // It records what the app loads (url, method, posted body, html) and the scripts it evaluates, for the device's
 // screen. What a page would send back (a call to an interface the app registered, a navigation to a url) comes
-// from the device's "page" command through Deliver.
+// from the device's "page" command through Deliver; a line the page writes to its console (a call page's progress,
+// see the device's VoiceCall) reaches the app's chrome client through PageConsole.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,6 +41,33 @@ namespace Android.Webkit
         public virtual void OnPageFinished(WebView view, string url) { }
     }
 
+    public class WebChromeClient : Java.Lang.Object
+    {
+        public virtual bool OnConsoleMessage(ConsoleMessage consoleMessage) => false;
+    }
+
+    public class ConsoleMessage : Java.Lang.Object
+    {
+        public enum MessageLevel { Tip = 0, Log = 1, Warning = 2, Error = 3, Debug = 4 }
+
+        private readonly string message, sourceId;
+        private readonly int lineNumber;
+        private readonly MessageLevel level;
+
+        public ConsoleMessage(string message, string sourceId, int lineNumber, MessageLevel messageLevel)
+        {
+            this.message = message;
+            this.sourceId = sourceId;
+            this.lineNumber = lineNumber;
+            level = messageLevel;
+        }
+
+        public string Message() => message;
+        public string SourceId() => sourceId;
+        public int LineNumber() => lineNumber;
+        public MessageLevel InvokeMessageLevel() => level;
+    }
+
     public class WebView : View
     {
         /// <summary>One load: the url, GET, POST (with its body) or DATA (html handed over by the app).</summary>
@@ -51,6 +79,7 @@ namespace Android.Webkit
         private readonly Dictionary<string, Java.Lang.Object> interfaces = new Dictionary<string, Java.Lang.Object>();
         private readonly List<Page> history = new List<Page>();
         private WebViewClient client = new WebViewClient();
+        private WebChromeClient chromeClient;
 
         public WebView(Context context) : base(context) { }
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -63,6 +92,10 @@ namespace Android.Webkit
 
         public void SetWebViewClient(WebViewClient client) => this.client = client ?? new WebViewClient();
         public void AddJavascriptInterface(Java.Lang.Object obj, string name) => interfaces[name] = obj;
+        public void SetWebChromeClient(WebChromeClient client) => chromeClient = client;
+
+        /// <summary>The page writes a line to its console (delivered on the UI thread).</summary>
+        public void PageConsole(string message) => chromeClient?.OnConsoleMessage(new ConsoleMessage(message, Url, 0, ConsoleMessage.MessageLevel.Log));
 
         /// <summary>A "javascript:" url is a script run in the current page, as on Android.</summary>
         public void LoadUrl(string url)

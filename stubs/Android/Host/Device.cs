@@ -1,5 +1,6 @@
 // Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
-// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page ..., wait MS, quit on the UI thread of the Mono.Android stand-in.
+// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page ..., voip STEP,
+// location LAT LNG|off, wait MS, quit on the UI thread of the Mono.Android stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -158,8 +159,23 @@ namespace Android.Host
                     Invoke(() => web = All(TopDialog?.ContentView ?? Root(Current)).OfType<Android.Webkit.WebView>().FirstOrDefault());
                     result = web == null ? "error: no web view on the screen\n" : Android.Webkit.WebView.Deliver(web, line.Trim().Substring(4));
                     break;
+                case "voip" when parts.Length == 2:
+                    Android.Webkit.WebView page = null;
+                    Invoke(() => page = VoiceCall.Page(Current));
+                    var lines = page == null ? null : VoiceCall.Lines(parts[1], page.Url);
+                    if (lines == null)
+                        return page == null ? "error: no page on the screen\n" : "error: voip call|connect|end\n";
+                    Invoke(() => Array.ForEach(lines, page.PageConsole));
+                    break;
+                case "location" when parts.Length == 2 && parts[1] == "off":
+                    Android.Locations.LocationManager.Position = null;
+                    return "";
+                case "location" when parts.Length == 3 && double.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lat)
+                        && double.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lng):
+                    Android.Locations.LocationManager.Position = (lat, lng);
+                    return "";
                 default:
-                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page url URL, page js NAME.METHOD ARGS, wait MS, quit)\n";
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page url URL, page js NAME.METHOD ARGS, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
             }
             return result + WaitIdle();
         }
