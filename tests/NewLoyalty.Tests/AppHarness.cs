@@ -149,6 +149,7 @@ namespace NewLoyalty.Tests
             // Each start is a new process: the app's singletons start empty.
             foreach (var type in new[] { typeof(SessionManager), typeof(HomePresenter) })
                 type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ((System.Collections.IDictionary)typeof(NewLoyalty.Utils.ClickManager).GetField("lastClicks", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             DataDir = dataDir ?? Directory.CreateTempSubdirectory("newloyalty-device").FullName;
             Environment.SetEnvironmentVariable("NEWLOYALTY_DATA_DIR", DataDir);
             Environment.SetEnvironmentVariable("NEWLOYALTY_BACKEND_URL", backendUrl);

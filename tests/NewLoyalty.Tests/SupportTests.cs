@@ -44,10 +44,8 @@ namespace NewLoyalty.Tests
 
         private static AppSession PreLoginSupport(string url)
         {
-            // The app refuses a second tap on the support list within a second (ClickManager, static):
-            // the previous test's taps must be older.
             var app = new AppSession(url);
-            Assert.Contains("activity: SupportoLoginActivity", app.Run("tap activity_tour_LeftText", "tap activity_snodo_floatingLayout_supportButton", "wait 1000", "screen"));
+            Assert.Contains("activity: SupportoLoginActivity", app.Run("tap activity_tour_LeftText", "tap activity_snodo_floatingLayout_supportButton", "screen"));
             return app;
         }
 

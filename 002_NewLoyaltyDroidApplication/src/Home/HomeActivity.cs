@@ -142,7 +142,7 @@ namespace NewLoyalty.Droid.Application.Home
                 case Tabs.FORNITURE:
                     return FornitureFragment.CreateInstance();
                 case Tabs.SUPPORTO:
-                    return SupportoFragment.CreateInstance(null);
+                    return SupportoFragment.CreateInstance(string.Empty);
                 case Tabs.LOYALTY:
                     return HomeLoyaltyFragment.CreateInstance();
                 case Tabs.NOVITA:
