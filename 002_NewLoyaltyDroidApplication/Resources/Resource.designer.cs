@@ -767,14 +767,18 @@ namespace NewLoyalty.Droid
             public const int view_bollettedocumenti_ricevuta_component_c = 0x7f030060;
             public const int view_bolletterateizzate_component_c = 0x7f030061;
             public const int view_card_piano_scegli_tu = 0x7f030062;
-            public const int view_dettaglio_rateizzazione = 0x7f030063;
-            public const int view_info_day_free = 0x7f030064;
-            public const int view_input_validation = 0x7f030065;
-            public const int view_month_selector_2g = 0x7f030066;
-            public const int view_month_selector_subscription_consumption = 0x7f030067;
-            public const int view_rate = 0x7f030068;
-            public const int view_tab_footer = 0x7f030069;
-            public const int visore_home_prospect = 0x7f03006a;
+            public const int view_consumi_effettuati = 0x7f030063;
+            public const int view_dettaglio_rateizzazione = 0x7f030064;
+            public const int view_ebox = 0x7f030065;
+            public const int view_info_day_free = 0x7f030066;
+            public const int view_input_validation = 0x7f030067;
+            public const int view_month_selector_2g = 0x7f030068;
+            public const int view_month_selector_subscription_consumption = 0x7f030069;
+            public const int view_rate = 0x7f03006a;
+            public const int view_sezione_2g = 0x7f03006b;
+            public const int view_sezione_piano_attivo = 0x7f03006c;
+            public const int view_tab_footer = 0x7f03006d;
+            public const int visore_home_prospect = 0x7f03006e;
         }
         public partial class Menu
         {

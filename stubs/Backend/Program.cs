@@ -33,4 +33,5 @@ StartupEndpoints.Map(app, state);
 LoginEndpoints.Map(app, state);
 SignInEndpoints.Map(app, state);
 HomeEndpoints.Map(app, state);
+SupplyEndpoints.Map(app, state);
 app.Run();

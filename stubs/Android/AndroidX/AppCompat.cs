@@ -14,7 +14,8 @@ namespace AndroidX.AppCompat.App
         protected AppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public ActionBar SupportActionBar { get; private set; }
-        public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => SupportActionBar = toolbar == null ? null : new ActionBar(toolbar);
+        /// <summary>As on a phone, a new action bar rebuilds the options menu.</summary>
+        public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) { SupportActionBar = toolbar == null ? null : new ActionBar(toolbar); InvalidateOptionsMenu(); }
         public void SupportInvalidateOptionsMenu() => InvalidateOptionsMenu();
         public virtual bool OnSupportNavigateUp() { OnBackPressed(); return true; }
     }
