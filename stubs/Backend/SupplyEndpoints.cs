@@ -140,7 +140,7 @@ namespace Backend
                     // The app's Connector reads codice 105 as "the PDF could not be made".
                     return Gateway.Fail("105", "KO", "Documento non disponibile.");
                 }
-                return Results.File(Pdf(customer, supply, bills, request.Query["tipoDocumento"]), "application/pdf", bills[0].NumeroDocumento + ".pdf");
+                return Results.File(Pdf(customer, supply, bills, number, request.Query["tipoDocumento"]), "application/pdf", bills[0].NumeroDocumento + ".pdf");
             });
 
             // InteractorSetAlias.SetAlias (PUT SetAliasRequest {codeFornitura, descFornitura, commodity}, plain): the
@@ -264,11 +264,11 @@ namespace Backend
         /// <summary>
         /// A one-page PDF (Helvetica, WinAnsi text) listing the bills' data.
         /// </summary>
-        static byte[] Pdf(Customer customer, Supply supply, List<Bill> bills, string kind)
+        static byte[] Pdf(Customer customer, Supply supply, List<Bill> bills, string number, string kind)
         {
             var lines = new List<string>
             {
-                (kind == "BD" ? "Bolletta di dettaglio" : "Bolletta sintetica") + (bills.Count > 1 ? " - plico " + bills[0].Plico : ""),
+                (kind == "BD" ? "Bolletta di dettaglio" : "Bolletta sintetica") + (bills[0].Plico == number ? " - Bolletta Unica n. " + number : ""),
                 customer.FirstName + " " + customer.LastName + " - " + customer.Cf,
                 "Fornitura " + supply.CodiceFornitura + " (" + supply.Commodity + ") " + Card(supply, "indFornitura"),
                 ""

@@ -238,12 +238,21 @@ namespace AndroidX.Fragment.App
             if (!added.Contains(fragment))
                 added.Add(fragment);
             fragment.MoveTo(hostState);
+            InvalidateMenu(fragment);
         }
 
         internal void Detach(Fragment fragment, bool keep)
         {
             added.Remove(fragment);
             fragment.MoveTo(keep ? 1 : 0);
+            InvalidateMenu(fragment);
+        }
+
+        /// <summary>As on a phone, a fragment with an options menu coming or going rebuilds the menu.</summary>
+        private void InvalidateMenu(Fragment fragment)
+        {
+            if (fragment.HasOptionsMenu)
+                Activity?.InvalidateOptionsMenu();
         }
 
         internal void SetHostState(int state)

@@ -22,11 +22,11 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         }
 
         /// <summary>
-        /// The bill archive screen is not part of this app, so the tap is only logged.
+        /// The bill archive of the account opens over the detail, in the supplies tab.
         /// </summary>
         public void GoToStoricoBollette(FragmentActivity activity, string contoContrattuale, string codiceFornitura, string commodity, bool isFibra, bool isSubscription)
         {
-            Logger.Log("DettaglioFornituraService: no bill archive screen for " + contoContrattuale);
+            PushFragmentInTab(activity, StoricoBolletteFragment.CreateInstance(contoContrattuale, codiceFornitura, commodity, isFibra, isSubscription), Tabs.FORNITURE);
         }
 
         /// <summary>
