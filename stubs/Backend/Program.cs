@@ -11,7 +11,8 @@ if (string.IsNullOrEmpty(builder.Configuration["urls"]))
 }
 builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
 var app = builder.Build();
-var state = State.Load(Path.Combine(AppContext.BaseDirectory, "data"));
+// --data FOLDER loads another copy of the data (tests change the configuration there).
+var state = State.Load(builder.Configuration["data"] ?? Path.Combine(AppContext.BaseDirectory, "data"));
 
 // One request at a time, since the handlers read and change the shared state.
 var gate = new SemaphoreSlim(1);
@@ -33,5 +34,7 @@ StartupEndpoints.Map(app, state);
 LoginEndpoints.Map(app, state);
 SignInEndpoints.Map(app, state);
 HomeEndpoints.Map(app, state);
+RegistrationEndpoints.Map(app, state);
+DispositiveEndpoints.Map(app, state);
 SupplyEndpoints.Map(app, state);
 app.Run();
