@@ -38,4 +38,5 @@ HomeEndpoints.Map(app, state);
 RegistrationEndpoints.Map(app, state);
 DispositiveEndpoints.Map(app, state);
 ProfileEndpoints.Map(app, state);
+SupplyEndpoints.Map(app, state);
 app.Run();

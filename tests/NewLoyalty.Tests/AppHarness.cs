@@ -147,7 +147,7 @@ namespace NewLoyalty.Tests
         public AppSession(string backendUrl, string dataDir = null)
         {
             // Each start is a new process: the app's singletons start empty.
-            foreach (var type in new[] { typeof(SessionManager), typeof(HomePresenter) })
+            foreach (var type in new[] { typeof(SessionManager), typeof(HomePresenter), typeof(NewLoyalty.Rest.BackgroundRequest) })
                 type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             ((System.Collections.IDictionary)typeof(NewLoyalty.Utils.ClickManager).GetField("lastClicks", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             DataDir = dataDir ?? Directory.CreateTempSubdirectory("newloyalty-device").FullName;
@@ -156,6 +156,18 @@ namespace NewLoyalty.Tests
             Device = new Device(typeof(MainApplication).Assembly);
             Device.Start();
             StartScreen = Run("screen");
+        }
+
+        /// <summary>
+        /// The screen once it shows the text, polling for up to ten seconds (backend answers arrive
+        /// later on a loaded machine); the last screen otherwise.
+        /// </summary>
+        public string WaitFor(string text)
+        {
+            var screen = Run("screen");
+            for (var i = 0; i < 40 && !screen.Contains(text); i++)
+                screen = Run("wait 250", "screen");
+            return screen;
         }
 
         /// <summary>

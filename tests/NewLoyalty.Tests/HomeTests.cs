@@ -83,7 +83,8 @@ namespace NewLoyalty.Tests
                 ["bodyMessage"] = "Stasera alcuni servizi non saranno disponibili.", ["footerMessage"] = "Non mostrare più"
             });
             var app = new AppSession(maintenance.Url);
-            var notice = LogIn(app, "mario.rossi@example.it", "Energia2024!");
+            LogIn(app, "mario.rossi@example.it", "Energia2024!");
+            var notice = app.WaitFor("activity: DisserviceActivity");
             Assert.Contains("activity: DisserviceActivity", notice);
             Assert.Contains("Manutenzione straordinaria", notice);
             Assert.Contains("activity: HomeActivity", app.Run("tap footerLabelTv", "screen"));
@@ -100,7 +101,8 @@ namespace NewLoyalty.Tests
                 ["nps1"] = new JsonObject { ["title"] = "La tua opinione", ["question"] = "Quanto ti piace l'app?", ["button"] = "Invia", ["hidden"] = false }
             });
             var app = new AppSession(survey.Url);
-            var rate = LogIn(app, "mario.rossi@example.it", "Energia2024!");
+            LogIn(app, "mario.rossi@example.it", "Energia2024!");
+            var rate = app.WaitFor("activity: RateActivity");
             Assert.Contains("activity: RateActivity", rate);
             Assert.Contains("rate_send_btn: Button \"Invia\" disabled", rate);
             var home = app.Run("tap rate_vote_4", "tap rate_send_btn", "wait 1500", "screen");
