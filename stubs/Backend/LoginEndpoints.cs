@@ -117,8 +117,9 @@ namespace Backend
                 return Gateway.Ok(new { userUpnList = upns });
             });
 
-            // LoginInteractor.UsersAndConsents (after a log-in with a token): the profile's users and
-            // the consents it has not answered yet; callMigrationFlow "0" = nothing to migrate.
+            // LoginInteractor.UsersAndConsents (after a log-in with a token): the profile's users (its
+            // old accounts with isEvvanixId false), the consents it has not answered yet and the
+            // callMigrationFlow its data call for (RecoveryEndpoints.MigrationFlow).
             app.MapGet(Gateway.UniqueId("user", "v2/legacyusersandconsents"), (HttpRequest request) =>
             {
                 var customer = Gateway.Session(request, state);
@@ -136,6 +137,11 @@ namespace Backend
                     ["username"] = new JsonObject { ["email"] = customer.Email, ["phoneNumber"] = customer.Phone },
                     ["channel"] = Channel, ["isEvvanixId"] = true, ["personalIds"] = personalIds
                 };
+                var users = new JsonArray { user };
+                foreach (var legacy in RecoveryEndpoints.LegacyUsers(customer))
+                {
+                    users.Add(legacy);
+                }
                 var consents = new JsonArray();
                 foreach (var consent in state.Consents.Where(c => !customer.Consents.ContainsKey(c.Id)))
                 {
@@ -143,7 +149,7 @@ namespace Backend
                     node["given"] = false;
                     consents.Add(node);
                 }
-                return Gateway.OkNested(new JsonObject { ["users"] = new JsonArray { user }, ["consents"] = consents, ["callMigrationFlow"] = "0" });
+                return Gateway.OkNested(new JsonObject { ["users"] = users, ["consents"] = consents, ["callMigrationFlow"] = RecoveryEndpoints.MigrationFlow(customer) });
             });
 
             // LoginInteractor.LegacyUser: data {token = migrationToken}; the claims the old account has.
@@ -202,7 +208,7 @@ namespace Backend
         /// The LoginResponse: a session token for a strongly authenticated customer; otherwise no
         /// token and either a migrationToken (old account) or isStrongAuthenticated false, which sends
         /// the app to strong authentication. "active" marks a white-listed tester (no disservice
-        /// alerts); no customer here is one.
+        /// alerts).
         /// </summary>
         static JsonObject Login(State state, Customer customer)
         {
@@ -226,7 +232,7 @@ namespace Backend
                 ["token"] = token, ["migrationToken"] = migrationToken, ["userUPN"] = customer.UserUPN,
                 ["isStrongAuthenticated"] = customer.StrongAuthenticated, ["isLoyalty"] = customer.Loyalty,
                 ["cf"] = customer.Cf, ["countryFiscalCode"] = "IT", ["userType"] = customer.UserType,
-                ["userEmail"] = customer.Email, ["active"] = false, ["evvanixId"] = customer.EvvanixId
+                ["userEmail"] = customer.Email, ["active"] = customer.Active, ["evvanixId"] = customer.EvvanixId
             };
         }
     }

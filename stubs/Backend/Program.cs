@@ -32,4 +32,5 @@ app.Use(async (context, next) =>
 StartupEndpoints.Map(app, state);
 LoginEndpoints.Map(app, state);
 SignInEndpoints.Map(app, state);
+RecoveryEndpoints.Map(app, state);
 app.Run();

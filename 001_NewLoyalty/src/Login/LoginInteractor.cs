@@ -276,9 +276,9 @@ namespace NewLoyalty.Login
 				else if (data.data.callMigrationFlow == "1")
 				{
 					// "1" normally means users to migrate, unless MERGE was set to "OK", in which
-					// case the flag is reset to "KO" and this call counts as no migration.
-					// GetString must not return null here, or Equals throws.
-					if (ServiceBoot.Instance.GetShareSettings.GetString("MERGE", true).Equals("OK"))
+					// case the flag is reset to "KO" and this call counts as no migration. The flag is
+					// unset (null) until a first migration or merge.
+					if (ServiceBoot.Instance.GetShareSettings.GetString("MERGE", true) == "OK")
 					{
 						ServiceBoot.Instance.GetShareSettings.Set("MERGE", "KO", true);
 						return StatiLegacy.NotUsersToMigrate;

@@ -122,7 +122,7 @@ namespace NewLoyalty.Registration
                 Logger.Log(e);
             }
 
-            if (resultType == ExistsResultEnum.NONE)
+            if (resultType == ExistsResultEnum.NONE || resultType == ExistsResultEnum.NOTEXIST)
             {
                 // Only Case5 sends an OTP straight away; every other legacy state asks for the tax
                 // code first.

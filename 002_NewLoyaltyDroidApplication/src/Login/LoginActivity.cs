@@ -14,6 +14,7 @@ using NewLoyalty.Droid.Application.Home;
 using NewLoyalty.Droid.Application.Snodo;
 using NewLoyalty.Droid.Application.Supporto;
 using NewLoyalty.Droid.Application.UID;
+using NewLoyalty.Droid.Application.UID.RecuperaUsername;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Helper;
 using NewLoyalty.Helper.Boot;
@@ -33,7 +34,12 @@ namespace NewLoyalty.Droid.Application.Login
     public class LoginActivity : BaseActivity, ILoginView, View.IOnClickListener
     {
         public const string KEY_SECONDO_ACCESSO = "KEY_SECONDO_ACCESSO";
+        /// <summary>
+        /// Set by the recovery pages when the screen opens after the username or password changed.
+        /// </summary>
+        public const string KEY_CREDENZIALI_AGGIORNATE = "KEY_CREDENZIALI_AGGIORNATE";
         private const int THANK_YOU_REQUEST = 903;
+        private const int COMPLETE_PROFILE_REQUEST = 904;
 
         private LoginPresenter presenter;
 
@@ -53,6 +59,9 @@ namespace NewLoyalty.Droid.Application.Login
             ConfigUiRefs();
             PopulateView();
             presenter.OnViewReady();
+            // Opened by the result page of a recovery, with its footer flags.
+            if (Intent.HasExtra(ThankYouActivity.KEY_THANK_YOU_UNDERLINE_CLICKED))
+                presenter.CheckUnderlineClickedOnThankYouPage(Intent.GetBooleanExtra(ThankYouActivity.KEY_THANK_YOU_UNDERLINE_CLICKED, false));
         }
 
         protected override void OnResume()
@@ -82,6 +91,10 @@ namespace NewLoyalty.Droid.Application.Login
             else if (requestCode == CONFERMA_REQUEST && resultCode == Result.Ok)
             {
                 presenter.TapProseguiDatiMancanti();
+            }
+            else if (requestCode == COMPLETE_PROFILE_REQUEST && resultCode == Result.Ok)
+            {
+                GoToHome(TypeGoToLogin.HOME);
             }
         }
 
@@ -256,9 +269,14 @@ namespace NewLoyalty.Droid.Application.Login
             GoToStatiLegacy(start);
         }
 
+        /// <summary>
+        /// The completed profile answers with the home.
+        /// </summary>
         public void GoToStartFlowCompleteProfile(StatiLegacy statoLegacy)
         {
-            StartActivity(new LoginActivityService().GetStartFlowCompleteProfileActivityIntent(this));
+            var intent = new LoginActivityService().GetStartFlowCompleteProfileActivityIntent(this);
+            intent.PutExtra(RecoveryFlowActivity.KEY_STATO_LEGACY, statoLegacy.ToString());
+            StartActivityForResult(intent, COMPLETE_PROFILE_REQUEST);
             OverridePendingTransitionWithSlide();
         }
 
@@ -283,12 +301,14 @@ namespace NewLoyalty.Droid.Application.Login
         }
 
         /// <summary>
-        /// This device has no biometric sensor, so neither biometric sign-in nor a biometric
-        /// login type exist here.
+        /// This device has no biometric sensor, so there is no biometric sign-in.
         /// </summary>
         public bool CheckBiometricsAvailability() => false;
 
-        public bool CheckTypeLogin() => false;
+        /// <summary>
+        /// The login that follows a change of username or password.
+        /// </summary>
+        public bool CheckTypeLogin() => Intent.GetBooleanExtra(KEY_CREDENZIALI_AGGIORNATE, false);
 
         public void GoToLocalAuthentication()
         {

@@ -349,13 +349,7 @@ namespace Android.App
             var top = Stack.LastOrDefault(a => !a.IsFinishing);
             foreach (var a in Stack.Where(a => a != top && a.State == Activity.Stage.Resumed).ToList())
                 a.DoPause();
-            foreach (var done in Stack.Where(a => a.IsFinishing && a.ResultTo != null).ToList())
-            {
-                var target = done.ResultTo;
-                var owner = target as Activity ?? (target as AndroidX.Fragment.App.Fragment)?.Activity;
-                owner?.Pending.Add(() => owner.DeliverResult(target, done.RequestCode, done.ResultCode, done.ResultData));
-                done.ResultTo = null;
-            }
+            DeliverResults();
             if (top != null)
             {
                 if (top.State == Activity.Stage.Created)
@@ -372,6 +366,9 @@ namespace Android.App
                     CreateOptionsMenu(top);
                 }
             }
+            // An activity that finished in the top's pending work (e.g. in OnActivityResult) still
+            // hands its result to its caller.
+            DeliverResults();
             foreach (var a in Stack.Where(a => a != top && a.State == Activity.Stage.Started).ToList())
                 a.DoStop();
             foreach (var a in Stack.Where(a => a.IsFinishing).Reverse().ToList())
@@ -384,6 +381,17 @@ namespace Android.App
             }
             if (launches.Count > 0 || Stack.Any(a => a.IsFinishing) || (top != null && top.IsFinishing))
                 Post();
+        }
+
+        private static void DeliverResults()
+        {
+            foreach (var done in Stack.Where(a => a.IsFinishing && a.ResultTo != null).ToList())
+            {
+                var target = done.ResultTo;
+                var owner = target as Activity ?? (target as AndroidX.Fragment.App.Fragment)?.Activity;
+                owner?.Pending.Add(() => owner.DeliverResult(target, done.RequestCode, done.ResultCode, done.ResultData));
+                done.ResultTo = null;
+            }
         }
 
         /// <summary>Builds the options menu of the resumed activity (shown on screen, tapped by id).</summary>

@@ -256,6 +256,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     OpenExternalLink(model?.externalWebUrl);
                     ConstantAnalytics.AccedidaWeb();
                     break;
+                case CloseEventType.RECUPERA_PASSWORD:
                 case CloseEventType.LOGIN:
                     var intentLogin = new Intent(this, typeof(LoginActivity));
                     SetResult(Result.Ok, intentLogin);
