@@ -72,6 +72,25 @@ namespace NewLoyalty.Tests
             return false;
         }
 
+        /// <summary>
+        /// The last one-time code the backend sent to the contact (its log line "OTP code to contact"),
+        /// waiting up to two seconds; null when none.
+        /// </summary>
+        public string Otp(string contact)
+        {
+            var sent = new System.Text.RegularExpressions.Regex(@"OTP (\d{6}) to " + System.Text.RegularExpressions.Regex.Escape(contact) + " ");
+            for (var i = 0; i < 20; i++, Thread.Sleep(100))
+            {
+                lock (log)
+                {
+                    var last = log.FindLast(l => l != null && sent.IsMatch(l));
+                    if (last != null)
+                        return sent.Match(last).Groups[1].Value;
+                }
+            }
+            return null;
+        }
+
         public void Dispose()
         {
             process.Kill();

@@ -1,17 +1,13 @@
 using Android.App;
-using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Google.Android.Material.TextField;
-using NewLoyalty.Droid.Application.Commons.Activity.Conferma;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Login;
-using NewLoyalty.Models.Alert;
 using NewLoyalty.Registration;
 using NewLoyalty.Registration.Interface;
-using Newtonsoft.Json;
 
 namespace NewLoyalty.Droid.Application.UID.RecuperaUsername
 {
@@ -85,16 +81,5 @@ namespace NewLoyalty.Droid.Application.UID.RecuperaUsername
         public void SetButtonTitle(string title) => continueBt.Text = title;
 
         public void GoToOtpThroughEmail(string token) => Next(typeof(OtpUsernameRecoveryThroughEmailActivity), intent => intent.PutExtra(KEY_TOKEN, token));
-
-        /// <summary>
-        /// The e-mail is in use: the page only asks for another one, so this page stays.
-        /// </summary>
-        public void ShowConfirmPage(ConfermaModel condermaModel)
-        {
-            var intent = new Intent(this, typeof(ConfermaActivity));
-            intent.PutExtra(ConfermaActivity.KEY_CONFERMA_MODEL, JsonConvert.SerializeObject(condermaModel));
-            StartActivity(intent);
-            OverridePendingTransition(Resource.Animation.slide_in_up, Resource.Animation.stay_in_place);
-        }
     }
 }

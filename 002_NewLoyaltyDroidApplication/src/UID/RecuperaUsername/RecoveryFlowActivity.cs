@@ -4,6 +4,7 @@ using Android.App;
 using Android.Content;
 using Android.Runtime;
 using NewLoyalty.Droid.Application.Commons.Activity;
+using NewLoyalty.Droid.Application.Commons.Activity.Conferma;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Login;
 using NewLoyalty.Login;
@@ -100,6 +101,18 @@ namespace NewLoyalty.Droid.Application.UID.RecuperaUsername
                 StartActivity(new Intent(target));
             Finish();
             OverridePendingTransitionWithSlide();
+        }
+
+        /// <summary>
+        /// The e-mail or number typed is in use: the confirmation only asks for another one, so the
+        /// page stays.
+        /// </summary>
+        public void ShowConfirmPage(ConfermaModel confermaModel)
+        {
+            var intent = new Intent(this, typeof(ConfermaActivity));
+            intent.PutExtra(ConfermaActivity.KEY_CONFERMA_MODEL, JsonConvert.SerializeObject(confermaModel));
+            StartActivity(intent);
+            OverridePendingTransition(Resource.Animation.slide_in_up, Resource.Animation.stay_in_place);
         }
 
         /// <summary>

@@ -1,11 +1,7 @@
 using Android.App;
-using Android.Content;
 using Android.Content.PM;
-using NewLoyalty.Droid.Application.Commons.Activity.Conferma;
-using NewLoyalty.Models.Alert;
 using NewLoyalty.Registration.Interface;
 using NewLoyalty.Registration.RecoveryUSername_ModificaNumero;
-using Newtonsoft.Json;
 
 namespace NewLoyalty.Droid.Application.UID.RecuperaUsername
 {
@@ -28,16 +24,5 @@ namespace NewLoyalty.Droid.Application.UID.RecuperaUsername
         protected override void OnContinue(string telephoneNumber) => presenter.CheckNumber(telephoneNumber).ContinueWith(arg => { });
 
         public void GoToOtpThroughPhoneNumber(string token) => Next(typeof(OtpUsernameRecoveryThroughPhoneNumberActivity), intent => intent.PutExtra(KEY_TOKEN, token));
-
-        /// <summary>
-        /// The number is in use: the page only asks for another one, so this page stays.
-        /// </summary>
-        public void ShowConfirmPage(ConfermaModel confermaModel)
-        {
-            var intent = new Intent(this, typeof(ConfermaActivity));
-            intent.PutExtra(ConfermaActivity.KEY_CONFERMA_MODEL, JsonConvert.SerializeObject(confermaModel));
-            StartActivity(intent);
-            OverridePendingTransition(Resource.Animation.slide_in_up, Resource.Animation.stay_in_place);
-        }
     }
 }

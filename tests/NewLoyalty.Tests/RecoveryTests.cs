@@ -1,0 +1,101 @@
+using Xunit;
+
+namespace NewLoyalty.Tests
+{
+    /// <summary>
+    /// Recovering the password and the username, completing the profile and the migration code of
+    /// the log-in, from the entry screen through the backend's recovery calls.
+    /// </summary>
+    public class RecoveryTests : IClassFixture<BackendProcess>
+    {
+        private readonly BackendProcess backend;
+
+        public RecoveryTests(BackendProcess backend) => this.backend = backend;
+
+        private AppSession ToLogin()
+        {
+            var app = new AppSession(backend.Url);
+            app.Run("tap activity_tour_LeftText", "tap activity_snodo_accediButton");
+            return app;
+        }
+
+        private static string LogIn(AppSession app, string username, string password)
+            => app.Run("type activity_login_username_et " + username, "type activity_login_password_et " + password, "tap activity_login_accedi_btn", "wait 2000", "screen");
+
+        [Fact]
+        public void PasswordRecovery_SetsTheNewPassword_AndTheLoginRemindsOfIt()
+        {
+            var app = ToLogin();
+            app.Run("tap activity_login_recupera_password_tv", "type uid_username_cf_et mario.rossi@example.it", "tap uid_username_cf_continue_btn", "wait 1500");
+            var otp = app.Run("type choice_password_et Nuova2025", "type choice_password_conferma_et Nuova2025", "tap choice_password_continue_btn", "wait 1500", "screen");
+            Assert.Contains("activity: UIDOtpVerifyPasswordRecoveryActivity", otp);
+
+            var wrong = app.Run("type otp_recovery_code_et 12345678", "tap otp_recovery_continue_btn", "wait 1500", "screen");
+            Assert.Contains("\"Codice non valido\"", wrong);
+            var done = app.Run("tap Chiudi", "type otp_recovery_code_et " + backend.Otp("mario.rossi@example.it"), "tap otp_recovery_continue_btn", "wait 1500", "screen");
+            Assert.Contains("activity: ThankYouWhiteActivity", done);
+
+            var login = app.Run("tap thank_you_gold_first_btn", "wait 1000", "screen");
+            Assert.Contains("activity: LoginActivity", login);
+            Assert.Contains("\"Credenziali aggiornate\"", login);
+            app.Run("tap ok");
+            Assert.Contains("activity: ThankYouActivity", LogIn(app, "mario.rossi@example.it", "Energia2024!"));
+            app.Run("tap firstButton", "tap ok");
+            Assert.Contains("activity: HomeActivity", LogIn(app, "mario.rossi@example.it", "Nuova2025"));
+        }
+
+        [Fact]
+        public void UsernameRecovery_ShowsTheUsernamesOfTheTaxCode_AndRefusesAnUnknownOne()
+        {
+            var app = ToLogin();
+            var unknown = app.Run("tap activity_login_recupera_username_tv", "type uid_username_cf_et RSSMRA80A01H501X", "tap uid_username_cf_continue_btn", "wait 1500", "screen");
+            Assert.Contains("Non troviamo un profilo con questo codice fiscale", unknown);
+
+            var found = app.Run("tap Chiudi", "type uid_username_cf_et rssmra80a01h501u", "tap uid_username_cf_continue_btn", "wait 1500", "screen");
+            Assert.Contains("activity: PageUsernameActivity", found);
+            Assert.Contains("\"mar********@example.it\"", found);
+            Assert.Contains("\"+39333****233\"", found);
+        }
+
+        [Fact]
+        public void ChangingTheEmailUsername_AfterTheSmsCode_LetsTheNewEmailLogIn()
+        {
+            var app = ToLogin();
+            app.Run("tap activity_login_recupera_username_tv", "type uid_username_cf_et BNCGLI85M41F205X", "tap uid_username_cf_continue_btn", "wait 1500",
+                "tap page_username_modify_email_tv", "wait 1500");
+            app.Run("type otp_recovery_code_et " + backend.Otp("+393404445566"), "tap otp_recovery_continue_btn", "wait 1500");
+            var taken = app.Run("type email_recovery_et luca.verdi@example.it", "type email_recovery_conferma_et luca.verdi@example.it", "tap email_recovery_continue_btn", "wait 1500", "screen");
+            Assert.Contains("già associata a un altro profilo", taken);
+            app.Run("tap Chiudi", "type email_recovery_et giulia.b@example.it", "type email_recovery_conferma_et giulia.b@example.it", "tap email_recovery_continue_btn", "wait 1500");
+            var done = app.Run("type otp_recovery_code_et " + backend.Otp("giulia.b@example.it"), "tap otp_recovery_continue_btn", "wait 1500", "tap thank_you_gold_first_btn", "wait 1000", "tap ok", "screen");
+            Assert.Contains("activity: LoginActivity", done);
+            // Giulia still owes strong authentication: the new e-mail and her password are accepted.
+            Assert.Contains("activity: StrongAuthenticationActivity", LogIn(app, "giulia.b@example.it", "Sole2024!"));
+        }
+
+        [Fact]
+        public void CustomerMissingAPhone_CompletesTheProfile_AndNextLogsInStraightHome()
+        {
+            var app = ToLogin();
+            var start = LogIn(app, "anna.gallo@example.it", "Mare2024!");
+            Assert.Contains("activity: StartFlowCompleteProfileActivity", start);
+            var taken = app.Run("tap start_complete_profile_btn", "type phone_recovery_et 3331112233", "tap phone_recovery_continue_btn", "wait 1500", "screen");
+            Assert.Contains("\"Il numero inserito è già associato a un altro profilo.\"", taken);
+            app.Run("tap Chiudi", "type phone_recovery_et 3201234567", "tap phone_recovery_continue_btn", "wait 1500");
+            var done = app.Run("type otp_recovery_code_et " + backend.Otp("+393201234567"), "tap otp_recovery_continue_btn", "wait 1500", "screen");
+            Assert.Contains("\"Il tuo Profilo Unico è completo.\"", done);
+            Assert.Contains("activity: HomeActivity", app.Run("tap thank_you_gold_first_btn", "wait 2000", "screen"));
+
+            var again = new AppSession(backend.Url);
+            again.Run("tap activity_tour_LeftText", "tap activity_snodo_accediButton");
+            Assert.Contains("activity: HomeActivity", LogIn(again, "+393201234567", "Mare2024!"));
+        }
+
+        [Fact]
+        public void MigrationCode_LeadsTheCustomerWithOldAccountsToTheMergePage()
+        {
+            var app = ToLogin();
+            Assert.Contains("uniqueid-merge", LogIn(app, "marco.ferri@example.it", "Fiume2024!"));
+        }
+    }
+}
