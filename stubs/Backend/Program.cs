@@ -37,4 +37,5 @@ HomeEndpoints.Map(app, state);
 RegistrationEndpoints.Map(app, state);
 DispositiveEndpoints.Map(app, state);
 ProfileEndpoints.Map(app, state);
+RecoveryEndpoints.Map(app, state);
 app.Run();
