@@ -39,4 +39,5 @@ RegistrationEndpoints.Map(app, state);
 DispositiveEndpoints.Map(app, state);
 ProfileEndpoints.Map(app, state);
 SupplyEndpoints.Map(app, state);
+RecoveryEndpoints.Map(app, state);
 app.Run();

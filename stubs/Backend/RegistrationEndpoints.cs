@@ -1,9 +1,8 @@
 // Stand-in for the supplier's backend: the registration job (unique-profile account) and the calls it
 // shares with the recovery and complete-profile flows: tax-code tables and generator, the account
-// match check, one-time codes (sent by SMS or e-mail: here the backend's log line carries the code),
+// match check, the one-time code requests (the codes are in Otp.cs), the usernames of a tax code,
 // the new account, its consents and its later changes.
 using System.Globalization;
-using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
@@ -31,18 +30,6 @@ namespace Backend
         public string CadastralCode { get; set; }
     }
 
-    /// <summary>
-    /// A code sent to a contact; its verificationId names it in the app's later calls.
-    /// </summary>
-    public class Otp
-    {
-        public string Contact { get; set; }
-        public string Process { get; set; }
-        public string Code { get; set; }
-        public DateTime Expires { get; set; }
-        public int Attempts { get; set; }
-    }
-
     public partial class State
     {
         public List<Provincia> Province { get; set; } = new List<Provincia>();
@@ -50,50 +37,10 @@ namespace Backend
         public List<StatoEstero> Stati { get; set; } = new List<StatoEstero>();
 
         /// <summary>
-        /// Codes by verificationId, and the tokens v2/account/app hands out (X-EH-TOKEN of the next
-        /// calls) with the account they matched (null for none).
+        /// The tokens v2/account/app and the username recovery hand out (X-EH-TOKEN of the next calls)
+        /// with the account they matched (null for none).
         /// </summary>
-        [JsonIgnore] public readonly Dictionary<string, Otp> Otps = new Dictionary<string, Otp>();
         [JsonIgnore] public readonly Dictionary<string, Customer> MatchTokens = new Dictionary<string, Customer>();
-
-        const int OtpAttempts = 5;
-        static readonly TimeSpan OtpLife = TimeSpan.FromMinutes(10);
-
-        /// <summary>
-        /// Sends a new code to the contact (the log line is the SMS or e-mail) and returns its
-        /// verificationId.
-        /// </summary>
-        public string IssueOtp(string contact, string process, ILogger log)
-        {
-            var otp = new Otp { Contact = contact, Process = process, Code = RandomNumberGenerator.GetInt32(1000000).ToString("D6"), Expires = DateTime.UtcNow.Add(OtpLife) };
-            string id = NewTicket();
-            Otps[id] = otp;
-            log.LogInformation("OTP {Code} for {Contact} ({Process})", otp.Code, contact, process);
-            return id;
-        }
-
-        /// <summary>
-        /// Null when the code is the one sent under verificationId (to the contact, when given): the
-        /// code is then used up. Otherwise the refusal to show; five wrong codes use it up too.
-        /// </summary>
-        public string CheckOtp(string verificationId, string code, string contact = null)
-        {
-            if (verificationId == null || !Otps.TryGetValue(verificationId, out var otp) || otp.Expires < DateTime.UtcNow || (contact != null && contact != otp.Contact))
-            {
-                return "Il codice di verifica è scaduto: richiedine uno nuovo.";
-            }
-            if (code != otp.Code)
-            {
-                if (++otp.Attempts < OtpAttempts)
-                {
-                    return "Il codice di verifica inserito non è corretto: riprova.";
-                }
-                Otps.Remove(verificationId);
-                return "Hai esaurito i tentativi: richiedi un nuovo codice.";
-            }
-            Otps.Remove(verificationId);
-            return null;
-        }
 
         public Customer FindByCf(string cf) => cf == null ? null : Customers.FirstOrDefault(c => string.Equals(c.Cf, cf, StringComparison.OrdinalIgnoreCase));
     }
@@ -201,8 +148,9 @@ namespace Backend
 
             // InteractorAccount.Match: ?phoneNumber=&personalId=&personalIdCountry=&email=&matchType=.
             // matchType 0 (a new contact): the first of EMAIL, PERSONALID, PHONENUMBER already used,
-            // else NONE. matchType 1 (an existing one): EXIST, LEGACY (an old account) or NOTEXIST.
-            // The token is the X-EH-TOKEN of the calls that follow.
+            // else NOTEXIST (the recovery and complete-profile presenters go on only on NOTEXIST).
+            // matchType 1 (is there a unique-profile account?): EXIST, else NOTEXIST (old accounts too:
+            // their password is reset through #8). The token is the X-EH-TOKEN of the calls that follow.
             app.MapGet(Gateway.UniqueId("migration", "v2/account/app"), (HttpRequest request) =>
             {
                 string email = request.Query["email"], cf = request.Query["personalId"], phone = request.Query["phoneNumber"];
@@ -215,29 +163,29 @@ namespace Backend
                 var byPhone = string.IsNullOrEmpty(phone) ? null : state.FindUser(phone);
                 var customer = byEmail ?? byCf ?? byPhone;
                 string match = request.Query["matchType"] == "1"
-                    ? customer == null ? "NOTEXIST" : customer.Legacy ? "LEGACY" : "EXIST"
-                    : byEmail != null ? "EMAIL" : byCf != null ? "PERSONALID" : byPhone != null ? "PHONENUMBER" : "NONE";
+                    ? customer != null && !customer.Legacy ? "EXIST" : "NOTEXIST"
+                    : byEmail != null ? "EMAIL" : byCf != null ? "PERSONALID" : byPhone != null ? "PHONENUMBER" : "NOTEXIST";
                 string token = State.NewTicket();
                 state.MatchTokens[token] = customer;
                 return Gateway.Ok(new JsonObject { ["code"] = 0, ["message"] = match, ["data"] = new JsonObject { ["match"] = match, ["token"] = token } });
             });
 
             // OtpRequest (both interactors): data {contact, contactType PHONE|EMAIL, process, ...},
-            // X-EH-TOKEN from v2/account/app when the app has one.
+            // X-EH-TOKEN from v2/account/app or the username recovery when the app has one.
             app.MapPost(Gateway.UniqueId("registration", "v2/otp/request"), async (HttpRequest request) =>
             {
                 var data = await Gateway.Data(request);
-                string contact = Gateway.Text(data, "contact");
+                string contact = Gateway.Text(data, "contact"), process = Gateway.Text(data, "process");
                 string token = request.Headers["X-EH-TOKEN"].LastOrDefault();
-                if (contact == null)
+                if (contact == null || process == null)
                 {
-                    return Gateway.Missing("contact");
+                    return Gateway.Missing(contact == null ? "contact" : "process");
                 }
                 if (!string.IsNullOrEmpty(token) && !state.MatchTokens.ContainsKey(token))
                 {
                     return Gateway.Fail("1", "OTP02", "Richiesta non valida: ricomincia la procedura.");
                 }
-                return Gateway.OkNested(new { verificationId = state.IssueOtp(contact, Gateway.Text(data, "process") ?? "REGISTRATION", app.Logger) });
+                return Gateway.OkNested(new { verificationId = state.IssueOtp(contact, process, app.Logger) });
             });
 
             // InteractorRegistrazione.NuovaRegistrationAccount: data {verificationId, code, account
@@ -311,16 +259,16 @@ namespace Backend
                 return Gateway.OkNested(new { success = true });
             });
 
-            // InteractorRegistrazione.UpdatePhoneNumber / InteractorRecoveryAndCompleteProfile.UpdateDataAccount:
-            // data {phoneNumber?, email?, attributes[{claims[{name: personalId, value}]}]?, code?, verificationId?}.
-            // With a code it must be the one sent (else success false); a contact or tax code of another
-            // account is refused.
+            // InteractorRegistrazione.UpdatePhoneNumber / InteractorRecoveryAndCompleteProfile.UpdateDataAccount,
+            // for the Bearer session's own account: data {phoneNumber?, email?, attributes[{claims[{name:
+            // personalId, value}]}]?, code?, verificationId?}. A phone or e-mail needs the code sent to it
+            // (else success false); a contact or tax code of another account is refused.
             app.MapPost(Gateway.UniqueId("registration", "v2/account/{id}"), async (string id, HttpRequest request) =>
             {
-                var customer = state.Customers.FirstOrDefault(c => c.EvvanixId == id);
-                if (customer == null)
+                var customer = Gateway.Session(request, state);
+                if (customer == null || customer.EvvanixId != id)
                 {
-                    return Gateway.Fail("1", "REG03", "Profilo non trovato.");
+                    return Gateway.Expired();
                 }
                 var data = await Gateway.Data(request);
                 string phone = Gateway.Text(data, "phoneNumber"), email = Gateway.Text(data, "email");
@@ -330,7 +278,7 @@ namespace Backend
                 {
                     return Gateway.Missing("phoneNumber, email o personalId");
                 }
-                if (Gateway.Text(data, "code") != null && state.CheckOtp(Gateway.Text(data, "verificationId"), Gateway.Text(data, "code")) != null)
+                if ((phone != null || email != null) && state.CheckOtp(Gateway.Text(data, "verificationId"), Gateway.Text(data, "code"), phone ?? email) != null)
                 {
                     return Gateway.OkNested(new { success = false });
                 }
@@ -347,7 +295,8 @@ namespace Backend
 
             // InteractorRegistrazione / InteractorRecoveryAndCompleteProfile.RecoveryUsername:
             // ?personalId&sendOTP=TRUE|FALSE. Status code 0: the unique profile of that tax code (masked
-            // contacts, and with sendOTP a code sent to its phone); 2: only old accounts, their emails.
+            // usernames with the real ones the next steps send codes to, and with sendOTP a
+            // RESET_USERNAME code sent to its phone); 2: only old accounts have it.
             app.MapGet(Gateway.UniqueId("identity", "v2/recovery/app/username"), (HttpRequest request) =>
             {
                 string cf = request.Query["personalId"];
@@ -361,19 +310,22 @@ namespace Backend
                 {
                     return accounts.Count == 0
                         ? Gateway.Fail("1", "REC01", "Non risulta alcun profilo associato al codice fiscale indicato.")
-                        : Gateway.Fail("2", "OK", "SUCCESS", new { accounts = accounts.Select(c => new { email = c.Email }) });
+                        : Gateway.Fail("2", "OK", "SUCCESS", new { accounts = accounts.Select(Usernames) });
                 }
                 string verificationId = request.Query["sendOTP"] == "TRUE" && customer.Phone != null ? state.IssueOtp(customer.Phone, "RESET_USERNAME", app.Logger) : null;
                 string token = State.NewTicket();
                 state.MatchTokens[token] = customer;
-                var item = new { email = Mask(customer.Email, customer.Email.IndexOf('@')), emailReal = customer.Email, phoneNumber = customer.Phone == null ? null : Mask(customer.Phone, customer.Phone.Length - 3), phoneNumberReal = customer.Phone };
-                return Gateway.Ok(new { accounts = new[] { item }, verificationId, token });
+                return Gateway.Ok(new { accounts = new[] { Usernames(customer) }, verificationId, token });
             });
         }
 
+        static object Usernames(Customer c) => new { email = Mask(c.Email, 3, c.Email?.IndexOf('@') ?? 0), emailReal = c.Email, phoneNumber = Mask(c.Phone, 6, c.Phone?.Length - 3 ?? 0), phoneNumberReal = c.Phone };
+
         /// <summary>
-        /// Keeps the first three characters and those from keepFrom on: "mar***@example.it".
+        /// The text with its characters from the first kept ones to the end hidden:
+        /// "mario.rossi@example.it" → "mar********@example.it", "+393331112233" → "+39333****233".
         /// </summary>
-        static string Mask(string text, int keepFrom) => keepFrom <= 3 ? text : text.Substring(0, 3) + new string('*', keepFrom - 3) + text.Substring(keepFrom);
+        static string Mask(string text, int keep, int end)
+            => text == null || end <= keep ? text : text.Substring(0, keep) + new string('*', end - keep) + text.Substring(end);
     }
 }

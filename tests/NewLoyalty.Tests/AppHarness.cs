@@ -107,14 +107,22 @@ namespace NewLoyalty.Tests
         }
 
         /// <summary>
-        /// The last log line containing the text (e.g. the one-time code sent to a contact), or null.
+        /// The last one-time code the backend sent to the contact (its log line "OTP code to contact"),
+        /// waiting up to two seconds; null when none.
         /// </summary>
-        public string LastLogged(string text)
+        public string Otp(string contact)
         {
-            if (!Logged(text))
-                return null;
-            lock (log)
-                return log.FindLast(l => l != null && l.Contains(text));
+            var sent = new System.Text.RegularExpressions.Regex(@"OTP (\d{6}) to " + System.Text.RegularExpressions.Regex.Escape(contact) + " ");
+            for (var i = 0; i < 20; i++, Thread.Sleep(100))
+            {
+                lock (log)
+                {
+                    var last = log.FindLast(l => l != null && sent.IsMatch(l));
+                    if (last != null)
+                        return sent.Match(last).Groups[1].Value;
+                }
+            }
+            return null;
         }
 
         public void Dispose()

@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace NewLoyalty.Tests
@@ -35,8 +34,6 @@ namespace NewLoyalty.Tests
                 "type activity_password_et_password Nuova2024!", "type activity_password_et_conferma_password Nuova2024!", "tap cta_btn", "wait 1500", "screen");
         }
 
-        private string Otp(string phone) => Regex.Match(backend.LastLogged("for +39" + phone) ?? "", @"OTP (\d{6})").Groups[1].Value;
-
         [Fact]
         public void NewCustomer_RegistersFromSnodo_AndTheAccountLogsIn()
         {
@@ -48,7 +45,7 @@ namespace NewLoyalty.Tests
             Assert.Contains("non è corretto", wrong);
             Assert.Contains("activity: UIDOTPActivity", wrong);
 
-            var thanks = app.Run("tap ok", "type activity_otp_et_otp " + Otp("3471234567"), "tap cta_btn", "wait 1500", "screen");
+            var thanks = app.Run("tap ok", "type activity_otp_et_otp " + backend.Otp("+393471234567"), "tap cta_btn", "wait 1500", "screen");
             Assert.Contains("activity: ThankYouWhiteActivity", thanks);
             Assert.Contains("luca.marino@example.it", thanks);
 
@@ -82,7 +79,7 @@ namespace NewLoyalty.Tests
             var app = new AppSession(backend.Url);
             ToTaxCode(app, "mario.rossi@example.it", "3395554433", "Sara", "Conti");
             ToOtp(app, "CNTSRA90B42F205H");
-            var exists = app.Run("type activity_otp_et_otp " + Otp("3395554433"), "tap cta_btn", "wait 1500", "screen");
+            var exists = app.Run("type activity_otp_et_otp " + backend.Otp("+393395554433"), "tap cta_btn", "wait 1500", "screen");
             Assert.Contains("activity: ConfermaActivity", exists);
             Assert.Contains("già associata a un Profilo Unico", exists);
 

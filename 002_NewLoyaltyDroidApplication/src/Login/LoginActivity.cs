@@ -14,6 +14,7 @@ using NewLoyalty.Droid.Application.Home;
 using NewLoyalty.Droid.Application.Snodo;
 using NewLoyalty.Droid.Application.Supporto;
 using NewLoyalty.Droid.Application.UID;
+using NewLoyalty.Droid.Application.UID.RecuperaUsername;
 using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Helper;
 using AndroidX.Biometric;
@@ -34,7 +35,12 @@ namespace NewLoyalty.Droid.Application.Login
     public class LoginActivity : BaseActivity, ILoginView, View.IOnClickListener
     {
         public const string KEY_SECONDO_ACCESSO = "KEY_SECONDO_ACCESSO";
+        /// <summary>
+        /// Set by the recovery pages when the screen opens after the username or password changed.
+        /// </summary>
+        public const string KEY_CREDENZIALI_AGGIORNATE = "KEY_CREDENZIALI_AGGIORNATE";
         private const int THANK_YOU_REQUEST = 903;
+        private const int COMPLETE_PROFILE_REQUEST = 904;
 
         private LoginPresenter presenter;
 
@@ -55,6 +61,9 @@ namespace NewLoyalty.Droid.Application.Login
             ConfigUiRefs();
             PopulateView();
             presenter.OnViewReady();
+            // Opened by the result page of a recovery, with its footer flags.
+            if (Intent.HasExtra(ThankYouActivity.KEY_THANK_YOU_UNDERLINE_CLICKED))
+                presenter.CheckUnderlineClickedOnThankYouPage(Intent.GetBooleanExtra(ThankYouActivity.KEY_THANK_YOU_UNDERLINE_CLICKED, false));
             if (!Intent.GetBooleanExtra(KEY_SECONDO_ACCESSO, false) && CheckLocalAuth() && CheckBiometricsAvailability())
                 SignInWithBiometrics();
         }
@@ -110,6 +119,10 @@ namespace NewLoyalty.Droid.Application.Login
             else if (requestCode == CONFERMA_REQUEST && resultCode == Result.Ok)
             {
                 presenter.TapProseguiDatiMancanti();
+            }
+            else if (requestCode == COMPLETE_PROFILE_REQUEST && resultCode == Result.Ok)
+            {
+                GoToHome(TypeGoToLogin.HOME);
             }
         }
 
@@ -287,9 +300,14 @@ namespace NewLoyalty.Droid.Application.Login
             GoToStatiLegacy(start);
         }
 
+        /// <summary>
+        /// The completed profile answers with the home.
+        /// </summary>
         public void GoToStartFlowCompleteProfile(StatiLegacy statoLegacy)
         {
-            StartActivity(new LoginActivityService().GetStartFlowCompleteProfileActivityIntent(this));
+            var intent = new LoginActivityService().GetStartFlowCompleteProfileActivityIntent(this);
+            intent.PutExtra(RecoveryFlowActivity.KEY_STATO_LEGACY, statoLegacy.ToString());
+            StartActivityForResult(intent, COMPLETE_PROFILE_REQUEST);
             OverridePendingTransitionWithSlide();
         }
 
@@ -316,9 +334,10 @@ namespace NewLoyalty.Droid.Application.Login
         public bool CheckBiometricsAvailability() => LocalAuthentication.IsAvailable(this);
 
         /// <summary>
-        /// True when the last log-in was the biometric one.
+        /// True when the last log-in was the biometric one, or when the screen opens after the
+        /// username or password changed (KEY_CREDENZIALI_AGGIORNATE).
         /// </summary>
-        public bool CheckTypeLogin() => biometricLogin;
+        public bool CheckTypeLogin() => biometricLogin || Intent.GetBooleanExtra(KEY_CREDENZIALI_AGGIORNATE, false);
 
         /// <summary>
         /// After a log-in with the password on a device with a sensor: biometric sign-in, once turned
