@@ -56,7 +56,7 @@ namespace Backend
     /// <summary>
     /// A notification as the app's GetPushListModelResponse.Notification reads it, plus its state.
     /// </summary>
-    public class Push
+    public partial class Push
     {
         public int PushId { get; set; }
         public string TipoNotifica { get; set; }

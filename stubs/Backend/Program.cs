@@ -33,4 +33,6 @@ StartupEndpoints.Map(app, state);
 LoginEndpoints.Map(app, state);
 SignInEndpoints.Map(app, state);
 HomeEndpoints.Map(app, state);
+LoyaltyEndpoints.Map(app, state);
+NovitaEndpoints.Map(app, state);
 app.Run();

@@ -246,6 +246,9 @@ namespace Android.Host
             var view = Find(idName, out var error);
             if (view == null)
                 return error;
+            // A text field's layout types into its field, as a tap on it does.
+            if (view is Google.Android.Material.TextField.TextInputLayout field && field.EditText != null)
+                view = field.EditText;
             if (!(view is EditText edit))
                 return "error: '" + idName + "' is a " + view.GetType().Name + ", not an edit field\n";
             if (!edit.Enabled)

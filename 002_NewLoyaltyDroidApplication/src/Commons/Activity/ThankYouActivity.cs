@@ -276,6 +276,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                 case CloseEventType.MODIFICA_PAGAMENTO:
                     Close();
                     break;
+                case CloseEventType.AUTOLETTURA_CONTO_TERZI:
                 case CloseEventType.CLOSE:
                     Close();
                     break;

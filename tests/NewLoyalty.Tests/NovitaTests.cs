@@ -1,0 +1,68 @@
+using Xunit;
+
+namespace NewLoyalty.Tests
+{
+    /// <summary>
+    /// The Novità tab: messages with their read state, the member-get-member promo, the third-party
+    /// meter reading.
+    /// </summary>
+    public class NovitaTests : IClassFixture<BackendProcess>
+    {
+        private readonly BackendProcess backend;
+
+        public NovitaTests(BackendProcess backend) => this.backend = backend;
+
+        /// <summary>
+        /// Logs the enrollable customer in, leaves the enrolment shown at the first log-in and opens Novità.
+        /// </summary>
+        private AppSession ToNovita()
+        {
+            var app = new AppSession(backend.Url);
+            Assert.Contains("activity: IscrizioneLoyaltyStep2Activity", app.Run("tap activity_tour_LeftText", "tap activity_snodo_accediButton",
+                "type activity_login_username_et anna.ferri@example.it", "type activity_login_password_et Stella2024!", "tap activity_login_accedi_btn", "wait 3000", "screen"));
+            app.Run("back", "tap view_tab_footer_novitaLl", "wait 2000");
+            return app;
+        }
+
+        [Fact]
+        public void MessageTapped_OpensItsTargetAndStaysReadAfterARestart()
+        {
+            var app = ToNovita();
+            var messages = app.Run("row novita_rv 1", "wait 2000", "screen");
+            Assert.Contains("messages_rv: RecyclerView 2 rows", messages);
+            Assert.Contains("row 0: \"Ti aiutiamo in chat\"", messages);
+            Assert.Contains("titleTv: TextView \"Supporto\"", app.Run("row messages_rv 0", "wait 2000", "screen"));
+
+            var again = new AppSession(backend.Url, app.DataDir);
+            var unread = again.Run("wait 2000", "tap view_tab_footer_novitaLl", "wait 2000", "row novita_rv 1", "wait 2000", "screen");
+            Assert.Contains("messages_rv: RecyclerView 1 rows", unread);
+            Assert.DoesNotContain("Ti aiutiamo in chat", unread);
+        }
+
+        [Fact]
+        public void MgmPromo_OpensItsLanding_WhoseInviteOpensTheDispositive()
+        {
+            var app = ToNovita();
+            var landing = app.Run("tap MGM_Button", "wait 1000", "screen");
+            Assert.Contains("sub_title_tv: TextView \"Più amici, più vantaggi\"", landing);
+            Assert.Contains("regolamento_bt: Button \"Scarica il regolamento\"", landing);
+            Assert.Contains("activity: SalesForceActivity", app.Run("tap cta_bt", "wait 2000", "screen"));
+        }
+
+        [Fact]
+        public void ThirdPartySupply_AWrongNumberIsRefused_ARightOneJoinsTheList()
+        {
+            var app = ToNovita();
+            Assert.Contains("autolettura_contoterzi_rv: RecyclerView 1 rows", app.Run("row novita_rv 3", "wait 2000", "screen"));
+
+            var refused = app.Run("tap cta_bt", "type userCode_Til 399999999", "tap cta_bt", "wait 2000", "screen");
+            Assert.Contains("Ops! Il codice non è corretto", refused);
+            Assert.Contains("title_tv: TextView \"Aggiungi fornitura\"", app.Run("tap firstButton", "screen"));
+
+            Assert.Contains("activity: SalesForceActivity", app.Run("type userCode_Til 420000002", "tap cta_bt", "wait 2000", "screen"));
+            var list = app.Run("back", "back", "wait 2000", "screen");
+            Assert.Contains("autolettura_contoterzi_rv: RecyclerView 2 rows", list);
+            Assert.Contains("\"420000002\" | \"gas\"", list);
+        }
+    }
+}
