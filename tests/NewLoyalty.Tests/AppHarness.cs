@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using System.Threading;
 using Android.Host;
 using NewLoyalty.Droid.Application.Core;
@@ -22,20 +23,53 @@ namespace NewLoyalty.Tests
     /// </summary>
     public sealed class BackendProcess : IDisposable
     {
-        private readonly Process process;
+        private Process process;
         private readonly List<string> log = new List<string>();
+        private readonly string arguments;
 
         public string Url { get; }
 
-        public BackendProcess()
+        public BackendProcess() : this(null) { }
+
+        /// <summary>
+        /// A backend whose app configuration (data/conf.json) is a copy changed by editConf.
+        /// </summary>
+        public static BackendProcess WithConf(Action<JsonObject> editConf) => new BackendProcess(editConf);
+
+        private BackendProcess(Action<JsonObject> editConf)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             var configuration = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
-            var dll = Path.Combine(RepoRoot(), "stubs", "Backend", "bin", configuration, "net10.0", "Backend.dll");
-            var start = new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {Url}") { RedirectStandardOutput = true, RedirectStandardError = true };
+            var bin = Path.Combine(RepoRoot(), "stubs", "Backend", "bin", configuration, "net10.0");
+            arguments = $"\"{Path.Combine(bin, "Backend.dll")}\" --urls {Url}";
+            if (editConf != null)
+            {
+                var data = Directory.CreateTempSubdirectory("newloyalty-data").FullName;
+                foreach (var file in Directory.GetFiles(Path.Combine(bin, "data")))
+                    File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+                var conf = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "conf.json"))).AsObject();
+                editConf(conf);
+                File.WriteAllText(Path.Combine(data, "conf.json"), conf.ToJsonString());
+                arguments += $" --data \"{data}\"";
+            }
+            Start();
+        }
+
+        /// <summary>
+        /// Stops the backend and starts it again on the same address: its sessions are gone.
+        /// </summary>
+        public void Restart()
+        {
+            Dispose();
+            Start();
+        }
+
+        private void Start()
+        {
+            var start = new ProcessStartInfo("dotnet", arguments) { RedirectStandardOutput = true, RedirectStandardError = true };
             process = Process.Start(start);
             process.OutputDataReceived += (s, e) => { lock (log) log.Add(e.Data); };
             process.BeginOutputReadLine();
@@ -53,7 +87,7 @@ namespace NewLoyalty.Tests
                     Thread.Sleep(100);
                 }
             }
-            throw new InvalidOperationException("the backend did not start: " + dll);
+            throw new InvalidOperationException("the backend did not start: " + arguments);
         }
 
         /// <summary>
@@ -70,6 +104,17 @@ namespace NewLoyalty.Tests
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// The last log line containing the text (e.g. the one-time code sent to a contact), or null.
+        /// </summary>
+        public string LastLogged(string text)
+        {
+            if (!Logged(text))
+                return null;
+            lock (log)
+                return log.FindLast(l => l != null && l.Contains(text));
         }
 
         public void Dispose()

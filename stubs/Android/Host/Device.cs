@@ -1,5 +1,5 @@
 // Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
-// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, back, wait MS, quit on the UI thread of the Mono.Android stand-in.
+// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page ..., wait MS, quit on the UI thread of the Mono.Android stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -142,11 +142,24 @@ namespace Android.Host
                         && int.TryParse(ends[0], out var from) && int.TryParse(ends[1], out var to):
                     Invoke(() => result = Drag(parts[1], from, to));
                     break;
+                case "open" when parts.Length >= 2:
+                    Invoke(() => result = Open(parts[1], parts.Length > 2 ? parts[2] : ""));
+                    break;
+                case "biometric" when parts.Length == 2 && (parts[1] == "ok" || parts[1] == "fail"):
+                    Invoke(() => result = Biometric(parts[1] == "ok"));
+                    break;
                 case "back":
                     Invoke(() => result = Back());
                     break;
+                case "page" when parts.Length >= 2:
+                    // What the page of the current screen sends to the app (Android.Webkit.WebView.Deliver), off the UI
+                    // thread; a page still hidden by the app runs its script all the same.
+                    Android.Webkit.WebView web = null;
+                    Invoke(() => web = All(TopDialog?.ContentView ?? Root(Current)).OfType<Android.Webkit.WebView>().FirstOrDefault());
+                    result = web == null ? "error: no web view on the screen\n" : Android.Webkit.WebView.Deliver(web, line.Trim().Substring(4));
+                    break;
                 default:
-                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, back, wait MS, quit)\n";
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page url URL, page js NAME.METHOD ARGS, wait MS, quit)\n";
             }
             return result + WaitIdle();
         }
@@ -285,6 +298,26 @@ namespace Android.Host
             }
         }
 
+        /// <summary>
+        /// Starts an activity of the app with string extras, as the system does when the user taps a notification
+        /// or a link addressed to it: an instance already on top receives the intent as a new one.
+        /// </summary>
+        private string Open(string name, string extras)
+        {
+            var type = app.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && (t.Name == name || t.FullName == name || t.FullName.EndsWith("." + name)));
+            if (type == null)
+                return "error: the app has no activity '" + name + "'\n";
+            var from = (Context)Current ?? DeviceRuntime.Application;
+            var intent = new Intent(from, type).AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop | ActivityFlags.NewTask);
+            foreach (var pair in extras.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+            {
+                var kv = pair.Split('=', 2);
+                intent.PutExtra(kv[0], kv.Length > 1 ? kv[1] : "");
+            }
+            from.StartActivity(intent);
+            return "";
+        }
+
         /// <summary>Drags row FROM of a list to position TO, as a finger does on a list the app made reorderable.</summary>
         private string Drag(string idName, int from, int to)
         {
@@ -302,6 +335,15 @@ namespace Android.Host
             if (target != null)
                 target.PerformClick();
             return target == null && required ? "error: row " + n + " of '" + idName + "' has nothing to tap\n" : "";
+        }
+
+        /// <summary>A recognised (ok) or unknown (fail) finger on the sensor while the biometric prompt is shown.</summary>
+        private static string Biometric(bool recognised)
+        {
+            if (!(TopDialog is AndroidX.Biometric.BiometricPrompt.PromptDialog prompt))
+                return "error: no biometric prompt on the screen\n";
+            prompt.Touch(recognised);
+            return "";
         }
 
         private string Back()
@@ -429,6 +471,9 @@ namespace Android.Host
                     break;
                 case Spinner spinner when spinner.SelectedItemPosition >= 0:
                     parts.Add("selected=" + spinner.SelectedItemPosition);
+                    break;
+                case Android.Webkit.WebView web:
+                    parts.Add(web.ScreenText);
                     break;
                 case ProgressBar bar when !bar.Indeterminate && bar.Progress > 0:
                     parts.Add("progress=" + bar.Progress + "/" + bar.Max);
