@@ -40,13 +40,17 @@ namespace NewLoyalty.Tests
         }
 
         [Fact]
-        public void MgmPromo_OpensItsLanding_WhoseInviteOpensTheDispositive()
+        public void MgmPromo_OpensItsLanding_ItsRules_AndTheDispositiveThatSharesTheFriendCode()
         {
             var app = ToNovita();
             var landing = app.Run("tap MGM_Button", "wait 1000", "screen");
             Assert.Contains("sub_title_tv: TextView \"Più amici, più vantaggi\"", landing);
-            Assert.Contains("regolamento_bt: Button \"Scarica il regolamento\"", landing);
-            Assert.Contains("activity: SalesForceActivity", app.Run("tap cta_bt", "wait 2000", "screen"));
+            Assert.Contains("WebView GET https://www.energy-portal.example/mgm/regolamento.pdf", app.Run("tap regolamento_bt", "wait 1000", "screen"));
+
+            Assert.Contains("sales_force_title_tv: TextView \"PORTA I TUOI AMICI\"", app.Run("back", "tap cta_bt", "wait 2000", "screen"));
+            var shared = app.Run("page js CSharp.OnHtmlLoadCompleted", "wait 500",
+                "page js CSharp.sendToApp {\"message\":{\"REQUEST_ACTION\":\"requestGenMGM\",\"FLOW_DATA\":{\"CODICE_PROMO\":\"ANNA30\"}}}", "wait 1000", "screen");
+            Assert.Contains("intent: \"SEND\"", shared);
         }
 
         [Fact]
@@ -60,7 +64,7 @@ namespace NewLoyalty.Tests
             Assert.Contains("title_tv: TextView \"Aggiungi fornitura\"", app.Run("tap firstButton", "screen"));
 
             Assert.Contains("activity: SalesForceActivity", app.Run("type userCode_Til 420000002", "tap cta_bt", "wait 2000", "screen"));
-            var list = app.Run("back", "back", "wait 2000", "screen");
+            var list = app.Run("back", "tap conferma_first_btn", "wait 1000", "back", "wait 2000", "screen");
             Assert.Contains("autolettura_contoterzi_rv: RecyclerView 2 rows", list);
             Assert.Contains("\"420000002\" | \"gas\"", list);
         }
