@@ -40,4 +40,6 @@ DispositiveEndpoints.Map(app, state);
 ProfileEndpoints.Map(app, state);
 SupplyEndpoints.Map(app, state);
 RecoveryEndpoints.Map(app, state);
+LoyaltyEndpoints.Map(app, state);
+NovitaEndpoints.Map(app, state);
 app.Run();

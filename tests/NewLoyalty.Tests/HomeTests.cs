@@ -90,7 +90,8 @@ namespace NewLoyalty.Tests
             Assert.Contains("activity: HomeActivity", app.Run("tap footerLabelTv", "screen"));
 
             var again = new AppSession(maintenance.Url, app.DataDir);
-            Assert.Contains("activity: HomeActivity", again.Run("wait 2500", "screen"));
+            again.WaitFor("row 0: \"Casa\"");
+            Assert.Contains("activity: HomeActivity", again.Run("wait 1000", "screen"));
         }
 
         [Fact]
