@@ -22,6 +22,11 @@ namespace Backend
         public static string UniqueId(string microservice, string url) => "/msa/enelid/" + microservice + "/" + url;
 
         /// <summary>
+        /// Calls the Connector sends to "/msa" without "app" (v1/generaToken, the ORDER_FIBRA_WITH_DASH service).
+        /// </summary>
+        public static string Special(string microservice, string url) => "/msa/" + microservice + "/" + url;
+
+        /// <summary>
         /// The answer BaseResponse.IsResponseSuccess accepts; data must not be null.
         /// </summary>
         public static IResult Ok(object data) => Envelope("0", "OK", "SUCCESS", data ?? new JsonObject());

@@ -36,4 +36,5 @@ SignInEndpoints.Map(app, state);
 HomeEndpoints.Map(app, state);
 RegistrationEndpoints.Map(app, state);
 DispositiveEndpoints.Map(app, state);
+FibreEndpoints.Map(app, state);
 app.Run();

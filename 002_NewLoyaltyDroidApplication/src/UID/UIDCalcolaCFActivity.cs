@@ -179,7 +179,7 @@ namespace NewLoyalty.Droid.Application.UID
 
         #endregion
 
-        private class ItemAdapter : BaseAdapter<string>
+        internal class ItemAdapter : BaseAdapter<string>
         {
             private readonly Android.App.Activity context;
             private readonly List<string> items;

@@ -266,6 +266,8 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     SetResult(Result.Ok, intentLoginKo);
                     Close();
                     break;
+                case CloseEventType.FIBRA:
+                case CloseEventType.ASSISTENZA:
                 case CloseEventType.MOSTRADATI_PAGAMENTO:
                     // This case does not call Close(), so this activity is not finished here.
                     ShowHomeActivity(NewLoyalty.Home.Presenter.HomePresenter.Instance.GetCurrentTab(),false);

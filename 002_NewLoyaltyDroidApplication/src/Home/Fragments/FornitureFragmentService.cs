@@ -4,8 +4,6 @@ using AndroidX.Fragment.App;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Fibra.Activity;
 using NewLoyalty.Utils;
-using NewLoyalty.Droid.Application.Extensions.IntegrazioneFE;
-using NewLoyalty.Fibra.leadACaldo;
 
 namespace NewLoyalty.Droid.Application.Home.Fragments
 {
@@ -36,7 +34,7 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
         }
 
         /// <summary>
-        /// Assistance is the call-back request for a new supply.
+        /// Assistance is the call-back request for a new supply (AssistenzaActivity, PresenterAssistenza).
         /// </summary>
         public void GoToAssistenza(FragmentActivity activity)
         {
@@ -44,14 +42,12 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
             {
                 return;
             }
-            var intent = new Intent(activity, typeof(LeadACaldoFibraActivity));
-            intent.PutExtra<TypeLeadFibra>(LeadACaldoFibraActivity.TypeLeadFibra, TypeLeadFibra.RichiestaAttivazione);
-            activity.StartActivity(intent);
+            activity.StartActivity(new Intent(activity, typeof(AssistenzaActivity)));
             (activity as BaseActivity)?.OverridePendingTransitionWithSlide();
         }
 
         /// <summary>
-        /// The fibre offer starts from the coverage check of an address.
+        /// The fibre offer (OffertaFibraActivity), from which the coverage check of an address starts.
         /// </summary>
         public void GoToPromoFibra(FragmentActivity activity)
         {
@@ -59,7 +55,7 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
             {
                 return;
             }
-            activity.StartActivity(new Intent(activity, typeof(VerificaCoperturaActivity)));
+            activity.StartActivity(new Intent(activity, typeof(OffertaFibraActivity)));
             (activity as BaseActivity)?.OverridePendingTransitionWithSlide();
         }
     }

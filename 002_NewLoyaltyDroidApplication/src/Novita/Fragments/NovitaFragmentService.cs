@@ -11,7 +11,7 @@ namespace NewLoyalty.Droid.Application.Novita.Fragments
     public class NovitaFragmentService
     {
         /// <summary>
-        /// The fibre offer starts from the coverage check of an address.
+        /// The fibre offer (OffertaFibraActivity), from which the coverage check of an address starts.
         /// </summary>
         public void GoToPromoFibra(FragmentActivity activity)
         {
@@ -19,7 +19,7 @@ namespace NewLoyalty.Droid.Application.Novita.Fragments
             {
                 return;
             }
-            activity.StartActivity(new Intent(activity, typeof(VerificaCoperturaActivity)));
+            activity.StartActivity(new Intent(activity, typeof(OffertaFibraActivity)));
             (activity as BaseActivity)?.OverridePendingTransitionWithSlide();
         }
     }
