@@ -147,7 +147,7 @@ namespace NewLoyalty.Tests
         public AppSession(string backendUrl, string dataDir = null)
         {
             // Each start is a new process: the app's singletons start empty.
-            foreach (var type in new[] { typeof(SessionManager), typeof(HomePresenter) })
+            foreach (var type in new[] { typeof(SessionManager), typeof(HomePresenter), typeof(NewLoyalty.Rest.BackgroundRequest), typeof(NewLoyalty.Fibra.InteractorFibra) })
                 type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             DataDir = dataDir ?? Directory.CreateTempSubdirectory("newloyalty-device").FullName;
             Environment.SetEnvironmentVariable("NEWLOYALTY_DATA_DIR", DataDir);

@@ -194,10 +194,14 @@ namespace Android.Host
 
         private static View Root(Activity activity) => activity?.Window.DecorView;
 
-        /// <summary>The first shown view with that id name (in the top dialog, else the activity).</summary>
+        /// <summary>The first shown view with that id name (in the top dialog, else the activity); "ID@N" the N-th (from 0), e.g. a field of list row N.</summary>
         private static View Find(string idName, out string error)
         {
             error = null;
+            var at = idName.LastIndexOf('@');
+            var nth = 0;
+            if (at > 0 && int.TryParse(idName.Substring(at + 1), out nth))
+                idName = idName.Substring(0, at);
             var id = DeviceRuntime.FindResourceId("id", idName);
             if (id == 0)
             {
@@ -206,7 +210,7 @@ namespace Android.Host
             }
             var root = TopDialog != null ? TopDialog.ContentView : Root(Current);
             var views = All(root).Where(v => v.Id == id).ToList();
-            var view = views.FirstOrDefault(v => v.IsShown);
+            var view = views.Where(v => v.IsShown).ElementAtOrDefault(nth);
             if (view == null)
                 error = views.Count > 0 ? "error: '" + idName + "' is not visible\n"
                     : TopDialog != null && All(Root(Current)).Any(v => v.Id == id) ? "error: '" + idName + "' is behind the dialog\n"
