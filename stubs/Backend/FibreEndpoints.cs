@@ -172,7 +172,11 @@ namespace Backend
                     return Gateway.Missing("email o phoneNumber");
                 }
                 var accounts = state.Customers.Where(c => string.IsNullOrEmpty(email) ? c.Phone == phone : string.Equals(c.Email, email, StringComparison.OrdinalIgnoreCase))
-                    .Select(c => new { evvanixId = c.EvvanixId, email = c.Email, firstName = c.FirstName, lastName = c.LastName, countryCode = "IT", phoneNumber = c.Phone, enabled = true });
+                    .Select(c => new
+                    {
+                        evvanixId = c.EvvanixId, email = c.Email, firstName = c.FirstName, lastName = c.LastName, countryCode = "IT", phoneNumber = c.Phone, enabled = true,
+                        attributes = new[] { new { country = "IT", claims = new[] { new { name = "personalId", value = c.Cf } } } }
+                    });
                 return Gateway.Ok(new { code = 0, message = "OK", data = new { accounts } });
             });
         }
