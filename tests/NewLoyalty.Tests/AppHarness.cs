@@ -147,8 +147,10 @@ namespace NewLoyalty.Tests
         public AppSession(string backendUrl, string dataDir = null)
         {
             // Each start is a new process: the app's singletons start empty.
-            foreach (var type in new[] { typeof(SessionManager), typeof(HomePresenter), typeof(NewLoyalty.Rest.BackgroundRequest), typeof(NewLoyalty.Fibra.InteractorFibra) })
+            foreach (var type in new[] { typeof(SessionManager), typeof(HomePresenter) })
                 type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // A new process has no personal data of the customer before (the background requests' cache).
+            (typeof(NewLoyalty.Rest.BackgroundRequest).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) as NewLoyalty.Rest.BackgroundRequest)?.ResetGetAnagrafica();
             DataDir = dataDir ?? Directory.CreateTempSubdirectory("newloyalty-device").FullName;
             Environment.SetEnvironmentVariable("NEWLOYALTY_DATA_DIR", DataDir);
             Environment.SetEnvironmentVariable("NEWLOYALTY_BACKEND_URL", backendUrl);
