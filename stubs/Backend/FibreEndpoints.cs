@@ -1,7 +1,7 @@
 // Stand-in for the supplier's backend: fibre and the call-back requests (the address lookups of the coverage
 // check from the small address list in data/data.json "fibreTowns", the coverage of an address, the call-back
 // leads of the fibre and assistance screens, the mobile prefixes of the assistance form, the token of the fibre
-// web page) and the profile lookup by e-mail or phone number.
+// web page).
 using System.Text.Json.Nodes;
 
 namespace Backend
@@ -160,24 +160,6 @@ namespace Backend
                 }
                 return request.Query["idAccount"] == customer.EvvanixId ? Gateway.Ok(new { token = State.NewTicket() })
                     : Gateway.Fail("1", "FIB02", "Account non riconosciuto.");
-            });
-
-            // InteractorRecoveryAndCompleteProfile.CallProfileAccount (?email= or ?phoneNumber=): the profiles
-            // with that contact.
-            app.MapGet(Gateway.UniqueId("profile", "v1/account"), (HttpRequest request) =>
-            {
-                string email = request.Query["email"], phone = request.Query["phoneNumber"];
-                if (string.IsNullOrEmpty(email) && string.IsNullOrEmpty(phone))
-                {
-                    return Gateway.Missing("email o phoneNumber");
-                }
-                var accounts = state.Customers.Where(c => string.IsNullOrEmpty(email) ? c.Phone == phone : string.Equals(c.Email, email, StringComparison.OrdinalIgnoreCase))
-                    .Select(c => new
-                    {
-                        evvanixId = c.EvvanixId, email = c.Email, firstName = c.FirstName, lastName = c.LastName, countryCode = "IT", phoneNumber = c.Phone, enabled = true,
-                        attributes = new[] { new { country = "IT", claims = new[] { new { name = "personalId", value = c.Cf } } } }
-                    });
-                return Gateway.Ok(new { code = 0, message = "OK", data = new { accounts } });
             });
         }
 

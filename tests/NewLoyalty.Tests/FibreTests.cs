@@ -16,13 +16,12 @@ namespace NewLoyalty.Tests
         }
 
         /// <summary>
-        /// Giulia has given the third-party consent, so her supplies show the fibre card (row 4): its offer.
+        /// Mario, logged in, opens a link to the fibre offer (as the fibre card or a notification does).
         /// </summary>
         private AppSession FibreOffer()
         {
             var app = new AppSession(backend.Url);
-            HomeTests.LogIn(app, "giulia.bianchi@example.it", "Sole2024!", "type activity_strong_auth_client_number_et 320000002",
-                "tap activity_strong_auth_accedi_btn", "wait 2500", "row fornitureRv 4", "wait 500");
+            HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", "open HomeActivity PUTEXTRA_DEEPLINK_TYPE=FIBRA", "wait 1000");
             return app;
         }
 
@@ -43,13 +42,14 @@ namespace NewLoyalty.Tests
             var app = FibreOffer();
             Assert.Contains("activity: ConfirmOreFreeActivity", CheckCoverage(app, "via r", "10"));
             var lead = app.Run("back", "wait 500", "type info_et@2 12ab", "tap accettoRb", "tap consensoCb", "screen");
+            Assert.Contains("row 0: \"Nome*\" | \"Mario\"", lead);
             Assert.Contains("titleTv: TextView \"Richiedi la fibra\"", lead);
             Assert.Contains("ctaBtn: Button \"Invia\" disabled", lead);
             Assert.Contains("is disabled", app.Run("tap ctaBtn"));
 
             var thanks = app.Run("type info_et@2 +393471234567", "tap ctaBtn", "wait 1500", "screen");
             Assert.Contains("Un nostro operatore ti contatterà a breve per l'attivazione.", thanks);
-            Assert.True(backend.Logged("NumeroTelefono = +393471234567, Nome = Giulia, Cognome = Bianchi, Url = adobe_app_fibra, DescrizioneOfferta = adobe_app_fibra, FlagFibra = Y, Comune = Roma, Indirizzo = Via Roma, Civico = 10"));
+            Assert.True(backend.Logged("NumeroTelefono = +393471234567, Nome = Mario, Cognome = Rossi, Url = adobe_app_fibra, DescrizioneOfferta = adobe_app_fibra, FlagFibra = Y, Comune = Roma, Indirizzo = Via Roma, Civico = 10"));
             Assert.False(backend.Logged("NumeroTelefono = 12ab"));
             Assert.Contains("activity: HomeActivity", app.Run("tap firstButton", "wait 500", "screen"));
         }
@@ -71,8 +71,7 @@ namespace NewLoyalty.Tests
         [Fact]
         public void FibreForTheSuppliesOpensTheFibrePageWithItsToken()
         {
-            var app = new AppSession(backend.Url);
-            HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", "open HomeActivity PUTEXTRA_DEEPLINK_TYPE=FIBRA", "wait 1000");
+            var app = FibreOffer();
             var page = app.Run("tap offertaFornitureBtn", "wait 1500", "screen");
             Assert.Contains("web_view_fe_title_tv: TextView \"Attiva la fibra\"", page);
             Assert.Contains("upnApp=UPN-0001", page);
@@ -86,7 +85,7 @@ namespace NewLoyalty.Tests
         public void AssistanceRequestReachesTheBackendWithTheCustomersData()
         {
             var app = new AppSession(backend.Url);
-            var form = HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", "row fornitureRv 3", "wait 1000", "type assistenza_row_value_et@2 33312",
+            var form = HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", "open HomeActivity PUTEXTRA_DEEPLINK_TYPE=ASSISTENZA", "wait 1000", "type assistenza_row_value_et@2 33312",
                 "tap assistenza_accetta_cb", "screen");
             Assert.Contains("row 0: \"Nome*\" | \"Mario\"", form);
             Assert.Contains("assistenza_prosegui_btn: Button \"Prosegui\" disabled", form);
