@@ -167,6 +167,9 @@ namespace Android.Views
         public void ScrollTo(int x, int y)
         {
             int oldX = ScrollX, oldY = ScrollY;
+            // As on Android, only a scroll that moves the view reports a change.
+            if (x == oldX && y == oldY)
+                return;
             ScrollX = x;
             ScrollY = y;
             scrollListener?.OnScrollChange(this, x, y, oldX, oldY);

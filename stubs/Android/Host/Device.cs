@@ -1,5 +1,5 @@
 // Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
-// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page ..., voip STEP,
+// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, scroll ID X, open ACTIVITY [KEY=VALUE ...], back, page ..., voip STEP,
 // location LAT LNG|off, wait MS, quit on the UI thread of the Mono.Android stand-in.
 using System;
 using System.Collections.Generic;
@@ -143,6 +143,9 @@ namespace Android.Host
                         && int.TryParse(ends[0], out var from) && int.TryParse(ends[1], out var to):
                     Invoke(() => result = Drag(parts[1], from, to));
                     break;
+                case "scroll" when parts.Length == 3 && int.TryParse(parts[2], out var scrollX):
+                    Invoke(() => result = Scroll(parts[1], scrollX));
+                    break;
                 case "open" when parts.Length >= 2:
                     Invoke(() => result = Open(parts[1], parts.Length > 2 ? parts[2] : ""));
                     break;
@@ -175,7 +178,7 @@ namespace Android.Host
                     Android.Locations.LocationManager.Position = (lat, lng);
                     return "";
                 default:
-                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page url URL, page js NAME.METHOD ARGS, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, scroll ID X, open ACTIVITY [KEY=VALUE ...], back, page url URL, page js NAME.METHOD ARGS, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
             }
             return result + WaitIdle();
         }
@@ -331,6 +334,15 @@ namespace Android.Host
                 intent.PutExtra(kv[0], kv.Length > 1 ? kv[1] : "");
             }
             from.StartActivity(intent);
+            return "";
+        }
+
+        /// <summary>Scrolls a horizontal scroll view to X pixels, where a finger dragging it leaves it.</summary>
+        private string Scroll(string idName, int x)
+        {
+            if (!(Find(idName, out var error) is HorizontalScrollView view))
+                return error ?? "error: '" + idName + "' is not a horizontal scroll view\n";
+            view.ScrollTo(x, view.ScrollY);
             return "";
         }
 

@@ -14,10 +14,7 @@ namespace NewLoyalty.OreFree.MVP.Models
         [JsonProperty("value", NullValueHandling = NullValueHandling.Ignore)]
         public string value { get; set; }
 
-        /// <summary>
-        /// Uses the same JSON name "value" as the value property.
-        /// </summary>
-        [JsonProperty("value", NullValueHandling = NullValueHandling.Ignore)]
+        [JsonProperty("color", NullValueHandling = NullValueHandling.Ignore)]
         public string color { get; set; }
 
         [JsonProperty("leftUp", NullValueHandling = NullValueHandling.Ignore)]
