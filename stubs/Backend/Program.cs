@@ -43,4 +43,5 @@ RecoveryEndpoints.Map(app, state);
 LoyaltyEndpoints.Map(app, state);
 NovitaEndpoints.Map(app, state);
 FibreEndpoints.Map(app, state);
+ConsumptionEndpoints.Map(app, state);
 app.Run();

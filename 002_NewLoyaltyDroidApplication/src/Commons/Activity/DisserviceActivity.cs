@@ -9,9 +9,10 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
 {
     /// <summary>
     /// The extraordinary-maintenance notice over the home: the close icon hides it for this
-    /// session, the footer for good (for this event).
+    /// session, the footer for good (for this event). Single top: the supplies page asks for it
+    /// each time one of its loads completes.
     /// </summary>
-    [global::Android.App.Activity(Theme = "@style/AppTheme.Transparent")]
+    [global::Android.App.Activity(Theme = "@style/AppTheme.Transparent", LaunchMode = global::Android.Content.PM.LaunchMode.SingleTop)]
     public class DisserviceActivity : BaseActivity, IDisservice, View.IOnClickListener
     {
         protected override bool SecureActivity => false;
