@@ -49,13 +49,28 @@ namespace ModernHttpClient
             }
         }
 
-        protected override System.Threading.Tasks.Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, System.Threading.CancellationToken cancellationToken)
+        private static int pending;
+
+        /// <summary>
+        /// Requests sent and not yet answered, in this process (the device stand-in waits for them).
+        /// </summary>
+        public static int Pending => pending;
+
+        protected override async System.Threading.Tasks.Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, System.Threading.CancellationToken cancellationToken)
         {
             if (DisableCaching)
             {
                 request.Headers.CacheControl = new System.Net.Http.Headers.CacheControlHeaderValue { NoCache = true, NoStore = true };
             }
-            return base.SendAsync(request, cancellationToken);
+            System.Threading.Interlocked.Increment(ref pending);
+            try
+            {
+                return await base.SendAsync(request, cancellationToken);
+            }
+            finally
+            {
+                System.Threading.Interlocked.Decrement(ref pending);
+            }
         }
 
         private bool Validate(HttpRequestMessage request, X509Certificate2 certificate, X509Chain chain, SslPolicyErrors errors)

@@ -192,7 +192,24 @@ namespace Android.Host
                 NotResponding = true;
         }
 
-        private string WaitIdle() => DeviceRuntime.WaitIdle(IdleTimeoutMillis) || Crash != null ? "" : "(the app is still busy)\n";
+        /// <summary>
+        /// Waits until the UI thread is idle and no request the app sent through its HTTP handler (the
+        /// ModernHttpClient stand-in) is waiting for its answer, whose handling may post more UI work.
+        /// </summary>
+        private string WaitIdle()
+        {
+            var pending = System.Type.GetType("ModernHttpClient.NativeMessageHandler, ModernHttpClient")?.GetProperty("Pending");
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (clock.ElapsedMilliseconds < IdleTimeoutMillis && Crash == null)
+            {
+                if (!DeviceRuntime.WaitIdle(IdleTimeoutMillis - (int)clock.ElapsedMilliseconds))
+                    break;
+                if ((int)(pending?.GetValue(null) ?? 0) == 0)
+                    return "";
+                Thread.Sleep(20);
+            }
+            return Crash != null ? "" : "(the app is still busy)\n";
+        }
 
         public string CrashReport()
         {
