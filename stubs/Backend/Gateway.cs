@@ -17,6 +17,11 @@ namespace Backend
         public static string Web(string microservice, string url) => "/msa/web/" + microservice + "/" + url;
 
         /// <summary>
+        /// Calls whose url carries the "gestione 2g" marker.
+        /// </summary>
+        public static string TwoG(string microservice, string url) => "/msa/2g-ind/api/" + microservice + "/" + url;
+
+        /// <summary>
         /// Calls whose url carries the "gestione unique id" marker.
         /// </summary>
         public static string UniqueId(string microservice, string url) => "/msa/enelid/" + microservice + "/" + url;

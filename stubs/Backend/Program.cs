@@ -42,4 +42,5 @@ SupplyEndpoints.Map(app, state);
 RecoveryEndpoints.Map(app, state);
 LoyaltyEndpoints.Map(app, state);
 NovitaEndpoints.Map(app, state);
+SubscriptionEndpoints.Map(app, state);
 app.Run();

@@ -213,17 +213,23 @@ namespace Android.Host
 
         private static View Root(Activity activity) => activity?.Window.DecorView;
 
-        /// <summary>The first shown view with that id name (in the top dialog, else the activity).</summary>
+        /// <summary>The first shown view with that id name (in the top dialog, else the activity); "PARENT/ID"
+        /// looks inside the first shown PARENT (where a screen repeats an id, e.g. eBoxView/cardView).</summary>
         private static View Find(string idName, out string error)
         {
             error = null;
+            var slash = idName.IndexOf('/');
+            var scope = slash > 0 ? Find(idName.Substring(0, slash), out error) : null;
+            if (slash > 0 && scope == null)
+                return null;
+            idName = idName.Substring(slash + 1);
             var id = DeviceRuntime.FindResourceId("id", idName);
             if (id == 0)
             {
                 error = "error: the app has no id '" + idName + "'\n";
                 return null;
             }
-            var root = TopDialog != null ? TopDialog.ContentView : Root(Current);
+            var root = scope ?? (TopDialog != null ? TopDialog.ContentView : Root(Current));
             var views = All(root).Where(v => v.Id == id).ToList();
             var view = views.FirstOrDefault(v => v.IsShown);
             if (view == null)

@@ -119,6 +119,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
 
 		public void OnMonthClickedWithIndex(CalendarModel month, int index)
 		{
+			OnMonthClicked(month);
 		}
 	}
 }

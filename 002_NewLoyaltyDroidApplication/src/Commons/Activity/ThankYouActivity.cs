@@ -278,6 +278,8 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
                     Close();
                     break;
                 case CloseEventType.AUTOLETTURA_CONTO_TERZI:
+                case CloseEventType.PIANO_SUBSCRIPTION:
+                case CloseEventType.PIANO_SCEGLI_TU:
                 case CloseEventType.CLOSE:
                     Close();
                     break;

@@ -90,6 +90,8 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             this.dateContainer.Visibility = ViewStates.Visible;
             this.arrow.Visibility = ViewStates.Visible;
             this.progressBar.Visibility = ViewStates.Gone;
+            amountIntegerPart.Text = sectionEbox.saldo.integerPart;
+            amountDecimalPart.Text = sectionEbox.saldo.decimalPart;
             eboxStatusTv.Text = sectionEbox?.saldoDinamico;
             showMovementsTv.Text = sectionEbox?.saldoSubtitle;
         }
