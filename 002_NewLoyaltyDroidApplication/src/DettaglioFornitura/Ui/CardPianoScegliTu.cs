@@ -9,7 +9,7 @@ using NewLoyalty.Droid.Application.Utility;
 namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
 {
     /// <summary>
-    /// Card of a Scegli Tu plan: name, description and the plan's time slots, with the background,
+    /// Card of a Scegli Tu plan: name, description and the plan's time slots (the presenters' HTML), with the background,
     /// elevation and colours the caller sets for its state.
     /// </summary>
     public class CardPianoScegliTu : LinearLayout
@@ -38,7 +38,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
 
         public void SetTitle(string title)
         {
-            titleTv.Text = title;
+            titleTv.TextFormatted = Tools.GetSpannedFromHtml(title);
         }
 
         public void SetTitleColor(string color)
@@ -48,7 +48,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
 
         public void SetSubTitle(string subTitle)
         {
-            subTitleTv.Text = subTitle;
+            subTitleTv.TextFormatted = Tools.GetSpannedFromHtml(subTitle);
         }
 
         public void SetSubTitleColor(string color)
@@ -63,7 +63,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
 
         public void SetFasciaOrariaDescription(string description)
         {
-            fasciaOrariaTv.Text = description;
+            fasciaOrariaTv.TextFormatted = Tools.GetSpannedFromHtml(description);
         }
 
         public void SetFasciaOrariaDescriptionColor(string color)
