@@ -44,4 +44,5 @@ LoyaltyEndpoints.Map(app, state);
 NovitaEndpoints.Map(app, state);
 FibreEndpoints.Map(app, state);
 ConsumptionEndpoints.Map(app, state);
+SubscriptionEndpoints.Map(app, state);
 app.Run();

@@ -233,10 +233,17 @@ namespace Android.Host
 
         private static View Root(Activity activity) => activity?.Window.DecorView;
 
-        /// <summary>The first shown view with that id name (in the top dialog, else the activity); "ID@N" the N-th (from 0), e.g. a field of list row N.</summary>
+        /// <summary>The first shown view with that id name (in the top dialog, else the activity); "ID@N" the N-th
+        /// (from 0), e.g. a field of list row N; "PARENT/ID" looks inside the first shown PARENT (where a screen
+        /// repeats an id, e.g. eBoxView/cardView).</summary>
         private static View Find(string idName, out string error)
         {
             error = null;
+            var slash = idName.IndexOf('/');
+            var scope = slash > 0 ? Find(idName.Substring(0, slash), out error) : null;
+            if (slash > 0 && scope == null)
+                return null;
+            idName = idName.Substring(slash + 1);
             var at = idName.LastIndexOf('@');
             var nth = 0;
             if (at > 0 && int.TryParse(idName.Substring(at + 1), out nth))
@@ -247,7 +254,7 @@ namespace Android.Host
                 error = "error: the app has no id '" + idName + "'\n";
                 return null;
             }
-            var root = TopDialog != null ? TopDialog.ContentView : Root(Current);
+            var root = scope ?? (TopDialog != null ? TopDialog.ContentView : Root(Current));
             var views = All(root).Where(v => v.Id == id).ToList();
             var view = views.Where(v => v.IsShown).ElementAtOrDefault(nth);
             if (view == null)
