@@ -240,8 +240,8 @@ namespace Backend
             app.MapGet(Gateway.Web("pag", "v1/sap/clear"), (HttpRequest request) =>
                 ForCustomer(request, state, customer => Gateway.Ok(null)));
 
-            // SiaInteractor.TracciaAnnullamentoSia (AnnullaOperazioneSiaRequest, plain): a payment left
-            // open when the app stopped is traced as abandoned.
+            // SiaInteractor.TracciaAnnullamentoSia (AnnullaOperazioneSiaRequest, plain): a payment (idPagamento) or a
+            // direct debit (numeroOrdine) left open is traced as abandoned: the gateway settles nothing more for it.
             app.MapPost(Gateway.Web("payment", "v1/payDomWrong"), async (HttpRequest request) =>
             {
                 var customer = Gateway.Session(request, state);
@@ -249,11 +249,13 @@ namespace Backend
                 {
                     return Gateway.Expired();
                 }
-                string id = Gateway.Text(await Gateway.Body(request), "idPagamento");
+                var body = await Gateway.Body(request);
+                string id = Gateway.Text(body, "idPagamento") ?? Gateway.Text(body, "numeroOrdine");
                 if (id == null)
                 {
                     return Gateway.Missing("idPagamento");
                 }
+                state.Abandon(id);
                 app.Logger.LogInformation("payment {Id} of {Customer} abandoned", id, customer.UserUPN);
                 return Gateway.OkNested(new JsonObject { ["idPagamento"] = id });
             });

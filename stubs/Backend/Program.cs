@@ -42,4 +42,5 @@ SupplyEndpoints.Map(app, state);
 RecoveryEndpoints.Map(app, state);
 LoyaltyEndpoints.Map(app, state);
 NovitaEndpoints.Map(app, state);
+PaymentEndpoints.Map(app, state);
 app.Run();

@@ -195,7 +195,7 @@ namespace Backend
             ["tipodocumento"] = b.TipoDocumento, ["numerodocumento"] = b.NumeroDocumento,
             ["dataemissione"] = b.DataEmissione, ["datascadenza"] = b.DataScadenza,
             ["importofattura"] = b.Importo.ToString("0.00", Invariant), ["importoresiduo"] = b.Residuo.ToString("0.00", Invariant),
-            ["statopagabilita"] = b.Residuo > 0 ? "DA PAGARE" : "PAGATA", ["esistenzadimostratopagamento"] = "N",
+            ["statopagabilita"] = b.Piano != null ? "RATEIZZATA" : b.Residuo > 0 ? "DA PAGARE" : "PAGATA", ["esistenzadimostratopagamento"] = "N", ["numeropianorata"] = b.Piano,
             ["domiciliata"] = Card(supply, "canalePag") == "conto corrente" ? "BA" : "", ["cup"] = b.Cup, ["plico"] = b.Plico
         }).ToArray());
 
