@@ -153,8 +153,9 @@ namespace Backend
                 {
                     var payable = supply.Bills.Where(b => b.Residuo > 0).ToList();
                     string stato = payable.Count == 0 ? "regolare"
-                        : payable.Any(b => string.CompareOrdinal(b.DataScadenza, DateTime.Today.ToString("yyyy-MM-dd")) < 0) ? "non regolare" : "da pagare";
-                    stati.Add(new JsonObject { ["statoPagamentoFornitura"] = stato, ["contoContrattuale"] = supply.ContoContrattuale, ["numeroFatture"] = payable.Count, ["numeroRate"] = 0 });
+                        : payable.Any(b => string.CompareOrdinal(b.Scade, DateTime.Today.ToString("yyyy-MM-dd")) < 0) ? "non regolare" : "da pagare";
+                    stati.Add(new JsonObject { ["statoPagamentoFornitura"] = stato, ["contoContrattuale"] = supply.ContoContrattuale,
+                        ["numeroFatture"] = payable.Count(b => b.Rate == null), ["numeroRate"] = payable.Sum(b => b.Rate?.Count(r => r.Residuo > 0) ?? 0) });
                 }
                 return Gateway.Ok(new JsonObject { ["statoFornitura"] = stati });
             });

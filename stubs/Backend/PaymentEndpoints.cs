@@ -17,6 +17,14 @@ namespace Backend
         public string Piano { get; set; }
         public string TipoPiano { get; set; }
         public List<Rata> Rate { get; set; }
+        /// <summary>
+        /// The document's kind as the app decodes it (codificaTipologieDocumento); none: a normal cycle bill (M).
+        /// </summary>
+        public string Tipologia { get; set; }
+        /// <summary>
+        /// When what is left to pay falls due: the first instalment still to pay, else the bill's due date.
+        /// </summary>
+        [JsonIgnore] public string Scade => Rate?.Where(r => r.Residuo > 0).Select(r => r.Scadenza).Min() ?? DataScadenza;
     }
 
     public class Rata

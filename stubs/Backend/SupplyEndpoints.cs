@@ -112,7 +112,7 @@ namespace Backend
                     ["dataAggiornamento"] = DateTime.Now.ToString("dd/MM/yyyy HH:mm", Invariant),
                     ["dettaglioFattura"] = new JsonObject
                     {
-                        ["descrizioneFattura"] = "Bolletta " + supply.Commodity + " n. " + bill.NumeroDocumento,
+                        ["descrizioneFattura"] = bill.Tipologia ?? "M",
                         ["codiceStatoFattura"] = bill.Residuo > 0 ? "DA PAGARE" : "PAGATA",
                         ["periodoDiRiferimento"] = bill.PeriodoDa == null || bill.PeriodoA == null ? "" : Month(bill.PeriodoDa) + Month(bill.PeriodoA),
                         ["tipoInvioFattura"] = Card(supply, "isBollettaWebActivated") == "true" ? "EMAIL" : "CARTACEO",

@@ -204,7 +204,16 @@ namespace NewLoyalty.Droid.Application.Home
             new FornitureFragmentService().GoToPromoFibra(this);
         }
 
-        public void GoToDettaglioBolletta(Bolletta bolletta) { }
+        /// <summary>
+        /// The bill's detail over the page shown (a supply's detail or a notification's tab); a
+        /// notification without its bill opens nothing.
+        /// </summary>
+        public void GoToDettaglioBolletta(Bolletta bolletta)
+        {
+            if (bolletta == null)
+                return;
+            PushFragmentInTab(DettaglioBollettaRata.DettaglioBollettaRataFragment.CreateInstance(bolletta), Tabs.FORNITURE);
+        }
 
         public void GoToEumetra(ConfigWebView configWebView)
         {

@@ -86,6 +86,8 @@ namespace Android.Webkit
 
         public WebSettings Settings { get; } = new WebSettings();
         public string Url => history.LastOrDefault()?.Url;
+        /// <summary>The form posted to load the current page (PostUrl), or null.</summary>
+        public string PostBody => history.LastOrDefault()?.Body;
 
         /// <summary>The scripts the app evaluated in the page, oldest first.</summary>
         public List<string> Evaluated { get; } = new List<string>();

@@ -1,5 +1,5 @@
 // Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
-// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page ..., voip STEP,
+// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page ..., scan TEXT, voip STEP,
 // location LAT LNG|off, wait MS, quit on the UI thread of the Mono.Android stand-in.
 using System;
 using System.Collections.Generic;
@@ -149,6 +149,16 @@ namespace Android.Host
                 case "biometric" when parts.Length == 2 && (parts[1] == "ok" || parts[1] == "fail"):
                     Invoke(() => result = Biometric(parts[1] == "ok"));
                     break;
+                case "scan" when parts.Length >= 2:
+                    // The code the camera of the scanner on the screen reads.
+                    Invoke(() =>
+                    {
+                        if (TopDialog is ZXing.Mobile.MobileBarcodeScanner.ScannerDialog scanner)
+                            scanner.Read(line.Trim().Substring(4).Trim());
+                        else
+                            result = "error: no camera scanner on the screen\n";
+                    });
+                    break;
                 case "back":
                     Invoke(() => result = Back());
                     break;
@@ -157,7 +167,7 @@ namespace Android.Host
                     // thread; a page still hidden by the app runs its script all the same.
                     Android.Webkit.WebView web = null;
                     Invoke(() => web = All(TopDialog?.ContentView ?? Root(Current)).OfType<Android.Webkit.WebView>().FirstOrDefault());
-                    result = web == null ? "error: no web view on the screen\n" : Android.Webkit.WebView.Deliver(web, line.Trim().Substring(4));
+                    result = web == null ? "error: no web view on the screen\n" : PaymentGateway.Return(web, line.Trim().Substring(4)) + Android.Webkit.WebView.Deliver(web, line.Trim().Substring(4));
                     break;
                 case "voip" when parts.Length == 2:
                     Android.Webkit.WebView page = null;
@@ -175,7 +185,7 @@ namespace Android.Host
                     Android.Locations.LocationManager.Position = (lat, lng);
                     return "";
                 default:
-                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page url URL, page js NAME.METHOD ARGS, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, open ACTIVITY [KEY=VALUE ...], back, page url URL, page js NAME.METHOD ARGS, scan TEXT, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
             }
             return result + WaitIdle();
         }

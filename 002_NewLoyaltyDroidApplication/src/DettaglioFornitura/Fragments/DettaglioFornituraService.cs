@@ -38,11 +38,11 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         }
 
         /// <summary>
-        /// The payment-method landing screen is not part of this app, so the tap is only logged.
+        /// The supply's payment method opens over the detail, in the supplies tab.
         /// </summary>
         public void GoToLandingModalitaPagamento(FragmentActivity activity, Card card)
         {
-            Logger.Log("DettaglioFornituraService: no payment-method landing for " + card?.codiceFornitura);
+            PushFragmentInTab(activity, LandingModPagFragment.CreateInstance(card), Tabs.FORNITURE);
         }
 
         public void PushFragmentInTab(FragmentActivity activity, Fragment fragment, Tabs tab)
