@@ -139,6 +139,18 @@ namespace NewLoyalty.Tests
         }
 
         [Fact]
+        public void SubscriptionReceipt_OpensThePageMadeFromTheReceiptsData()
+        {
+            var app = new AppSession(backend.Url);
+            HomeTests.LogIn(app, "giulia.bianchi@example.it", "Sole2024!", "type activity_strong_auth_client_number_et 320000002",
+                "tap activity_strong_auth_accedi_btn", "wait 2500", "row fornitureRv 0", "wait 2500", "row bolletteRv 1");
+            Assert.Contains("info_generiche_numero_label_tv: TextView \"N. Ricevuta\"", app.WaitFor("dettaglioRicevutaRl"));
+            app.Run("tap dettaglioRicevutaRl");
+            var page = Regex.Match(app.WaitFor("activity: WebViewFEActivity"), "data:text/html;charset=utf-8;base64,(\\S+)").Groups[1].Value;
+            Assert.Contains("Ricevuta n. S25000201", System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(page)));
+        }
+
+        [Fact]
         public void QrCodes_APayableBillReachesItsSummary_UnknownOrWrongAmountIsRefused()
         {
             var app = Mario("tap view_tab_footer_novitaLl", "wait 1500", "row novita_rv 4", "wait 1000", "tap paga_qr_storico_tv");
