@@ -7,7 +7,7 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using NewLoyalty.Dispositive.ModPagamento;
 using NewLoyalty.Droid.Application.Core.Ui;
-using NewLoyalty.Droid.Application.Novita.Adapters;
+using NewLoyalty.Droid.Application.DettaglioBollettaRata.Adapters;
 using NewLoyalty.Droid.Application.Sia;
 using NewLoyalty.Models.Sia;
 using NewLoyalty.QRCode;
@@ -60,8 +60,7 @@ namespace NewLoyalty.Droid.Application.Novita.Fragments
 
         public void SetList(Dictionary<string, string> body)
         {
-            var rows = body.Select(kv => (SezioneDettaglioStorico)new RowDetail(kv.Key, kv.Value, TipoSezione.ROW, false)).ToList();
-            listRv.SetAdapter(new DettaglioQRCodeListAdapter(rows));
+            listRv.SetAdapter(new BolletteRateizzateAdapter(StoricoPagamentiQRCodeFragment.Rows(body.Select(kv => new RowDetail(kv.Key, kv.Value, TipoSezione.ROW, false)))));
         }
 
         public void CheckEmail(SiaPagamentiModel model, ActionPayment action)

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using NewLoyalty.Droid.Application.Core.Ui;
-using NewLoyalty.Droid.Application.Novita.Adapters;
+using NewLoyalty.Bollette.Model;
+using NewLoyalty.Droid.Application.DettaglioBollettaRata.Adapters;
 using NewLoyalty.QRCode;
 using NewLoyalty.QRCode.Model;
 
@@ -48,8 +50,20 @@ namespace NewLoyalty.Droid.Application.Novita.Fragments
                 msgTv.Text = msgInformativo;
                 msgTv.Visibility = string.IsNullOrEmpty(msgInformativo) ? ViewStates.Gone : ViewStates.Visible;
                 listRv.Visibility = isVisibleTableView ? ViewStates.Visible : ViewStates.Gone;
-                listRv.SetAdapter(new DettaglioQRCodeListAdapter(list ?? new List<SezioneDettaglioStorico>()));
+                listRv.SetAdapter(new BolletteRateizzateAdapter(Rows(list)));
             });
+        }
+
+        /// <summary>
+        /// The rows as the bill summary's adapter shows them: a header or a bold row as a total, a
+        /// row as label and value, a line as a separator; spaces are left out.
+        /// </summary>
+        internal static List<SezioneDettaglioBolletta> Rows(IEnumerable<SezioneDettaglioStorico> list)
+        {
+            return (list ?? new List<SezioneDettaglioStorico>()).Where(r => r.tipoSezione != TipoSezione.SPACE).Select(r => (SezioneDettaglioBolletta)(r.tipoSezione == TipoSezione.LINE
+                ? new SectionRiepilogoBolletteRateizzate(TypeRiepilogoBollette.SEPARATOR)
+                : new SectionRiepilogoBolletteRateizzate(r is RowDetail row && !row.isBold ? TypeRiepilogoBollette.DETAIL : TypeRiepilogoBollette.TOTALE_PIANO,
+                    (r as RowDetail)?.title ?? (r as RowHeader)?.title, (r as RowDetail)?.desc))).ToList();
         }
 
         public void ClosePage()
