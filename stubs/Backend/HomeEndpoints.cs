@@ -153,8 +153,9 @@ namespace Backend
                 {
                     var payable = supply.Bills.Where(b => b.Residuo > 0).ToList();
                     string stato = payable.Count == 0 ? "regolare"
-                        : payable.Any(b => string.CompareOrdinal(b.DataScadenza, DateTime.Today.ToString("yyyy-MM-dd")) < 0) ? "non regolare" : "da pagare";
-                    stati.Add(new JsonObject { ["statoPagamentoFornitura"] = stato, ["contoContrattuale"] = supply.ContoContrattuale, ["numeroFatture"] = payable.Count, ["numeroRate"] = 0 });
+                        : payable.Any(b => string.CompareOrdinal(b.Scade, DateTime.Today.ToString("yyyy-MM-dd")) < 0) ? "non regolare" : "da pagare";
+                    stati.Add(new JsonObject { ["statoPagamentoFornitura"] = stato, ["contoContrattuale"] = supply.ContoContrattuale,
+                        ["numeroFatture"] = payable.Count(b => b.Rate == null), ["numeroRate"] = payable.Sum(b => b.Rate?.Count(r => r.Residuo > 0) ?? 0) });
                 }
                 return Gateway.Ok(new JsonObject { ["statoFornitura"] = stati });
             });
@@ -240,8 +241,8 @@ namespace Backend
             app.MapGet(Gateway.Web("pag", "v1/sap/clear"), (HttpRequest request) =>
                 ForCustomer(request, state, customer => Gateway.Ok(null)));
 
-            // SiaInteractor.TracciaAnnullamentoSia (AnnullaOperazioneSiaRequest, plain): a payment left
-            // open when the app stopped is traced as abandoned.
+            // SiaInteractor.TracciaAnnullamentoSia (AnnullaOperazioneSiaRequest, plain): a payment (idPagamento) or a
+            // direct debit (numeroOrdine) left open is traced as abandoned: the gateway settles nothing more for it.
             app.MapPost(Gateway.Web("payment", "v1/payDomWrong"), async (HttpRequest request) =>
             {
                 var customer = Gateway.Session(request, state);
@@ -249,11 +250,13 @@ namespace Backend
                 {
                     return Gateway.Expired();
                 }
-                string id = Gateway.Text(await Gateway.Body(request), "idPagamento");
+                var body = await Gateway.Body(request);
+                string id = Gateway.Text(body, "idPagamento") ?? Gateway.Text(body, "numeroOrdine");
                 if (id == null)
                 {
                     return Gateway.Missing("idPagamento");
                 }
+                state.Abandon(id);
                 app.Logger.LogInformation("payment {Id} of {Customer} abandoned", id, customer.UserUPN);
                 return Gateway.OkNested(new JsonObject { ["idPagamento"] = id });
             });

@@ -45,4 +45,5 @@ NovitaEndpoints.Map(app, state);
 FibreEndpoints.Map(app, state);
 ConsumptionEndpoints.Map(app, state);
 SubscriptionEndpoints.Map(app, state);
+PaymentEndpoints.Map(app, state);
 app.Run();

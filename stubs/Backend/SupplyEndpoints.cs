@@ -112,7 +112,7 @@ namespace Backend
                     ["dataAggiornamento"] = DateTime.Now.ToString("dd/MM/yyyy HH:mm", Invariant),
                     ["dettaglioFattura"] = new JsonObject
                     {
-                        ["descrizioneFattura"] = "Bolletta " + supply.Commodity + " n. " + bill.NumeroDocumento,
+                        ["descrizioneFattura"] = bill.Tipologia ?? "M",
                         ["codiceStatoFattura"] = bill.Residuo > 0 ? "DA PAGARE" : "PAGATA",
                         ["periodoDiRiferimento"] = bill.PeriodoDa == null || bill.PeriodoA == null ? "" : Month(bill.PeriodoDa) + Month(bill.PeriodoA),
                         ["tipoInvioFattura"] = Card(supply, "isBollettaWebActivated") == "true" ? "EMAIL" : "CARTACEO",
@@ -195,7 +195,7 @@ namespace Backend
             ["tipodocumento"] = b.TipoDocumento, ["numerodocumento"] = b.NumeroDocumento,
             ["dataemissione"] = b.DataEmissione, ["datascadenza"] = b.DataScadenza,
             ["importofattura"] = b.Importo.ToString("0.00", Invariant), ["importoresiduo"] = b.Residuo.ToString("0.00", Invariant),
-            ["statopagabilita"] = b.Residuo > 0 ? "DA PAGARE" : "PAGATA", ["esistenzadimostratopagamento"] = "N",
+            ["statopagabilita"] = b.Piano != null ? "RATEIZZATA" : b.Residuo > 0 ? "DA PAGARE" : "PAGATA", ["esistenzadimostratopagamento"] = "N", ["numeropianorata"] = b.Piano,
             ["domiciliata"] = Card(supply, "canalePag") == "conto corrente" ? "BA" : "", ["cup"] = b.Cup, ["plico"] = b.Plico
         }).ToArray());
 
