@@ -16,9 +16,7 @@ namespace NewLoyalty.Tests
             this.backend = backend;
         }
 
-        private static string LogIn(AppSession app, string username, string password)
-            => app.Run("tap activity_tour_LeftText", "tap activity_snodo_accediButton", "type activity_login_username_et " + username,
-                "type activity_login_password_et " + password, "tap activity_login_accedi_btn", "wait 2000", "screen");
+        private static string LogIn(AppSession app, string username, string password) => HomeTests.LogIn(app, username, password);
 
         private static string Account(AppSession app) => app.Run("tap view_tab_footer_accountLl", "wait 1200", "screen");
 

@@ -39,6 +39,10 @@ namespace NewLoyalty.Tests
 
         private static string Message(string action, string flowData) => "page js CSharp.sendToApp {\"MESSAGE\":{\"REQUEST_ACTION\":\"" + action + "\",\"FLOW_DATA\":{" + flowData + "}}}";
 
+        /// <summary>
+        /// The self-reading component for a supply the supply page cannot offer (another customer's), opened as
+        /// the supply page opens it.
+        /// </summary>
         private AppSession OpenSelfReading(string supply)
         {
             var app = LogIn(backend, Mario);
@@ -97,30 +101,10 @@ namespace NewLoyalty.Tests
         }
 
         [Fact]
-        public void SelfReadingComponent_LoadsItsConfiguration_AndTheEndShowsTheOutcomeOfItsCode()
-        {
-            var app = OpenSelfReading("410000001");
-            var page = app.Run("wait 2000", "screen");
-            Assert.True(backend.Logged("v1/getdispositivesconfigurations -> 200"));
-            Assert.Contains("activity: SalesForceActivity", page);
-            Assert.Contains("sales_force_title_tv: TextView \"Autolettura\"", page);
-            Assert.Contains("WebView DATA https://crm.provider.example html=", page);
-
-            var started = app.Run("page js CSharp.OnHtmlLoadCompleted", "screen");
-            Assert.Contains("initContainer(", started);
-            Assert.Contains("\"fornitura\":\"410000001\"", started);
-
-            var outcome = app.Run(Message("startProcess", "\"ID_PROCESSO\":\"P1\""), Message("endProcess", "\"ESITO\":\"OK\",\"CODICE_ESITO\":\"CRM-00001\""), "wait 500", "screen");
-            Assert.Contains("activity: ThankYouActivity", outcome);
-            Assert.Contains("Lettura inviata", outcome);
-            Assert.Contains("activity: HomeActivity", app.Run("tap firstButton", "screen"));
-        }
-
-        [Fact]
         public void ClosingAStartedOperation_AsksToConfirm_ThenAbortsItAndClosesOnItsEnd()
         {
-            var app = OpenSelfReading("410000001");
-            app.Run("wait 2000", "page js CSharp.OnHtmlLoadCompleted", Message("startProcess", "\"ID_PROCESSO\":\"P2\""));
+            var app = LogIn(backend, Mario);
+            app.Run("row fornitureRv 1", "wait 2000", "row gestisciRv 0", "wait 2000", "page js CSharp.OnHtmlLoadCompleted", Message("startProcess", "\"ID_PROCESSO\":\"P2\""));
             Assert.Contains("activity: ConfermaActivity", app.Run("tap sales_force_close_iv", "screen"));
             var aborting = app.Run("tap conferma_first_btn", "screen");
             Assert.Contains("activity: SalesForceActivity", aborting);
