@@ -170,10 +170,15 @@ namespace NewLoyalty.Tests
         /// The screen once it shows the text, polling for up to ten seconds (backend answers arrive
         /// later on a loaded machine); the last screen otherwise.
         /// </summary>
-        public string WaitFor(string text)
+        public string WaitFor(string text) => WaitUntil(screen => screen.Contains(text));
+
+        /// <summary>
+        /// The screen once it meets the condition, polling for up to ten seconds; the last screen otherwise.
+        /// </summary>
+        public string WaitUntil(Func<string, bool> condition)
         {
             var screen = Run("screen");
-            for (var i = 0; i < 40 && !screen.Contains(text); i++)
+            for (var i = 0; i < 40 && !condition(screen); i++)
                 screen = Run("wait 250", "screen");
             return screen;
         }

@@ -54,7 +54,9 @@ namespace NewLoyalty.Tests
         private AppSession MarioOreFree(params string[] then)
         {
             var app = new AppSession(backend.Url);
-            HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", new[] { "row fornitureRv 0", "wait 2500" }.Concat(then).ToArray());
+            HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", "row fornitureRv 0");
+            app.WaitFor("dayFreeRv");
+            app.Run(then);
             return app;
         }
 
@@ -138,7 +140,9 @@ namespace NewLoyalty.Tests
 
             // The shop's supply has a power change in progress: the feasibility check refuses a change.
             // (The slots are asked for once the feasibility check has answered.)
-            var shop = Lorenzo("row fornitureRv 1", "wait 2500", "row dayFreeRv 0");
+            var shop = Lorenzo("row fornitureRv 1");
+            shop.WaitFor("dayFreeRv");
+            shop.Run("row dayFreeRv 0");
             shop.WaitFor("row 12:");
             Assert.Contains("un'altra operazione in corso", shop.Run("row oreFreeRv 1", "wait 500", "screen"));
             var closed = shop.Run("tap ok", "wait 1000", "screen");

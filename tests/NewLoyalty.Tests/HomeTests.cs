@@ -20,7 +20,10 @@ namespace NewLoyalty.Tests
         internal static string LogIn(AppSession app, string username, string password, params string[] then)
         {
             app.Run("tap activity_tour_LeftText", "tap activity_snodo_accediButton", "type activity_login_username_et " + username,
-                "type activity_login_password_et " + password, "tap activity_login_accedi_btn", "wait 2500");
+                "type activity_login_password_et " + password, "tap activity_login_accedi_btn");
+            // The log-in has answered when another screen or a dialog shows; the next screen's data follows.
+            app.WaitUntil(screen => !screen.Contains("activity: LoginActivity") || screen.Contains("dialog:"));
+            app.Run("wait 1500");
             return app.Run(then.Length > 0 ? then : new[] { "screen" });
         }
 
