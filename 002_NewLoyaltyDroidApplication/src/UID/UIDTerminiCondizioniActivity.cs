@@ -85,7 +85,9 @@ namespace NewLoyalty.Droid.Application.UID
 
         public void GoToStartCompleteProfileFLow(StatiLegacy statiLegacy)
         {
-            StartActivity(new LoginActivityService().GetStartFlowCompleteProfileActivityIntent(this));
+            var intent = new LoginActivityService().GetStartFlowCompleteProfileActivityIntent(this);
+            intent.PutExtra(RecuperaUsername.RecoveryFlowActivity.KEY_STATO_LEGACY, statiLegacy.ToString());
+            StartActivity(intent);
             OverridePendingTransitionWithSlide();
         }
 
