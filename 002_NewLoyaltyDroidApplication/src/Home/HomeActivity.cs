@@ -49,6 +49,7 @@ namespace NewLoyalty.Droid.Application.Home
         private TabFooterView footer;
         private Button fab;
         private Action fabAction;
+        private bool notificationTapped;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -69,7 +70,13 @@ namespace NewLoyalty.Droid.Application.Home
         protected override void OnResume()
         {
             base.OnResume();
-            presenter.OnResume();
+            // One push-list request a resume; after a tapped notification it is asked for as from
+            // the notification's alert.
+            if (notificationTapped)
+                presenter.OnNotificationReceived();
+            else
+                presenter.OnResume();
+            notificationTapped = false;
         }
 
         /// <summary>
@@ -84,8 +91,8 @@ namespace NewLoyalty.Droid.Application.Home
         }
 
         /// <summary>
-        /// A tapped notification names its treatment, which the push list leads to; a deep link
-        /// names its type and carries its data string for the page it opens.
+        /// A tapped notification names its treatment, which the push list of the resume that follows
+        /// leads to; a deep link names its type and carries its data string for the page it opens.
         /// </summary>
         private void OpenFromNotification(Intent intent)
         {
@@ -93,7 +100,7 @@ namespace NewLoyalty.Droid.Application.Home
             if (!string.IsNullOrEmpty(treatment))
             {
                 SessionManager.Instance.CurrentNotification = treatment;
-                presenter.OnNotificationReceived();
+                notificationTapped = true;
             }
             if (Enum.TryParse(intent.GetStringExtra(Constants.PUTEXTRA_DEEPLINK_TYPE), out NotificationTypeEnum deepLink))
             {

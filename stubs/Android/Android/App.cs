@@ -354,6 +354,9 @@ namespace Android.App
             {
                 if (top.State == Activity.Stage.Created)
                     top.DoStart(true);
+                // As on Android, a resumed activity is paused for a new intent and resumed after it.
+                if (top.Pending.Count > 0 && top.State == Activity.Stage.Resumed)
+                    top.DoPause();
                 while (top.Pending.Count > 0)
                 {
                     var action = top.Pending[0];
