@@ -55,12 +55,14 @@ namespace NewLoyalty.Tests
         }
 
         [Fact]
-        public void DeepLinkOpensItsTab()
+        public void DeepLinkAndNotificationOpenTheirPage()
         {
             var app = new AppSession(backend.Url);
             LogIn(app, "mario.rossi@example.it", "Energia2024!");
+            var bill = app.Run("open HomeActivity PUTEXTRA_CURRENT_NOTIFICATION=T101", "wait 3000", "screen");
+            Assert.Contains("info_generiche_numero_tv: TextView \"B25000155\"", bill);
             var account = app.Run("open HomeActivity PUTEXTRA_DEEPLINK_TYPE=ACCOUNT", "wait 1500", "screen");
-            Assert.DoesNotContain("fornitureRv", account);
+            Assert.DoesNotContain("dettaglio_bolletta", account);
             Assert.Contains("Profilo Unico", account);
         }
 
