@@ -83,11 +83,6 @@ namespace NewLoyalty.Droid.Application.Supporto
 
         #region IVoipCall
 
-        public void Loader(bool isShow)
-        {
-            base.Loader(isShow);
-        }
-
         public void OpenUrl(string keyUrl)
         {
             webView.LoadUrl(keyUrl);
