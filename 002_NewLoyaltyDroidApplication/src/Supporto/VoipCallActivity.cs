@@ -25,8 +25,6 @@ namespace NewLoyalty.Droid.Application.Supporto
     [Activity(Theme = "@style/AppTheme", ScreenOrientation = ScreenOrientation.Portrait)]
     public class VoipCallActivity : BaseActivity, IVoipCall, View.IOnClickListener
     {
-        public const string KEY_VOIP_NOT_ENABLED = "voipNotEnabled";
-
         private ImageView backIv;
         private TextView titleTv, statusTv;
         private Button scriviciBtn;
@@ -51,7 +49,7 @@ namespace NewLoyalty.Droid.Application.Supporto
             scriviciBtn.Text = ConstantVoipCall.scrivici;
             webView.SetWebChromeClient(new CallPageClient(presenter));
 
-            voipNotEnabled = Intent.GetBooleanExtra(KEY_VOIP_NOT_ENABLED, false);
+            voipNotEnabled = Intent.GetBooleanExtra(Constants.VOIP_NOT_ENABLED, false);
             titleTv.Text = voipNotEnabled ? ConstantVoipCall.noAccesso : ConstantVoipCall.chiama;
             presenter.LoadWebView(voipNotEnabled ? AppConfigLink.key_nonRiescoAdAccedere : AppConfigLink.key_chiamata_voip);
         }

@@ -125,7 +125,7 @@ namespace NewLoyalty.Droid.Application.Supporto.Fragments
             var intent = new Intent(Activity, typeof(VoipCallActivity));
             intent.AddFlags(ActivityFlags.ReorderToFront);
             if (!v)
-                intent.PutExtra("voipNotEnabled", true);
+                intent.PutExtra(Constants.VOIP_NOT_ENABLED, true);
             StartActivity(intent);
             ((BaseActivity)Activity).OverridePendingTransitionWithSlide();
         }
