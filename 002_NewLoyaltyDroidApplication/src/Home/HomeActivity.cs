@@ -257,7 +257,7 @@ namespace NewLoyalty.Droid.Application.Home
         /// </summary>
         public ConstantAnalytics.TypeRiconoscimento GetRiconoscimento()
         {
-            return GetSharedPreferences("biometricsAbilitato", FileCreationMode.Private).GetBoolean("localauthattivato", false)
+            return LocalAuthentication.IsActive(this)
                 ? ConstantAnalytics.TypeRiconoscimento.RICONOSCIMENTO_ANDROID : ConstantAnalytics.TypeRiconoscimento.CREDENZIALI_STANDARD;
         }
 
