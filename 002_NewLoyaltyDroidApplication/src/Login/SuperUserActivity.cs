@@ -1,12 +1,11 @@
 using Android.App;
-using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
 using NewLoyalty.Droid.Application.Core.Ui;
-using NewLoyalty.Droid.Application.Home;
 using NewLoyalty.Droid.Application.Utility;
+using NewLoyalty.Login;
 using NewLoyalty.SuperUser;
 
 namespace NewLoyalty.Droid.Application.Login
@@ -60,9 +59,8 @@ namespace NewLoyalty.Droid.Application.Login
         /// </summary>
         public void GoToHome()
         {
-            StartActivity(new Intent(this, typeof(HomeActivity)).AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask));
+            GoToStatiLegacy(StatiLegacy.Home, true);
             Finish();
-            OverridePendingTransitionWithSlide();
         }
 
         public void GoToProspect()
