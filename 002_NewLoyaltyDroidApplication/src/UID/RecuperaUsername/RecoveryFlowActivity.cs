@@ -7,6 +7,7 @@ using NewLoyalty.Droid.Application.Commons.Activity;
 using NewLoyalty.Droid.Application.Commons.Activity.Conferma;
 using NewLoyalty.Droid.Application.Core.Ui;
 using NewLoyalty.Droid.Application.Login;
+using NewLoyalty.Droid.Application.Utility;
 using NewLoyalty.Login;
 using NewLoyalty.Managers;
 using NewLoyalty.Models.Alert;
@@ -121,12 +122,9 @@ namespace NewLoyalty.Droid.Application.UID.RecuperaUsername
         protected virtual Task Logout() => Task.CompletedTask;
 
         /// <summary>
-        /// Whether biometric sign-in is on, as LoginActivity.CheckLocalAuth reads it.
+        /// Whether biometric sign-in is on.
         /// </summary>
-        public bool CheckBiometrics()
-        {
-            return Application.BaseContext.GetSharedPreferences("biometricsAbilitato", FileCreationMode.Private).GetBoolean("localauthattivato", false);
-        }
+        public bool CheckBiometrics() => LocalAuthentication.IsActive(this);
 
         public void GoToExsternalApp(string url)
         {
