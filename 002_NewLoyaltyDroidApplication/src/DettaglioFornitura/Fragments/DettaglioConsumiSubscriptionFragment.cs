@@ -40,7 +40,6 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         private DettaglioConsumiSubscriptionPresenter presenter;
         private Card card;
         private List<CalendarModel> calendar;
-        private List<SubscriptionDailyConsumption> consumptions;
         private List<InvoiceConsumption> days = new List<InvoiceConsumption>();
         private DateTime lastDay;
         private TextView titleTv, descriptionTv, pianoTitleTv, pianoTv, consumptionTv, totalTv, thresholdTv, giornoTv;
@@ -118,9 +117,9 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
 
         private void ShowConsumption(List<SubscriptionDailyConsumption> consumptions, Recap recap, string code)
         {
-            this.consumptions = consumptions ?? new List<SubscriptionDailyConsumption>();
+            consumptions = consumptions ?? new List<SubscriptionDailyConsumption>();
             recap = recap ?? new Recap();
-            code = presenter.CheckValidData(code) && this.consumptions.Count == 0 ? "-1" : code;
+            code = presenter.CheckValidData(code) && consumptions.Count == 0 ? "-1" : code;
             pianoContainer.Visibility = presenter.CheckViewPianoVisibility(code) ? ViewStates.Visible : ViewStates.Gone;
             pianoTitleTv.Text = presenter.GetPlanTitle();
             pianoTv.Text = presenter.GetActivePlan(code, recap);
@@ -130,9 +129,9 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             consumptionTv.SetTextColor(Tools.GetColor(presenter.GetExadecimalConsumptionView(code, recap)));
             totalTv.Text = presenter.GetTotalConsumption(code, recap);
             thresholdTv.Text = presenter.GetThresholdText(code, recap);
-            days = presenter.CheckValidData(code) ? presenter.GetInvoiceCosumptions(this.consumptions) : new List<InvoiceConsumption>();
+            days = presenter.CheckValidData(code) ? presenter.GetInvoiceCosumptions(consumptions) : new List<InvoiceConsumption>();
             // The last day measured is the one shown at first.
-            lastDay = days.Count == 0 ? DateTime.MinValue : DataFormatter.TryParse(presenter.GetLastItem(code, this.consumptions).startDateConsumption, "dd.MM.yyyy");
+            lastDay = days.Count == 0 ? DateTime.MinValue : DataFormatter.TryParse(presenter.GetLastItem(code, consumptions).startDateConsumption, "dd.MM.yyyy");
             grafico.SetData(days, presenter.GetExadecimalConsumptionView(code, recap), days.Count == 0 ? 0 : presenter.GeMonthDays(), days.Count == 0 ? -1 : lastDay.Day - 1, ShowDay);
             ShowDay(days.Count == 0 ? -1 : lastDay.Day - 1);
         }
