@@ -17,8 +17,7 @@ namespace NewLoyalty.Tests
         {
             var app = new AppSession(backend.Url);
             // At the first log-in an enrollable customer is sent to the enrolment, the e-mail filled in.
-            var enrol = app.Run("tap activity_tour_LeftText", "tap activity_snodo_accediButton", "type activity_login_username_et anna.ferri@example.it",
-                "type activity_login_password_et Stella2024!", "tap activity_login_accedi_btn", "wait 3000", "screen");
+            var enrol = HomeTests.LogIn(app, "anna.ferri@example.it", "Stella2024!");
             Assert.Contains("activity: IscrizioneLoyaltyStep2Activity", enrol);
             Assert.Contains("email_et: EditText \"anna.ferri@example.it\"", enrol);
             Assert.Contains("entra_bt: Button \"Entra\" disabled", enrol);
@@ -46,8 +45,7 @@ namespace NewLoyalty.Tests
         public void CustomerWhoMayNotEnrol_GetsTheNoticeOnTheLoyaltyTab()
         {
             var app = new AppSession(backend.Url);
-            app.Run("tap activity_tour_LeftText", "tap activity_snodo_accediButton", "type activity_login_username_et giulia.bianchi@example.it",
-                "type activity_login_password_et Sole2024!", "tap activity_login_accedi_btn", "wait 2000",
+            HomeTests.LogIn(app, "giulia.bianchi@example.it", "Sole2024!",
                 "type activity_strong_auth_client_number_et 320000002", "tap activity_strong_auth_accedi_btn", "wait 2000");
             var tab = app.Run("tap view_tab_footer_positiveEnergyLl", "wait 2000", "screen");
             Assert.Contains("nonIscrivibile_title_tv: TextView \"WOW! non è disponibile per te\"", tab);

@@ -18,8 +18,7 @@ namespace NewLoyalty.Tests
         private AppSession ToNovita()
         {
             var app = new AppSession(backend.Url);
-            Assert.Contains("activity: IscrizioneLoyaltyStep2Activity", app.Run("tap activity_tour_LeftText", "tap activity_snodo_accediButton",
-                "type activity_login_username_et anna.ferri@example.it", "type activity_login_password_et Stella2024!", "tap activity_login_accedi_btn", "wait 3000", "screen"));
+            Assert.Contains("activity: IscrizioneLoyaltyStep2Activity", HomeTests.LogIn(app, "anna.ferri@example.it", "Stella2024!"));
             app.Run("back", "tap view_tab_footer_novitaLl", "wait 2000");
             return app;
         }

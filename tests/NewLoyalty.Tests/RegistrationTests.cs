@@ -93,8 +93,7 @@ namespace NewLoyalty.Tests
         public void CustomerOwingAConsent_AnswersItAfterLogIn_AndReachesHome()
         {
             var app = new AppSession(backend.Url);
-            var terms = app.Run("tap activity_tour_LeftText", "tap activity_snodo_accediButton", "type activity_login_username_et anna.russo@example.it",
-                "type activity_login_password_et Mare2024!", "tap activity_login_accedi_btn", "wait 2000", "screen");
+            var terms = HomeTests.LogIn(app, "anna.russo@example.it", "Mare2024!");
             Assert.Contains("activity: UIDTerminiCondizioniActivity", terms);
             Assert.Contains("row 0: \"[ ] Comunicazioni commerciali\"", terms);
 
