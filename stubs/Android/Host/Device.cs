@@ -173,8 +173,9 @@ namespace Android.Host
                     result = web == null ? "error: no web view on the screen\n" : PaymentGateway.Return(web, line.Trim().Substring(4)) + Android.Webkit.WebView.Deliver(web, line.Trim().Substring(4));
                     break;
                 case "voip" when parts.Length == 2:
+                    // The call page: the shown web view of the activity that has a page loaded.
                     Android.Webkit.WebView page = null;
-                    Invoke(() => page = VoiceCall.Page(Current));
+                    Invoke(() => page = All(Root(Current)).OfType<Android.Webkit.WebView>().FirstOrDefault(w => w.Url != null && w.IsShown));
                     var lines = page == null ? null : VoiceCall.Lines(parts[1], page.Url);
                     if (lines == null)
                         return page == null ? "error: no page on the screen\n" : "error: voip call|connect|end\n";

@@ -2,7 +2,6 @@
 // and the call centre behind it): the host's "voip" command dials, connects and hangs up, and the page reports
 // each step on its console, as the call library does, to the app's chrome client.
 using System;
-using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -24,20 +23,6 @@ namespace Android.Host
             "end" => new[] { "stopping peer" },
             _ => null
         };
-
-        /// <summary>The web view on the screen that shows a page, or null.</summary>
-        public static WebView Page(Android.App.Activity activity)
-        {
-            var pending = new System.Collections.Generic.List<Android.Views.View> { activity?.Window.DecorView };
-            for (var i = 0; i < pending.Count; i++)
-            {
-                if (pending[i] is WebView web && web.Url != null && web.IsShown)
-                    return web;
-                if (pending[i] is Android.Views.ViewGroup group)
-                    pending.AddRange(Enumerable.Range(0, group.ChildCount).Select(group.GetChildAt));
-            }
-            return null;
-        }
 
         /// <summary>Asks the backend's operator availability for the line (voip/v1/prelogin/dispoperatori).</summary>
         private static bool OperatorAnswers(string pageUrl)
