@@ -80,12 +80,22 @@ namespace Backend
         /// <summary>
         /// The backend's own encryption of a value handed to the supplier's web pages (base64 of IV + AES-CBC).
         /// </summary>
-        public static string Encrypt(string value)
+        public static string Encrypt(string value) => Convert.ToBase64String(Cipher(value));
+
+        /// <summary>
+        /// Encrypt as base64url: safe to append to an address.
+        /// </summary>
+        public static string EncryptForUrl(string value) => Base64Url(Cipher(value));
+
+        /// <summary>
+        /// IV + AES-CBC under the backend's key, with a fresh IV.
+        /// </summary>
+        static byte[] Cipher(string value)
         {
             using var aes = Aes.Create();
             aes.Key = CryptKey;
             var cipher = aes.EncryptCbc(Encoding.UTF8.GetBytes(value ?? ""), aes.IV);
-            return Convert.ToBase64String(aes.IV.Concat(cipher).ToArray());
+            return aes.IV.Concat(cipher).ToArray();
         }
     }
 

@@ -3,8 +3,6 @@
 // voip/v1/dispoperatori, before and after log-in) read from the support timetable in data.json at the
 // time asked: the clock, or the time set as SupportClock (e.g. --SupportClock 2025-06-07T10:00, local
 // time of the timetable).
-using System.Security.Cryptography;
-using System.Text;
 using System.Text.Json.Nodes;
 
 namespace Backend
@@ -55,8 +53,6 @@ namespace Backend
 
     public static class SupportEndpoints
     {
-        static readonly byte[] Key = RandomNumberGenerator.GetBytes(32);
-
         public static void Map(WebApplication app, State state)
         {
             string clock = app.Configuration["SupportClock"];
@@ -81,7 +77,7 @@ namespace Backend
                 {
                     return Gateway.Fail("1", "KO", "Identificativo non valido.");
                 }
-                return Gateway.Ok(new JsonObject { ["cf"] = Encrypt(customer.Cf), ["mail"] = Encrypt(customer.Email) });
+                return Gateway.Ok(new JsonObject { ["cf"] = State.EncryptForUrl(customer.Cf), ["mail"] = State.EncryptForUrl(customer.Email) });
             });
 
             foreach (bool prelogin in new[] { false, true })
@@ -144,17 +140,6 @@ namespace Backend
                     });
                 });
             }
-        }
-
-        /// <summary>
-        /// AES-CBC under the backend's key with a fresh IV, as base64url: safe to append to an address.
-        /// </summary>
-        static string Encrypt(string text)
-        {
-            using var aes = Aes.Create();
-            aes.Key = Key;
-            byte[] cipher = aes.EncryptCbc(Encoding.UTF8.GetBytes(text ?? ""), aes.IV);
-            return Convert.ToBase64String(aes.IV.Concat(cipher).ToArray()).TrimEnd('=').Replace('+', '-').Replace('/', '_');
         }
     }
 }
