@@ -117,5 +117,14 @@ namespace Backend
             string token = Bearer(request);
             return token == null ? null : state.Customer(token);
         }
+
+        /// <summary>
+        /// The answer for the customer whose session the Bearer token opens; Expired without one.
+        /// </summary>
+        public static IResult ForCustomer(HttpRequest request, State state, Func<Customer, IResult> answer)
+        {
+            var customer = Session(request, state);
+            return customer == null ? Expired() : answer(customer);
+        }
     }
 }

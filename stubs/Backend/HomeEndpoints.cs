@@ -105,7 +105,7 @@ namespace Backend
         {
             // FornitureInteractor.GetCards (CardRequest {appVer}): the customer's supplies as cards.
             app.MapPost(Gateway.App("supply", "v3/getcards"), (HttpRequest request) =>
-                ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
+                Gateway.ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
                 {
                     ["cards"] = new JsonArray(customer.Supplies.Select(s => System.Text.Json.JsonSerializer.SerializeToNode(s, State.Json)).ToArray()),
                     ["today"] = DateTime.Today.ToString("yyyyMMdd")
@@ -113,7 +113,7 @@ namespace Backend
 
             // BackgroundRequest.GetStaticAnagrafica (DatiAnagraficiRequest {appVer}).
             app.MapPost(Gateway.App("authentication", "v1/getanagrafica"), (HttpRequest request) =>
-                ForCustomer(request, state, customer =>
+                Gateway.ForCustomer(request, state, customer =>
                 {
                     var data = customer.Anagrafica?.DeepClone().AsObject() ?? new JsonObject();
                     data["name"] = customer.FirstName;
@@ -125,7 +125,7 @@ namespace Backend
             // BackgroundGetVisore (GetVisoreRequest {appVer}): the home banners and the loyalty membership
             // ("1" member, "0" may enrol, "N" not found), with the ids the banner pages receive encrypted.
             app.MapPost(Gateway.App("utility", "v1/getvisore"), (HttpRequest request) =>
-                ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
+                Gateway.ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
                 {
                     ["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
                     ["entityList"] = new JsonObject
@@ -139,7 +139,7 @@ namespace Backend
 
             // InteractorCouponBenvenuto.GetContact (GetContactModelRequest {appVer}): contacts and consents.
             app.MapPost(Gateway.App("profile", "v1/getcontattiinfo"), (HttpRequest request) =>
-                ForCustomer(request, state, customer =>
+                Gateway.ForCustomer(request, state, customer =>
                 {
                     var contatti = customer.Contatti?.DeepClone().AsObject() ?? new JsonObject();
                     contatti["email"] = customer.Email;
@@ -197,7 +197,7 @@ namespace Backend
 
             // InteractorFibra.FibraTracking: the activation steps of the customer's fibre supplies.
             app.MapPost(Gateway.App("utility", "v1/trackfibraapp"), (HttpRequest request) =>
-                ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
+                Gateway.ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
                 {
                     ["provisioning"] = new JsonArray(customer.Supplies.SelectMany(s => (s.Card.TryGetValue("provisioning", out var steps) ? JsonNode.Parse(steps.ToString()).AsArray() : new JsonArray())
                         .Select(step => { var node = step.DeepClone(); node["numeroUtente"] = s.CodiceFornitura; return node; })).ToArray())
@@ -249,7 +249,7 @@ namespace Backend
             // EliminaCacheForRateizzaEPullToRefresch: the web cache of the customer's accounts is dropped;
             // this backend keeps none, so every next read is fresh.
             app.MapGet(Gateway.Web("pag", "v1/sap/clear"), (HttpRequest request) =>
-                ForCustomer(request, state, customer => Gateway.Ok(null)));
+                Gateway.ForCustomer(request, state, customer => Gateway.Ok(null)));
 
             // SiaInteractor.TracciaAnnullamentoSia (AnnullaOperazioneSiaRequest, plain): a payment (idPagamento) or a
             // direct debit (numeroOrdine) left open is traced as abandoned: the gateway settles nothing more for it.
@@ -292,12 +292,6 @@ namespace Backend
                 }
                 return Gateway.Ok(new JsonObject { ["member"] = customer.UserUPN });
             });
-        }
-
-        static IResult ForCustomer(HttpRequest request, State state, Func<Customer, IResult> answer)
-        {
-            var customer = Gateway.Session(request, state);
-            return customer == null ? Gateway.Expired() : answer(customer);
         }
     }
 }

@@ -100,7 +100,7 @@ namespace Backend
 
             // InteractorServiziStatoConti.PianoDiRientro (GET idPianoRata, canale, idUtente, cache): the plan, its bills
             // and its instalments.
-            app.MapGet(Gateway.Web("pag", "v1/sap/pianoDiRientro"), (HttpRequest request) => ForCustomer(request, state, customer =>
+            app.MapGet(Gateway.Web("pag", "v1/sap/pianoDiRientro"), (HttpRequest request) => Gateway.ForCustomer(request, state, customer =>
             {
                 string id = request.Query["idPianoRata"];
                 var supply = customer.Supplies.FirstOrDefault(s => s.Bills.Any(b => b.Piano != null && b.Piano == id));
@@ -139,7 +139,7 @@ namespace Backend
             // InteractorServiziStatoConti.EliminaStatoConti (DELETE key=web:<userUPN|document|plan>:stato_conti_sap_...): the
             // cached bill states of the customer, of one bill or of one plan are dropped. This backend answers every
             // read from its state, so there is nothing to drop; a key of another customer is refused.
-            app.MapDelete(Gateway.Web("tracking", "v2/util/deleteKey"), (HttpRequest request) => ForCustomer(request, state, customer =>
+            app.MapDelete(Gateway.Web("tracking", "v2/util/deleteKey"), (HttpRequest request) => Gateway.ForCustomer(request, state, customer =>
             {
                 var parts = ((string)request.Query["key"] ?? "").Split(':');
                 if (parts.Length != 3 || parts[0] != "web" || !parts[2].StartsWith("stato_conti_sap_"))
@@ -337,7 +337,7 @@ namespace Backend
             });
 
             // QRCodeInteractor.GetStoricoPagamentiQRCode (GET canale): the bills the customer paid by QR code; codice -1 none.
-            app.MapGet(Gateway.Web("pag", "v1/bollette/fatture/qrcode"), (HttpRequest request) => ForCustomer(request, state, customer =>
+            app.MapGet(Gateway.Web("pag", "v1/bollette/fatture/qrcode"), (HttpRequest request) => Gateway.ForCustomer(request, state, customer =>
             {
                 var list = new JsonArray(customer.PagamentiQr.Select(p => p.DeepClone()).ToArray());
                 return list.Count == 0 ? Gateway.Fail("-1", "KO", "Nessun pagamento con QR code.", new JsonObject { ["pagamenti"] = list })
@@ -347,7 +347,7 @@ namespace Backend
             // InteractorSubscription.GetRicevuta (GET faroML/{supplyCode}/{documentId}/{yyyy-MM-dd}/{documentType}): a
             // receipt of the customer's supply issued that day, as a base64 HTML page made from its data.
             app.MapGet("/msa/2g-ind/api/query/v1/subscription/faroML/{supply}/{document}/{date}/{type}", (HttpRequest request, string supply, string document, string date) =>
-                ForCustomer(request, state, customer =>
+                Gateway.ForCustomer(request, state, customer =>
                 {
                     var owner = customer.Supplies.FirstOrDefault(s => s.CodiceFornitura == supply);
                     var bill = owner?.Bills.FirstOrDefault(b => b.NumeroDocumento == document && b.DataEmissione == date);
@@ -404,12 +404,6 @@ namespace Backend
 
         static IResult Refuse(string codice, string descrizione) =>
             Gateway.Fail(codice, "KO", descrizione, new JsonObject { ["CodiceEsito"] = codice, ["DescrizioneEsito"] = descrizione });
-
-        static IResult ForCustomer(HttpRequest request, State state, Func<Customer, IResult> answer)
-        {
-            var customer = Gateway.Session(request, state);
-            return customer == null ? Gateway.Expired() : answer(customer);
-        }
 
         static string Card(Supply supply, string field) => supply.Card.TryGetValue(field, out var value) ? value?.ToString() : null;
 
