@@ -41,7 +41,7 @@ namespace Backend
             set => dataInizioCalendario = value;
         }
 
-        [JsonIgnore] public int OreFreeHours => int.TryParse(Card.TryGetValue("numeroOreFree", out var n) ? n?.ToString() : null, out var hours) ? hours : 3;
+        [JsonIgnore] public int OreFreeHours => int.TryParse(CardText("numeroOreFree"), out var hours) ? hours : 3;
     }
 
     public class Meter2G
@@ -228,7 +228,7 @@ namespace Backend
                     return Gateway.Expired();
                 }
                 string asset = Gateway.Text(await Gateway.Data(request), "idAsset");
-                var supply = customer.Supplies.FirstOrDefault(s => asset != null && s.Card.TryGetValue("idAsset", out var id) && id?.ToString() == asset);
+                var supply = customer.Supplies.FirstOrDefault(s => asset != null && s.CardText("idAsset") == asset);
                 if (supply == null)
                 {
                     return Gateway.Fail("1", "KO", "Fornitura non trovata.");
@@ -248,7 +248,7 @@ namespace Backend
                 {
                     var customer = Gateway.Session(request, state);
                     string cf = request.Query["cf"];
-                    bool ok = Equals(supply.Card.TryGetValue("stato", out var stato) ? stato?.ToString() : null, "attiva")
+                    bool ok = supply.CardText("stato") == "attiva"
                         && (string.IsNullOrEmpty(cf) || string.Equals(cf, customer.Cf, StringComparison.OrdinalIgnoreCase));
                     return Gateway.Ok(new JsonObject { ["idRichiestali"] = "RQ" + supply.CodiceFornitura + DateTime.Now.ToString("yyMMddHHmmss"), ["esito"] = ok ? "OK" : "KO" });
                 }));

@@ -34,6 +34,11 @@ namespace Backend
         /// Every other field of the supply in data.json is the card as the app reads it (alias, stato, ...).
         /// </summary>
         [JsonExtensionData] public Dictionary<string, object> Card { get; set; } = new Dictionary<string, object>();
+
+        /// <summary>
+        /// A field of the card as text; null when the card has none.
+        /// </summary>
+        public string CardText(string field) => Card.TryGetValue(field, out var value) ? value?.ToString() : null;
     }
 
     public partial class Bill

@@ -66,7 +66,7 @@ namespace Backend
                 }
                 var list = customer.ContoTerzi.Select(code => Find(state, code)).Where(s => s != null).Select(s => (JsonNode)new JsonObject
                 {
-                    ["numeroUtente"] = s.CodiceFornitura, ["commodity"] = s.Commodity, ["Indirizzo"] = s.Card.TryGetValue("indFornitura", out var address) ? address.ToString() : null,
+                    ["numeroUtente"] = s.CodiceFornitura, ["commodity"] = s.Commodity, ["Indirizzo"] = s.CardText("indFornitura"),
                     ["podPdr"] = s.Pod, ["accountId"] = s.ContoContrattuale
                 });
                 return Gateway.Ok(new JsonObject { ["List"] = new JsonArray(list.ToArray()) });

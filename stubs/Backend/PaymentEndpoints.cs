@@ -117,7 +117,7 @@ namespace Backend
                     {
                         ["NumPianoRateizzazione"] = id, ["Stato"] = rate.Any(r => r.Residuo > 0) ? "attivo" : "chiuso",
                         ["TipoPiano"] = bills[0].TipoPiano, ["DataInizioPiano"] = rate.FirstOrDefault()?.Scadenza,
-                        ["NumeroBusinessPartner"] = Card(supply, "businessPartner"), ["NContoContrattuale"] = supply.ContoContrattuale,
+                        ["NumeroBusinessPartner"] = supply.CardText("businessPartner"), ["NContoContrattuale"] = supply.ContoContrattuale,
                         ["NumRate"] = rate.Count.ToString(Invariant), ["ImportoTotalePiano"] = Amount(rate.Sum(r => r.Importo)),
                         ["ElencoFatturePianoRientro"] = new JsonObject { ["results"] = new JsonArray(bills.Select(b => (JsonNode)new JsonObject
                         {
@@ -266,7 +266,7 @@ namespace Backend
                 {
                     ["URL"] = settings.Url, ["NUMORD"] = order.Numero, ["IDNEGOZIO"] = settings.Negozio, ["REQREFNUM"] = State.NewTicket(),
                     ["URLDONE"] = settings.UrlDone, ["URLBACK"] = settings.UrlBack, ["EMAIL"] = customer.Email, ["TIPORICHIESTA"] = richiesta.Substring(7),
-                    ["CODUTENZA"] = supply.CodiceFornitura, ["DESCRSOTT"] = "Addebito bollette " + supply.Commodity, ["CODIND"] = Card(supply, "indFornitura"),
+                    ["CODUTENZA"] = supply.CodiceFornitura, ["DESCRSOTT"] = "Addebito bollette " + supply.Commodity, ["CODIND"] = supply.CardText("indFornitura"),
                     ["CODUTENTE"] = customer.Cf, ["MAC"] = Mac(order.Numero, supply.CodiceFornitura)
                 });
             });
@@ -330,7 +330,7 @@ namespace Backend
                 {
                     ["CodiceEsito"] = "000", ["DescrizioneEsito"] = "Documento pagabile", ["Commodity"] = found.Supply.Commodity,
                     ["NumeroDocumento"] = found.Rata?.IdModulo ?? found.Bill.NumeroDocumento, ["TipologiaDocumento"] = found.Rata == null ? "F" : "R",
-                    ["Businesspartner"] = Card(found.Supply, "businessPartner"), ["Contratto"] = found.Supply.NumeroContratto,
+                    ["Businesspartner"] = found.Supply.CardText("businessPartner"), ["Contratto"] = found.Supply.NumeroContratto,
                     ["Controcontrattuale"] = found.Supply.ContoContrattuale, ["NumeroFornitura"] = found.Supply.CodiceFornitura,
                     ["ImportoDaPagare"] = Amount(importo), ["ImportoResiduo"] = Amount(residuo), ["Datascadenza"] = found.Rata?.Scadenza ?? found.Bill.DataScadenza
                 });
@@ -372,8 +372,8 @@ namespace Backend
                 return Gateway.Fail("1", "KO", "Fornitura non trovata.");
             }
             string attivita = (string)data["specificaAttivita"]?.AsArray().FirstOrDefault();
-            string canale = Card(supply, "canalePag")?.ToLowerInvariant();
-            bool ok = (supply.Commodity == "luce" || supply.Commodity == "gas") && Card(supply, "stato") == "attiva"
+            string canale = supply.CardText("canalePag")?.ToLowerInvariant();
+            bool ok = (supply.Commodity == "luce" || supply.Commodity == "gas") && supply.CardText("stato") == "attiva"
                 && (attivita == "MODIFICA" ? canale == "carta credito" : attivita == "ATTIVA");
             return Gateway.Ok(new JsonObject
             {
@@ -404,8 +404,6 @@ namespace Backend
 
         static IResult Refuse(string codice, string descrizione) =>
             Gateway.Fail(codice, "KO", descrizione, new JsonObject { ["CodiceEsito"] = codice, ["DescrizioneEsito"] = descrizione });
-
-        static string Card(Supply supply, string field) => supply.Card.TryGetValue(field, out var value) ? value?.ToString() : null;
 
         static string Amount(decimal value) => value.ToString("0.00", Invariant);
 

@@ -115,8 +115,8 @@ namespace Backend
                         ["descrizioneFattura"] = bill.Tipologia ?? "M",
                         ["codiceStatoFattura"] = bill.Residuo > 0 ? "DA PAGARE" : "PAGATA",
                         ["periodoDiRiferimento"] = bill.PeriodoDa == null || bill.PeriodoA == null ? "" : Month(bill.PeriodoDa) + Month(bill.PeriodoA),
-                        ["tipoInvioFattura"] = Card(supply, "isBollettaWebActivated") == "true" ? "EMAIL" : "CARTACEO",
-                        ["canaleIncasso"] = Card(supply, "canalePag") ?? "bollettino"
+                        ["tipoInvioFattura"] = supply.CardText("isBollettaWebActivated") == "true" ? "EMAIL" : "CARTACEO",
+                        ["canaleIncasso"] = supply.CardText("canalePag") ?? "bollettino"
                     }
                 });
             });
@@ -176,7 +176,7 @@ namespace Backend
             var last = supply.Readings.OrderBy(r => r.Data).LastOrDefault();
             return new JsonObject
             {
-                ["pod"] = supply.Pod, ["commodity"] = supply.Commodity, ["indFornitura"] = Card(supply, "indFornitura"),
+                ["pod"] = supply.Pod, ["commodity"] = supply.Commodity, ["indFornitura"] = supply.CardText("indFornitura"),
                 ["inizioFinestraTemporale"] = Dotted(window?.Inizio), ["fineFinestraTemporale"] = Dotted(window?.Fine),
                 ["numeroDigit"] = window?.NumeroDigit ?? 0, ["numeroSegnanti"] = 1,
                 ["letturaMisuratore"] = last?.Valore ?? 0, ["dataLettura"] = Dotted(last?.Data), ["tipologiaLettura"] = last == null ? null : "Effettiva",
@@ -196,7 +196,7 @@ namespace Backend
             ["dataemissione"] = b.DataEmissione, ["datascadenza"] = b.DataScadenza,
             ["importofattura"] = b.Importo.ToString("0.00", Invariant), ["importoresiduo"] = b.Residuo.ToString("0.00", Invariant),
             ["statopagabilita"] = b.Piano != null ? "RATEIZZATA" : b.Residuo > 0 ? "DA PAGARE" : "PAGATA", ["esistenzadimostratopagamento"] = "N", ["numeropianorata"] = b.Piano,
-            ["domiciliata"] = Card(supply, "canalePag") == "conto corrente" ? "BA" : "", ["cup"] = b.Cup, ["plico"] = b.Plico
+            ["domiciliata"] = supply.CardText("canalePag") == "conto corrente" ? "BA" : "", ["cup"] = b.Cup, ["plico"] = b.Plico
         }).ToArray());
 
         static (Supply, Bill) FindBill(Customer customer, string number)
@@ -252,8 +252,6 @@ namespace Backend
             return Gateway.Ok(data);
         }
 
-        static string Card(Supply supply, string field) => supply.Card.TryGetValue(field, out var value) ? value?.ToString() : null;
-
         /// <summary>
         /// yyyy-MM-dd as dd.MM.yyyy.
         /// </summary>
@@ -270,7 +268,7 @@ namespace Backend
             {
                 (kind == "BD" ? "Bolletta di dettaglio" : "Bolletta sintetica") + (bills[0].Plico == number ? " - Bolletta Unica n. " + number : ""),
                 customer.FirstName + " " + customer.LastName + " - " + customer.Cf,
-                "Fornitura " + supply.CodiceFornitura + " (" + supply.Commodity + ") " + Card(supply, "indFornitura"),
+                "Fornitura " + supply.CodiceFornitura + " (" + supply.Commodity + ") " + supply.CardText("indFornitura"),
                 ""
             };
             foreach (var b in bills)
