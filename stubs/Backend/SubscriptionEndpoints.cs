@@ -189,7 +189,7 @@ namespace Backend
                     string date = Gateway.Text(data, "date");
                     supply.PlanId = plan.PlanId;
                     (supply.PlanChanges ??= new List<PlanChange>()).Add(new PlanChange { Date = (date == null ? DateTime.Today : Date(date)).ToString("yyyy-MM-dd"), PlanId = plan.PlanId });
-                    var info = Card(supply)["subscriptionInfo"]?.DeepClone() as JsonObject ?? new JsonObject();
+                    var info = Card(supply, "subscriptionInfo") as JsonObject ?? new JsonObject();
                     info["psmSmart"] = plan.PsmSmart;
                     info["sfid"] = plan.PlanId;
                     info["label"] = plan.Label;
@@ -292,9 +292,9 @@ namespace Backend
         }
 
         /// <summary>
-        /// The supply as its card is served (typed members and the card's own fields alike).
+        /// A field of the supply's card as JSON; null when the card has none.
         /// </summary>
-        static JsonNode Card(Supply supply) => JsonSerializer.SerializeToNode(supply, State.Json);
+        static JsonNode Card(Supply supply, string field) => supply.Card.TryGetValue(field, out var value) ? JsonSerializer.SerializeToNode(value, State.Json) : null;
 
         static DateTime Date(string text) => DateTime.ParseExact(text, new[] { "yyyy-MM-dd", "yyyyMMdd", "dd.MM.yyyy" }, Invariant, DateTimeStyles.None);
 
@@ -302,7 +302,7 @@ namespace Backend
         /// The days measured (data.json "dailyConsumption": date, kwh, and real when it is an estimate).
         /// </summary>
         static List<(DateTime Date, decimal Kwh, bool Real)> Days(Supply supply) =>
-            (Card(supply)["dailyConsumption"] as JsonArray ?? new JsonArray()).Select(d => (Date((string)d["date"]), (decimal)d["kwh"], (bool?)d["real"] ?? true)).ToList();
+            (Card(supply, "dailyConsumption") as JsonArray ?? new JsonArray()).Select(d => (Date((string)d["date"]), (decimal)d["kwh"], (bool?)d["real"] ?? true)).ToList();
 
         /// <summary>
         /// The plan in force on a day: the last one taken by then, else the first taken.
@@ -368,7 +368,7 @@ namespace Backend
         static JsonObject Summary(Supply supply)
         {
             decimal total = (supply.Ebox ?? new List<EboxMonth>()).Sum(e => e.Amount);
-            decimal.TryParse((string)Card(supply)["subscriptionInfo"]?["cap"], NumberStyles.Number, Invariant, out var cap);
+            decimal.TryParse((string)Card(supply, "subscriptionInfo")?["cap"], NumberStyles.Number, Invariant, out var cap);
             var last = (supply.Ebox ?? new List<EboxMonth>()).OrderBy(e => e.Month).LastOrDefault();
             return new JsonObject
             {
@@ -391,7 +391,7 @@ namespace Backend
             bool ko = ChangedThisMonth(supply);
             return new JsonObject
             {
-                ["indirizzoFornitura"] = (string)Card(supply)["indFornitura"],
+                ["indirizzoFornitura"] = supply.CardText("indFornitura"),
                 ["numeroCliente"] = supply.CodiceFornitura,
                 ["tipoCommodity"] = supply.Commodity,
                 ["esitoFornitura"] = ko ? "KO" : "OK",
