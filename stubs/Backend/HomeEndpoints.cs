@@ -34,6 +34,11 @@ namespace Backend
         /// Every other field of the supply in data.json is the card as the app reads it (alias, stato, ...).
         /// </summary>
         [JsonExtensionData] public Dictionary<string, object> Card { get; set; } = new Dictionary<string, object>();
+
+        /// <summary>
+        /// A field of the card as text; null when the card has none.
+        /// </summary>
+        public string CardText(string field) => Card.TryGetValue(field, out var value) ? value?.ToString() : null;
     }
 
     public partial class Bill
@@ -80,12 +85,22 @@ namespace Backend
         /// <summary>
         /// The backend's own encryption of a value handed to the supplier's web pages (base64 of IV + AES-CBC).
         /// </summary>
-        public static string Encrypt(string value)
+        public static string Encrypt(string value) => Convert.ToBase64String(Cipher(value));
+
+        /// <summary>
+        /// Encrypt as base64url: safe to append to an address.
+        /// </summary>
+        public static string EncryptForUrl(string value) => Base64Url(Cipher(value));
+
+        /// <summary>
+        /// IV + AES-CBC under the backend's key, with a fresh IV.
+        /// </summary>
+        static byte[] Cipher(string value)
         {
             using var aes = Aes.Create();
             aes.Key = CryptKey;
             var cipher = aes.EncryptCbc(Encoding.UTF8.GetBytes(value ?? ""), aes.IV);
-            return Convert.ToBase64String(aes.IV.Concat(cipher).ToArray());
+            return aes.IV.Concat(cipher).ToArray();
         }
     }
 
@@ -95,7 +110,7 @@ namespace Backend
         {
             // FornitureInteractor.GetCards (CardRequest {appVer}): the customer's supplies as cards.
             app.MapPost(Gateway.App("supply", "v3/getcards"), (HttpRequest request) =>
-                ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
+                Gateway.ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
                 {
                     ["cards"] = new JsonArray(customer.Supplies.Select(s => System.Text.Json.JsonSerializer.SerializeToNode(s, State.Json)).ToArray()),
                     ["today"] = DateTime.Today.ToString("yyyyMMdd")
@@ -103,7 +118,7 @@ namespace Backend
 
             // BackgroundRequest.GetStaticAnagrafica (DatiAnagraficiRequest {appVer}).
             app.MapPost(Gateway.App("authentication", "v1/getanagrafica"), (HttpRequest request) =>
-                ForCustomer(request, state, customer =>
+                Gateway.ForCustomer(request, state, customer =>
                 {
                     var data = customer.Anagrafica?.DeepClone().AsObject() ?? new JsonObject();
                     data["name"] = customer.FirstName;
@@ -115,7 +130,7 @@ namespace Backend
             // BackgroundGetVisore (GetVisoreRequest {appVer}): the home banners and the loyalty membership
             // ("1" member, "0" may enrol, "N" not found), with the ids the banner pages receive encrypted.
             app.MapPost(Gateway.App("utility", "v1/getvisore"), (HttpRequest request) =>
-                ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
+                Gateway.ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
                 {
                     ["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
                     ["entityList"] = new JsonObject
@@ -129,7 +144,7 @@ namespace Backend
 
             // InteractorCouponBenvenuto.GetContact (GetContactModelRequest {appVer}): contacts and consents.
             app.MapPost(Gateway.App("profile", "v1/getcontattiinfo"), (HttpRequest request) =>
-                ForCustomer(request, state, customer =>
+                Gateway.ForCustomer(request, state, customer =>
                 {
                     var contatti = customer.Contatti?.DeepClone().AsObject() ?? new JsonObject();
                     contatti["email"] = customer.Email;
@@ -187,7 +202,7 @@ namespace Backend
 
             // InteractorFibra.FibraTracking: the activation steps of the customer's fibre supplies.
             app.MapPost(Gateway.App("utility", "v1/trackfibraapp"), (HttpRequest request) =>
-                ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
+                Gateway.ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
                 {
                     ["provisioning"] = new JsonArray(customer.Supplies.SelectMany(s => (s.Card.TryGetValue("provisioning", out var steps) ? JsonNode.Parse(steps.ToString()).AsArray() : new JsonArray())
                         .Select(step => { var node = step.DeepClone(); node["numeroUtente"] = s.CodiceFornitura; return node; })).ToArray())
@@ -239,7 +254,7 @@ namespace Backend
             // EliminaCacheForRateizzaEPullToRefresch: the web cache of the customer's accounts is dropped;
             // this backend keeps none, so every next read is fresh.
             app.MapGet(Gateway.Web("pag", "v1/sap/clear"), (HttpRequest request) =>
-                ForCustomer(request, state, customer => Gateway.Ok(null)));
+                Gateway.ForCustomer(request, state, customer => Gateway.Ok(null)));
 
             // SiaInteractor.TracciaAnnullamentoSia (AnnullaOperazioneSiaRequest, plain): a payment (idPagamento) or a
             // direct debit (numeroOrdine) left open is traced as abandoned: the gateway settles nothing more for it.
@@ -282,12 +297,6 @@ namespace Backend
                 }
                 return Gateway.Ok(new JsonObject { ["member"] = customer.UserUPN });
             });
-        }
-
-        static IResult ForCustomer(HttpRequest request, State state, Func<Customer, IResult> answer)
-        {
-            var customer = Gateway.Session(request, state);
-            return customer == null ? Gateway.Expired() : answer(customer);
         }
     }
 }

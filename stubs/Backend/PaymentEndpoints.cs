@@ -100,7 +100,7 @@ namespace Backend
 
             // InteractorServiziStatoConti.PianoDiRientro (GET idPianoRata, canale, idUtente, cache): the plan, its bills
             // and its instalments.
-            app.MapGet(Gateway.Web("pag", "v1/sap/pianoDiRientro"), (HttpRequest request) => ForCustomer(request, state, customer =>
+            app.MapGet(Gateway.Web("pag", "v1/sap/pianoDiRientro"), (HttpRequest request) => Gateway.ForCustomer(request, state, customer =>
             {
                 string id = request.Query["idPianoRata"];
                 var supply = customer.Supplies.FirstOrDefault(s => s.Bills.Any(b => b.Piano != null && b.Piano == id));
@@ -117,7 +117,7 @@ namespace Backend
                     {
                         ["NumPianoRateizzazione"] = id, ["Stato"] = rate.Any(r => r.Residuo > 0) ? "attivo" : "chiuso",
                         ["TipoPiano"] = bills[0].TipoPiano, ["DataInizioPiano"] = rate.FirstOrDefault()?.Scadenza,
-                        ["NumeroBusinessPartner"] = Card(supply, "businessPartner"), ["NContoContrattuale"] = supply.ContoContrattuale,
+                        ["NumeroBusinessPartner"] = supply.CardText("businessPartner"), ["NContoContrattuale"] = supply.ContoContrattuale,
                         ["NumRate"] = rate.Count.ToString(Invariant), ["ImportoTotalePiano"] = Amount(rate.Sum(r => r.Importo)),
                         ["ElencoFatturePianoRientro"] = new JsonObject { ["results"] = new JsonArray(bills.Select(b => (JsonNode)new JsonObject
                         {
@@ -139,7 +139,7 @@ namespace Backend
             // InteractorServiziStatoConti.EliminaStatoConti (DELETE key=web:<userUPN|document|plan>:stato_conti_sap_...): the
             // cached bill states of the customer, of one bill or of one plan are dropped. This backend answers every
             // read from its state, so there is nothing to drop; a key of another customer is refused.
-            app.MapDelete(Gateway.Web("tracking", "v2/util/deleteKey"), (HttpRequest request) => ForCustomer(request, state, customer =>
+            app.MapDelete(Gateway.Web("tracking", "v2/util/deleteKey"), (HttpRequest request) => Gateway.ForCustomer(request, state, customer =>
             {
                 var parts = ((string)request.Query["key"] ?? "").Split(':');
                 if (parts.Length != 3 || parts[0] != "web" || !parts[2].StartsWith("stato_conti_sap_"))
@@ -266,7 +266,7 @@ namespace Backend
                 {
                     ["URL"] = settings.Url, ["NUMORD"] = order.Numero, ["IDNEGOZIO"] = settings.Negozio, ["REQREFNUM"] = State.NewTicket(),
                     ["URLDONE"] = settings.UrlDone, ["URLBACK"] = settings.UrlBack, ["EMAIL"] = customer.Email, ["TIPORICHIESTA"] = richiesta.Substring(7),
-                    ["CODUTENZA"] = supply.CodiceFornitura, ["DESCRSOTT"] = "Addebito bollette " + supply.Commodity, ["CODIND"] = Card(supply, "indFornitura"),
+                    ["CODUTENZA"] = supply.CodiceFornitura, ["DESCRSOTT"] = "Addebito bollette " + supply.Commodity, ["CODIND"] = supply.CardText("indFornitura"),
                     ["CODUTENTE"] = customer.Cf, ["MAC"] = Mac(order.Numero, supply.CodiceFornitura)
                 });
             });
@@ -330,14 +330,14 @@ namespace Backend
                 {
                     ["CodiceEsito"] = "000", ["DescrizioneEsito"] = "Documento pagabile", ["Commodity"] = found.Supply.Commodity,
                     ["NumeroDocumento"] = found.Rata?.IdModulo ?? found.Bill.NumeroDocumento, ["TipologiaDocumento"] = found.Rata == null ? "F" : "R",
-                    ["Businesspartner"] = Card(found.Supply, "businessPartner"), ["Contratto"] = found.Supply.NumeroContratto,
+                    ["Businesspartner"] = found.Supply.CardText("businessPartner"), ["Contratto"] = found.Supply.NumeroContratto,
                     ["Controcontrattuale"] = found.Supply.ContoContrattuale, ["NumeroFornitura"] = found.Supply.CodiceFornitura,
                     ["ImportoDaPagare"] = Amount(importo), ["ImportoResiduo"] = Amount(residuo), ["Datascadenza"] = found.Rata?.Scadenza ?? found.Bill.DataScadenza
                 });
             });
 
             // QRCodeInteractor.GetStoricoPagamentiQRCode (GET canale): the bills the customer paid by QR code; codice -1 none.
-            app.MapGet(Gateway.Web("pag", "v1/bollette/fatture/qrcode"), (HttpRequest request) => ForCustomer(request, state, customer =>
+            app.MapGet(Gateway.Web("pag", "v1/bollette/fatture/qrcode"), (HttpRequest request) => Gateway.ForCustomer(request, state, customer =>
             {
                 var list = new JsonArray(customer.PagamentiQr.Select(p => p.DeepClone()).ToArray());
                 return list.Count == 0 ? Gateway.Fail("-1", "KO", "Nessun pagamento con QR code.", new JsonObject { ["pagamenti"] = list })
@@ -347,7 +347,7 @@ namespace Backend
             // InteractorSubscription.GetRicevuta (GET faroML/{supplyCode}/{documentId}/{yyyy-MM-dd}/{documentType}): a
             // receipt of the customer's supply issued that day, as a base64 HTML page made from its data.
             app.MapGet("/msa/2g-ind/api/query/v1/subscription/faroML/{supply}/{document}/{date}/{type}", (HttpRequest request, string supply, string document, string date) =>
-                ForCustomer(request, state, customer =>
+                Gateway.ForCustomer(request, state, customer =>
                 {
                     var owner = customer.Supplies.FirstOrDefault(s => s.CodiceFornitura == supply);
                     var bill = owner?.Bills.FirstOrDefault(b => b.NumeroDocumento == document && b.DataEmissione == date);
@@ -372,8 +372,8 @@ namespace Backend
                 return Gateway.Fail("1", "KO", "Fornitura non trovata.");
             }
             string attivita = (string)data["specificaAttivita"]?.AsArray().FirstOrDefault();
-            string canale = Card(supply, "canalePag")?.ToLowerInvariant();
-            bool ok = (supply.Commodity == "luce" || supply.Commodity == "gas") && Card(supply, "stato") == "attiva"
+            string canale = supply.CardText("canalePag")?.ToLowerInvariant();
+            bool ok = (supply.Commodity == "luce" || supply.Commodity == "gas") && supply.CardText("stato") == "attiva"
                 && (attivita == "MODIFICA" ? canale == "carta credito" : attivita == "ATTIVA");
             return Gateway.Ok(new JsonObject
             {
@@ -404,14 +404,6 @@ namespace Backend
 
         static IResult Refuse(string codice, string descrizione) =>
             Gateway.Fail(codice, "KO", descrizione, new JsonObject { ["CodiceEsito"] = codice, ["DescrizioneEsito"] = descrizione });
-
-        static IResult ForCustomer(HttpRequest request, State state, Func<Customer, IResult> answer)
-        {
-            var customer = Gateway.Session(request, state);
-            return customer == null ? Gateway.Expired() : answer(customer);
-        }
-
-        static string Card(Supply supply, string field) => supply.Card.TryGetValue(field, out var value) ? value?.ToString() : null;
 
         static string Amount(decimal value) => value.ToString("0.00", Invariant);
 
