@@ -115,7 +115,7 @@ namespace Backend
                         ["descrizioneFattura"] = bill.Tipologia ?? "M",
                         ["codiceStatoFattura"] = bill.Residuo > 0 ? "DA PAGARE" : "PAGATA",
                         ["periodoDiRiferimento"] = bill.PeriodoDa == null || bill.PeriodoA == null ? "" : Month(bill.PeriodoDa) + Month(bill.PeriodoA),
-                        ["tipoInvioFattura"] = supply.CardText("isBollettaWebActivated") == "true" ? "EMAIL" : "CARTACEO",
+                        ["tipoInvioFattura"] = bool.TryParse(supply.CardText("isBollettaWebActivated"), out var web) && web ? "EMAIL" : "CARTACEO",
                         ["canaleIncasso"] = supply.CardText("canalePag") ?? "bollettino"
                     }
                 });
