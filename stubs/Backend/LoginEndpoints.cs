@@ -52,12 +52,14 @@ namespace Backend
                 return Gateway.Ok(Login(state, customer));
             });
 
-            // LoginInteractor.SilentLogin: the stored token as Bearer, data {username, rememberme, ...}.
+            // LoginInteractor.SilentLogin: the stored token as Bearer, data {username, rememberme, ...}; after a social
+            // log-in the username is the customer's UPN (HomePresenter stores it in place of the e-mail).
             app.MapPost(Gateway.App("authentication", "v2/loginsilente"), async (HttpRequest request) =>
             {
                 string token = Gateway.Bearer(request);
                 var customer = Gateway.Session(request, state);
-                if (customer == null || !customer.IsUser(Gateway.Text(await Gateway.Data(request), "username")))
+                string username = Gateway.Text(await Gateway.Data(request), "username");
+                if (customer == null || !(customer.IsUser(username) || username == customer.UserUPN))
                 {
                     return Gateway.Expired();
                 }

@@ -3,7 +3,8 @@ using Xunit;
 namespace NewLoyalty.Tests
 {
     /// <summary>
-    /// Log in from the entry screen, silent re-login, and the error paths of the log-in form.
+    /// Log in from the entry screen (with the password or a social account), silent re-login, and the error paths of
+    /// the log-in form.
     /// </summary>
     public class LoginTests
     {
@@ -23,6 +24,35 @@ namespace NewLoyalty.Tests
             var again = new AppSession(backend.Url, app.DataDir);
             Assert.Contains("activity: HomeActivity", again.Run("wait 2000", "screen"));
             Assert.True(backend.Logged("v2/loginsilente -> 200"));
+        }
+
+        [Fact]
+        public void GoogleSignIn_LogsInTheLinkedCustomer_AndTheNextStartLogsInSilently()
+        {
+            using var backend = new BackendProcess();
+            var app = new AppSession(backend.Url);
+            ToLogin(app);
+            var home = app.Run("tap activity_login_google_btn", "wait 2000", "screen");
+            Assert.Contains("activity: HomeActivity", home);
+            Assert.Contains("\"Casa gas\"", home);
+            Assert.True(backend.Logged("POST /oauth2/token -> 200"));
+
+            var again = new AppSession(backend.Url, app.DataDir);
+            Assert.Contains("activity: HomeActivity", again.Run("wait 2000", "screen"));
+            Assert.True(backend.Logged("v2/loginsilente -> 200"));
+        }
+
+        [Fact]
+        public void SocialSignInRefused_ClosesThePageWithTheErrorAndLogsNobodyIn()
+        {
+            using var backend = new BackendProcess();
+            var app = new AppSession(backend.Url);
+            ToLogin(app);
+            var refused = app.Run("tap activity_login_apple_btn", "wait 1000", "screen");
+            Assert.Contains("error=access_denied", refused);
+            Assert.Contains("dialog: \"Attenzione\" \"Servizio non disponibile!\"", refused);
+            Assert.Contains("activity: LoginActivity", app.Run("tap ok", "screen"));
+            Assert.False(backend.Logged("loginstrong"));
         }
 
         [Fact]

@@ -110,7 +110,7 @@ namespace NewLoyalty.Helper
 		/// <summary>
 		/// When set, the backend address used in every environment, e.g. http://127.0.0.1:5080.
 		/// </summary>
-		private static string BackendUrlSetting => System.Environment.GetEnvironmentVariable("NEWLOYALTY_BACKEND_URL");
+		internal static string BackendUrlSetting => System.Environment.GetEnvironmentVariable("NEWLOYALTY_BACKEND_URL");
 
 		public static string BaseServiceUrl
 		{

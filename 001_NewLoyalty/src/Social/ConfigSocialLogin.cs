@@ -107,6 +107,14 @@ namespace NewLoyalty.Social
         /// </summary>
         public string GetUrl(TypeSocial typeSocial)
         {
+            if(!string.IsNullOrEmpty(UrlKeys.BackendUrlSetting))
+            {
+                return UrlKeys.BackendUrlSetting + "/oauth2/authorize?response_type=code" +
+                "&client_id=" + this.ServiceProvider() +
+                "&scope=openid" +
+                "&redirect_uri=" + this.Callback_URL +
+                "&fidp=" + typeSocial.ToString();
+            }
             if(Constants.IsProd())
             {
                 return "https://accounts.utility.example/oauth2/authorize?response_type=code" +
@@ -136,6 +144,10 @@ namespace NewLoyalty.Social
         /// </summary>
         public string RequestToken()
         {
+            if(!string.IsNullOrEmpty(UrlKeys.BackendUrlSetting))
+            {
+                return UrlKeys.BackendUrlSetting + "/oauth2/token";
+            }
             if(Constants.IsProd())
             {
                 return "https://accounts.utility.example/oauth2/token";

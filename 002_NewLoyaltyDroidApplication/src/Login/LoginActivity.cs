@@ -41,13 +41,14 @@ namespace NewLoyalty.Droid.Application.Login
         public const string KEY_CREDENZIALI_AGGIORNATE = "KEY_CREDENZIALI_AGGIORNATE";
         private const int THANK_YOU_REQUEST = 903;
         private const int COMPLETE_PROFILE_REQUEST = 904;
+        private const int SOCIAL_REQUEST = 905;
 
         private LoginPresenter presenter;
 
         private TextView titleTv, errorUsernameTv, recuperaPasswordTv, recuperaUsernameTv;
         private TextInputLayout usernameIl, passwordIl;
         private TextInputEditText usernameEt, passwordEt;
-        private Button accediBt;
+        private Button accediBt, facebookBt, googleBt, appleBt;
         private bool biometricLogin;
 
         protected override bool SecureActivity => false;
@@ -124,6 +125,10 @@ namespace NewLoyalty.Droid.Application.Login
             {
                 GoToHome(TypeGoToLogin.HOME);
             }
+            else if (requestCode == SOCIAL_REQUEST && resultCode == Result.Ok)
+            {
+                presenter.SocialLogin();
+            }
         }
 
         private void InitUiRefs()
@@ -137,6 +142,9 @@ namespace NewLoyalty.Droid.Application.Login
             accediBt = FindViewById<Button>(Resource.Id.activity_login_accedi_btn);
             recuperaPasswordTv = FindViewById<TextView>(Resource.Id.activity_login_recupera_password_tv);
             recuperaUsernameTv = FindViewById<TextView>(Resource.Id.activity_login_recupera_username_tv);
+            facebookBt = FindViewById<Button>(Resource.Id.activity_login_facebook_btn);
+            googleBt = FindViewById<Button>(Resource.Id.activity_login_google_btn);
+            appleBt = FindViewById<Button>(Resource.Id.activity_login_apple_btn);
         }
 
         private void ConfigUiRefs()
@@ -146,6 +154,9 @@ namespace NewLoyalty.Droid.Application.Login
             accediBt.SetOnClickListener(this);
             recuperaPasswordTv.SetOnClickListener(this);
             recuperaUsernameTv.SetOnClickListener(this);
+            facebookBt.SetOnClickListener(this);
+            googleBt.SetOnClickListener(this);
+            appleBt.SetOnClickListener(this);
             Tools.LayoutIfIsTablet(accediBt);
         }
 
@@ -159,6 +170,9 @@ namespace NewLoyalty.Droid.Application.Login
             recuperaPasswordTv.PaintFlags = Android.Graphics.PaintFlags.UnderlineText;
             recuperaUsernameTv.Text = presenter.LabelRecuperaUsername;
             recuperaUsernameTv.PaintFlags = Android.Graphics.PaintFlags.UnderlineText;
+            facebookBt.Text = UtilitySocial.convertSocialToString(TypeSocial.facebook);
+            googleBt.Text = UtilitySocial.convertSocialToString(TypeSocial.google);
+            appleBt.Text = UtilitySocial.convertSocialToString(TypeSocial.apple_dordefen);
         }
 
         public void OnClick(View v)
@@ -175,6 +189,15 @@ namespace NewLoyalty.Droid.Application.Login
                     break;
                 case Resource.Id.activity_login_recupera_username_tv:
                     presenter.TapForgotUsername();
+                    break;
+                case Resource.Id.activity_login_facebook_btn:
+                    presenter.TapSocial(TypeSocial.facebook);
+                    break;
+                case Resource.Id.activity_login_google_btn:
+                    presenter.TapSocial(TypeSocial.google);
+                    break;
+                case Resource.Id.activity_login_apple_btn:
+                    presenter.TapSocial(TypeSocial.apple_dordefen);
                     break;
             }
         }
@@ -285,9 +308,17 @@ namespace NewLoyalty.Droid.Application.Login
             OverridePendingTransitionWithSlide();
         }
 
+        /// <summary>
+        /// The sign-in page answers Ok once it holds the social token: the log-in goes on with it.
+        /// </summary>
         public void GoToSocial(string url, string titlePage, TypeSocial social)
         {
-            OpenWebView(url, titlePage, ColorApp.MAGENTA);
+            var intent = new Intent(this, typeof(SocialActivity));
+            intent.PutExtra(SocialActivity.KEY_URL, url);
+            intent.PutExtra(SocialActivity.KEY_TITLE, titlePage);
+            intent.PutExtra(Constants.UI_TYPE_SOCIAL, UtilitySocial.convertSocialToString(social));
+            StartActivityForResult(intent, SOCIAL_REQUEST);
+            OverridePendingTransitionWithSlide();
         }
 
         public void GoToMerge(string url)

@@ -1,5 +1,5 @@
-// Stand-in for Mono.Android (Android.Webkit), written from this app's calls: a web view that fetches and runs nothing.
-// It records what the app loads (url, method, posted body, html) and the scripts it evaluates, for the device's
+// Stand-in for Mono.Android (Android.Webkit), written from this app's calls: a web view that runs nothing and fetches
+// only from the backend replacement (NEWLOYALTY_BACKEND_URL), for the redirects its pages answer with. It records what the app loads (url, method, posted body, html) and the scripts it evaluates, for the device's
 // screen. What a page would send back (a call to an interface the app registered, a navigation to a url) comes
 // from the device's "page" command through Deliver; a line the page writes to its console (a call page's progress,
 // see the device's VoiceCall) reaches the app's chrome client through PageConsole.
@@ -39,6 +39,12 @@ namespace Android.Webkit
         public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
         public virtual void OnPageStarted(WebView view, string url, Bitmap favicon) { }
         public virtual void OnPageFinished(WebView view, string url) { }
+        public virtual void OnReceivedError(WebView view, ClientError errorCode, string description, string failingUrl) { }
+    }
+
+    public enum ClientError
+    {
+        HostLookup = -2
     }
 
     public class WebChromeClient : Java.Lang.Object
@@ -132,15 +138,42 @@ namespace Android.Webkit
 
         public void ClearHistory() => history.RemoveRange(0, Math.Max(0, history.Count - 1));
 
-        private void Load(Page page)
+        /// <summary>
+        /// A GET of a page at the backend replacement's address is asked for; when it answers with a redirect, the url
+        /// it sends to goes to the client as in a real web view, and is loaded unless the client takes it over. A
+        /// redirect to an address outside the backend's cannot be reached: the client gets a load error. Any other
+        /// page loads nothing.
+        /// </summary>
+        private void Load(Page page, bool redirected = false)
         {
             CheckThread();
             history.Add(page);
             DeviceRuntime.Post(() =>
             {
+                string backend = Environment.GetEnvironmentVariable("NEWLOYALTY_BACKEND_URL");
+                bool atBackend = !string.IsNullOrEmpty(backend) && page.Url.StartsWith(backend, StringComparison.Ordinal);
                 client.OnPageStarted(this, page.Url, null);
+                if (redirected && !atBackend)
+                    client.OnReceivedError(this, ClientError.HostLookup, "net::ERR_NAME_NOT_RESOLVED", page.Url);
                 client.OnPageFinished(this, page.Url);
+                string location = atBackend && page.Method == "GET" ? RedirectOf(page.Url) : null;
+                if (location != null && !client.ShouldOverrideUrlLoading(this, location))
+                    Load(new Page { Url = location, Method = "GET" }, true);
             });
+        }
+
+        private static string RedirectOf(string url)
+        {
+            using var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false });
+            try
+            {
+                var answer = http.GetAsync(url).Result;
+                return (int)answer.StatusCode / 100 == 3 ? answer.Headers.Location?.OriginalString : null;
+            }
+            catch (AggregateException)
+            {
+                return null;
+            }
         }
 
         /// <summary>What the screen shows: the page loaded, the last script evaluated and the interfaces registered.</summary>
