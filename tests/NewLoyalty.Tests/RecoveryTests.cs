@@ -97,6 +97,16 @@ namespace NewLoyalty.Tests
             var app = ToLogin();
             Assert.Contains("activity: WebViewFEActivity", LogIn(app, "marco.ferri@example.it", "Fiume2024!"));
             Assert.Contains("uniqueid-merge", app.Run("page js EEMWA.callBackJSMerge {\"REQUEST_ACTION\":\"stopLoader\"}", "screen"));
+
+            // Paolo's old account lacks the consents, the tax code and the phone: the last of them leads to the merge page.
+            app = ToLogin();
+            LogIn(app, "paolo.neri@example.it", "Luna2024!");
+            app.Run("tap conferma_first_btn", "wait 1000", "row activity_termini_and_conditions_rv 0", "tap cta_btn", "wait 1000",
+                "type activity_codice_fiscale_et_cf NREPLA80A01H501X", "tap cta_btn", "wait 1000",
+                "type Form_Parte_1_personalNameTextField 3471112233", "tap Form_Parte_1_nextButton", "wait 1000");
+            Assert.Contains("uniqueid-merge", app.Run("page js EEMWA.callBackJSMerge {\"REQUEST_ACTION\":\"stopLoader\"}", "screen"));
+            var home = app.Run("page js EEMWA.callBackJSMerge {\"REQUEST_ACTION\":\"endWithSuccess\",\"RESULT\":\"" + NewLoyalty.Managers.SessionManager.Instance.MigrationToken + "\"}", "wait 2500", "screen");
+            Assert.Contains("activity: HomeActivity", home);
         }
     }
 }

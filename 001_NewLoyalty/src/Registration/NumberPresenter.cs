@@ -149,6 +149,11 @@ namespace NewLoyalty.Registration
             // entered, for example "+39" + "3331234567".
             phoneNumber = prefisso + phoneNumber.StripNumber();
             SessionManager.Instance.RegisterRequest.Content.phoneNumber = phoneNumber;
+            if (tipo == TipoRegitrazione.CompletaDatiMancanti && SessionManager.Instance.RegisterRequest.Content?.list?.Count != 0)
+            {
+                PresenterRegistrazione.ManagerNavigation(view, StatiLegacy.PhoneNumber);
+                return;
+            }
             view.GoToNomeCognome();
         }
 
