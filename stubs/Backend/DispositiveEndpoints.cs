@@ -62,10 +62,12 @@ namespace Backend
                 {
                     return code == null ? Gateway.Missing("codiceFornitura") : Gateway.Fail("1", "DSP02", "La fornitura " + code + " non risulta tra le tue.");
                 }
+                // The mobile without its +39, in the form of v1/getcontattiinfo's numeroTelefono, which the app matches it with.
+                string cellulare = customer.Phone?.StartsWith("+39") == true ? customer.Phone.Substring(3) : customer.Phone;
                 return Gateway.Ok(new JsonObject
                 {
                     ["tokenSFDC"] = State.NewTicket(), ["html"] = null, ["assetId"] = supply?.CodiceFornitura,
-                    ["accountId"] = customer.EvvanixId, ["indirizzoEmail"] = customer.Email, ["cellulare"] = customer.Phone,
+                    ["accountId"] = customer.EvvanixId, ["indirizzoEmail"] = customer.Email, ["cellulare"] = cellulare,
                     ["idContactTitolare"] = customer.UserUPN, ["CfUtente"] = customer.Cf,
                     ["CodiceErrore"] = JsonSerializer.SerializeToNode(dispositive.Esiti, State.Json)
                 });
