@@ -112,7 +112,7 @@ namespace Backend
             app.MapPost(Gateway.App("supply", "v3/getcards"), (HttpRequest request) =>
                 Gateway.ForCustomer(request, state, customer => Gateway.Ok(new JsonObject
                 {
-                    ["cards"] = new JsonArray(customer.Supplies.Select(s => System.Text.Json.JsonSerializer.SerializeToNode(s, State.Json)).ToArray()),
+                    ["cards"] = new JsonArray(customer.Supplies.Select(s => SubscriptionEndpoints.CardJson(state, s)).ToArray()),
                     ["today"] = DateTime.Today.ToString("yyyyMMdd")
                 })));
 

@@ -106,10 +106,7 @@ namespace Backend
             app.MapGet(Gateway.TwoG("query", "v1/subscription/plan/{userNumber}/{pod}/last"), (HttpRequest request, string userNumber, string pod) =>
                 WithSubscription(request, state, userNumber, pod, supply =>
                 {
-                    var plan = state.Plans.FirstOrDefault(p => p.PlanId == supply.PlanId);
-                    var days = Days(supply);
-                    var last = days.Count == 0 ? (DateTime?)null : days.Max(d => d.Date);
-                    decimal used = days.Where(d => last != null && d.Date.Year == last.Value.Year && d.Date.Month == last.Value.Month).Sum(d => d.Kwh);
+                    var (last, used, plan) = LastMonth(state, supply);
                     var change = (supply.PlanChanges ?? new List<PlanChange>()).LastOrDefault();
                     var lastPlan = PlanJson(plan);
                     lastPlan["changeRequestDate"] = change == null ? null : Date(change.Date).ToString("dd.MM.yyyy");
@@ -303,6 +300,33 @@ namespace Backend
         /// </summary>
         static List<(DateTime Date, decimal Kwh, bool Real)> Days(Supply supply) =>
             (Card(supply, "dailyConsumption") as JsonArray ?? new JsonArray()).Select(d => (Date((string)d["date"]), (decimal)d["kwh"], (bool?)d["real"] ?? true)).ToList();
+
+        /// <summary>
+        /// The supply's card (v3/getcards): a subscription's card has the consumption of the month last measured, as #69.
+        /// </summary>
+        public static JsonNode CardJson(State state, Supply supply)
+        {
+            var card = JsonSerializer.SerializeToNode(supply, State.Json);
+            if (supply.PlanId != null && card["subscriptionInfo"] is JsonObject info)
+            {
+                var (last, used, plan) = LastMonth(state, supply);
+                info["consumo"] = last == null ? null : used.ToString("0.#", Italian);
+                info["dataConsumo"] = last?.ToString("dd.MM.yyyy");
+                info["soglia"] = last == null ? null : Threshold(used, plan);
+            }
+            return card;
+        }
+
+        /// <summary>
+        /// The last day measured, the kWh of its month and the plan in force.
+        /// </summary>
+        static (DateTime? Last, decimal Used, SubscriptionPlan Plan) LastMonth(State state, Supply supply)
+        {
+            var days = Days(supply);
+            var last = days.Count == 0 ? (DateTime?)null : days.Max(d => d.Date);
+            decimal used = days.Where(d => last != null && d.Date.Year == last.Value.Year && d.Date.Month == last.Value.Month).Sum(d => d.Kwh);
+            return (last, used, state.Plans.FirstOrDefault(p => p.PlanId == supply.PlanId));
+        }
 
         /// <summary>
         /// The plan in force on a day: the last one taken by then, else the first taken.
