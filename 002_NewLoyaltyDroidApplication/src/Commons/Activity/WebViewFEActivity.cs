@@ -36,8 +36,8 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
 {
     /// <summary>
     /// The app's own web view: a page of the web front end under a title bar of the caller's
-    /// colour, loaded as its ConfigWebView says (GET with the parameters in the url, or POST with
-    /// them as the body). The page talks to the app through EEMWAInterface: the container's own
+    /// colour, loaded as its ConfigWebView says (GET of the url, which the caller gives with the
+    /// parameters, or POST with them as the body). The page talks to the app through EEMWAInterface: the container's own
     /// requests go to WebViewFEPresenter, the messages of a chat, merge, fibre or Eumetra page to
     /// the presenter of that type.
     /// </summary>
@@ -107,7 +107,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
             if (config._method == ConfigWebView.HttpMethodEnum.POST)
                 webView.PostUrl(url, Encoding.UTF8.GetBytes(WebViewUtility.CreateBodyWithparams(config.parameters)));
             else
-                webView.LoadUrl(config.parameters == null ? url : WebViewUtility.CreateUrlWithparams(url, config.parameters));
+                webView.LoadUrl(url);
         }
 
         /// <summary>
