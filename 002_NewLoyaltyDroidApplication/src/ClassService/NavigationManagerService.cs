@@ -1,7 +1,6 @@
 using Android.Content;
+using NewLoyalty.Droid.Application.Dispositive;
 using NewLoyalty.Droid.Application.UID.RecuperaUsername;
-using NewLoyalty.Interface.Salesforce;
-using NewLoyalty.Managers.Dispositive;
 
 namespace NewLoyalty.Droid.Application.ClassService
 {
@@ -20,14 +19,15 @@ namespace NewLoyalty.Droid.Application.ClassService
         }
 
         /// <summary>
-        /// A dispositive page whose process has started is asked to abort it; before the start the
-        /// page is closed at once. Other activities are left alone.
+        /// The manager of the dispositive page on screen asks the page to abort its started process
+        /// (with the process id); before the start the page is closed at once. Other activities are
+        /// left alone.
         /// </summary>
         public void CheckAbortProcess(Android.App.Activity activity)
         {
-            if (activity is InterfaceSalesForce salesForce)
+            if (activity is SalesForceActivity salesForce)
             {
-                new SalesForceManager(salesForce).CheckAbortProcess();
+                salesForce.Manager.CheckAbortProcess();
             }
         }
     }

@@ -40,6 +40,7 @@ namespace NewLoyalty.Droid.Application.Dispositive
 
         private SalesForceContainer container;
         private SalesForceManager manager;
+        public SalesForceManager Manager => manager;
         private WebView webView;
         private readonly Handler handler = new Handler();
         private System.Action timeout;
