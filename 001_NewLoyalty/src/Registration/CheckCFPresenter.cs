@@ -13,9 +13,8 @@ using System.Threading.Tasks;
 namespace NewLoyalty.Registration
 {
     /// <summary>
-    /// Presenter for the tax-code step. Validates the code's format, and in a first registration or
-    /// when credentials are being updated it also checks the code against the name and its check
-    /// letter.
+    /// Presenter for the tax-code step. Validates the code's format, and in a first registration it
+    /// also checks the code against the name and its check letter.
     /// </summary>
     public class CheckCFPresenter
     {
@@ -77,7 +76,7 @@ namespace NewLoyalty.Registration
         public void CheckCF(string cf)
         {
             // The button follows only the format check from the shared validator. The check letter
-            // is tested later, and only on the credential-update path.
+            // is tested later, and only in a first registration.
             view.EnableButton(PageUsernamePresenter.UtilityUniqueId.ValidateCf(cf));
         }
 
@@ -87,10 +86,7 @@ namespace NewLoyalty.Registration
             // hold only uppercase keys.
             cf = cf?.ToUpper();
             SessionManager.Instance.RegisterRequest.Content.cf = cf?.ToUpper();
-            // A first registration goes on to the password through the same check (the name came
-            // on the step before); the missing-data flow lets ManagerNavigation pick the next step.
-            if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.AggiornaCredenziali ||
-                SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.PrimaRegistrazione)
+            if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.PrimaRegistrazione)
             {
                 // The continuation swallows the task, so an exception thrown inside the check is
                 // never observed here.
@@ -197,7 +193,7 @@ namespace NewLoyalty.Registration
 
         public void TapButtonExitPage()
         {
-            if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.AggiornaCredenziali)
+            if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.PrimaRegistrazione)
             {
                 view.BackPage();
                 return;

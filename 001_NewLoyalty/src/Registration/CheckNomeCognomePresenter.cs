@@ -134,7 +134,7 @@ namespace NewLoyalty.Registration
 
         public void TapButtonExitPage()
         {
-            if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.AggiornaCredenziali)
+            if (SessionManager.Instance.RegisterRequest.Content.tipoRegitrazione == TipoRegitrazione.PrimaRegistrazione)
             {
                 view.BackPage();
                 return;

@@ -8,7 +8,6 @@ namespace NewLoyalty.Registration
         PrimaRegistrazione,
         CompletaDatiMancanti,
         CompletaConsensi,
-        RettificaNumero,
-        AggiornaCredenziali
+        RettificaNumero
     }
 }
