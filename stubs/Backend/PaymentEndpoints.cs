@@ -374,7 +374,7 @@ namespace Backend
             string attivita = (string)data["specificaAttivita"]?.AsArray().FirstOrDefault();
             string canale = supply.CardText("canalePag")?.ToLowerInvariant();
             bool ok = (supply.Commodity == "luce" || supply.Commodity == "gas") && supply.CardText("stato") == "attiva"
-                && (attivita == "MODIFICA" ? canale == "carta credito" : attivita == "ATTIVA");
+                && (attivita == "MODIFICA" ? canale == "carta credito" || canale == "paypal" : attivita == "ATTIVA");
             return Gateway.Ok(new JsonObject
             {
                 ["FattibilitaMMP"] = ok ? "OK" : "KO",
