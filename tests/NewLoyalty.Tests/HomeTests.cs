@@ -5,8 +5,8 @@ using Xunit;
 namespace NewLoyalty.Tests
 {
     /// <summary>
-    /// The home after log-in: the customer's supply cards, their order, navigation from a link,
-    /// the maintenance notice, the in-app survey and a refused card list.
+    /// The home after log-in: the customer's supply cards (reloaded by pull-to-refresh), their order,
+    /// navigation from a link, the maintenance notice, the in-app survey and a refused card list.
     /// </summary>
     public class HomeTests : IClassFixture<BackendProcess>
     {
@@ -30,11 +30,15 @@ namespace NewLoyalty.Tests
         [Fact]
         public void EachCustomerSeesTheirOwnSupplies()
         {
-            var mario = LogIn(new AppSession(backend.Url), "mario.rossi@example.it", "Energia2024!");
+            var app = new AppSession(backend.Url);
+            var mario = LogIn(app, "mario.rossi@example.it", "Energia2024!");
             Assert.Contains("activity: HomeActivity", mario);
             Assert.Contains("row 0: \"Casa\" | \"da pagare\"", mario);
             Assert.Contains("row 1: \"Casa gas\" | \"regolare\"", mario);
             Assert.DoesNotContain("Gas Milano", mario);
+            // Pull-to-refresh drops the backend's account cache, then the cards load again.
+            Assert.Contains("row 1: \"Casa gas\" | \"regolare\"", app.Run("pull swipeContainer", "screen"));
+            Assert.True(backend.Logged("GET /msa/web/pag/v1/sap/clear -> 200"));
 
             var giulia = LogIn(new AppSession(backend.Url), "giulia.bianchi@example.it", "Sole2024!",
                 "type activity_strong_auth_client_number_et 320000002", "tap activity_strong_auth_accedi_btn", "wait 2500", "screen");

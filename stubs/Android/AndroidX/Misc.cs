@@ -115,6 +115,8 @@ namespace AndroidX.SwipeRefreshLayout.Widget
         public bool Refreshing { get; set; }
         public event EventHandler Refresh;
         public void SetColorSchemeColors(params int[] colors) { }
+        /// <summary>A finger pulls the layout down: it shows its spinner and asks the app to refresh.</summary>
+        internal void Pull() { Refreshing = true; Refresh?.Invoke(this, EventArgs.Empty); }
     }
 }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
-// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, scroll ID X, open ACTIVITY [KEY=VALUE ...], back, page ..., scan TEXT, voip STEP,
+// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, scroll ID X, pull ID, open ACTIVITY [KEY=VALUE ...], back, page ..., scan TEXT, voip STEP,
 // location LAT LNG|off, wait MS, quit on the UI thread of the Mono.Android stand-in.
 using System;
 using System.Collections.Generic;
@@ -146,6 +146,9 @@ namespace Android.Host
                 case "scroll" when parts.Length == 3 && int.TryParse(parts[2], out var scrollX):
                     Invoke(() => result = Scroll(parts[1], scrollX));
                     break;
+                case "pull" when parts.Length == 2:
+                    Invoke(() => result = Pull(parts[1]));
+                    break;
                 case "open" when parts.Length >= 2:
                     Invoke(() => result = Open(parts[1], parts.Length > 2 ? parts[2] : ""));
                     break;
@@ -189,7 +192,7 @@ namespace Android.Host
                     Android.Locations.LocationManager.Position = (lat, lng);
                     return "";
                 default:
-                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, scroll ID X, open ACTIVITY [KEY=VALUE ...], back, page url URL, page js NAME.METHOD ARGS, scan TEXT, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, scroll ID X, pull ID, open ACTIVITY [KEY=VALUE ...], back, page url URL, page js NAME.METHOD ARGS, scan TEXT, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
             }
             return result + WaitIdle();
         }
@@ -382,6 +385,15 @@ namespace Android.Host
             if (!(Find(idName, out var error) is HorizontalScrollView view))
                 return error ?? "error: '" + idName + "' is not a horizontal scroll view\n";
             view.ScrollTo(x, view.ScrollY);
+            return "";
+        }
+
+        /// <summary>Pulls a pull-to-refresh layout down, as a finger does to reload what it holds.</summary>
+        private string Pull(string idName)
+        {
+            if (!(Find(idName, out var error) is AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout layout))
+                return error ?? "error: '" + idName + "' is not a pull-to-refresh layout\n";
+            layout.Pull();
             return "";
         }
 
