@@ -212,6 +212,8 @@ namespace Android.Views
         internal void FinishInflate() => OnFinishInflate();
         public virtual bool OnTouchEvent(MotionEvent e) => false;
 
+        /// <summary>Nothing lays views out here: the host measures the view a finger touches.</summary>
+        internal void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { MeasuredWidth = measuredWidth; MeasuredHeight = measuredHeight; }
         public static int GetDefaultSize(int size, int measureSpec) => (MeasureSpecMode)MeasureSpec.GetMode(measureSpec) == MeasureSpecMode.Unspecified ? size : MeasureSpec.GetSize(measureSpec);
 

@@ -1,6 +1,6 @@
 // Stand-in for the Android device (the host's part): starts the app from its manifest and carries out the commands
-// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, scroll ID X, pull ID, open ACTIVITY [KEY=VALUE ...], back, page ..., scan TEXT, voip STEP,
-// location LAT LNG|off, wait MS, quit on the UI thread of the Mono.Android stand-in.
+// screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, scroll ID X, pull ID, touch ID X Y, open ACTIVITY [KEY=VALUE ...],
+// back, page ..., scan TEXT, voip STEP, location LAT LNG|off, wait MS, quit on the UI thread of the Mono.Android stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -149,6 +149,10 @@ namespace Android.Host
                 case "pull" when parts.Length == 2:
                     Invoke(() => result = Pull(parts[1]));
                     break;
+                case "touch" when parts.Length == 3 && parts[2].Split(' ') is var point && point.Length == 2
+                        && int.TryParse(point[0], out var x) && int.TryParse(point[1], out var y):
+                    Invoke(() => result = Touch(parts[1], x, y));
+                    break;
                 case "open" when parts.Length >= 2:
                     Invoke(() => result = Open(parts[1], parts.Length > 2 ? parts[2] : ""));
                     break;
@@ -192,7 +196,7 @@ namespace Android.Host
                     Android.Locations.LocationManager.Position = (lat, lng);
                     return "";
                 default:
-                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, scroll ID X, pull ID, open ACTIVITY [KEY=VALUE ...], back, page url URL, page js NAME.METHOD ARGS, scan TEXT, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
+                    return "error: unknown command (screen, tap ID, type ID TEXT, row LISTID N, drag LISTID FROM TO, scroll ID X, pull ID, touch ID X Y, open ACTIVITY [KEY=VALUE ...], back, page url URL, page js NAME.METHOD ARGS, scan TEXT, voip call|connect|end, location LAT LNG|off, wait MS, quit)\n";
             }
             return result + WaitIdle();
         }
@@ -394,6 +398,18 @@ namespace Android.Host
             if (!(Find(idName, out var error) is AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout layout))
                 return error ?? "error: '" + idName + "' is not a pull-to-refresh layout\n";
             layout.Pull();
+            return "";
+        }
+
+        /// <summary>A finger down, then up, at X,Y pixels of a view, laid out as wide as the screen.</summary>
+        private string Touch(string idName, int x, int y)
+        {
+            var view = Find(idName, out var error);
+            if (view == null)
+                return error;
+            view.Measure(View.MeasureSpec.MakeMeasureSpec(view.Resources.DisplayMetrics.WidthPixels, MeasureSpecMode.Exactly), View.MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified));
+            view.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0));
+            view.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x, y, 0));
             return "";
         }
 
