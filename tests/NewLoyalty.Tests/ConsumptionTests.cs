@@ -8,8 +8,8 @@ using Xunit;
 namespace NewLoyalty.Tests
 {
     /// <summary>
-    /// A smart meter's consumption by month (2G) and the Ore Free supply: its daily graph by calendar,
-    /// its slots changed, refused outside their window or while another request is open.
+    /// A smart meter's consumption by month and a day's hours (2G) and the Ore Free supply: its daily graph
+    /// by calendar, its slots changed, refused outside their window or while another request is open.
     /// </summary>
     public class ConsumptionTests : IClassFixture<BackendProcess>
     {
@@ -76,6 +76,10 @@ namespace NewLoyalty.Tests
             var previous = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
             var shown = app.Run("row recyclerView 1", "wait 500") + app.WaitFor("currentMonthTv: TextView \"" + MonthLabel(previous));
             Assert.Contains("current_consumption_tv: AppCompatTextView \"" + MonthTotal("IT001E70001701", previous) + "\"", shown);
+            // Day 10's bar (the chart is 1080 pixels wide, a bar per day), then its hours.
+            var hours = app.Run("touch graph2gDays " + 1080 * 19 / (2 * DateTime.DaysInMonth(previous.Year, previous.Month)) + " 10", "tap ctaCalendarTv", "screen");
+            Assert.Contains("graph2GHours: Grafico2GConsumiOrari", hours);
+            Assert.Contains("current_consumption_tv: AppCompatTextView \"" + Readings("IT001E70001701", previous.AddDays(9)).ToString("0.###", CultureInfo.InvariantCulture) + "\"", hours);
             var before = app.Run("tap monthContainer", "wait 500", "row recyclerView 2", "wait 500") + app.WaitFor(MonthLabel(previous.AddMonths(-1)));
             Assert.Contains("current_consumption_tv: AppCompatTextView \"" + MonthTotal("IT001E70001701", previous.AddMonths(-1)) + "\"", before);
             Assert.NotEqual(MonthTotal("IT001E70001701", previous), MonthTotal("IT001E70001701", previous.AddMonths(-1)));

@@ -1129,11 +1129,11 @@ namespace NewLoyalty.Consumi2G
         /// </summary>
         public void CTACalendarTapped()
         {
-            // The CTA toggles the views. NONE opens the hourly detail of the selected day, and DAY
-            // or DAY_HOUR goes back to the month chart, keeping the day selected if one exists.
+            // The CTA toggles the views. DAY (a day bar tapped) opens the hourly detail of the selected
+            // day, and DAY_HOUR goes back to the month chart, keeping the day selected if one exists.
             switch (CTACalendarValue)
             {
-                case CTACalendarValue.NONE:
+                case CTACalendarValue.DAY:
                     CTACalendarValue = CTACalendarValue.DAY_HOUR;
                     ConstantAnalytics.TracciaConsumi2G(ConstantAnalytics.DueGTrackType.DueGAppAction, ConstantAnalytics.DueGType.dettagliorario);
                     var consumptionDownButton = ServiceBoot.Instance.GetDevice.OS == Constants.iOS ?
@@ -1153,7 +1153,6 @@ namespace NewLoyalty.Consumi2G
                     view?.LoadHourGraph(consumi, resultDays[indexDay].consumption);
                     ConstantAnalytics.TracciaConsumi2G(ConstantAnalytics.DueGTrackType.DueGAppState, ConstantAnalytics.DueGType.vistagiornaliera);
                     break;
-                case CTACalendarValue.DAY:
                 case CTACalendarValue.DAY_HOUR:
                     // A value of -1 means no day bar is selected, which the constructor and
                     // ManageTooltipClick set. The month view is then restored without a day label.
