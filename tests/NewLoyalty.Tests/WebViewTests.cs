@@ -63,6 +63,8 @@ namespace NewLoyalty.Tests
             Assert.Contains("activity: WebViewFEActivity", page);
             Assert.Contains("web_view_fe_title_tv: TextView \"Il tuo contatore smart\"", page);
             Assert.Contains("WebView POST https://www.eumetra-portal.example/app body=\"token=", page);
+            // Without a position on the device the page's getLocation gets its funcKO.
+            Assert.Contains("last=\"javascript:ko();\"", app.Run("location off", "page js EEMWA.callBackJS ok | ko | AREA_CLIENTI | getLocation | {}", "screen"));
 
             var logout = app.Run("page js EEMWA.callBackJS | | AREA_CLIENTI | doLogin | {}", "wait 1500", "screen");
             Assert.True(backend.Logged("v1/logout -> 200"));

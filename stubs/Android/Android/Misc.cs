@@ -194,7 +194,7 @@ namespace Android.Locations
         static LocationManager() => DeviceRuntime.Resetting += () => Position = (45.4642, 9.19);
         private static Location Here(string provider) => new Location(provider) { Latitude = Position?.Latitude ?? 0, Longitude = Position?.Longitude ?? 0 };
         public bool IsProviderEnabled(string provider) => Position != null;
-        public Location GetLastKnownLocation(string provider) => Here(provider);
+        public Location GetLastKnownLocation(string provider) => Position == null ? null : Here(provider);
         public void RequestSingleUpdate(Criteria criteria, ILocationListener listener, Looper looper)
             => DeviceRuntime.Post(() => listener.OnLocationChanged(Here(GpsProvider)));
         public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener)
