@@ -52,7 +52,7 @@ namespace ModernHttpClient
         private static int pending;
 
         /// <summary>
-        /// Requests sent and not yet answered, in this process (the device stand-in waits for them).
+        /// Requests sent whose answer has not been read yet, in this process (the device stand-in waits for them).
         /// </summary>
         public static int Pending => pending;
 
@@ -65,7 +65,10 @@ namespace ModernHttpClient
             System.Threading.Interlocked.Increment(ref pending);
             try
             {
-                return await base.SendAsync(request, cancellationToken);
+                var response = await base.SendAsync(request, cancellationToken);
+                // The headers are in; the request stays pending until its content is read too.
+                await response.Content.LoadIntoBufferAsync();
+                return response;
             }
             finally
             {

@@ -212,7 +212,8 @@ namespace Android.Host
 
         /// <summary>
         /// Waits until the UI thread is idle and no request the app sent through its HTTP handler (the
-        /// ModernHttpClient stand-in) is waiting for its answer, whose handling may post more UI work.
+        /// ModernHttpClient stand-in) is waiting for its answer, whose handling may post more UI work:
+        /// none was pending through the UI thread's last quiet spell, so the code after an answer has run.
         /// </summary>
         private string WaitIdle()
         {
@@ -220,9 +221,10 @@ namespace Android.Host
             var clock = System.Diagnostics.Stopwatch.StartNew();
             while (clock.ElapsedMilliseconds < IdleTimeoutMillis && Crash == null)
             {
+                var answered = (int)(pending?.GetValue(null) ?? 0) == 0;
                 if (!DeviceRuntime.WaitIdle(IdleTimeoutMillis - (int)clock.ElapsedMilliseconds))
                     break;
-                if ((int)(pending?.GetValue(null) ?? 0) == 0)
+                if (answered && (int)(pending?.GetValue(null) ?? 0) == 0)
                     return "";
                 Thread.Sleep(20);
             }
