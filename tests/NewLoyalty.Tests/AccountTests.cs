@@ -18,7 +18,7 @@ namespace NewLoyalty.Tests
 
         private static string LogIn(AppSession app, string username, string password) => HomeTests.LogIn(app, username, password);
 
-        private static string Account(AppSession app) => app.Run("tap view_tab_footer_accountLl", "wait 1200", "screen");
+        private static string Account(AppSession app) => app.Run("tap view_tab_footer_accountLl", "screen");
 
         /// <summary>
         /// A value of the device's preferences file of that name, or null.
@@ -38,13 +38,13 @@ namespace NewLoyalty.Tests
             Assert.Contains("row 2: \"Profilo Unico\"", menu);
             Assert.DoesNotContain("Riconoscimento biometrico", menu);
 
-            var alert = app.Run("row account_rv 7", "wait 1500", "screen");
+            var alert = app.Run("row account_rv 7", "screen");
             Assert.Contains("Logout effettuato con successo", alert);
-            Assert.Contains("activity: SnodoActivity", app.Run("tap ok", "wait 500", "screen"));
+            Assert.Contains("activity: SnodoActivity", app.Run("tap ok", "screen"));
             Assert.True(backend.Logged("v1/logout -> 200"));
             Assert.Equal("", Preference(app, "NewLoyalty", "Login_token"));
 
-            Assert.Contains("activity: SnodoActivity", new AppSession(backend.Url, app.DataDir).Run("wait 1500", "screen"));
+            Assert.Contains("activity: SnodoActivity", new AppSession(backend.Url, app.DataDir).Run("screen"));
         }
 
         [Fact]
@@ -54,21 +54,21 @@ namespace NewLoyalty.Tests
             LogIn(app, "elena.blu@example.it", "Mare2024!");
             Account(app);
             // The profile lookup (#103) is the recovery area's endpoint: where it is not served, its failure alert shows.
-            if (app.Run("row account_rv 2", "wait 1500", "screen").Contains("dialog:"))
+            if (app.Run("row account_rv 2", "screen").Contains("dialog:"))
                 app.Run("tap ok");
 
             Assert.Contains("activity: ConfermaActivity", app.Run("tap elimina_tv", "screen"));
-            Assert.Contains("elimina_tv", app.Run("back", "wait 500", "screen"));
+            Assert.Contains("elimina_tv", app.Run("back", "screen"));
             Assert.False(backend.Logged("DELETE"));
 
-            var thanks = app.Run("tap elimina_tv", "tap conferma_first_btn", "wait 2000", "screen");
+            var thanks = app.Run("tap elimina_tv", "tap conferma_first_btn", "screen");
             Assert.Contains("Il tuo Profilo Unico è stato cancellato.", thanks);
             Assert.True(backend.Logged("DELETE /msa/enelid/registration/v2/account/EVX-1401 -> 200"));
-            Assert.Contains("Logout effettuato con successo", app.Run("tap firstButton", "wait 1500", "screen"));
-            Assert.Contains("activity: SnodoActivity", app.Run("tap ok", "wait 500", "screen"));
+            Assert.Contains("Logout effettuato con successo", app.Run("tap firstButton", "screen"));
+            Assert.Contains("activity: SnodoActivity", app.Run("tap ok", "screen"));
 
             var again = app.Run("tap activity_snodo_accediButton", "type activity_login_username_et elena.blu@example.it",
-                "type activity_login_password_et Mare2024!", "tap activity_login_accedi_btn", "wait 2000", "screen");
+                "type activity_login_password_et Mare2024!", "tap activity_login_accedi_btn", "screen");
             Assert.Contains("le credenziali che hai fornito non sono corrette", again);
         }
 
@@ -79,17 +79,17 @@ namespace NewLoyalty.Tests
             File.WriteAllText(Path.Combine(dataDir, "fingerprint"), "");
             var app = new AppSession(backend.Url, dataDir);
             Assert.Contains("dialog: \"Riconoscimento biometrico\"", LogIn(app, "mario.rossi@example.it", "Energia2024!"));
-            app.Run("biometric fail", "biometric ok", "wait 2000");
+            app.Run("biometric fail", "biometric ok");
             Assert.Equal("True", Preference(app, "biometricsAbilitato", "localauthattivato"));
             Assert.Contains("row 3: \"Riconoscimento biometrico\"", Account(app));
 
-            app.Run("row account_rv 8", "wait 1500", "tap ok", "wait 500");
+            app.Run("row account_rv 8", "tap ok");
             Assert.Contains("dialog: \"Riconoscimento biometrico\"", app.Run("tap activity_snodo_accediButton", "screen"));
-            Assert.Contains("activity: HomeActivity", app.Run("biometric ok", "wait 2500", "screen"));
+            Assert.Contains("activity: HomeActivity", app.Run("biometric ok", "screen"));
 
             Account(app);
-            app.Run("row account_rv 8", "wait 1500", "tap ok", "wait 500", "tap activity_snodo_accediButton");
-            var locked = app.Run("biometric fail", "biometric fail", "biometric fail", "biometric fail", "biometric fail", "wait 300", "screen");
+            app.Run("wait 1000", "row account_rv 8", "tap ok", "tap activity_snodo_accediButton");
+            var locked = app.Run("biometric fail", "biometric fail", "biometric fail", "biometric fail", "biometric fail", "screen");
             Assert.Contains("Troppi tentativi", locked);
             Assert.Contains("activity: LoginActivity", locked);
             Assert.Equal("False", Preference(app, "biometricsAbilitato", "localauthattivato"));
@@ -101,10 +101,10 @@ namespace NewLoyalty.Tests
             var app = new AppSession(backend.Url);
             Assert.Contains("activity: SuperUserActivity", LogIn(app, "assistenza.superuser@example.it", "Admin2024!"));
 
-            var unknown = app.Run("type activity_super_user_email_et nessuno@example.it", "tap activity_super_user_accedi_btn", "wait 1500", "screen");
+            var unknown = app.Run("type activity_super_user_email_et nessuno@example.it", "tap activity_super_user_accedi_btn", "screen");
             Assert.Contains("Nessun cliente trovato con i dati inseriti.", unknown);
 
-            var home = app.Run("tap ok", "type activity_super_user_email_et mario.rossi@example.it", "tap activity_super_user_accedi_btn", "wait 2500", "screen");
+            var home = app.Run("tap ok", "type activity_super_user_email_et mario.rossi@example.it", "tap activity_super_user_accedi_btn", "screen");
             Assert.Contains("activity: HomeActivity", home);
             Assert.Contains("\"Casa\"", home);
             Assert.Equal("True", Preference(app, "NewLoyalty", "Set_SuperUser"));

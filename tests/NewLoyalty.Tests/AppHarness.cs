@@ -184,7 +184,9 @@ namespace NewLoyalty.Tests
         }
 
         /// <summary>
-        /// Runs host commands, one per line, and returns their output; a crash fails the test.
+        /// Runs host commands, one per line, and returns their output; a crash fails the test. Each command
+        /// waits until the app is idle; a presenter takes one tap a second (ClickManager), hence "wait 1000"
+        /// between two taps of one presenter.
         /// </summary>
         public string Run(params string[] commands)
         {

@@ -69,28 +69,28 @@ namespace NewLoyalty.Tests
             // The overlay shows once per user: its footer closes it for good.
             app.Run("tap container_on_fork");
             Assert.Contains("title_tv: TextView \"Novità: i consumi del tuo contatore\"", app.WaitFor("Overlay2GConsumptionActivity"));
-            var page = app.Run("tap footerLabelTv", "wait 500", "tap monthContainer", "wait 500", "screen");
+            var page = app.Run("tap footerLabelTv", "tap monthContainer", "screen");
             Assert.Contains("activity: CalendarList2GActivity", page);
             Assert.Contains("row 1: \"" + MonthLabel(DateTime.Today.AddMonths(-1)) + "\"", page);
 
             var previous = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
-            var shown = app.Run("row recyclerView 1", "wait 500") + app.WaitFor("currentMonthTv: TextView \"" + MonthLabel(previous));
+            var shown = app.Run("row recyclerView 1") + app.WaitFor("currentMonthTv: TextView \"" + MonthLabel(previous));
             Assert.Contains("current_consumption_tv: AppCompatTextView \"" + MonthTotal("IT001E70001701", previous) + "\"", shown);
             // Day 10's bar (the chart is 1080 pixels wide, a bar per day), then its hours.
             var hours = app.Run("touch graph2gDays " + 1080 * 19 / (2 * DateTime.DaysInMonth(previous.Year, previous.Month)) + " 10", "tap ctaCalendarTv", "screen");
             Assert.Contains("graph2GHours: Grafico2GConsumiOrari", hours);
             Assert.Contains("current_consumption_tv: AppCompatTextView \"" + Readings("IT001E70001701", previous.AddDays(9)).ToString("0.###", CultureInfo.InvariantCulture) + "\"", hours);
-            var before = app.Run("tap monthContainer", "wait 500", "row recyclerView 2", "wait 500") + app.WaitFor(MonthLabel(previous.AddMonths(-1)));
+            var before = app.Run("tap monthContainer", "row recyclerView 2") + app.WaitFor(MonthLabel(previous.AddMonths(-1)));
             Assert.Contains("current_consumption_tv: AppCompatTextView \"" + MonthTotal("IT001E70001701", previous.AddMonths(-1)) + "\"", before);
             Assert.NotEqual(MonthTotal("IT001E70001701", previous), MonthTotal("IT001E70001701", previous.AddMonths(-1)));
 
             // A month the meter kept no readings of (WS2G067); the 2G support page from the card.
-            var old = app.Run("tap monthContainer", "wait 500", "row recyclerView 6", "wait 500") + app.WaitFor("graphNotAvailableTv");
+            var old = app.Run("tap monthContainer", "row recyclerView 6") + app.WaitFor("graphNotAvailableTv");
             Assert.Contains("graphNotAvailableTv: AppCompatTextView \"Non ci sono consumi del contatore per questo mese.\"", old);
             Assert.DoesNotContain("current_consumption_tv", old);
-            Assert.Contains("titleTv: TextView \"Supporto consumi\"", app.Run("tap cardNuoveppportunita", "wait 1000", "screen"));
+            Assert.Contains("titleTv: TextView \"Supporto consumi\"", app.Run("tap cardNuoveppportunita", "screen"));
 
-            var again = app.Run("back", "wait 500", "back", "wait 1500", "tap container_on_fork", "wait 1500", "screen");
+            var again = app.Run("back", "back", "tap container_on_fork", "screen");
             Assert.DoesNotContain("Overlay2GConsumptionActivity", again);
             Assert.Contains("currentMonthTv: TextView \"" + MonthLabel(DateTime.Today) + "\"", again);
         }
@@ -98,7 +98,7 @@ namespace NewLoyalty.Tests
         [Fact]
         public void OreFreeGraph_ADayPickedInTheCalendarShowsItsReadings()
         {
-            var app = MarioOreFree("tap formatted_day", "wait 500");
+            var app = MarioOreFree("tap formatted_day");
             var first = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-3);
             var calendar = app.Run("screen");
             Assert.Contains("activity: CalendarActivity", calendar);
@@ -106,7 +106,7 @@ namespace NewLoyalty.Tests
 
             // Cell 14 of the first month: the grid starts on Monday.
             var day = first.AddDays(14 - ((int)first.DayOfWeek + 6) % 7);
-            app.Run("row RVCalendar 14", "tap confirmBtn", "wait 500");
+            app.Run("row RVCalendar 14", "tap confirmBtn");
             var graph = app.WaitFor("formatted_day: TextView \"" + Italian.TextInfo.ToTitleCase(day.ToString("dddd dd MMMM", Italian)));
             Assert.Contains("consumo_scelto_r: TextView \"" + Readings("IT001E10000001", day).ToString("0.00", Italian) + " kWh\"", graph);
             Assert.Contains("fascia_free: TextView \"Ore Free: 20:00 - 23:00\"", graph);
@@ -117,15 +117,16 @@ namespace NewLoyalty.Tests
         {
             var app = MarioOreFree("row dayFreeRv 0");
             app.WaitFor("row 12:");
-            Assert.Contains("title_tv: TextView \"Fascia Base\"", app.Run("row oreFreeRv 1", "wait 1000", "screen"));
+            Assert.Contains("title_tv: TextView \"Fascia Base\"", app.Run("row oreFreeRv 1", "wait 500", "screen"));
 
-            // The slider from 20:00 to 21:00 (one hour is 204 pixels on the device).
-            var done = app.Run("scroll slider_hour_free 4284", "wait 1000", "tap confirmBtn", "wait 500") + app.WaitFor("ConfirmOreFreeActivity");
+            // The slider from 20:00 to 21:00 (one hour is 204 pixels on the device). It settles on the hour on a
+            // timer of the app, 200 ms after it opens or stops, which the device's idle wait does not see.
+            var done = app.Run("scroll slider_hour_free 4284", "wait 500", "tap confirmBtn") + app.WaitFor("ConfirmOreFreeActivity");
             Assert.Contains("conferma_title_tv: TextView \"Ore Free aggiornate\"", done);
-            Assert.Contains("row 1: \"Fascia Base\" | \"Fascia Ore Free\" | \"21:00 - 24:00\"", app.Run("tap conferma_first_btn", "wait 500") + app.WaitFor("oreFreeRv"));
+            Assert.Contains("row 1: \"Fascia Base\" | \"Fascia Ore Free\" | \"21:00 - 24:00\"", app.Run("tap conferma_first_btn") + app.WaitFor("oreFreeRv"));
             var today = DateTime.Today.ToString("dd ", Italian) + Italian.TextInfo.ToTitleCase(DateTime.Today.ToString("MMMM", Italian));
-            Assert.Contains("\"Oggi\" | \"Fascia Ore Free\" | \"" + today + "\" | \"21:00 - 24:00\"", app.Run("back", "wait 2000", "screen"));
-            Assert.Contains("row 0: \"Casa\" | \"da pagare\" | \"Via Roma 10, 00184 Roma RM\" | \"Ore Free oggi: 21:00 - 24:00\"", app.Run("back", "wait 1500", "screen"));
+            Assert.Contains("\"Oggi\" | \"Fascia Ore Free\" | \"" + today + "\" | \"21:00 - 24:00\"", app.Run("back", "screen"));
+            Assert.Contains("row 0: \"Casa\" | \"da pagare\" | \"Via Roma 10, 00184 Roma RM\" | \"Ore Free oggi: 21:00 - 24:00\"", app.Run("back", "screen"));
 
             // A new log-in reads the slot from the backend again.
             Assert.Contains("\"Ore Free oggi: 21:00 - 24:00\"", HomeTests.LogIn(new AppSession(backend.Url), "mario.rossi@example.it", "Energia2024!"));
@@ -138,9 +139,9 @@ namespace NewLoyalty.Tests
             var app = MarioOreFree("row dayFreeRv 0");
             var list = app.WaitFor("row 12:");
             var today = list.Split('\n').First(l => l.Contains("row 4:"));
-            var refused = app.Run("row oreFreeRv 4", "wait 1000", "scroll slider_hour_free 0", "wait 1000", "tap confirmBtn", "wait 500") + app.WaitFor("ConfirmOreFreeActivity");
+            var refused = app.Run("row oreFreeRv 4", "wait 500", "scroll slider_hour_free 0", "wait 500", "tap confirmBtn") + app.WaitFor("ConfirmOreFreeActivity");
             Assert.Contains("conferma_title_tv: TextView \"Fascia non modificabile\"", refused);
-            Assert.Contains(today, app.Run("tap conferma_first_btn", "wait 500") + app.WaitFor("oreFreeRv"));
+            Assert.Contains(today, app.Run("tap conferma_first_btn") + app.WaitFor("oreFreeRv"));
 
             // The shop's supply has a power change in progress: the feasibility check refuses a change.
             // (The slots are asked for once the feasibility check has answered.)
@@ -148,8 +149,8 @@ namespace NewLoyalty.Tests
             shop.WaitFor("dayFreeRv");
             shop.Run("row dayFreeRv 0");
             shop.WaitFor("row 12:");
-            Assert.Contains("un'altra operazione in corso", shop.Run("row oreFreeRv 1", "wait 500", "screen"));
-            var closed = shop.Run("tap ok", "wait 1000", "screen");
+            Assert.Contains("un'altra operazione in corso", shop.Run("row oreFreeRv 1", "screen"));
+            var closed = shop.Run("tap ok", "screen");
             Assert.Contains("dayFreeRv", closed);
             Assert.DoesNotContain("sliderFree", closed);
         }

@@ -21,7 +21,7 @@ namespace NewLoyalty.Tests
         private AppSession FibreOffer()
         {
             var app = new AppSession(backend.Url);
-            HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", "open HomeActivity PUTEXTRA_DEEPLINK_TYPE=FIBRA", "wait 1000");
+            HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", "open HomeActivity PUTEXTRA_DEEPLINK_TYPE=FIBRA");
             return app;
         }
 
@@ -31,9 +31,9 @@ namespace NewLoyalty.Tests
         private static string CheckCoverage(AppSession app, string street, string number)
         {
             Assert.Contains("activity: OffertaFibraActivity", app.Run("screen"));
-            return app.Run("tap offertaIndirizzoBtn", "type comuniAutoCompleteTextView rom", "wait 800", "row comuniAutoCompleteTextView 0",
-                "type indirizzoAutoCompleteTextView " + street, "wait 800", "row indirizzoAutoCompleteTextView 0",
-                "type numeracivicaAutoCompleteTextView " + number, "wait 800", "row numeracivicaAutoCompleteTextView 0", "tap ctaBtn", "wait 1000", "screen");
+            return app.Run("tap offertaIndirizzoBtn", "type comuniAutoCompleteTextView rom", "row comuniAutoCompleteTextView 0",
+                "type indirizzoAutoCompleteTextView " + street, "row indirizzoAutoCompleteTextView 0",
+                "type numeracivicaAutoCompleteTextView " + number, "row numeracivicaAutoCompleteTextView 0", "tap ctaBtn", "screen");
         }
 
         [Fact]
@@ -41,17 +41,17 @@ namespace NewLoyalty.Tests
         {
             var app = FibreOffer();
             Assert.Contains("activity: ConfirmOreFreeActivity", CheckCoverage(app, "via r", "10"));
-            var lead = app.Run("back", "wait 500", "type info_et@2 12ab", "tap accettoRb", "tap consensoCb", "screen");
+            var lead = app.Run("back", "type info_et@2 12ab", "tap accettoRb", "tap consensoCb", "screen");
             Assert.Contains("row 0: \"Nome*\" | \"Mario\"", lead);
             Assert.Contains("titleTv: TextView \"Richiedi la fibra\"", lead);
             Assert.Contains("ctaBtn: Button \"Invia\" disabled", lead);
             Assert.Contains("is disabled", app.Run("tap ctaBtn"));
 
-            var thanks = app.Run("type info_et@2 +393471234567", "tap ctaBtn", "wait 1500", "screen");
+            var thanks = app.Run("type info_et@2 +393471234567", "tap ctaBtn", "screen");
             Assert.Contains("Un nostro operatore ti contatterà a breve per l'attivazione.", thanks);
             Assert.True(backend.Logged("NumeroTelefono = +393471234567, Nome = Mario, Cognome = Rossi, Url = adobe_app_fibra, DescrizioneOfferta = adobe_app_fibra, FlagFibra = Y, Comune = Roma, Indirizzo = Via Roma, Civico = 10"));
             Assert.False(backend.Logged("NumeroTelefono = 12ab"));
-            Assert.Contains("activity: HomeActivity", app.Run("tap firstButton", "wait 500", "screen"));
+            Assert.Contains("activity: HomeActivity", app.Run("tap firstButton", "screen"));
         }
 
         [Fact]
@@ -63,7 +63,7 @@ namespace NewLoyalty.Tests
             Assert.Contains("La fibra non arriva ancora in Via Roma 12", uncovered);
             Assert.DoesNotContain("domicilioRv", uncovered);
 
-            var missing = app.Run("back", "tap trovaIndirizzoTv", "wait 500", "screen");
+            var missing = app.Run("back", "wait 1000", "tap trovaIndirizzoTv", "screen");
             Assert.Contains("titleTv: TextView \"Indirizzo non trovato\"", missing);
             Assert.Contains("domicilioRv: RecyclerView 3 rows", missing);
         }
@@ -72,12 +72,12 @@ namespace NewLoyalty.Tests
         public void FibreForTheSuppliesOpensTheFibrePageWithItsToken()
         {
             var app = FibreOffer();
-            var page = app.Run("tap offertaFornitureBtn", "wait 1500", "screen");
+            var page = app.Run("tap offertaFornitureBtn", "screen");
             Assert.Contains("web_view_fe_title_tv: TextView \"Attiva la fibra\"", page);
             Assert.Contains("upnApp=UPN-0001", page);
             Assert.True(backend.Logged("generaToken -> 200"));
 
-            var config = app.Run("page js EEMWA.callBackJSFibra {\"REQUEST_ACTION\":\"startProcess\"}", "wait 500", "screen");
+            var config = app.Run("page js EEMWA.callBackJSFibra {\"REQUEST_ACTION\":\"startProcess\"}", "screen");
             Assert.Contains("\"ID_ACCOUNT\":\"EVX-0001\",\"REQUEST_ACTION\":\"configProcess\"", config);
         }
 
@@ -85,13 +85,13 @@ namespace NewLoyalty.Tests
         public void AssistanceRequestReachesTheBackendWithTheCustomersData()
         {
             var app = new AppSession(backend.Url);
-            var form = HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", "open HomeActivity PUTEXTRA_DEEPLINK_TYPE=ASSISTENZA", "wait 1000", "type assistenza_row_value_et@2 33312",
+            var form = HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", "open HomeActivity PUTEXTRA_DEEPLINK_TYPE=ASSISTENZA", "type assistenza_row_value_et@2 33312",
                 "tap assistenza_accetta_cb", "screen");
             Assert.Contains("row 0: \"Nome*\" | \"Mario\"", form);
             Assert.Contains("assistenza_prosegui_btn: Button \"Prosegui\" disabled", form);
 
             var thanks = app.Run("tap assistenza_row_prefix_tv", "row assistenza_prefix_lv 2", "type assistenza_row_value_et@2 3331234567",
-                "tap assistenza_prosegui_btn", "wait 1500", "screen");
+                "tap assistenza_prosegui_btn", "screen");
             Assert.Contains("Un nostro operatore ti contatterà a breve.", thanks);
             Assert.True(backend.Logged("NumeroTelefono = 00413331234567, Nome = Mario, Cognome = Rossi, Url = app_forniture"));
         }

@@ -23,7 +23,6 @@ namespace NewLoyalty.Tests
                 "type activity_login_password_et " + password, "tap activity_login_accedi_btn");
             // The log-in has answered when another screen or a dialog shows; the next screen's data follows.
             app.WaitUntil(screen => !screen.Contains("activity: LoginActivity") || screen.Contains("dialog:"));
-            app.Run("wait 1500");
             return app.Run(then.Length > 0 ? then : new[] { "screen" });
         }
 
@@ -41,7 +40,7 @@ namespace NewLoyalty.Tests
             Assert.True(backend.Logged("GET /msa/web/pag/v1/sap/clear -> 200"));
 
             var giulia = LogIn(new AppSession(backend.Url), "giulia.bianchi@example.it", "Sole2024!",
-                "type activity_strong_auth_client_number_et 320000002", "tap activity_strong_auth_accedi_btn", "wait 2500", "screen");
+                "type activity_strong_auth_client_number_et 320000002", "tap activity_strong_auth_accedi_btn", "screen");
             Assert.Contains("row 1: \"Gas Milano\" | \"non regolare\"", giulia);
             Assert.DoesNotContain("Casa gas", giulia);
         }
@@ -50,9 +49,9 @@ namespace NewLoyalty.Tests
         public void DraggedOrderIsTheOrderOfTheHome()
         {
             var app = new AppSession(backend.Url);
-            LogIn(app, "mario.rossi@example.it", "Energia2024!", "row fornitureRv 5", "wait 1500");
+            LogIn(app, "mario.rossi@example.it", "Energia2024!", "row fornitureRv 5");
             Assert.Contains("row 2: \"Fibra\"", app.Run("screen"));
-            var home = app.Run("drag order_rv 2 0", "tap order_save_btn", "wait 2500", "screen");
+            var home = app.Run("drag order_rv 2 0", "tap order_save_btn", "screen");
             Assert.Contains("activity: HomeActivity", home);
             Assert.Contains("row 0: \"Fibra\"", home);
             Assert.Contains("row 1: \"Casa\"", home);
@@ -63,9 +62,9 @@ namespace NewLoyalty.Tests
         {
             var app = new AppSession(backend.Url);
             LogIn(app, "mario.rossi@example.it", "Energia2024!");
-            var bill = app.Run("open HomeActivity PUTEXTRA_CURRENT_NOTIFICATION=T101", "wait 3000", "screen");
+            var bill = app.Run("open HomeActivity PUTEXTRA_CURRENT_NOTIFICATION=T101", "screen");
             Assert.Contains("info_generiche_numero_tv: TextView \"B25000155\"", bill);
-            var account = app.Run("open HomeActivity PUTEXTRA_DEEPLINK_TYPE=ACCOUNT", "wait 1500", "screen");
+            var account = app.Run("open HomeActivity PUTEXTRA_DEEPLINK_TYPE=ACCOUNT", "screen");
             Assert.DoesNotContain("dettaglio_bolletta", account);
             Assert.Contains("Profilo Unico", account);
         }
@@ -77,7 +76,7 @@ namespace NewLoyalty.Tests
             var app = new AppSession(restarted.Url);
             LogIn(app, "mario.rossi@example.it", "Energia2024!");
             restarted.Restart();
-            var refused = app.Run("row fornitureRv 5", "wait 2500", "screen");
+            var refused = app.Run("row fornitureRv 5", "screen");
             Assert.True(restarted.Logged("v3/getcards -> 200"));
             Assert.Contains("dialog:", refused);
             Assert.Contains("sessione", refused);
@@ -100,7 +99,7 @@ namespace NewLoyalty.Tests
 
             var again = new AppSession(maintenance.Url, app.DataDir);
             again.WaitFor("row 0: \"Casa\"");
-            Assert.Contains("activity: HomeActivity", again.Run("wait 1000", "screen"));
+            Assert.Contains("activity: HomeActivity", again.Run("screen"));
         }
 
         [Fact]
@@ -115,7 +114,7 @@ namespace NewLoyalty.Tests
             var rate = app.WaitFor("activity: RateActivity");
             Assert.Contains("activity: RateActivity", rate);
             Assert.Contains("rate_send_btn: Button \"Invia\" disabled", rate);
-            var home = app.Run("tap rate_vote_4", "tap rate_send_btn", "wait 1500", "screen");
+            var home = app.Run("tap rate_vote_4", "tap rate_send_btn", "screen");
             Assert.Contains("activity: HomeActivity", home);
             Assert.True(survey.Logged("survey nps1 answered 4"));
         }

@@ -16,12 +16,12 @@ namespace NewLoyalty.Tests
             var app = new AppSession(backend.Url);
             Assert.Contains("activity: LoginActivity", ToLogin(app));
             var home = app.Run("type activity_login_username_et mario.rossi@example.it", "type activity_login_password_et Energia2024!",
-                "tap activity_login_accedi_btn", "wait 2000", "screen");
+                "tap activity_login_accedi_btn", "screen");
             Assert.Contains("activity: HomeActivity", home);
             Assert.True(backend.Logged("v3/loginstrong -> 200"));
 
             var again = new AppSession(backend.Url, app.DataDir);
-            Assert.Contains("activity: HomeActivity", again.Run("wait 2000", "screen"));
+            Assert.Contains("activity: HomeActivity", again.Run("screen"));
             Assert.True(backend.Logged("v2/loginsilente -> 200"));
         }
 
@@ -44,7 +44,7 @@ namespace NewLoyalty.Tests
             var app = new AppSession(backend.Url);
             ToLogin(app);
             var error = app.Run("type activity_login_username_et mario.rossi@example.it", "type activity_login_password_et Sbagliata1!",
-                "tap activity_login_accedi_btn", "wait 2000", "screen");
+                "tap activity_login_accedi_btn", "screen");
             Assert.Contains("activity: ThankYouActivity", error);
             Assert.Contains("le credenziali che hai fornito non sono corrette", error);
             Assert.Contains("activity: LoginActivity", app.Run("tap firstButton", "screen"));
@@ -57,14 +57,14 @@ namespace NewLoyalty.Tests
             var app = new AppSession(backend.Url);
             ToLogin(app);
             var strong = app.Run("type activity_login_username_et giulia.bianchi@example.it", "type activity_login_password_et Sole2024!",
-                "tap activity_login_accedi_btn", "wait 2000", "screen");
+                "tap activity_login_accedi_btn", "screen");
             Assert.Contains("activity: StrongAuthenticationActivity", strong);
 
-            var refused = app.Run("type activity_strong_auth_client_number_et 320000009", "tap activity_strong_auth_accedi_btn", "wait 2000", "screen");
+            var refused = app.Run("type activity_strong_auth_client_number_et 320000009", "tap activity_strong_auth_accedi_btn", "screen");
             Assert.Contains("dialog:", refused);
             Assert.Contains("activity: StrongAuthenticationActivity", refused);
 
-            var home = app.Run("tap Chiudi", "type activity_strong_auth_client_number_et 320000002", "tap activity_strong_auth_accedi_btn", "wait 2000", "screen");
+            var home = app.Run("tap Chiudi", "type activity_strong_auth_client_number_et 320000002", "tap activity_strong_auth_accedi_btn", "screen");
             Assert.Contains("activity: HomeActivity", home);
         }
     }

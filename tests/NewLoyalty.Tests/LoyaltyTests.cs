@@ -30,12 +30,12 @@ namespace NewLoyalty.Tests
             Assert.Contains("entra_bt: Button \"Entra\"\n", accepted);
             Assert.Contains("entra_bt: Button \"Entra\" disabled", app.Run("type email_et anna.ferri@", "screen"));
 
-            var coupon = app.Run("type email_et anna.ferri@example.it", "tap entra_bt", "wait 3000", "screen");
+            var coupon = app.Run("type email_et anna.ferri@example.it", "tap entra_bt", "screen");
             Assert.Contains("activity: CouponBenvenutoActivity", coupon);
             Assert.Contains("coupon_value_tv: TextView \"100 punti\"", coupon);
             Assert.True(backend.Logged("v1/loyenroll -> 200"));
 
-            var home = app.Run("tap cta_bt", "wait 3000", "screen");
+            var home = app.Run("tap cta_bt", "screen");
             Assert.Contains("activity: HomeActivity", home);
             Assert.Contains("\"Il tuo saldo\"", home);
             Assert.Contains("\"Disponibili\" | \"100\"", home);
@@ -46,8 +46,8 @@ namespace NewLoyalty.Tests
         {
             var app = new AppSession(backend.Url);
             HomeTests.LogIn(app, "giulia.bianchi@example.it", "Sole2024!",
-                "type activity_strong_auth_client_number_et 320000002", "tap activity_strong_auth_accedi_btn", "wait 2000");
-            var tab = app.Run("tap view_tab_footer_positiveEnergyLl", "wait 2000", "screen");
+                "type activity_strong_auth_client_number_et 320000002", "tap activity_strong_auth_accedi_btn");
+            var tab = app.Run("tap view_tab_footer_positiveEnergyLl", "screen");
             Assert.Contains("nonIscrivibile_title_tv: TextView \"WOW! non è disponibile per te\"", tab);
             Assert.Contains("card_rv: RecyclerView 0 rows", tab);
             Assert.DoesNotContain("activity: IscrizioneLoyaltyStep2Activity", tab);

@@ -38,7 +38,7 @@ namespace NewLoyalty.Tests
         /// </summary>
         private static string OpenGateway(AppSession app)
         {
-            app.Run("tap info_generiche_paga_btn", "wait 500");
+            app.Run("tap info_generiche_paga_btn");
             Assert.Contains("check_email_pagamenti_email_et: EditText \"", app.Run("screen"));
             var page = app.Run("tap check_email_pagamenti_continue_btn") + app.WaitFor("POST https://pagamenti.gateway.example/checkout");
             Assert.Contains("activity: SiaActivity", page);
@@ -48,7 +48,7 @@ namespace NewLoyalty.Tests
         [Fact]
         public void PayingABill_TheGatewaysReturnMarksItPaid_InTheDetailAndTheSupplysList()
         {
-            var app = Mario("row fornitureRv 0", "wait 2500", "row bolletteRv 1");
+            var app = Mario("row fornitureRv 0", "row bolletteRv 1");
             var detail = app.WaitFor("info_generiche_paga_btn");
             Assert.Contains("info_generiche_numero_tv: TextView \"B25000155\"", detail);
             Assert.Contains("info_generiche_stato_tv: TextView \"Da pagare\"", detail);
@@ -75,7 +75,7 @@ namespace NewLoyalty.Tests
         [Fact]
         public void InstalmentBill_ShowsItsPlan_AndAnInstalmentPaidIsPaidInThePlan()
         {
-            var app = Carla("row fornitureRv 0", "wait 2500", "row bolletteRv 2", "wait 1500", "row bolletteRv 3");
+            var app = Carla("row fornitureRv 0", "row bolletteRv 2", "row bolletteRv 3");
             var bill = app.WaitFor("piano_di_rateizione_rl");
             Assert.Contains("info_generiche_stato_tv: TextView \"Rateizzata\"", bill);
             Assert.DoesNotContain("info_generiche_paga_btn", bill);
@@ -108,7 +108,7 @@ namespace NewLoyalty.Tests
         [Fact]
         public void GatewaysBackPage_ClosesThePaymentAndTheBillStaysToPay()
         {
-            var app = Carla("row fornitureRv 0", "wait 2500", "row bolletteRv 1");
+            var app = Carla("row fornitureRv 0", "row bolletteRv 1");
             Assert.Contains("info_generiche_numero_tv: TextView \"G25001655\"", app.WaitFor("info_generiche_paga_btn"));
             OpenGateway(app);
             app.Run("page url https://www.utility.example/app/callback.html");
@@ -120,7 +120,7 @@ namespace NewLoyalty.Tests
         [Fact]
         public void PaymentMethodLanding_CardDirectDebitOnTheGatewayBecomesTheSuppliesMethod()
         {
-            var app = Carla("row fornitureRv 0", "wait 2500", "row gestisciRv 1");
+            var app = Carla("row fornitureRv 0", "row gestisciRv 1");
             var landing = app.WaitFor("mod_pag_button2_btn");
             Assert.Contains("mod_pag_valore_tv: TextView \"Bollettino postale\"", landing);
             Assert.Contains("mod_pag_button2_btn: Button \"Addebito su carta di pagamento\"", landing);
@@ -143,7 +143,7 @@ namespace NewLoyalty.Tests
         {
             var app = new AppSession(backend.Url);
             HomeTests.LogIn(app, "giulia.bianchi@example.it", "Sole2024!", "type activity_strong_auth_client_number_et 320000002",
-                "tap activity_strong_auth_accedi_btn", "wait 2500", "row fornitureRv 0", "wait 2500", "row bolletteRv 1");
+                "tap activity_strong_auth_accedi_btn", "row fornitureRv 0", "row bolletteRv 1");
             Assert.Contains("info_generiche_numero_label_tv: TextView \"N. Ricevuta\"", app.WaitFor("dettaglioRicevutaRl"));
             app.Run("tap dettaglioRicevutaRl");
             var page = Regex.Match(app.WaitFor("activity: WebViewFEActivity"), "data:text/html;charset=utf-8;base64,(\\S+)").Groups[1].Value;
@@ -153,10 +153,10 @@ namespace NewLoyalty.Tests
         [Fact]
         public void QrCodes_APayableBillReachesItsSummary_UnknownOrWrongAmountIsRefused()
         {
-            var app = Mario("tap view_tab_footer_novitaLl", "wait 1500", "row novita_rv 4", "wait 1000", "tap paga_qr_storico_tv");
+            var app = Mario("tap view_tab_footer_novitaLl", "row novita_rv 4", "tap paga_qr_storico_tv");
             Assert.Contains("non risultano bollette pagate tramite la funzionalità di qr-code", app.WaitFor("storico_qr_msg_tv"));
 
-            app.Run("back", "wait 500", "tap paga_qr_scan_btn");
+            app.Run("back", "tap paga_qr_scan_btn");
             Assert.Contains("dialog: \"Inquadra il QR code\"", app.Run("screen"));
             app.Run("scan ?8088888000004000000000X99999999004580");
             Assert.Contains("Non è stato possibile recuperare il documento da pagare", app.WaitFor("dialog:"));
@@ -167,7 +167,7 @@ namespace NewLoyalty.Tests
             var summary = app.WaitFor("riepilogo_qr_paga_btn");
             Assert.Contains("row 0: \"Numero Cliente\" | \"360001601\"", summary);
             Assert.Contains("row 3: \"Importo da pagare\" | \"45,80 €\"", summary);
-            app.Run("tap riepilogo_qr_paga_btn", "wait 500", "tap check_email_pagamenti_continue_btn");
+            app.Run("tap riepilogo_qr_paga_btn", "tap check_email_pagamenti_continue_btn");
             Assert.Contains("DESCRORD=Pagamento+G25001655", app.WaitFor("POST https://pagamenti.gateway.example/checkout"));
         }
     }

@@ -20,7 +20,7 @@ namespace NewLoyalty.Tests
         /// </summary>
         private static string ToTaxCode(AppSession app, string email, string phone, string name, string surname)
         {
-            app.Run("tap activity_tour_LeftText", "tap activity_snodo_creaAccountButton", "tap activity_creaaccount_button_inizia", "wait 1000");
+            app.Run("tap activity_tour_LeftText", "tap activity_snodo_creaAccountButton", "tap activity_creaaccount_button_inizia");
             Assert.Contains("cta_btn: Button \"Continua\" disabled", app.Run("screen"));
             return app.Run("row activity_termini_and_conditions_rv 0", "tap cta_btn",
                 "type activity_email_et_email " + email, "type activity_email_et_email_conferma " + email, "tap cta_btn",
@@ -30,8 +30,8 @@ namespace NewLoyalty.Tests
 
         private static string ToOtp(AppSession app, string cf)
         {
-            return app.Run("type activity_codice_fiscale_et_cf " + cf, "tap cta_btn", "wait 1500",
-                "type activity_password_et_password Nuova2024!", "type activity_password_et_conferma_password Nuova2024!", "tap cta_btn", "wait 1500", "screen");
+            return app.Run("type activity_codice_fiscale_et_cf " + cf, "tap cta_btn",
+                "type activity_password_et_password Nuova2024!", "type activity_password_et_conferma_password Nuova2024!", "tap cta_btn", "screen");
         }
 
         [Fact]
@@ -41,16 +41,16 @@ namespace NewLoyalty.Tests
             Assert.Contains("activity: UIDCodiceFiscaleActivity", ToTaxCode(app, "luca.marino@example.it", "3471234567", "Luca", "Marino"));
             Assert.Contains("activity: UIDOTPActivity", ToOtp(app, "mrnlcu88r09f839n"));
 
-            var wrong = app.Run("type activity_otp_et_otp 000000", "tap cta_btn", "wait 1500", "screen");
+            var wrong = app.Run("type activity_otp_et_otp 000000", "tap cta_btn", "screen");
             Assert.Contains("non è corretto", wrong);
             Assert.Contains("activity: UIDOTPActivity", wrong);
 
-            var thanks = app.Run("tap ok", "type activity_otp_et_otp " + backend.Otp("+393471234567"), "tap cta_btn", "wait 1500", "screen");
+            var thanks = app.Run("tap ok", "type activity_otp_et_otp " + backend.Otp("+393471234567"), "tap cta_btn", "screen");
             Assert.Contains("activity: ThankYouWhiteActivity", thanks);
             Assert.Contains("luca.marino@example.it", thanks);
 
             var home = app.Run("tap thank_you_gold_registation", "type activity_login_username_et luca.marino@example.it",
-                "type activity_login_password_et Nuova2024!", "tap activity_login_accedi_btn", "wait 2000", "screen");
+                "type activity_login_password_et Nuova2024!", "tap activity_login_accedi_btn", "screen");
             Assert.Contains("activity: HomeActivity", home);
         }
 
@@ -61,16 +61,16 @@ namespace NewLoyalty.Tests
             ToTaxCode(app, "francesca.esposito@example.it", "3489876543", "Francesca", "Esposito");
 
             // Another person's code, then the right letters with a wrong check character.
-            Assert.Contains("non risulta coerente con il nominativo", app.Run("type activity_codice_fiscale_et_cf RSSMRA80A01H501U", "tap cta_btn", "wait 1500", "screen"));
-            Assert.Contains("non risulta valido", app.Run("tap conferma_first_btn", "type activity_codice_fiscale_et_cf SPSFNC85C55Z110A", "tap cta_btn", "wait 1500", "screen"));
+            Assert.Contains("non risulta coerente con il nominativo", app.Run("type activity_codice_fiscale_et_cf RSSMRA80A01H501U", "tap cta_btn", "screen"));
+            Assert.Contains("non risulta valido", app.Run("tap conferma_first_btn", "type activity_codice_fiscale_et_cf SPSFNC85C55Z110A", "tap cta_btn", "screen"));
 
             // Born abroad, female, a name of more than three consonants.
             var computed = app.Run("tap conferma_first_btn", "tap activity_codice_fiscale_tv_footer", "tap activity_calcola_cf_tv_sesso", "row dialog_select_list 1",
                 "type activity_calcola_cf_et_data 15/03/1985", "tap activity_calcola_cf_tv_nato_italia", "row dialog_select_list 1",
-                "type activity_calcola_cf_et_stato Fra", "wait 1000", "row dialog_select_list 0", "tap cta_btn", "wait 1500", "screen");
+                "type activity_calcola_cf_et_stato Fra", "row dialog_select_list 0", "tap cta_btn", "screen");
             Assert.Contains("activity: UIDCodiceFiscaleActivity", computed);
             Assert.Contains("activity_codice_fiscale_et_cf: TextInputEditText \"SPSFNC85C55Z110K\"", computed);
-            Assert.Contains("activity: UIDPasswordActivity", app.Run("tap cta_btn", "wait 1500", "screen"));
+            Assert.Contains("activity: UIDPasswordActivity", app.Run("tap cta_btn", "screen"));
         }
 
         [Fact]
@@ -79,7 +79,7 @@ namespace NewLoyalty.Tests
             var app = new AppSession(backend.Url);
             ToTaxCode(app, "mario.rossi@example.it", "3395554433", "Sara", "Conti");
             ToOtp(app, "CNTSRA90B42F205H");
-            var exists = app.Run("type activity_otp_et_otp " + backend.Otp("+393395554433"), "tap cta_btn", "wait 1500", "screen");
+            var exists = app.Run("type activity_otp_et_otp " + backend.Otp("+393395554433"), "tap cta_btn", "screen");
             Assert.Contains("activity: ConfermaActivity", exists);
             Assert.Contains("già associata a un Profilo Unico", exists);
 
@@ -97,7 +97,7 @@ namespace NewLoyalty.Tests
             Assert.Contains("activity: UIDTerminiCondizioniActivity", terms);
             Assert.Contains("row 0: \"[ ] Comunicazioni commerciali\"", terms);
 
-            Assert.Contains("activity: HomeActivity", app.Run("row activity_termini_and_conditions_rv 0", "tap cta_btn", "wait 2000", "screen"));
+            Assert.Contains("activity: HomeActivity", app.Run("row activity_termini_and_conditions_rv 0", "tap cta_btn", "screen"));
             Assert.True(backend.Logged("v1/account/EVX-0005/consent -> 200"));
         }
     }

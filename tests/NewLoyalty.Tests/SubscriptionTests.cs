@@ -24,7 +24,7 @@ namespace NewLoyalty.Tests
         {
             var app = new AppSession(backendUrl);
             HomeTests.LogIn(app, "giulia.bianchi@example.it", "Sole2024!",
-                "type activity_strong_auth_client_number_et 320000002", "tap activity_strong_auth_accedi_btn", "wait 2500", "row fornitureRv " + card);
+                "type activity_strong_auth_client_number_et 320000002", "tap activity_strong_auth_accedi_btn", "row fornitureRv " + card);
             app.WaitFor(card == 0 ? "piano_attivo_label" : "Visualizza il tuo piano attivo");
             return app;
         }
@@ -58,7 +58,7 @@ namespace NewLoyalty.Tests
             Assert.Contains("row 1: \"Medium\" | \"200 kWh al mese, 49,00 €\" | \"Il tuo piano attivo\"", app.WaitFor("piani_rv"));
             app.Run("row piani_rv 2");
             Assert.Contains("piano_label_tv: TextView \"Large\"", app.WaitFor("Scegli questo piano"));
-            app.Run("tap piano_altri_btn", "wait 500", "tap conferma_first_btn");
+            app.Run("tap piano_altri_btn", "tap conferma_first_btn");
             Assert.Contains("conferma_piano_title_tv: TextView \"Piano cambiato!\"", app.WaitFor("ConfermaCambioPianoActivity"));
 
             app.Run("tap conferma_piano_btn");
@@ -82,11 +82,11 @@ namespace NewLoyalty.Tests
             app.WaitFor("piani_rv");
             app.Run("row piani_rv 1");
             app.WaitFor("Scegli questo piano");
-            app.Run("tap piano_altri_btn", "wait 500", "tap conferma_first_btn");
+            app.Run("tap piano_altri_btn", "tap conferma_first_btn");
             var ko = app.WaitFor("ThankYouActivity");
             Assert.Contains("title: TextView \"Operazione non riuscita!\"", ko);
             Assert.Contains("firstButton: Button \"Torna alla fornitura\"", ko);
-            Assert.Contains("piano_attivo_label: TextView \"Medium\"", app.Run("tap firstButton", "wait 1500", "screen"));
+            Assert.Contains("piano_attivo_label: TextView \"Medium\"", app.Run("tap firstButton", "screen"));
         }
 
         [Fact]
@@ -108,7 +108,7 @@ namespace NewLoyalty.Tests
             Assert.True(backend.Logged("dailyconsumption/320000002/IT001E20000002 -> 200"));
 
             // March from the month list: no day measured.
-            app.Run("tap monthContainer", "wait 500", "row recyclerView 2");
+            app.Run("tap monthContainer", "row recyclerView 2");
             var march = app.WaitFor("marzo 2025");
             Assert.Contains("consumi_threshold_tv: TextView \"dati non disponibili\"", march);
             Assert.Contains("consumi_consumption_tv: TextView \"-\"", march);
@@ -132,7 +132,7 @@ namespace NewLoyalty.Tests
             app.Run("tap firstButton", "wait 1000", "row gestisciRv 0");
             var again = app.WaitFor("scegli_tu_piani_rv");
             Assert.Contains("titleTv: TextView \"Scegli Tu Bioraria\"", again);
-            Assert.Contains("conferma_title_tv: TextView \"Cambio piano già richiesto\"", app.Run("row scegli_tu_piani_rv 0", "wait 500", "screen"));
+            Assert.Contains("conferma_title_tv: TextView \"Cambio piano già richiesto\"", app.Run("row scegli_tu_piani_rv 0", "screen"));
         }
     }
 }

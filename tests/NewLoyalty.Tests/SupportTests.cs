@@ -52,7 +52,7 @@ namespace NewLoyalty.Tests
         private static AppSession CustomerSupport(string url)
         {
             var app = new AppSession(url);
-            Assert.Contains("row 4: \"Chiamaci\"", HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", "tap view_tab_footer_supportoLl", "wait 500", "screen"));
+            Assert.Contains("row 4: \"Chiamaci\"", HomeTests.LogIn(app, "mario.rossi@example.it", "Energia2024!", "tap view_tab_footer_supportoLl", "screen"));
             return app;
         }
 
@@ -73,11 +73,11 @@ namespace NewLoyalty.Tests
         public void PreLoginChat_OutOfHours_ShowsTheLinesMessage_AndItsCtaOpensTheForm()
         {
             var app = PreLoginSupport(backend.Url);
-            var chat = app.Run("row supportoRv 3", "wait 1500", "screen");
+            var chat = app.Run("row supportoRv 3", "screen");
             Assert.True(backend.Logged("prelogin/dispoperatori -> 200"));
             Assert.Contains("subTitleTv: TextView \"La chat è chiusa\"", chat);
             Assert.Contains("dal lunedì al venerdì dalle 8 alle 20", chat);
-            var form = app.Run("tap ctaBtn", "wait 1000", "screen");
+            var form = app.Run("tap ctaBtn", "screen");
             Assert.Contains("https://www.energy-portal.example/supporto/scrivici?canale=app&so=ANDROID", form);
             Assert.DoesNotContain("CF=", form);
         }
@@ -86,7 +86,7 @@ namespace NewLoyalty.Tests
         public void CustomerChat_InHours_OpensTheChatPage()
         {
             var app = CustomerSupport(backend.Url);
-            var chat = app.Run("row supportoRv 3", "wait 1500", "screen");
+            var chat = app.Run("row supportoRv 3", "screen");
             Assert.Contains("subTitleTv: TextView \"Un operatore ti aspetta\"", chat);
             Assert.Contains("ctaBtn: Button \"Avvia chat\"", chat);
             var page = app.Run("tap ctaBtn", "screen");
@@ -99,7 +99,7 @@ namespace NewLoyalty.Tests
         public void CustomerCall_WithNoOperator_GoesUnavailable_AndTheFormGetsEncryptedIdentifiers()
         {
             var app = CustomerSupport(backend.Url);
-            Assert.Contains("activity: VoipCallActivity", app.Run("row supportoRv 4", "wait 1500", "screen"));
+            Assert.Contains("activity: VoipCallActivity", app.Run("row supportoRv 4", "screen"));
             var ringing = app.Run("voip call", "screen");
             Assert.Contains("Gli operatori rispondono dal lunedì al venerdì", ringing);
             Assert.Contains("notification: \"Evvanix Voip", ringing);
@@ -111,7 +111,7 @@ namespace NewLoyalty.Tests
             Assert.Contains("voipScriviciBtn: Button \"Scrivici\"", unavailable);
             Assert.DoesNotContain("notification:", unavailable);
 
-            var form = app.Run("tap voipScriviciBtn", "wait 1500", "screen");
+            var form = app.Run("tap voipScriviciBtn", "screen");
             Assert.True(backend.Logged("feintegration/v1/encryption -> 200"));
             Assert.Matches(new Regex(@"WebView GET https://www.energy-portal.example/supporto/scrivici\?canale=app&CF=[\w-]{20,}&email=[\w-]{20,}&so="), form);
             Assert.DoesNotContain("RSSMRA80A01H501U", form);
@@ -124,7 +124,7 @@ namespace NewLoyalty.Tests
         public void PreLoginCall_SwitchedOff_ShowsTheAppsAlert_AndItsSecondButtonTheCantLogInPage()
         {
             var app = PreLoginSupport(backend.Url);
-            var alert = app.Run("row supportoRv 4", "wait 1500", "screen");
+            var alert = app.Run("row supportoRv 4", "screen");
             Assert.Contains("activity: ConfermaActivity", alert);
             Assert.Contains("conferma_title_tv: TextView \"Servizio non disponibile\"", alert);
             var page = app.Run("tap conferma_second_btn", "screen");
@@ -135,12 +135,14 @@ namespace NewLoyalty.Tests
         [Fact]
         public void FindUs_SendsTheDevicesPosition_OrNoneWhenLocationIsOff()
         {
+            // Without a position first: a request with one leaves the app's 4-second location timeout running,
+            // which reports no position when a later request has reset the fix.
             var app = CustomerSupport(backend.Url);
-            var rome = app.Run("location 41.9028 12.4964", "row supportoRv 7", "wait 500", "screen");
-            Assert.Contains("WebView GET https://www.energy-portal.example/spazi-evvanix?appVer=1.0&Os=ANDROID-1.0&startLat=41.9028&startLng=12.4964", rome);
-            var off = app.Run("back", "location off", "wait 1000", "row supportoRv 7", "wait 500", "screen");
+            var off = app.Run("location off", "row supportoRv 7", "screen");
             Assert.Contains("WebView GET https://www.energy-portal.example/spazi-evvanix?appVer=1.0&Os=ANDROID-1.0", off);
             Assert.DoesNotContain("startLat", off);
+            var rome = app.Run("back", "location 41.9028 12.4964", "wait 1000", "row supportoRv 7", "screen");
+            Assert.Contains("WebView GET https://www.energy-portal.example/spazi-evvanix?appVer=1.0&Os=ANDROID-1.0&startLat=41.9028&startLng=12.4964", rome);
         }
     }
 }

@@ -66,7 +66,7 @@ namespace NewLoyalty.Tests
             // Without a position on the device the page's getLocation gets its funcKO.
             Assert.Contains("last=\"javascript:ko();\"", app.Run("location off", "page js EEMWA.callBackJS ok | ko | AREA_CLIENTI | getLocation | {}", "screen"));
 
-            var logout = app.Run("page js EEMWA.callBackJS | | AREA_CLIENTI | doLogin | {}", "wait 1500", "screen");
+            var logout = app.Run("page js EEMWA.callBackJS | | AREA_CLIENTI | doLogin | {}", "screen");
             Assert.True(backend.Logged("v1/logout -> 200"));
             Assert.Contains("Logout effettuato con successo", logout);
             Assert.Contains("activity: SnodoActivity", app.Run("tap ok", "screen"));
@@ -97,7 +97,7 @@ namespace NewLoyalty.Tests
             Assert.Contains("EEMWAR.receive(", shown);
             Assert.Contains("\"TIPO_OPERAZIONE\":\"migrazione\"", shown);
 
-            var home = app.Run("page js EEMWA.callBackJSMerge {\"REQUEST_ACTION\":\"endWithSuccess\",\"RESULT\":\"" + token + "\"}", "wait 2500", "screen");
+            var home = app.Run("page js EEMWA.callBackJSMerge {\"REQUEST_ACTION\":\"endWithSuccess\",\"RESULT\":\"" + token + "\"}", "screen");
             Assert.True(backend.Logged("v3/loginstrong -> 200"));
             Assert.Contains("activity: HomeActivity", home);
         }
@@ -106,12 +106,12 @@ namespace NewLoyalty.Tests
         public void ClosingAStartedOperation_AsksToConfirm_ThenAbortsItAndClosesOnItsEnd()
         {
             var app = LogIn(backend, Mario);
-            app.Run("row fornitureRv 1", "wait 2000", "row gestisciRv 0", "wait 2000", "page js CSharp.OnHtmlLoadCompleted", Message("startProcess", "\"ID_PROCESSO\":\"P2\""));
+            app.Run("row fornitureRv 1", "row gestisciRv 0", "page js CSharp.OnHtmlLoadCompleted", Message("startProcess", "\"ID_PROCESSO\":\"P2\""));
             Assert.Contains("activity: ConfermaActivity", app.Run("tap sales_force_close_iv", "screen"));
             var aborting = app.Run("tap conferma_first_btn", "screen");
             Assert.Contains("activity: SalesForceActivity", aborting);
             Assert.Contains("abortProcess", aborting);
-            var closed = app.Run(Message("endProcess", "\"ESITO\":\"KO\",\"CODICE_ESITO\":\"CRM-00002\""), "wait 500", "screen");
+            var closed = app.Run(Message("endProcess", "\"ESITO\":\"KO\",\"CODICE_ESITO\":\"CRM-00002\""), "screen");
             Assert.Contains("activity: HomeActivity", closed);
             Assert.DoesNotContain("ThankYouActivity", closed);
         }
@@ -120,10 +120,10 @@ namespace NewLoyalty.Tests
         public void ASupplyThatIsNotTheCustomers_IsRefused_AndTheAlertClosesTheComponent()
         {
             var app = OpenSelfReading("330000004");
-            var refused = app.Run("wait 2000", "screen");
+            var refused = app.WaitFor("dialog:");
             Assert.True(backend.Logged("v1/getdispositivesconfigurations -> 200"));
             Assert.Contains("dialog:", refused);
-            Assert.Contains("activity: HomeActivity", app.Run("tap ok", "wait 500", "screen"));
+            Assert.Contains("activity: HomeActivity", app.Run("tap ok", "screen"));
         }
     }
 }
