@@ -83,6 +83,7 @@ namespace Java.Lang
         public Throwable() { }
         public Throwable(string message) : base(message) { }
         public Throwable(string message, System.Exception inner) : base(message, inner) { }
+        public static Throwable FromException(System.Exception e) => e as Throwable ?? new Throwable(e?.Message, e);
         public void PrintStackTrace() => Console.Error.WriteLine(ToString());
     }
 

@@ -1,23 +1,23 @@
 using System;
+using Firebase.Crashlytics;
 using NewLoyalty.Interface;
-using NewLoyalty.Utils;
 
 namespace NewLoyalty.Droid.Application.Utility.Boot
 {
     /// <summary>
-    /// Crash reporting: the user's identity and the recorded errors go to the app's log, where a
-    /// crash reporter would pick them up.
+    /// Crash reporting through Firebase Crashlytics: the user's id, name and e-mail as its user id and
+    /// custom keys, messages as its log, the recorded errors as non-fatal exceptions.
     /// </summary>
     public class CrashLytics : ICrashLytics
     {
-        public void Log(string message) => Logger.Log("CRASHLYTICS " + message);
+        public void Log(string message) => FirebaseCrashlytics.Instance.Log(message);
 
-        public void SetUserID(string userID) => Log("userId=" + userID);
+        public void SetUserID(string userID) => FirebaseCrashlytics.Instance.SetUserId(userID);
 
-        public void SetUserName(string userName) => Log("userName=" + userName);
+        public void SetUserName(string userName) => FirebaseCrashlytics.Instance.SetCustomKey("userName", userName);
 
-        public void SetEMail(string email) => Log("email=" + email);
+        public void SetEMail(string email) => FirebaseCrashlytics.Instance.SetCustomKey("email", email);
 
-        public void RecordException(Exception exception) => Log(exception?.ToString());
+        public void RecordException(Exception exception) => FirebaseCrashlytics.Instance.RecordException(Java.Lang.Throwable.FromException(exception));
     }
 }
