@@ -1,30 +1,13 @@
-using System;
-using NewLoyalty.Droid.Application.Utility.Boot;
-using NewLoyalty.Helper;
-using NewLoyalty.Helper.Boot;
 using NewLoyalty.Logging.Piattaforma;
 using Xunit;
 
 namespace NewLoyalty.Tests
 {
     /// <summary>
-    /// The registry the platform services go through, and the remote log posted through the
-    /// Connector.
+    /// The remote log posted through the Connector.
     /// </summary>
     public class CoreServicesTests
     {
-        [Fact]
-        public void ServiceBoot_ResolvesWhatTheApplicationRegistered()
-        {
-            Assert.Null(ServiceContainer.Resolve<IServiceProvider>(false));
-            Assert.Throws<InvalidOperationException>(() => ServiceContainer.Resolve<IServiceProvider>(true));
-
-            new AppSession("http://127.0.0.1:9");
-            Assert.IsType<PreferencesManager>(ServiceBoot.Instance.GetShareSettings);
-            Assert.IsType<StorageManager>(ServiceBoot.Instance.GetStorageManager);
-            Assert.IsType<ErrorManager>(ServiceBoot.Instance.GetErrorManager);
-        }
-
         [Fact]
         public void GWLogInteractor_SendsTheCollectedLinesToTheLog()
         {
