@@ -29,6 +29,12 @@ namespace Android.Host
         public Device() : this(Assembly.Load("NewLoyalty.Droid")) { }
         public Device(Assembly app) { this.app = app; }
 
+        /// <summary>
+        /// The caller waits on a pool thread while the app runs: with only a thread per core kept, the handling of an
+        /// answer would wait for the pool to add a thread, after the app has looked idle.
+        /// </summary>
+        static Device() => ThreadPool.SetMinThreads(Math.Max(8, Environment.ProcessorCount * 4), 8);
+
         /// <summary>How long a command may keep the UI thread busy before the next one is read.</summary>
         public int IdleTimeoutMillis { get; set; } = 10000;
 
