@@ -1,7 +1,8 @@
 // Stand-in for Mono.Android (Android.Webkit), written from this app's calls: a web view that runs nothing and fetches
-// only from the backend replacement (NEWLOYALTY_BACKEND_URL), for the redirects its pages answer with. It records what the app loads (url, method, posted body, html) and the scripts it evaluates, for the device's
-// screen. What a page would send back (a call to an interface the app registered, a navigation to a url) comes
-// from the device's "page" command through Deliver; a line the page writes to its console (a call page's progress,
+// only from the backend replacement (NEWLOYALTY_BACKEND_URL), for the redirects its pages answer with. It records
+// what the app loads (url, method, posted body, html) and the scripts it evaluates, for the device's screen. What a
+// page would send back (a call to an interface the app registered, a navigation to a url) comes from the device's
+// "page" command through Deliver; a line the page writes to its console (a call page's progress,
 // see the device's VoiceCall) reaches the app's chrome client through PageConsole.
 using System;
 using System.Collections.Generic;

@@ -224,13 +224,14 @@ namespace Android.Host
         private string WaitIdle()
         {
             var pending = System.Type.GetType("ModernHttpClient.NativeMessageHandler, ModernHttpClient")?.GetProperty("Pending");
+            bool Answered() => (int)(pending?.GetValue(null) ?? 0) == 0;
             var clock = System.Diagnostics.Stopwatch.StartNew();
             while (clock.ElapsedMilliseconds < IdleTimeoutMillis && Crash == null)
             {
-                var answered = (int)(pending?.GetValue(null) ?? 0) == 0;
+                var answered = Answered();
                 if (!DeviceRuntime.WaitIdle(IdleTimeoutMillis - (int)clock.ElapsedMilliseconds))
                     break;
-                if (answered && (int)(pending?.GetValue(null) ?? 0) == 0)
+                if (answered && Answered())
                     return "";
                 Thread.Sleep(20);
             }
