@@ -97,6 +97,9 @@ namespace NewLoyalty.Account.ProfiloUnico
             }
 
 
+            if (matchResponse == null || matchResponse.data == null)
+                return;
+
             if (SessionManager.Instance.Username.Contains("@"))
             {
                 // The boolean is true when the username is a phone number and false when it is an
@@ -150,8 +153,8 @@ namespace NewLoyalty.Account.ProfiloUnico
                     phoneNumber = !string.IsNullOrEmpty(account.phoneNumber) ? account.phoneNumber : "";
                     // Takes the tax code from the first claim of the first attribute set and saves
                     // it in the session for username recovery.
-                    List <Claims> claims = account.attributes.FirstOrDefault().claims;
-                    cf = (!string.IsNullOrEmpty(claims.FirstOrDefault().value)) ? claims.FirstOrDefault().value : "";
+                    List <Claims> claims = account.attributes?.FirstOrDefault()?.claims;
+                    cf = (!string.IsNullOrEmpty(claims?.FirstOrDefault()?.value)) ? claims.FirstOrDefault().value : "";
                     SessionManager.Instance.CodiceFiscale = cf;
                 }
                 else
