@@ -269,9 +269,8 @@ namespace NewLoyalty.Bollette.Model
             // status text says.
             if (string.IsNullOrEmpty(note) || Esistenzadimostratopagamento == null || EsistenzaSospensiveAttiveD == null)
                 return false;
-            // Because && binds tighter than ||, any EsistenzaSospensiveAttiveD other than "N"
-            // makes this true whatever the note says.
-            return (note.ToLower().Equals("fattura pagabile") && !Esistenzadimostratopagamento.Equals(@"D") || !EsistenzaSospensiveAttiveD.Equals(@"N")) || (note.ToLower().Equals("rata pagabile") && !Esistenzadimostratopagamento.Equals(@"D") || !EsistenzaSospensiveAttiveD.Equals(@"N"));
+            // The flags are only considered when the note says the bill or instalment is payable.
+            return (note.ToLower().Equals("fattura pagabile") && (!Esistenzadimostratopagamento.Equals(@"D") || !EsistenzaSospensiveAttiveD.Equals(@"N"))) || (note.ToLower().Equals("rata pagabile") && (!Esistenzadimostratopagamento.Equals(@"D") || !EsistenzaSospensiveAttiveD.Equals(@"N")));
         }
     }
 
