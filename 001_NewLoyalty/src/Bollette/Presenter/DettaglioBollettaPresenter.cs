@@ -273,9 +273,8 @@ namespace NewLoyalty.Bollette.Presenter
             {
                 // Removing and re-adding DOCUMENTAZIONE places it after DETTAGLIO_RICEVUTA, since
                 // the view shows sections in listSezioni order. If HiddenForSubscritpion has
-                // already taken DOCUMENTAZIONE out, it is added back here while its sezioni entry
-                // is gone, so GetDataBySection returns null for it.
-                if (sezioneDocumentazione != null) { listSezioni.Remove(TipoSezioneBolletta.DOCUMENTAZIONE); }
+                // already taken DOCUMENTAZIONE out, it is not added back.
+                bool conDocumentazione = sezioneDocumentazione != null && listSezioni.Remove(TipoSezioneBolletta.DOCUMENTAZIONE);
 
 
                 sezioneRicevuta = new DettaglioBollettaModel(string.Empty, TipoSezioneBolletta.DETTAGLIO_RICEVUTA);
@@ -287,7 +286,7 @@ namespace NewLoyalty.Bollette.Presenter
                 
                 
                 
-                if (sezioneDocumentazione != null) { listSezioni.Add(TipoSezioneBolletta.DOCUMENTAZIONE); }
+                if (conDocumentazione) { listSezioni.Add(TipoSezioneBolletta.DOCUMENTAZIONE); }
 
                 // TryGetValue sets textpdf to null when the key is missing.
                 var textpdf = string.Empty;
@@ -381,7 +380,7 @@ namespace NewLoyalty.Bollette.Presenter
                                                                         else
                                                                         {
                                                                             infoGenericheBolletta.titolo = isRata ? "Rata " + bolletta.numeroPosizioneRata
-                                                                                            : HelperFattura.GetDescriptionFattura(resp.dettaglioFattura.descrizioneFattura);
+                                                                                            : HelperFattura.GetDescriptionFattura(resp.dettaglioFattura?.descrizioneFattura);
                                                                             sezioneDocumentazione.list.Add(sintesi);
                                                                             sezioneDocumentazione.list.Add(dettaglio);
                                                                         }
