@@ -250,9 +250,10 @@ namespace NewLoyalty.Chat.Presenter
                     else
                         link = AppConfig.Link.GetUrl("scrivici", true);
 
-                    // A whitelisted user gets GoToScrivici twice: once here with the raw link,
-                    // then again below with the composed link.
-                    _iview.GoToScrivici(link, titoloCta, link.Contains("m.me"));
+                    // A whitelisted user gets GoToScrivici once here with the composed link.
+                    var composedLink = ComposeUrl(link);
+                    _iview.GoToScrivici(composedLink, titoloCta, composedLink.Contains("m.me"));
+                    return;
                 }
             }
 
