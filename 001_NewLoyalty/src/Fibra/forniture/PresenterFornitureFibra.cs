@@ -74,7 +74,7 @@ namespace NewLoyalty.Fibra.forniture
                     int num3 = (enumerable != null) ? enumerable.Count<ItemFornituraFibra>() : 0;
                     // Reuses enumerable2 directly rather than num2; the LINQ query is never null.
                     isMoreActived = (this.Fibra.forniture.Count<ItemFornituraFibra>() - enumerable2.Count<ItemFornituraFibra>() > 1);
-                    return num - num2 == num3;
+                    return num - num2 > 0 && num - num2 == num3;
                 }
             }
             catch (Exception ex)
