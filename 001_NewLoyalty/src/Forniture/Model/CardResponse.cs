@@ -435,9 +435,9 @@ namespace NewLoyalty.Forniture.Model
 				for (int i = 1; i < 13; i++) {
 					var updatedDate = DataFormatter.MounthPlus (this.dataFineCalendario, "-" + i);
 					var parse = DataFormatter.TryParse(updatedDate,"");
-					// Compares the shifted date, not the month start, so a month whose shifted day
-					// is before the start day is dropped.
-					if(parse < parseDateStart)
+					// Compares the last day of the shifted month, so the month containing the start
+					// date is kept.
+					if(DataFormatter.GetLastDayOfMonth(parse) < parseDateStart)
 						break;
 					var calendar = new Subscription.Model.CalendarModel ();
 					calendar.mostRecentDate = updatedDate;
