@@ -87,6 +87,7 @@ namespace NewLoyalty.Forniture.Presenter
 
 		private bool isCompleteVisore = false;
 		private bool isCompleteCard = false;
+		private bool isFollowUpDone = false;
 
 	    private bool isCallTrackFibra = false;
 
@@ -482,6 +483,7 @@ namespace NewLoyalty.Forniture.Presenter
             // so that CloseLoader does not treat results from a previous load as finished.
             isCompleteCard = false;
             isCompleteVisore = false;
+            isFollowUpDone = false;
             CurrentBannerVisore=0;
             this.iview.Loader(true);
 
@@ -579,15 +581,16 @@ namespace NewLoyalty.Forniture.Presenter
 			try
 			{
 				// The loader stays visible until both the card list and the banner viewer have
-				// finished; each of GetCards and GetVisore calls this method, so the follow-up
-				// prompts run only on the second of the two completions.
+				// finished; GetCards, GetVisore and GetAnagrafica each call this method, and the
+				// follow-up prompts run once per load, at the first call that finds both finished.
 				bool loader = !(isCompleteCard && isCompleteVisore);
 				Logger.Log("isCompleteCard ?? " + isCompleteCard);
 				Logger.Log("isCompleteVisore ?? " + isCompleteVisore);
 				this.iview.Loader(loader);
 
-				if (!loader)
+				if (!loader && !isFollowUpDone)
 				{
+					isFollowUpDone = true;
 					Analytics();
                     if (ViewerDisservice()){
                     }
