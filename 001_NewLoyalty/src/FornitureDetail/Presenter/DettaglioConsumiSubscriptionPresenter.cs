@@ -146,16 +146,17 @@ namespace NewLoyalty.FornitureDetail.Presenter
                 }
                 else if (view != null && response != null)
                 {
+                    string code = response.Status?.code ?? "-1";
                     //controllo se la psm_smart utilizzato per chiamare il servizio è nullo, in caso setto un
                     //errore custom per disabilitare il PSM smart per la bolletta
                     if (string.IsNullOrEmpty(card.subscriptionInfo.psmSmart))
                     {
                         // Overrides the server code with "-1000" when the card has no psmSmart, so
                         // the view can tell this case apart from ordinary errors.
-                        response.Status.code = "-1000";
+                        code = "-1000";
                     }
 
-                    view.GoToConsumptionDetailWithErrorOrUpdate(response.Status.code);
+                    view.GoToConsumptionDetailWithErrorOrUpdate(code);
                 }
             }
             catch (Exception e)
