@@ -1829,7 +1829,13 @@ namespace NewLoyalty.FornitureDetail.Presenter
                     break;
                 case StatoFornituraTipo.SOSPESA:
                 case StatoFornituraTipo.RIDOTTA:
-                    if (card.isSubscription)
+                    if (card.isRvc)
+                    {
+                        listsezioni.Add(TipoSezioneFornitura.BOLLETTE);
+                        listsezioni.Add(TipoSezioneFornitura.GESTISCI);
+                        listsezioni.Add(TipoSezioneFornitura.DETTAGLIO_FORNITURA);
+                    }
+                    else if (card.isSubscription)
                     {
                         listsezioni.Add(TipoSezioneFornitura.PIANO_ATTIVO);
                         listsezioni.Add(TipoSezioneFornitura.GRAFICO_CIRCOLARE);
@@ -1837,6 +1843,11 @@ namespace NewLoyalty.FornitureDetail.Presenter
                         listsezioni.Add(TipoSezioneFornitura.EBOX);
                         listsezioni.Add(TipoSezioneFornitura.BOLLETTE);
                         listsezioni.Add(TipoSezioneFornitura.GESTISCI);
+                        listsezioni.Add(TipoSezioneFornitura.DETTAGLIO_FORNITURA);
+                    }
+                    else if (card.IsFibra)
+                    {
+                        listsezioni.Add(TipoSezioneFornitura.BOLLETTE);
                         listsezioni.Add(TipoSezioneFornitura.DETTAGLIO_FORNITURA);
                     }
                     else if (card != null && card.isOreFree)
