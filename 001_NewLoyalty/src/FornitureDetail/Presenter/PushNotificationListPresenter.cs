@@ -129,14 +129,15 @@ namespace NewLoyalty.FornitureDetail.Presenter
                 }
                 else if (iview != null && response != null)
                 {
+                    string code = response.Status?.code ?? "-1";
                     //controllo se la psm_smart utilizzato per chiamare il servizio è nullo, in caso setto un
                     //errore custom per disabilitare il PSM smart per la bolletta
                     if (string.IsNullOrEmpty(card.subscriptionInfo.psmSmart))
                     {
-                        response.Status.code = "-1000";
+                        code = "-1000";
                     }
 
-                    iview.GoToConsumptionDetailWithErrorOrUpdate(response.Status.code);
+                    iview.GoToConsumptionDetailWithErrorOrUpdate(code);
                 }
             }
             catch (Exception e)
