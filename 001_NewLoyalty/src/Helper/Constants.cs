@@ -42,7 +42,7 @@ namespace NewLoyalty.Helper
         /// Has no start anchor and matches a letter followed by 1 to 100 characters outside the
         /// bracketed set at the end of the input.
         /// </summary>
-        public const string regexName = "[a-zA-Z][^0123456789/\\\\#&*[\\]<>!:£$&'§°ç~;$¶+-_°§ç%&€()]{1,100}$"; //regex su nome/cognome
+        public const string regexName = "[a-zA-Z][^0123456789/\\\\#&*[\\]<>!:£$&'§°ç~;$¶+\\-_°§ç%&€()]{1,100}$"; //regex su nome/cognome
         /// <summary>
         /// Matches a single "+" or digit, so it tests one character at a time.
         /// </summary>
