@@ -592,7 +592,7 @@ namespace NewLoyalty.Managers.Dispositive
                 {
                     NullValueHandling = NullValueHandling.Ignore
                 });
-            var returnCall = string.Format("javascript:initContainer('{0}')", json);
+            var returnCall = string.Format("javascript:initContainer('{0}')", json.Replace("\\", "\\\\").Replace("'", "\\'"));
 
             container.SFWebViewSettings = swvs;
             container.getDispConfResponse = dicResp;
