@@ -40,7 +40,7 @@ namespace NewLoyalty.Managers.Navigation
         private readonly RestService _RestService;
         /// <summary>
         /// Set while a card or bill request is pending; only the success callbacks set it back to
-        /// false.
+        /// false, and each notification opened starts with it false.
         /// </summary>
         private bool isWaiting;
         private readonly InteractorServiziStatoConti _InteractorServizi;
@@ -78,6 +78,7 @@ namespace NewLoyalty.Managers.Navigation
             // earlier notification.
             _NavigationContainer = new NavigationContainer();
             currentIndex = -1;
+            isWaiting = false;
             GetNavigationModel(pushNotification, pushNotification.GetNotificationType(), false);
             // A destination that needs a card or bill is queued by its completion callback, which
             // also navigates, so nothing more is done here.
@@ -260,6 +261,7 @@ namespace NewLoyalty.Managers.Navigation
                         pushNotification.numeroDocumento ?? "", //1
                         pushNotification.tipoDocumento ?? "" //2
                         };
+                        _NavigationModel.Args = args;
                         _NavigationModel.Destination = EnumNavigation.DettaglioBolletta;
                         break;
                     case NotificationTypeEnum.LOYALTY_HP:
