@@ -380,8 +380,9 @@ namespace NewLoyalty.Managers.Pagamenti
                     isOk = copyFlagEsito == "00" || copyFlagEsito == "09";
                     codiceEsito = copyFlagEsito;
 
-                    Logger.Log("SIA-WEBVIEW->CALLBACK URLDONE(flow=" + _action.ToString() + ";esito=ESITO_" + isOk.ToString() + ";codiceEsito=" + codiceEsito + ";IDTRANS=" + idTrans + ";IBAN=" + iban + ";NUMORD=" + numord);
-                    GWLogInteractor.LogToServer("flow=" + _action.ToString() + ";esito=ESITO_" + isOk.ToString() + ";codiceEsito=" + codiceEsito + ";IDTRANS=" + idTrans + ";IBAN=" + iban + ";NUMORD=" + numord, GWLogTypes.NEPOS_INBOUND);
+                    string ibanLog = string.IsNullOrEmpty(iban) ? string.Empty : "***";
+                    Logger.Log("SIA-WEBVIEW->CALLBACK URLDONE(flow=" + _action.ToString() + ";esito=ESITO_" + isOk.ToString() + ";codiceEsito=" + codiceEsito + ";IDTRANS=" + idTrans + ";IBAN=" + ibanLog + ";NUMORD=" + numord);
+                    GWLogInteractor.LogToServer("flow=" + _action.ToString() + ";esito=ESITO_" + isOk.ToString() + ";codiceEsito=" + codiceEsito + ";IDTRANS=" + idTrans + ";IBAN=" + ibanLog + ";NUMORD=" + numord, GWLogTypes.NEPOS_INBOUND);
 
                     codiceEsito = codiceEsito ?? string.Empty;
                     var copyTitleSub = SiaHelper.GetTitleAndDescriptionForKOPage(codiceEsito.ToUpper(), !isDomiciliazione);
