@@ -436,7 +436,7 @@ namespace NewLoyalty.Managers
                             var tokenSplittato = _token.Split('.');
                             // The payload is the second dot-separated segment. A token without a
                             // dot throws here and ends in the catch.
-                            var base64 = tokenSplittato[1];
+                            var base64 = tokenSplittato[1].Replace('-', '+').Replace('_', '/');
                             bool CheckBase64 = true;
                             // JWT segments drop base64 padding. '=' is appended until the length
                             // is a multiple of 4, e.g. length 22 becomes 24 with "==", length 23
@@ -481,7 +481,7 @@ namespace NewLoyalty.Managers
                     try
                     {
                         var tokenSplittato = socialToken.Split('.');
-                        var base64 = tokenSplittato[1];
+                        var base64 = tokenSplittato[1].Replace('-', '+').Replace('_', '/');
                         bool CheckBase64 = true;
                         do
                         {
