@@ -32,9 +32,10 @@ namespace NewLoyalty.Novita
             actionNaming = new Dictionary<string, string>();
             actionNaming.Add("Vai al sito", VAI_AL_SITO);
             actionNaming.Add("Chiamaci", CHIAMACI);
+            actionNaming.Add("Trovaci", TROVACI);
             actionNaming.Add("Link Dinamico", LINK_DINAMICO);
             actionNaming.Add("Chiama numero", CHIAMA_NUMERO);
-            // TROVACI and EVVANIX_MIA are not added, so lookups by their names find nothing.
+            // EVVANIX_MIA is not added, so lookups by its name find nothing.
             actionNaming.Add("enelpremia", EVVANIX_PREMIA);
 
         }
