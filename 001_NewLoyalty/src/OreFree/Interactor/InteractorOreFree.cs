@@ -99,8 +99,7 @@ namespace NewLoyalty.OreFree.Interactor
 
             if (reset)
             {
-                // Removal is needed before the fetch because Dictionary.Add below throws on a
-                // duplicate key.
+                // Removal drops the stale entry before the fetch.
                 CacheDailyConsumption.Remove(POD + DATE);
             }
 
@@ -117,7 +116,7 @@ namespace NewLoyalty.OreFree.Interactor
             {
                 DailyConsumption consumption = responseConsumption.Data as DailyConsumption;
                 // Only non-null results are cached, so a failed fetch is retried on the next call.
-                CacheDailyConsumption.Add(POD + DATE, consumption);
+                CacheDailyConsumption[POD + DATE] = consumption;
                 return consumption;
             }
             else
