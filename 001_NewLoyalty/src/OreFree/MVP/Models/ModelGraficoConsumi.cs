@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace NewLoyalty.OreFree.MVP.Models
@@ -83,7 +84,7 @@ namespace NewLoyalty.OreFree.MVP.Models
             // A comma decimal is changed to a dot before parsing; text that can't be parsed
             // becomes 0.
             string temp = kwh.Replace(",", ".");
-            this.valueKwh = float.TryParse(temp, out value) ? value : 0;
+            this.valueKwh = float.TryParse(temp, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0;
             this.colore = "#00000";
         }
     }
