@@ -129,11 +129,11 @@ namespace NewLoyalty.OreFree.MVP
                 CallFasciaBase();
             else
             {
-                // Skips a second alert if one is already visible, and then the loader stays on.
+                // Skips a second alert if one is already visible; the loader is hidden either way.
+                Iview.Loader(false);
                 if (!ServiceBoot.Instance.GetErrorManager.IsAlertVisible())
                 {
 
-                    Iview.Loader(false);
                     ServiceBoot.Instance.GetErrorManager.ShowAlert(ErrorModel.ErrorePreAttivazione(), (sender, e) => { Iview.ClosePage(); });
                 }
             }
