@@ -35,6 +35,8 @@ namespace NewLoyalty.Proxy
         private CancellationTokenSource cts;
         private NativeMessageHandler _handler;
 
+        private static readonly AsyncLocal<bool> dnsRetryActive = new AsyncLocal<bool>();
+
         private static object lockerSFInterface = new object();
 
         private static Connector instance;
@@ -107,12 +109,19 @@ namespace NewLoyalty.Proxy
             _httpClient.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", token);
             _httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             _httpClientSecureHeader = false;
-            HttpResponseMessage response = await _httpClient.SendAsync(request);
-            // The form post cleared every default header and set a raw Authorization value.
-            // Rebuilding the client restores the standard header set for later calls on this
-            // connector.
-            _httpClient = null;
-            this.SetHttpClient();
+            HttpResponseMessage response;
+            try
+            {
+                response = await _httpClient.SendAsync(request);
+            }
+            finally
+            {
+                // The form post cleared every default header and set a raw Authorization value.
+                // Rebuilding the client restores the standard header set for later calls on this
+                // connector.
+                _httpClient = null;
+                this.SetHttpClient();
+            }
             if (response.IsSuccessStatusCode)
             {
                 var responseAsString = await response.Content.ReadAsStringAsync();
@@ -301,15 +310,23 @@ namespace NewLoyalty.Proxy
                     Logger.Log("Errore connnector : " + ex.Message);
                     Logger.Log("Servizio in errore : " + url);
                     Logger.Log("Payload in errore : " + payload?.ToString());
-                    // DNS failures drop the singleton and repeat the call on a fresh connector.
+                    // A DNS failure drops the singleton and repeats the call once on a fresh connector.
                     // The retry does not pass CancellRequest or token, so those are not used on
                     // the second attempt.
-                    if (ex.Message.Contains(Constants.DNS_EXCEPTION) || ex.Message.Contains(Constants.DNS_UNEXPECTED))
+                    if ((ex.Message.Contains(Constants.DNS_EXCEPTION) || ex.Message.Contains(Constants.DNS_UNEXPECTED)) && !dnsRetryActive.Value)
                     {
                         Logger.Log("## FIXTURE Reset HTTPCLIENT");
                         this.InvalidateConnector();
                         Logger.Log("## FIXTURE Retry della chiamata");
-                        return await Instance.PostRequestAsync<T>(url, payload, microServiceName, typeRequest, timeMock);
+                        dnsRetryActive.Value = true;
+                        try
+                        {
+                            return await Instance.PostRequestAsync<T>(url, payload, microServiceName, typeRequest, timeMock);
+                        }
+                        finally
+                        {
+                            dnsRetryActive.Value = false;
+                        }
                     }
 
                     // Errors are reported only when both url and payload are non-null. Otherwise
@@ -427,7 +444,7 @@ namespace NewLoyalty.Proxy
                     IEnumerable<string> values;
                     bool isTextContentType = false;
 
-                    if (response != null && response.Headers.TryGetValues("Content-Type", out values))
+                    if (response != null && response.Content != null && response.Content.Headers.TryGetValues("Content-Type", out values))
                     {
                         foreach (var value in values)
                         {
