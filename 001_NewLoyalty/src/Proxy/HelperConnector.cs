@@ -269,25 +269,25 @@ namespace NewLoyalty.Proxy
                 string firstKey = dict.Keys.ElementAt(0);
                 string fistValue = null;
                 dict.TryGetValue(firstKey, out fistValue);
-                // If the first value is null no query string is added at all, even when later
-                // values are set.
+                // A null first value is skipped; the query string then starts at the first
+                // value that is set.
                 if (fistValue != null)
                 {                    
                     fistValue = WebUtility.UrlEncode(fistValue);                    
                     ulrParametrts = "?" + firstKey + "=" + fistValue;
-                    foreach (string key in dict.Keys)
+                }
+                foreach (string key in dict.Keys)
+                {
+                    if(key != firstKey)
                     {
-                        if(key != firstKey)
+                        string  value = null;
+                        dict.TryGetValue(key, out value);
+                        if (value != null)
                         {
-                            string  value = null;
-                            dict.TryGetValue(key, out value);
-                            if (value != null)
-                            {
-                                value = WebUtility.UrlEncode(value);
-                                ulrParametrts = ulrParametrts + "&" + key + "=" + value;
-                            }
-                        }    
-                    }
+                            value = WebUtility.UrlEncode(value);
+                            ulrParametrts = ulrParametrts + (ulrParametrts.Length == 0 ? "?" : "&") + key + "=" + value;
+                        }
+                    }    
                 }
             }
             return url + ulrParametrts;
