@@ -83,7 +83,7 @@ namespace NewLoyalty.Proxy
             catch(Exception e)
             {
                 Logger.Log(e.Message);
-                return null;
+                throw;
             }
         }
 
