@@ -20,9 +20,8 @@ namespace NewLoyalty.Questions
         {
             try
             {
-                // Local time is written with a literal trailing Z, so the stamp is not UTC despite
-                // the suffix.
-                string date = DateTime.Now.ToString("yyyy-MM-ddTHH\\:mm\\:ss.ffffffZ");
+                // UTC time is written with a literal trailing Z.
+                string date = DateTime.UtcNow.ToString("yyyy-MM-ddTHH\\:mm\\:ss.ffffffZ");
 
                 var request = new QuestionRequest();
 
