@@ -22,8 +22,8 @@ namespace NewLoyalty.Registration
     {
         private readonly ICalcolaCFView view;
         /// <summary>
-        /// A non-null town list means the Italian-birth path is active: Check and GetCadCode branch
-        /// on it, not on natoInItalia.
+        /// Towns loaded for the chosen province. Check and GetCadCode branch on natoInItalia, not
+        /// on this list.
         /// </summary>
         private List<Comune> listComuni;
         private List<StatoEsteroResponse> listStati;
@@ -85,11 +85,11 @@ namespace NewLoyalty.Registration
 
         /// <summary>
         /// Enables the create button only when every field needed for the active birth path is set.
-        /// The path is chosen by whether a town list has been loaded.
+        /// The path is chosen by the answer to natoInItalia.
         /// </summary>
         public void Check()
         {
-            if (listComuni != null)
+            if (natoInItalia == "Si")
             {
                 view.EnableButton(PresenterRegistrazione.ValidName(SessionManager.Instance.RegisterRequest.Content.nome) &&
                                   PresenterRegistrazione.ValidName(SessionManager.Instance.RegisterRequest.Content.cognome) &&
@@ -241,7 +241,7 @@ namespace NewLoyalty.Registration
 
         /// <summary>
         /// Called without await, so the loader state and the list display happen after the tap
-        /// handler returns. Storing listComuni also switches Check and GetCadCode onto the Italian
+        /// handler returns. Storing listComuni lets GetCadCode look up the town on the Italian
         /// path.
         /// </summary>
         private async Task GetListComune(string provTmp)
@@ -310,12 +310,12 @@ namespace NewLoyalty.Registration
 
         /// <summary>
         /// Looks up the cadastral code by exact town or state name. It returns "" when nothing
-        /// matches or no list is loaded. Once a town list is loaded, the foreign country is never
+        /// matches or no list is loaded. When born in Italy, the foreign country is never
         /// used.
         /// </summary>
         private string GetCadCode()
         {
-            if(listComuni != null)
+            if(natoInItalia == "Si")
             {
                 var comune = listComuni?.Where(x => comu.Equals(x.city))?.FirstOrDefault();
                 return comune == null ? "" : comune.cadastralCode;
