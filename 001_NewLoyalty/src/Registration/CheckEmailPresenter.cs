@@ -93,11 +93,13 @@ namespace NewLoyalty.Registration
             {
                 view.ErrorEmail(ValidationField.none);
                 view.ErrorEmailText("");
+                view.EnableButton(false);
                 return;
             }
             view.ErrorEmail(output);
             if (output == ValidationField.error)
             {
+                view.EnableButton(false);
                 // When the basic check fails, the second validator decides the message. If it
                 // passes, the shape is wrong; if it fails, the address has disallowed characters.
                 if (NewValidateEmail())
