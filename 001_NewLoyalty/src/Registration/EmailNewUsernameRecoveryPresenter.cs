@@ -60,6 +60,7 @@ namespace NewLoyalty.Registration
 			if (string.IsNullOrEmpty(email))
 			{
 				view.ErrorEmail(ValidationField.none);
+				view.EnableButton(false);
 				view.ErrorEmailText("");
 			}
 			else
@@ -67,6 +68,7 @@ namespace NewLoyalty.Registration
 				view.ErrorEmail(state);
 				if (state == ValidationField.error)
 				{
+					view.EnableButton(false);
 					
 					if (NewValidateEmail())
 					{
@@ -140,7 +142,7 @@ namespace NewLoyalty.Registration
 
 		/// <summary>
 		/// A null id shows a generic alert only if no alert is already on screen. If one is
-		/// visible, the flow still goes on to the OTP page.
+		/// visible, the flow stays on this page.
 		/// </summary>
 		private async Task CallOtpRequest(string token)
 		{
@@ -152,7 +154,7 @@ namespace NewLoyalty.Registration
 			{
 				Helper.Boot.ServiceBoot.Instance.GetErrorManager.ShowAlert(ServiceError.Model.ErrorModel.ErrorServiziNonDisponibileRiprovare());
 			}
-			else
+			else if (verificationId != null)
 			{
 				view.GoToOtpThroughEmail( token );
 			}
