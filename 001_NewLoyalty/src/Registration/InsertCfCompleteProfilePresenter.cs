@@ -147,11 +147,13 @@ namespace NewLoyalty.Registration
             // always CHANGE_USERNAME.
             var ris = await interactor.OtpRequest(stateLegacy == StatiLegacy.Case7_UsernamePhoneNumberAndPersonalIdNotFound ? this.phoneNumber : email, stateLegacy == StatiLegacy.Case7_UsernamePhoneNumberAndPersonalIdNotFound?InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.PHONE:InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.EMAIL, InteractorRecoveryAndCompleteProfile.PROCESS_TYPE.CHANGE_USERNAME);
             view.Loader(false);
-            // When a null result already raised an alert, execution falls to the else branch and
-            // still navigates on.
-            if (ris == null && !ServiceBoot.Instance.GetErrorManager.IsAlertVisible())
+            // A null result stops here; the alert is shown only when none is already visible.
+            if (ris == null)
             {
-                ServiceBoot.Instance.GetErrorManager.ShowAlert(ErrorModel.ErrorServiziNonDisponibileRiprovare());
+                if (!ServiceBoot.Instance.GetErrorManager.IsAlertVisible())
+                {
+                    ServiceBoot.Instance.GetErrorManager.ShowAlert(ErrorModel.ErrorServiziNonDisponibileRiprovare());
+                }
 			}
 			else
 			{
