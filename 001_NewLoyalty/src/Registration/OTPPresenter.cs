@@ -350,9 +350,13 @@ namespace NewLoyalty.Registration
             var value = string.IsNullOrEmpty(SessionManager.Instance.RegisterRequest.Content.email) ?
                 SessionManager.Instance.Username : SessionManager.Instance.RegisterRequest.Content.email;
             // The code is requested for the number saved in the session by
-            // NumberPresenter.TapDone.
-            await interactor.OtpRequest(SessionManager.Instance.RegisterRequest.Content.phoneNumber, token);
+            // NumberPresenter.TapDone. A code that was not sent gets the service alert.
+            var verificationId = await interactor.OtpRequest(SessionManager.Instance.RegisterRequest.Content.phoneNumber, token);
             view.Loader(false);
+            if (string.IsNullOrEmpty(verificationId) && !Helper.Boot.ServiceBoot.Instance.GetErrorManager.IsAlertVisible())
+            {
+                Helper.Boot.ServiceBoot.Instance.GetErrorManager.ShowAlert(ServiceError.Model.ErrorModel.ErrorServiziNonDisponibileRiprovare(), null, null, null);
+            }
         }
 
         public void ShouldInteractWithUrl(string url)
