@@ -20,9 +20,9 @@ namespace NewLoyalty.Registration
                 return false;
 
             // The pattern is unanchored at the start, so only a letter followed by at least one
-            // non-excluded character at the end needs to match; the "+-_" range inside the class
-            // excludes a whole span of characters, and double quotes are rejected separately.
-            return Regex.Match(value, @"[a-zA-Z][^0123456789/\\#&*[\]<>!:£$&'§°ç~;$¶+-_°§ç%&€()]{1,100}$").Success && !value.Contains("\"");
+            // non-excluded character at the end needs to match; the "+\-_" entries inside the class
+            // exclude only those three characters, and double quotes are rejected separately.
+            return Regex.Match(value, @"[a-zA-Z][^0123456789/\\#&*[\]<>!:£$&'§°ç~;$¶+\-_°§ç%&€()]{1,100}$").Success && !value.Contains("\"");
         }
 
 		public static ConfermaModel ExitPageNumber()
