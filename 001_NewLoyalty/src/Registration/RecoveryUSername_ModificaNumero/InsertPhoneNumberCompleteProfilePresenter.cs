@@ -143,9 +143,10 @@ namespace NewLoyalty.Registration.RecoveryUSername_ModificaNumero
             view.Loader(true);
             String ris = await interactor.OtpRequest(telephoneNumber, InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.PHONE, InteractorRecoveryAndCompleteProfile.PROCESS_TYPE.CHANGE_USERNAME);
             view.Loader(false);
-            if (ris == null && !ServiceBoot.Instance.GetErrorManager.IsAlertVisible())
+            if (ris == null)
             {
-                ServiceBoot.Instance.GetErrorManager.ShowAlert(NewLoyalty.ServiceError.Model.ErrorModel.ErrorServiziNonDisponibileRiprovare());
+                if (!ServiceBoot.Instance.GetErrorManager.IsAlertVisible())
+                    ServiceBoot.Instance.GetErrorManager.ShowAlert(NewLoyalty.ServiceError.Model.ErrorModel.ErrorServiziNonDisponibileRiprovare());
             }
             else
             {
