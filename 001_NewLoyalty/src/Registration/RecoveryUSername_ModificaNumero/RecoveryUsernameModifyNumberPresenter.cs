@@ -74,11 +74,12 @@ namespace NewLoyalty.Registration.RecoveryUSername_ModificaNumero
 			// token returned by the match check.
 			var ris = await interactor.OtpRequest(this.telephoneNumber, InteractorRecoveryAndCompleteProfile.CONTACT_TYPE.PHONE, InteractorRecoveryAndCompleteProfile.PROCESS_TYPE.RESET_USERNAME_STEP2, token);
             view.Loader(false);
-            // As in the other presenter, a null result with an alert already visible still
-            // navigates to the code page.
-            if (ris == null && !ServiceBoot.Instance.GetErrorManager.IsAlertVisible())
+            // A null result never navigates to the code page; the unavailable alert is shown
+            // unless one is already visible.
+            if (ris == null)
             {
-                ServiceBoot.Instance.GetErrorManager.ShowAlert(ErrorModel.ErrorServiziNonDisponibileRiprovare());
+                if (!ServiceBoot.Instance.GetErrorManager.IsAlertVisible())
+                    ServiceBoot.Instance.GetErrorManager.ShowAlert(ErrorModel.ErrorServiziNonDisponibileRiprovare());
 			}
 			else
 			{
