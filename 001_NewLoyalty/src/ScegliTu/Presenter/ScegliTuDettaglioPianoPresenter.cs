@@ -90,8 +90,8 @@ namespace NewLoyalty.ScegliTu.Presenter
 				var numeroUtente = this.codiceFornitura;
 				var stepProcess = "Conferma";
 				// Read here but not passed to the request, which is sent with null in that
-				// argument.
-				var codiceFiscale = SessionManager.Instance.datiAnagraficiResponse.cf;
+				// argument; missing personal data does not stop the change.
+				var codiceFiscale = SessionManager.Instance.datiAnagraficiResponse?.cf;
 
 				_view?.Loader(true);
 				// If the request throws, the catch only logs and the loader stays visible.
