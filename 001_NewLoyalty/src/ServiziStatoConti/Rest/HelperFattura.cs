@@ -160,7 +160,7 @@ namespace NewLoyalty.ServiziStatoConti.Rest
        
 		/// <summary>
 		/// Works out a repayment-plan instalment's payment state. The checks run in order and a
-		/// later match overrides an earlier one.
+		/// later match overrides an earlier one, except for an instalment already marked as paid.
 		/// </summary>
 		public static DettaglioStatoPagamento SetDescAndColorPayPianoDiRientro(SapRate sapRate)
         {
@@ -183,7 +183,7 @@ namespace NewLoyalty.ServiziStatoConti.Rest
 					descPay = "Rata già pagata";
 					colorPay = ColorApp.COLOR_ARCHIVIO_BOLLETTA_VERDE;
 				}
-				if (importoRK > 0 && !string.IsNullOrEmpty(sapRate.Idmodulodipagamentorata))
+				if (importoRK > 0 && StatoPagamentoCalcolato != HelperFattura.StatiPagamentoPDR.RATA_PAGATA && !string.IsNullOrEmpty(sapRate.Idmodulodipagamentorata))
 				{
 					StatoPagamentoCalcolato = HelperFattura.StatiPagamentoPDR.DA_PAGARE;
 					descPay = "Da pagare";
@@ -203,7 +203,7 @@ namespace NewLoyalty.ServiziStatoConti.Rest
 				}
 				// Math.Abs makes a negative residual count too, so a negative residual with no
 				// payment module ends as "In addebito su bolletta".
-				if (Math.Abs(importoRK) > 0 && string.IsNullOrEmpty(sapRate.Idmodulodipagamentorata))
+				if (Math.Abs(importoRK) > 0 && StatoPagamentoCalcolato != HelperFattura.StatiPagamentoPDR.RATA_PAGATA && string.IsNullOrEmpty(sapRate.Idmodulodipagamentorata))
 				{
 					StatoPagamentoCalcolato = HelperFattura.StatiPagamentoPDR.IN_ADDEBITO_BOLLETTA;
 					descPay = "In addebito su bolletta";
@@ -290,7 +290,7 @@ namespace NewLoyalty.ServiziStatoConti.Rest
 
 						// Paid but with a residual amount and payment proof flag "D" is shown as
 						// still in payment. float.Parse uses the current culture.
-						if (float.Parse(fattura.Importoresiduo) > 0 && fattura.Esistenzadimostratopagamento.Equals("D"))
+						if (!string.IsNullOrEmpty(fattura.Importoresiduo) && float.Parse(fattura.Importoresiduo) > 0 && "D".Equals(fattura.Esistenzadimostratopagamento))
 						{
 							StatoPagamentoCalcolato = HelperFattura.StatiPagamentoBollette.IN_PAGAMENTO;
 							descPay = "In pagamento";
