@@ -237,14 +237,13 @@ namespace NewLoyalty.Supporto
         private bool IsChatClosed()
         {
 
-            // The functionality is looked up per platform. The result is dereferenced without a
-            // null check, so a missing entry throws here.
+            // The functionality is looked up per platform. A missing entry counts as not closed.
             Models.AppConfig.Functionality functionalityChatPreLogin = ServiceBoot.Instance.GetDevice.OS == Constants.iOS
                                            ? Models.AppConfig.Functionality.DisserviceRecoveryObj("chatIOSPrelogin")
                                            : Models.AppConfig.Functionality.DisserviceRecoveryObj("chatAndroidPrelogin");
 
            
-            return functionalityChatPreLogin.isClosed;
+            return functionalityChatPreLogin != null && functionalityChatPreLogin.isClosed;
         }
 
         public void TapItem(string title)
@@ -547,9 +546,7 @@ namespace NewLoyalty.Supporto
                     {
                         url = Models.AppConfig.Link.GetUrl("scrivici", true);
                     }
-                    // A whitelisted user navigates here and then again below with the composed
-                    // URL, because url is non-empty.
-                    iview.GoToScrivici(url, toolbarTitle, url.Contains("m.me"));
+                    // A whitelisted user navigates once, below, with the composed URL.
                 }
             }
 
