@@ -399,8 +399,8 @@ namespace NewLoyalty.Supporto
         }
 
         /// <summary>
-        /// The URL is always non-empty, so GoToScrivici is always called at the end; a whitelisted
-        /// username triggers an earlier extra call with the uncomposed URL.
+        /// The URL is always non-empty, so GoToScrivici is called once, at the end, with the
+        /// composed URL, for a whitelisted username as for every other user.
         /// </summary>
         public void OpenFormSupporto(bool resultEncryptionOk) {
 			//Scrivici messenger whitelist
@@ -426,7 +426,6 @@ namespace NewLoyalty.Supporto
 					} else {
 						url = AppConfig.Link.GetUrl("scrivici", true);
 					}
-					iview.GoToScrivici (url);
 				}
 			}
 			if (!String.IsNullOrEmpty(url)) {
