@@ -22,7 +22,7 @@ namespace NewLoyalty.Utils.Core
             byte[] result = null;
             // The document date uses dots as separators; the log and the request both expect
             // slashes, so "01.02.2024" becomes "01/02/2024".
-            string dataEmissioneFormatted = bolletta?.dataEmissione.Replace(".", "/");
+            string dataEmissioneFormatted = bolletta?.dataEmissione?.Replace(".", "/");
             // The log is always tagged as multi-bill, whatever tipoPDF is requested.
             PdfDownloadLog pdfLog = new PdfDownloadLog(bolletta?.NumFornitura, bolletta?.numeroDocumento, dataEmissioneFormatted, TipoSectionDocumentoBolletta.PDF_MULTIBILL);
             // Summary tracking is the default for both multi-bill and the fallback case, which
