@@ -12,20 +12,24 @@ namespace NewLoyalty.Utils.Pinning
         public SSLNode Intermediate { get; set; }
 
         /// <summary>
-        /// Both operators call Equals on the left operand, so comparing a null chain on the left
-        /// throws instead of returning false.
+        /// Both operators treat a null chain on the left as equal only to null, and otherwise
+        /// call Equals on the left operand.
         /// </summary>
         public static bool operator ==(SSLChain chain1, SSLChain chain2)
         {
-            return chain1.Equals(chain2);
+            return ReferenceEquals(chain1, null) ? ReferenceEquals(chain2, null) : chain1.Equals(chain2);
         }
         public static bool operator !=(SSLChain chain1, SSLChain chain2)
         {
-            return !chain1.Equals(chain2);
+            return !(chain1 == chain2);
         }
         public override bool Equals(Object obj)
         {
-            SSLChain chain2 = (SSLChain)obj;
+            SSLChain chain2 = obj as SSLChain;
+            if (ReferenceEquals(chain2, null))
+            {
+                return false;
+            }
 
             //Support for self-signed certificates
             if (chain2.Root.PubKey == "00")
