@@ -12,20 +12,21 @@ namespace NewLoyalty.Utils.Pinning
         public string PubKey { get; set; }
 
         /// <summary>
-        /// Both operators call Equals on the left node, so a null node on the left throws.
+        /// Both operators compare through Object.Equals, so null nodes on either side are handled.
         /// </summary>
         public static bool operator ==(SSLNode node1, SSLNode node2)
         {
-            return node1.Equals(node2);
+            return Object.Equals(node1, node2);
         }
         public static bool operator !=(SSLNode node1, SSLNode node2)
         {
-            return !node1.Equals(node2);
+            return !Object.Equals(node1, node2);
         }
         public override bool Equals(Object obj)
         {
             // The direct cast throws if obj is of another type.
             SSLNode node2 = (SSLNode)obj;
+            if (ReferenceEquals(node2, null)) return false;
             // Two nodes are equal only when both name and key match exactly.
             return Name == node2.Name && PubKey == node2.PubKey;
         }
