@@ -173,9 +173,9 @@ namespace NewLoyalty.WebViewFE
 
                     if (value != null && value.Length > 0)
                     {
-                        // Unlike the body builder, values are appended without URL-encoding, so
-                        // reserved characters go into the url as they are.
-                        returnString += key + "=" + value;
+                        // As in the body builder, only the value is URL-encoded; keys are written
+                        // as they are.
+                        returnString += key + "=" + WebUtility.UrlEncode(value);
 
                         // As in the body builder, a skipped value in last position leaves a
                         // trailing "&".
