@@ -232,7 +232,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
 
                 case CloseEventType.RedirectedNewPontsQRGoesToLogin:
                 case CloseEventType.ActivateAccountGoesToLogin:
-                    var RedirectedNewPontsQRGoesToLogin = new Intent(this, typeof(Home.HomeActivity));
+                    var RedirectedNewPontsQRGoesToLogin = new Intent(this, typeof(Login.LoginActivity));
                     RedirectedNewPontsQRGoesToLogin.AddFlags(ActivityFlags.ClearTop);
                     StartActivity(RedirectedNewPontsQRGoesToLogin);
 
