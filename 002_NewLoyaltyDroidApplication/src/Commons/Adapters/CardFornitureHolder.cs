@@ -228,7 +228,7 @@ namespace NewLoyalty.Droid.Application.Commons.Adapters
 
                             // An early return here skips the state switch and the update block, so
                             // those views keep their previous recycled state.
-                            var background = pianoAttivoBackground.Background;
+                            var background = pianoAttivoBackground.Background?.Mutate();
 
                             if (background is null)
                                 return;
