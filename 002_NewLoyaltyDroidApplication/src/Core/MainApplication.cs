@@ -55,7 +55,7 @@ namespace NewLoyalty.Droid.Application.Core
                 // A missing asset is only logged, so startup continues without the override.
                 Config.OverrideConfigStream(Assets.Open(configFile));
             }
-            catch (IOException e)
+            catch (Exception e) when (e is IOException || e is Java.IO.IOException)
 	            {
 	                Logger.Log(e);
 	                Logger.Log("ERROR -> ANALYTICS FILE CONFIG NOT FOUND (make sure the selectedEnvironment is equal to PROD or COLL");
