@@ -327,7 +327,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             {
                 // This field is refreshed only for valid data; the invalid branch leaves its
                 // earlier value in place.
-                consumi2GMensiles = consumi2GPresenter.GetInvoiceCosumptions(this.consumi2GMensili);
+                consumi2GMensiles = consumi2GPresenter.GetInvoiceCosumptions(consumi2GMensili);
                 // A legend dot is dimmed to 0.3 alpha when no bar of its kind, real or estimated,
                 // is present.
                 fullDotContainer.Alpha = !anyConsumiReal ? 0.3f : 1;
@@ -579,6 +579,8 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             Handler handler = new Handler();
             Action action = () =>
             {
+                if (Activity == null || !IsAdded)
+                    return;
                 var intent = new Intent(Activity, typeof(Overlay2GConsumptionActivity));
                 StartActivity(intent);
                 ((BaseActivity)Activity).OverridePendingTransition(Resource.Animation.slide_up1, Resource.Animation.slide_up2);
