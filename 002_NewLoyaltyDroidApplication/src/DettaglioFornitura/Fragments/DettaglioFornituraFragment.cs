@@ -984,7 +984,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             base.OnActivityResult(requestCode, resultCode, data);
             if (requestCode == 900)
             {
-                RESULT_FROM_POP_UP = data.GetStringExtra("EXTRA");
+                RESULT_FROM_POP_UP = data?.GetStringExtra("EXTRA") ?? RESULT_CANCEL;
 
                 // Modify pushes the ore-free list and then the band editor on top, so going back
                 // from the editor lands on the list. The loader is hidden whether or not the model
