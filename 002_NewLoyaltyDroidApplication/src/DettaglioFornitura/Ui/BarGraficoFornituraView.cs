@@ -768,6 +768,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             onCalculateAllPointsRequested = true;
             // By default the last bar, which is the most recent invoice, is selected.
             SelectedPoint = POINTS_IN_GRAPH - 1;
+            LastSelectionPeriodo = null;
             // This dereferences Invoices unconditionally, so Invoices must not be null when this
             // runs.
             OffsetIndex = POINTS_IN_GRAPH - Invoices.Count;
