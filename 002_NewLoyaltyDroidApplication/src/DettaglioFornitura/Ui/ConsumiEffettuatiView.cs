@@ -37,7 +37,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             Initialize(context);
         }
 
-        public ConsumiEffettuatiView(Context context, IAttributeSet attrs) : base(context)
+        public ConsumiEffettuatiView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             Initialize(context);
         }
