@@ -65,10 +65,10 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
 
             // OnDraw needs SetComponentsView to have run first, since saldo is dereferenced with
             // no null check.
-            if (saldo.isPositive && integerPart != 0)
+            if (saldo.isPositive && integerPart != 0 && cap != 0)
             {
                 // Example: width 400, integerPart 50, cap 100 gives a fill from 198 to 200 +
-                // 50*200/100 = 300. A cap of 0 throws DivideByZeroException because this is
+                // 50*200/100 = 300. A cap of 0 is drawn as a zero balance, since this is
                 // integer division.
                 rect.Set(MeasuredWidth / 2 - 2, MeasuredHeight / 2 - seekbar_height / 2, ((MeasuredWidth / 2f) + (float)((integerPart * (MeasuredWidth / 2)) / (cap))), MeasuredHeight / 2f + seekbar_height / 2);
                 paint.Color = Color.ParseColor(saldo.textColor);
@@ -77,7 +77,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
                 // (300*100/400)+1 = 76.
                 SetProgress(((int)rect.Right * 100 / MeasuredWidth) + 1, false);
             }
-            else if (!saldo.isPositive && integerPart != 0)
+            else if (!saldo.isPositive && integerPart != 0 && cap != 0)
             {
                 rect.Set(MeasuredWidth / 2f - (float)((integerPart * (MeasuredWidth / 2)) / (cap)), MeasuredHeight / 2f - seekbar_height / 2, MeasuredWidth / 2 + 2, MeasuredHeight / 2f + seekbar_height / 2);
                 paint.Color = Color.ParseColor(saldo.textColor);
