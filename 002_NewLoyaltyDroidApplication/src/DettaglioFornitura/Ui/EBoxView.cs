@@ -26,7 +26,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             Initialize(context);
         }
 
-        public EBoxView(Context context, IAttributeSet attrs) : base(context)
+        public EBoxView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             Initialize(context);
         }
