@@ -35,7 +35,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             Initialize(context);
         }
 
-        public SezionePianoAttivoView(Context context, IAttributeSet attrs) : base(context)
+        public SezionePianoAttivoView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             Initialize(context);
         }
