@@ -305,12 +305,14 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
         }
 
         /// <summary>
-        /// Runs on a timer thread, not the UI thread. Below .5 the slider snaps down and otherwise
+        /// Called on a timer thread; the work is posted to the UI thread. Below .5 the slider snaps down and otherwise
         /// up. For example, 3.4 snaps to 3 and 3.5 to 4. The label from SetString always uses the
         /// rounded value.
         /// </summary>
         private void Reset(Object sender, System.Timers.ElapsedEventArgs e)
         {
+            Post(() =>
+            {
 
             if (decimalValueOfSnap < 0.5)
             {
@@ -348,6 +350,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             Timer1?.Stop();
 
             Timer1 = null;
+            });
         }
 
         public void SetString()
@@ -439,10 +442,12 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             paramfine.SetMargins(marginFine, margintop, 0, 0);
             fine.LayoutParameters = paramfine;
 
-            // A new handler is added on every call and runs on each layout pass. It places the
-            // edge circles once top's height is known.
-            top.ViewTreeObserver.GlobalLayout += (object sender, EventArgs e) =>
+            // A handler is added on every call and removes itself after its first layout pass. It
+            // places the edge circles once top's height is known.
+            EventHandler onLayout = null;
+            onLayout = (object sender, EventArgs e) =>
             {
+                top.ViewTreeObserver.GlobalLayout -= onLayout;
                 RelativeLayout.LayoutParams circleLayoutParams = new RelativeLayout.LayoutParams(20, 20);
                 circleLayoutParams.SetMargins((Width * leftSize) - 10, top.Height - 20, 0, 0);
                 circle.LayoutParameters = circleLayoutParams;
@@ -469,6 +474,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
                     stop.LayoutParameters = paramstop2;
                 }
             };
+            top.ViewTreeObserver.GlobalLayout += onLayout;
 
             top.AddView(start);
             top.AddView(stop);
