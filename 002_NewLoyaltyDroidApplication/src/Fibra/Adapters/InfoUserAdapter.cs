@@ -78,19 +78,19 @@ namespace NewLoyalty.Droid.Application.Fibra.Adapters
             }
 
             /// <summary>
-            /// Each bind adds another TextChanged handler, and the handlers are never removed.
-            /// Setting Text below does not fire the handler added in this same call, but handlers
-            /// from earlier binds do fire.
+            /// Each bind removes the TextChanged handler before setting Text and adds it back
+            /// afterwards, so setting Text below does not fire it.
             /// </summary>
             public void Bind(ContactInfo contactInfo)
             {
                 this.contactInfo = contactInfo;
                 labelTv.Text = contactInfo.title;
                 infoEt.Hint = contactInfo.hint;
+                infoEt.TextChanged -= InfoEt_TextChanged;
                 infoEt.Text = contactInfo.value;
                 infoEt.Enabled = contactInfo.isEdit;
-                // Handlers added in earlier binds stay attached, and every handler writes to the
-                // model most recently stored in the holder's contactInfo.
+                // Only one handler is attached, and it writes to the model most recently stored
+                // in the holder's contactInfo.
                 infoEt.TextChanged += InfoEt_TextChanged;
                 // Types other than phone and email keep whatever input type the holder last had,
                 // which may come from a recycled row.
