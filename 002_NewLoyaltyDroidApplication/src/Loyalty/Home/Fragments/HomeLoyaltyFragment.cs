@@ -52,6 +52,7 @@ namespace NewLoyalty.Droid.Application.Loyalty.Home.Fragments
         TextView nonIscrivibileTitle;
         TextView nonIscrivibileDesc;
         Button nonIscrivibileButton;
+        EventHandler nonIscrivibileClickHandler;
 
         //Nota legale
         bool isVisibleFooterLoyalty = false;
@@ -299,12 +300,16 @@ namespace NewLoyalty.Droid.Application.Loyalty.Home.Fragments
             nonIscrivibileDesc.TextFormatted = Tools.GetSpannedFromHtml(model?.cardDesc);
 
             nonIscrivibileButton.Text = model?.ctaLabel;
-            // Each call adds another handler to the button, so after repeated calls one tap places
-            // the call once per handler.
-            nonIscrivibileButton.Click += (sender, e) =>
+            // Each call replaces the previous handler, so one tap places the call once.
+            if (nonIscrivibileClickHandler != null)
+            {
+                nonIscrivibileButton.Click -= nonIscrivibileClickHandler;
+            }
+            nonIscrivibileClickHandler = (sender, e) =>
             {
                 NavigationManager.CallTelephoneNumber(model?.ctaValue);
             };
+            nonIscrivibileButton.Click += nonIscrivibileClickHandler;
         }
 
         /// <summary>
