@@ -39,10 +39,20 @@ namespace NewLoyalty.Droid.Application.UID
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            string savedModel = savedInstanceState?.GetString("KEY_CONFERMA_MODEL");
+            if (savedModel != null)
+                ConfermaModel = JsonConvert.DeserializeObject<ConfermaModel>(savedModel);
             SetContentView(Resource.Layout.UIDnumeroTelefono);
             InitUiRefs();
             ConfigUiRefs();
             PopulateView();
+        }
+
+        protected override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+            if (ConfermaModel != null)
+                outState.PutString("KEY_CONFERMA_MODEL", JsonConvert.SerializeObject(ConfermaModel));
         }
 
         protected override void OnResume()
@@ -136,8 +146,8 @@ namespace NewLoyalty.Droid.Application.UID
             {
                 if (resultCode == Result.Ok)
                 {
-                    // ConfermaModel is only assigned in ShowConfirmPage, so a confirmation result
-                    // must come from that page for this read to have a model.
+                    // ConfermaModel is assigned in ShowConfirmPage and restored in OnCreate after
+                    // recreation, so a confirmation result from that page has a model for this read.
                     if (ConfermaModel.CloseOnResult)
                         Close();
                 }
