@@ -2489,13 +2489,14 @@ namespace NewLoyalty.FornitureDetail.Presenter
                 }
                 else if (iview != null && response != null && response != null)
                 {
+                    string code = response.Status?.code ?? "-1";
                     // When the card has no PSM smart value, the code "-1000" replaces the service
                     // status, so the detail page shows that case instead of the service error.
                     if (string.IsNullOrEmpty(card.subscriptionInfo.psmSmart))
                     {
-                        response.Status.code = "-1000";
+                        code = "-1000";
                     }
-                    iview.GoToConsumptionDetailWithErrorOrUpdate(response.Status.code);
+                    iview.GoToConsumptionDetailWithErrorOrUpdate(code);
                 }
             }
             catch (Exception e)
