@@ -1031,14 +1031,14 @@ namespace NewLoyalty.Proxy
 
                 Models.AppConfig config = SessionManager.Instance.AppConfig;
                 long timeout;
-                // A timeoutAPI of 0 means "not configured", and the 40000 default is used.
+                // A timeoutAPI of 0 means "not configured", and the default of 40000 ms, in seconds, is used.
                 if (config != null && config.app != null && config.app.timeoutAPI != 0)
                 {
                     timeout = config.app.timeoutAPI;
                 }
                 else
                 {
-                    timeout = 40000;
+                    timeout = 40000 / 1000;
                 }
 
                 _httpClient.DefaultRequestHeaders.Clear();
@@ -1421,7 +1421,7 @@ namespace NewLoyalty.Proxy
                 }
                 else
                 {
-                    timeout = 40000;
+                    timeout = 40000 / 1000;
                 }
 
                 _httpClient.DefaultRequestHeaders.Clear();
@@ -1642,14 +1642,14 @@ namespace NewLoyalty.Proxy
                 this._httpClient.DefaultRequestHeaders.Accept.Clear();
 
                 Models.AppConfig config = SessionManager.Instance.AppConfig;
-                // A timeoutAPI of 0 means "not configured" and falls back to 40000.
+                // A timeoutAPI of 0 means "not configured" and falls back to 40000 ms, in seconds.
                 if (config != null && config.app != null && config.app.timeoutAPI != 0)
                 {
                     TIMEOUT = config.app.timeoutAPI;
                 }
                 else
                 {
-                    TIMEOUT = 40000;
+                    TIMEOUT = 40000 / 1000;
                 }
 
                 this._httpClient.Timeout = new TimeSpan(0, 0, (int)TIMEOUT);
