@@ -365,7 +365,7 @@ namespace NewLoyalty.Managers.Pagamenti
 
                 var dictionary = CreateDictionary(urlWidhParams);
 
-                Logger.Log("SIA-WEBVIEW->CALLBACK URLDONE - START - Parameter:" + urlWidhParams);
+                Logger.Log("SIA-WEBVIEW->CALLBACK URLDONE - START - Parameter:" + System.Text.RegularExpressions.Regex.Replace(urlWidhParams, "(?i)(iban=)[^&]+", "$1***"));
 
                 if (urlWidhParams != null)
                 {
