@@ -127,6 +127,7 @@ namespace NewLoyalty.Registration
             this.confirmEmail = confirmEmail ?? "";
             if (string.IsNullOrEmpty(confirmEmail))
             {
+                view.EnableButton(false);
                 view.ErrorEmailConferma(ValidationField.none);
                 view.ErrorEmailTextConferma("");
                 return;

@@ -97,6 +97,7 @@ namespace NewLoyalty.Registration
 
 			if (string.IsNullOrEmpty(confirmEmail))
 			{
+				view.EnableButton(false);
 				view.ErrorEmailConferma(ValidationField.none);
 				view.ErrorEmailTextConferma("");
 			}
