@@ -289,11 +289,11 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
 
             updateDataLabel.Text = consumi2GPresenter.GetUpdateDate();
 
-            ChangeBackgorundColor(fullDot.Background, consumi2GPresenter.GetBarExadecimal());
+            ChangeBackgorundColor(fullDot.Background.Mutate(), consumi2GPresenter.GetBarExadecimal());
 
             // The hard cast throws InvalidCastException unless the hollow legend dot's background
             // is a GradientDrawable.
-            GradientDrawable emptyDotBack = (GradientDrawable)emptyDot.Background;
+            GradientDrawable emptyDotBack = (GradientDrawable)emptyDot.Background.Mutate();
             emptyDotBack.SetColor((int)Tools.GetColor(consumi2GPresenter.GetBarExadecimal()));
             // Density is truncated to an int before scaling, so the 1 dp outline is 2 px at
             // density 2.625 and 0 px at density 0.75.
@@ -374,9 +374,9 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             fullDotContainer.Alpha = !anyConsumiReal ? 0.3f : 1;
             emptyDotContainer.Alpha = !anyConsumiEstimated ? 0.3f : 1;
 
-            ChangeBackgorundColor(fullDot.Background, consumi2GPresenter.GetHourBarExadecimal());
+            ChangeBackgorundColor(fullDot.Background.Mutate(), consumi2GPresenter.GetHourBarExadecimal());
 
-            GradientDrawable emptyDotBack = (GradientDrawable)emptyDot.Background;
+            GradientDrawable emptyDotBack = (GradientDrawable)emptyDot.Background.Mutate();
             emptyDotBack.SetColor((int)Tools.GetColor(consumi2GPresenter.GetHourBarExadecimal()));
             emptyDotBack.SetStroke(1 * (int)Resources.DisplayMetrics.Density, Tools.GetColor(consumi2GPresenter.GetBarExadecimal()));
             // Same override as in month mode: the fixed ARGB fill replaces the hour-bar fill, and

@@ -86,8 +86,8 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             string coloreOre, string coloreOreFree, int inizioSlotFree, int fineSlotFree, int indicePartenza)
         {
             
-            (this.imgore.Drawable as GradientDrawable).SetColor(Color.ParseColor(coloreOre));
-            (this.imgFree.Drawable as GradientDrawable).SetColor(Color.ParseColor(coloreOreFree));
+            (this.imgore.Drawable.Mutate() as GradientDrawable).SetColor(Color.ParseColor(coloreOre));
+            (this.imgFree.Drawable.Mutate() as GradientDrawable).SetColor(Color.ParseColor(coloreOreFree));
 
             // A null column list is the "no data" case; an empty list still draws the chart with
             // no bars.
