@@ -81,15 +81,16 @@ namespace NewLoyalty.Droid.Application.Fibra.Adapters
             }
 
             /// <summary>
-            /// Each bind adds one more TextChanged handler, and none is ever removed, so recycled
-            /// holders collect handlers. Unlike the contact rows, the background and input type are
-            /// never changed here.
+            /// Each bind removes the TextChanged handler before setting Text and adds it back
+            /// afterwards, as the contact rows do. Unlike the contact rows, the background and input
+            /// type are never changed here.
             /// </summary>
             public void Bind(CheckAddressModel checkAddressModel)
             {
                 this.checkAddressModel = checkAddressModel;
                 labelTv.Text = checkAddressModel.title;
                 infoEt.Hint = checkAddressModel.hint;
+                infoEt.TextChanged -= InfoEt_TextChanged;
                 infoEt.Text = checkAddressModel.value;
                 infoEt.Enabled = checkAddressModel.isEdit;
                 infoEt.TextChanged += InfoEt_TextChanged;
