@@ -30,10 +30,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
         }
 
         public Sezione2GView(Context context) : base(context) { Initialize(context); }
-        /// <summary>
-        /// attrs are not passed to the base class, so XML attributes on this view are ignored.
-        /// </summary>
-        public Sezione2GView(Context context, IAttributeSet attrs) : base(context) { Initialize(context); }
+        public Sezione2GView(Context context, IAttributeSet attrs) : base(context, attrs) { Initialize(context); }
 
         private void Initialize(Context context)
         {
