@@ -37,6 +37,12 @@ namespace NewLoyalty.Droid.Application.UID
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            string savedModel = savedInstanceState?.GetString("KEY_CONFERMA_MODEL");
+            if (savedModel != null)
+                confermaModel = JsonConvert.DeserializeObject<ConfermaModel>(savedModel);
+            string savedType = savedInstanceState?.GetString("KEY_EXISTS_TYPE");
+            if (savedType != null)
+                existsType = JsonConvert.DeserializeObject<TypeConfirmPage?>(savedType);
             SetContentView(Resource.Layout.activity_otp_uid);
             token = Intent.GetStringExtra(UIDPasswordActivity.TOKEN);
             presenter = new OTPPresenter(this);
@@ -66,6 +72,16 @@ namespace NewLoyalty.Droid.Application.UID
             Tools.LayoutIfIsTablet(ctaBt);
 
             presenter.OnViewReady();
+        }
+
+        protected override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+            if (confermaModel != null)
+            {
+                outState.PutString("KEY_CONFERMA_MODEL", JsonConvert.SerializeObject(confermaModel));
+                outState.PutString("KEY_EXISTS_TYPE", JsonConvert.SerializeObject(existsType));
+            }
         }
 
         protected override void OnResume()
