@@ -66,6 +66,9 @@ namespace NewLoyalty.Tests
             var app = Lorenzo("row fornitureRv 0");
             Assert.Contains("tv_title_2g: AppCompatTextView \"I tuoi consumi\"", app.WaitFor("sezione2GView"));
 
+            // Left before the overlay's delay, the page opens no overlay over the detail (a second tap of it waits a second).
+            Assert.DoesNotContain("Overlay2GConsumptionActivity", app.Run("tap container_on_fork", "back", "wait 1000", "screen"));
+
             // The overlay shows once per user: its footer closes it for good.
             app.Run("tap container_on_fork");
             Assert.Contains("title_tv: TextView \"Novità: i consumi del tuo contatore\"", app.WaitFor("Overlay2GConsumptionActivity"));

@@ -1,5 +1,6 @@
 using System;
 using NewLoyalty.Enumerators;
+using NewLoyalty.Managers;
 using NewLoyalty.Models;
 using NewLoyalty.Proxy;
 using NewLoyalty.Utils;
@@ -40,6 +41,24 @@ namespace NewLoyalty.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("NEWLOYALTY_BACKEND_URL", null);
+            }
+        }
+
+        [Fact]
+        public void SessionToken_PayloadInBase64Url_GivesTheCustomersId()
+        {
+            // "?>" in the payload encodes to "-" in base64url, as the JWTs of the log-in use it.
+            var payload = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("{\"evvanixID\":\"EVX-0001\",\"sub\":\"?>\"}"))
+                .TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            Assert.Contains("-", payload);
+            SessionManager.Instance.Token = "h." + payload + ".s";
+            try
+            {
+                Assert.Equal("EVX-0001", SessionManager.Instance.EvvanixID);
+            }
+            finally
+            {
+                SessionManager.Instance.Token = null;
             }
         }
 

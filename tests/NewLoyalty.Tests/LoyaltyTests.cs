@@ -51,6 +51,10 @@ namespace NewLoyalty.Tests
             Assert.Contains("nonIscrivibile_title_tv: TextView \"WOW! non è disponibile per te\"", tab);
             Assert.Contains("card_rv: RecyclerView 0 rows", tab);
             Assert.DoesNotContain("activity: IscrizioneLoyaltyStep2Activity", tab);
+
+            // After a refresh of the tab, the notice's button still places one call.
+            var call = app.Run("pull swipe_container", "tap nonIscrivibile_button_bt", "screen");
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(call, "intent: \"DIAL tel:"));
         }
     }
 }

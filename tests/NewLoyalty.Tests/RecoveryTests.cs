@@ -64,6 +64,9 @@ namespace NewLoyalty.Tests
             app.Run("tap activity_login_recupera_username_tv", "type uid_username_cf_et BNCGLI85M41F205X", "tap uid_username_cf_continue_btn",
                 "tap page_username_modify_email_tv");
             app.Run("type otp_recovery_code_et " + backend.Otp("+393404445566"), "tap otp_recovery_continue_btn");
+            // An address made invalid after its confirmation matched cannot go on.
+            Assert.Contains("email_recovery_continue_btn: Button \"Continua\" disabled", app.Run("type email_recovery_et luca.verdi@example.it",
+                "type email_recovery_conferma_et luca.verdi@example.it", "type email_recovery_et luca.verdi@", "screen"));
             var taken = app.Run("type email_recovery_et luca.verdi@example.it", "type email_recovery_conferma_et luca.verdi@example.it", "tap email_recovery_continue_btn", "screen");
             Assert.Contains("già associata a un altro profilo", taken);
             app.Run("tap Chiudi", "type email_recovery_et giulia.b@example.it", "type email_recovery_conferma_et giulia.b@example.it", "tap email_recovery_continue_btn");

@@ -55,6 +55,18 @@ namespace NewLoyalty.Tests
         }
 
         [Fact]
+        public void NewCodeRefused_ShowsTheServiceAlert()
+        {
+            using var own = new BackendProcess();
+            var app = new AppSession(own.Url);
+            ToTaxCode(app, "sara.conti@example.it", "3471234570", "Sara", "Conti");
+            Assert.Contains("activity: UIDOTPActivity", ToOtp(app, "CNTSRA90B42F205H"));
+            // The restarted backend no longer knows the account check the new code is asked with.
+            own.Restart();
+            Assert.Contains("Servizio temporaneamente non disponibile", app.Run("tap activity_otp_tv_footer", "screen"));
+        }
+
+        [Fact]
         public void TaxCode_IsCheckedAgainstTheName_AndComputedByTheItalianRules()
         {
             var app = new AppSession(backend.Url);
@@ -71,6 +83,29 @@ namespace NewLoyalty.Tests
             Assert.Contains("activity: UIDCodiceFiscaleActivity", computed);
             Assert.Contains("activity_codice_fiscale_et_cf: TextInputEditText \"SPSFNC85C55Z110K\"", computed);
             Assert.Contains("activity: UIDPasswordActivity", app.Run("tap cta_btn", "screen"));
+        }
+
+        [Fact]
+        public void EmailMadeInvalid_DisablesTheStep_CapitalNamesPass_AndTheTaxCodeFollowsTheLastBirthPlace()
+        {
+            var app = new AppSession(backend.Url);
+            app.Run("tap activity_tour_LeftText", "tap activity_snodo_creaAccountButton", "tap activity_creaaccount_button_inizia",
+                "row activity_termini_and_conditions_rv 0", "tap cta_btn",
+                "type activity_email_et_email sara.gialli@example.it", "type activity_email_et_email_conferma sara.gialli@example.it");
+            Assert.Contains("cta_btn: Button \"Continua\" disabled", app.Run("type activity_email_et_email sara.gialli@", "screen"));
+
+            var taxCode = app.Run("type activity_email_et_email sara.gialli@example.it", "tap cta_btn",
+                "type Form_Parte_1_personalNameTextField 3471234569", "tap Form_Parte_1_nextButton",
+                "type activity_nome_cognome_et_nome SARA", "type activity_nome_cognome_et_cognome GIALLI", "tap cta_btn", "screen");
+            Assert.Contains("activity: UIDCodiceFiscaleActivity", taxCode);
+
+            // Born in Roma, then the answer changed to born abroad: the code takes the country's.
+            var computed = app.Run("tap activity_codice_fiscale_tv_footer", "tap activity_calcola_cf_tv_sesso", "row dialog_select_list 1",
+                "type activity_calcola_cf_et_data 15/03/1985", "tap activity_calcola_cf_tv_nato_italia", "row dialog_select_list 0",
+                "tap activity_calcola_cf_tv_provincia", "row dialog_select_list 0", "tap activity_calcola_cf_tv_comune", "row dialog_select_list 0",
+                "tap activity_calcola_cf_tv_nato_italia", "row dialog_select_list 1",
+                "type activity_calcola_cf_et_stato Fra", "row dialog_select_list 0", "tap cta_btn", "screen");
+            Assert.Contains("activity_codice_fiscale_et_cf: TextInputEditText \"GLLSRA85C55Z110", computed);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -117,6 +118,19 @@ namespace NewLoyalty.Tests
             Assert.DoesNotContain("RSSMRA80A01H501U", form);
             Assert.DoesNotContain("mario.rossi%40example.it", form);
             // The call ended: back leaves the screen without asking to hang up.
+            Assert.Contains("activity: HomeActivity", app.Run("back", "back", "screen"));
+        }
+
+        [Fact]
+        public void CustomerCall_OnTheMessengerWhitelist_OpensTheFormOnce()
+        {
+            Environment.SetEnvironmentVariable("SupportClock", "2025-06-07T10:00");
+            using var whitelisted = BackendProcess.WithConf(conf => conf["app"]["funzionalitaDinamiche"]["messengerScrivici"] =
+                JsonNode.Parse("{\"enable\":true,\"whitelist\":[\"Mario.Rossi@example.it\"]}"));
+            Environment.SetEnvironmentVariable("SupportClock", null);
+            var app = CustomerSupport(whitelisted.Url);
+            var form = app.Run("row supportoRv 4", "voip call", "voip connect", "tap voipScriviciBtn", "screen");
+            Assert.Matches(new Regex(@"WebView GET https://www.energy-portal.example/supporto/scrivici\?canale=app&CF=[\w-]{20,}&email=[\w-]{20,}&so="), form);
             Assert.Contains("activity: HomeActivity", app.Run("back", "back", "screen"));
         }
 
