@@ -60,6 +60,7 @@ namespace NewLoyalty.Registration
 			if (string.IsNullOrEmpty(email))
 			{
 				view.ErrorEmail(ValidationField.none);
+				view.EnableButton(false);
 				view.ErrorEmailText("");
 			}
 			else
@@ -67,6 +68,7 @@ namespace NewLoyalty.Registration
 				view.ErrorEmail(state);
 				if (state == ValidationField.error)
 				{
+					view.EnableButton(false);
 					
 					if (NewValidateEmail())
 					{
@@ -95,6 +97,7 @@ namespace NewLoyalty.Registration
 
 			if (string.IsNullOrEmpty(confirmEmail))
 			{
+				view.EnableButton(false);
 				view.ErrorEmailConferma(ValidationField.none);
 				view.ErrorEmailTextConferma("");
 			}
@@ -140,7 +143,7 @@ namespace NewLoyalty.Registration
 
 		/// <summary>
 		/// A null id shows a generic alert only if no alert is already on screen. If one is
-		/// visible, the flow still goes on to the OTP page.
+		/// visible, the flow stays on this page.
 		/// </summary>
 		private async Task CallOtpRequest(string token)
 		{
@@ -152,7 +155,7 @@ namespace NewLoyalty.Registration
 			{
 				Helper.Boot.ServiceBoot.Instance.GetErrorManager.ShowAlert(ServiceError.Model.ErrorModel.ErrorServiziNonDisponibileRiprovare());
 			}
-			else
+			else if (verificationId != null)
 			{
 				view.GoToOtpThroughEmail( token );
 			}

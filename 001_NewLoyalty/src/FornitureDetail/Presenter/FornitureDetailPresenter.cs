@@ -1829,7 +1829,13 @@ namespace NewLoyalty.FornitureDetail.Presenter
                     break;
                 case StatoFornituraTipo.SOSPESA:
                 case StatoFornituraTipo.RIDOTTA:
-                    if (card.isSubscription)
+                    if (card.isRvc)
+                    {
+                        listsezioni.Add(TipoSezioneFornitura.BOLLETTE);
+                        listsezioni.Add(TipoSezioneFornitura.GESTISCI);
+                        listsezioni.Add(TipoSezioneFornitura.DETTAGLIO_FORNITURA);
+                    }
+                    else if (card.isSubscription)
                     {
                         listsezioni.Add(TipoSezioneFornitura.PIANO_ATTIVO);
                         listsezioni.Add(TipoSezioneFornitura.GRAFICO_CIRCOLARE);
@@ -1837,6 +1843,11 @@ namespace NewLoyalty.FornitureDetail.Presenter
                         listsezioni.Add(TipoSezioneFornitura.EBOX);
                         listsezioni.Add(TipoSezioneFornitura.BOLLETTE);
                         listsezioni.Add(TipoSezioneFornitura.GESTISCI);
+                        listsezioni.Add(TipoSezioneFornitura.DETTAGLIO_FORNITURA);
+                    }
+                    else if (card.IsFibra)
+                    {
+                        listsezioni.Add(TipoSezioneFornitura.BOLLETTE);
                         listsezioni.Add(TipoSezioneFornitura.DETTAGLIO_FORNITURA);
                     }
                     else if (card != null && card.isOreFree)
@@ -2478,13 +2489,14 @@ namespace NewLoyalty.FornitureDetail.Presenter
                 }
                 else if (iview != null && response != null && response != null)
                 {
+                    string code = response.Status?.code ?? "-1";
                     // When the card has no PSM smart value, the code "-1000" replaces the service
                     // status, so the detail page shows that case instead of the service error.
                     if (string.IsNullOrEmpty(card.subscriptionInfo.psmSmart))
                     {
-                        response.Status.code = "-1000";
+                        code = "-1000";
                     }
-                    iview.GoToConsumptionDetailWithErrorOrUpdate(response.Status.code);
+                    iview.GoToConsumptionDetailWithErrorOrUpdate(code);
                 }
             }
             catch (Exception e)

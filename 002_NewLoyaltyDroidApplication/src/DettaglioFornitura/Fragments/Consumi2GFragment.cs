@@ -289,11 +289,11 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
 
             updateDataLabel.Text = consumi2GPresenter.GetUpdateDate();
 
-            ChangeBackgorundColor(fullDot.Background, consumi2GPresenter.GetBarExadecimal());
+            ChangeBackgorundColor(fullDot.Background.Mutate(), consumi2GPresenter.GetBarExadecimal());
 
             // The hard cast throws InvalidCastException unless the hollow legend dot's background
             // is a GradientDrawable.
-            GradientDrawable emptyDotBack = (GradientDrawable)emptyDot.Background;
+            GradientDrawable emptyDotBack = (GradientDrawable)emptyDot.Background.Mutate();
             emptyDotBack.SetColor((int)Tools.GetColor(consumi2GPresenter.GetBarExadecimal()));
             // Density is truncated to an int before scaling, so the 1 dp outline is 2 px at
             // density 2.625 and 0 px at density 0.75.
@@ -327,7 +327,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             {
                 // This field is refreshed only for valid data; the invalid branch leaves its
                 // earlier value in place.
-                consumi2GMensiles = consumi2GPresenter.GetInvoiceCosumptions(this.consumi2GMensili);
+                consumi2GMensiles = consumi2GPresenter.GetInvoiceCosumptions(consumi2GMensili);
                 // A legend dot is dimmed to 0.3 alpha when no bar of its kind, real or estimated,
                 // is present.
                 fullDotContainer.Alpha = !anyConsumiReal ? 0.3f : 1;
@@ -374,9 +374,9 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             fullDotContainer.Alpha = !anyConsumiReal ? 0.3f : 1;
             emptyDotContainer.Alpha = !anyConsumiEstimated ? 0.3f : 1;
 
-            ChangeBackgorundColor(fullDot.Background, consumi2GPresenter.GetHourBarExadecimal());
+            ChangeBackgorundColor(fullDot.Background.Mutate(), consumi2GPresenter.GetHourBarExadecimal());
 
-            GradientDrawable emptyDotBack = (GradientDrawable)emptyDot.Background;
+            GradientDrawable emptyDotBack = (GradientDrawable)emptyDot.Background.Mutate();
             emptyDotBack.SetColor((int)Tools.GetColor(consumi2GPresenter.GetHourBarExadecimal()));
             emptyDotBack.SetStroke(1 * (int)Resources.DisplayMetrics.Density, Tools.GetColor(consumi2GPresenter.GetBarExadecimal()));
             // Same override as in month mode: the fixed ARGB fill replaces the hour-bar fill, and
@@ -579,6 +579,8 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             Handler handler = new Handler();
             Action action = () =>
             {
+                if (Activity == null || !IsAdded)
+                    return;
                 var intent = new Intent(Activity, typeof(Overlay2GConsumptionActivity));
                 StartActivity(intent);
                 ((BaseActivity)Activity).OverridePendingTransition(Resource.Animation.slide_up1, Resource.Animation.slide_up2);
