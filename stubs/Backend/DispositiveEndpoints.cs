@@ -34,7 +34,7 @@ namespace Backend
         {
             // DispositiveInteractor.GetDispositivesConfigurations (SalesForceManager): data {appVersion,
             // chiaveServizio, codiceFornitura, idHtml, versioneServizio, contoTerzi}. No html: the app
-            // builds the page from its own template and the SFDC_CONSTANT properties (#19). A third
+            // builds the page from its own template and the SFDC_CONSTANT properties (v1/getproperties). A third
             // party's supply (contoTerzi) may belong to any customer.
             app.MapPost(Gateway.App("dispositive", "v1/getdispositivesconfigurations"), async (HttpRequest request) =>
             {

@@ -25,7 +25,7 @@ namespace Backend
 
         readonly Dictionary<string, Otp> otps = new Dictionary<string, Otp>();
         /// <summary>
-        /// Contacts whose owner has just proved them with a code (#97), by process, until the time.
+        /// Contacts whose owner has just proved them with a code (v2/otp/verify), by process, until the time.
         /// </summary>
         readonly Dictionary<(string Contact, string Process), DateTime> proven = new Dictionary<(string, string), DateTime>();
 

@@ -1,5 +1,5 @@
 // Stand-in for the supplier's backend: recovering the username or the password, completing the
-// unique profile and the migration codes of the log-in (#8, #97, #100-#104). Password-reset links
+// unique profile and the migration codes of the log-in. Password-reset links
 // are "sent" by writing them to the backend's log.
 using System.Text.Json.Nodes;
 
@@ -57,7 +57,7 @@ namespace Backend
             });
 
             // InteractorRecoveryAndCompleteProfile.OtpVerify: data {verificationId, code}. A code
-            // proved here lets its owner go on with the process (the username change, #101).
+            // proved here lets its owner go on with the process (the username change, v1/reset-username).
             app.MapPost(Gateway.UniqueId("registration", "v2/otp/verify"), async (HttpRequest request) =>
             {
                 var data = await Gateway.Data(request);
@@ -97,7 +97,7 @@ namespace Backend
 
             // OtpUsernameRecoveryThrough{Email,PhoneNumber}Presenter: data {username, newUsername,
             // usernameType EMAIL|PHONE, verificationId, code}. The customer must have proved the other
-            // contact first (#97, RESET_USERNAME); the code is the one sent to the new username. Codes
+            // contact first (v2/otp/verify, RESET_USERNAME); the code is the one sent to the new username. Codes
             // as conf.json's recoveryUsernameResultCode: 401 wrong code, 403 not proved, 409 in use.
             app.MapPost(Gateway.UniqueId("provisioning", "v1/reset-username"), async (HttpRequest request) =>
             {

@@ -150,7 +150,7 @@ namespace Backend
             // matchType 0 (a new contact): the first of EMAIL, PERSONALID, PHONENUMBER already used,
             // else NOTEXIST (the recovery and complete-profile presenters go on only on NOTEXIST).
             // matchType 1 (is there a unique-profile account?): EXIST, else NOTEXIST (old accounts too:
-            // their password is reset through #8). The token is the X-EH-TOKEN of the calls that follow.
+            // their password is reset through v1/recuperapwd). The token is the X-EH-TOKEN of the calls that follow.
             app.MapGet(Gateway.UniqueId("migration", "v2/account/app"), (HttpRequest request) =>
             {
                 string email = request.Query["email"], cf = request.Query["personalId"], phone = request.Query["phoneNumber"];

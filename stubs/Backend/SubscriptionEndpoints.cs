@@ -81,7 +81,7 @@ namespace Backend
 
         public static void Map(WebApplication app, State state)
         {
-            // InteractorSubscription.GetTopEbox (#67): the e-box after the last receipt and its summary.
+            // InteractorSubscription.GetTopEbox: the e-box after the last receipt and its summary.
             app.MapGet(Gateway.TwoG("query", "v1/subscription/moneybox/{userNumber}/{pod}/last"), (HttpRequest request, string userNumber, string pod) =>
                 WithSubscription(request, state, userNumber, pod, supply => Gateway.Ok(new JsonObject
                 {
@@ -89,7 +89,7 @@ namespace Backend
                     ["summary"] = Summary(supply)
                 })));
 
-            // InteractorSubscription.GetAllEBox (#68, startDate yyyyMM): the receipts' e-box movements from that month on.
+            // InteractorSubscription.GetAllEBox (startDate yyyyMM): the receipts' e-box movements from that month on.
             app.MapGet(Gateway.TwoG("query", "v1/subscription/moneybox/{userNumber}/{pod}"), (HttpRequest request, string userNumber, string pod) =>
                 WithSubscription(request, state, userNumber, pod, supply =>
                 {
@@ -102,7 +102,7 @@ namespace Backend
                     return Gateway.Ok(new JsonObject { ["moneyBoxList"] = new JsonArray(list.ToArray()), ["summary"] = Summary(supply) });
                 }));
 
-            // InteractorSubscription.GetPianoAttivo (#69): the plan in force with the consumption of the last month measured.
+            // InteractorSubscription.GetPianoAttivo: the plan in force with the consumption of the last month measured.
             app.MapGet(Gateway.TwoG("query", "v1/subscription/plan/{userNumber}/{pod}/last"), (HttpRequest request, string userNumber, string pod) =>
                 WithSubscription(request, state, userNumber, pod, supply =>
                 {
@@ -118,7 +118,7 @@ namespace Backend
                     return Gateway.Ok(new JsonObject { ["lastChangePlan"] = plan == null ? null : lastPlan });
                 }));
 
-            // InteractorSubscription.GetPlanDetail (#70, psmSmart of the plan to come, if any): one plan of the offer.
+            // InteractorSubscription.GetPlanDetail (psmSmart of the plan to come, if any): one plan of the offer.
             app.MapGet(Gateway.TwoG("query", "v1/subscription/plan/{planId}"), (HttpRequest request, string planId) =>
             {
                 if (Gateway.Session(request, state) == null)
@@ -135,7 +135,7 @@ namespace Backend
                 return Gateway.Ok(new JsonObject { ["plan"] = PlanJson(plan), ["futurePlan"] = next == null ? null : PlanJson(next) });
             });
 
-            // InteractorSubscription.GetPlanHistory (#71, data yyyyMM): the plans taken up to that month, newest first.
+            // InteractorSubscription.GetPlanHistory (data yyyyMM): the plans taken up to that month, newest first.
             app.MapGet(Gateway.TwoG("query", "v1/subscription/plan/{userNumber}/{pod}"), (HttpRequest request, string userNumber, string pod) =>
                 WithSubscription(request, state, userNumber, pod, supply =>
                 {
@@ -153,7 +153,7 @@ namespace Backend
                     return Gateway.Ok(new JsonObject { ["changePlanList"] = new JsonArray(list.ToArray()) });
                 }));
 
-            // InteractorSubscription.GetAllPlans (#72, psmSmart of the plan in force): the plans on offer.
+            // InteractorSubscription.GetAllPlans (psmSmart of the plan in force): the plans on offer.
             app.MapGet(Gateway.TwoG("query", "v1/subscription/plan"), (HttpRequest request) =>
             {
                 if (Gateway.Session(request, state) == null)
@@ -167,7 +167,7 @@ namespace Backend
                 return Gateway.Ok(new JsonObject { ["planList"] = new JsonArray(state.Plans.Select(p => (JsonNode)PlanJson(p)).ToArray()) });
             });
 
-            // InteractorSubscription.ChangePlan (#73, ChangePlanRequest {pod, userNumber, date yyyyMMdd, planId}): the plan
+            // InteractorSubscription.ChangePlan (ChangePlanRequest {pod, userNumber, date yyyyMMdd, planId}): the plan
             // chosen is in force from then on, and so on the supply's card.
             app.MapPost(Gateway.TwoG("command", "v1/subscription/plan"), async (HttpRequest request) =>
             {
@@ -197,7 +197,7 @@ namespace Backend
                 });
             });
 
-            // InteractorSubscription.GetLastDailyConsumption (#74, startdate and enddate yyyyMMdd): the days measured in
+            // InteractorSubscription.GetLastDailyConsumption (startdate and enddate yyyyMMdd): the days measured in
             // the period and their recap against the plan of the period.
             app.MapGet(Gateway.TwoG("query", "v1/subscription/dailyconsumption/{userNumber}/{pod}"), (HttpRequest request, string userNumber, string pod) =>
                 WithSubscription(request, state, userNumber, pod, supply =>
@@ -234,7 +234,7 @@ namespace Backend
                     });
                 }));
 
-            // ScegliTuInteractor.CambioPianoScegliTu (#25, CambioPianoScegliTuRequest {numeroUtente, stepProcesso, cf,
+            // ScegliTuInteractor.CambioPianoScegliTu (CambioPianoScegliTuRequest {numeroUtente, stepProcesso, cf,
             // canale, idPiano}): "Verifica" lists the plans of the customer's Scegli Tu supplies, "Conferma" puts the
             // plan chosen in force on the supply numeroUtente; a supply changes plan at most once a month.
             app.MapPost(Gateway.App("feintegration", "v1/cambioPianoScegliTu"), async (HttpRequest request) =>
@@ -302,7 +302,7 @@ namespace Backend
             (Card(supply, "dailyConsumption") as JsonArray ?? new JsonArray()).Select(d => (Date((string)d["date"]), (decimal)d["kwh"], (bool?)d["real"] ?? true)).ToList();
 
         /// <summary>
-        /// The supply's card (v3/getcards): a subscription's card has the consumption of the month last measured, as #69.
+        /// The supply's card (v3/getcards): a subscription's card has the consumption of the month last measured, as GetPianoAttivo's.
         /// </summary>
         public static JsonNode CardJson(State state, Supply supply)
         {

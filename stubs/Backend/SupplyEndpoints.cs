@@ -19,7 +19,7 @@ namespace Backend
         /// </summary>
         public ReadingWindow FinestraLettura { get; set; }
         /// <summary>
-        /// The last self-reading check answered for this meter, kept until the app drops it (#13).
+        /// The last self-reading check answered for this meter, kept until the app drops it (v1/eliminacacheverifica).
         /// </summary>
         [JsonIgnore] public JsonObject Verifica { get; set; }
     }

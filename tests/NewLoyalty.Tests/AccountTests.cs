@@ -53,7 +53,7 @@ namespace NewLoyalty.Tests
             var app = new AppSession(backend.Url);
             LogIn(app, "elena.blu@example.it", "Mare2024!");
             Account(app);
-            // The profile lookup (#103) is the recovery area's endpoint: where it is not served, its failure alert shows.
+            // The profile lookup (v1/account) is the recovery area's endpoint: where it is not served, its failure alert shows.
             if (app.Run("row account_rv 2", "screen").Contains("dialog:"))
                 app.Run("tap ok");
 

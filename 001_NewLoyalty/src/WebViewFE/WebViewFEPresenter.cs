@@ -38,7 +38,7 @@ namespace NewLoyalty.WebViewFE
         }
 
         /// <summary>
-        /// One request of the page. doLogin asks for a new log-in: the session is closed (#5) and
+        /// One request of the page. doLogin asks for a new log-in: the session is closed (Logout) and
         /// the app returns to its entry. An action the container has no answer for is only logged.
         /// </summary>
         public void BridgeAppFE(RequestFE request)

@@ -7,7 +7,7 @@ namespace NewLoyalty.Droid.Application.UID.RecuperaUsername
 {
     /// <summary>
     /// Completing the profile: the code sent by SMS to the new mobile number, which the account then
-    /// gets (with the tax code too when that was missing, #98).
+    /// gets (with the tax code too when that was missing).
     /// </summary>
     [Activity(Theme = "@style/AppThemeWhite", ScreenOrientation = ScreenOrientation.Portrait)]
     public class OtpThroughPhoneNumberCompleteProfileActivity : RecoveryOtpActivity, IOtpThroughPhoneNumberCompleteProfileView

@@ -8,7 +8,7 @@ namespace NewLoyalty.Droid.Application.UID.RecuperaUsername
 {
     /// <summary>
     /// Changing the e-mail username, last step: the code sent to the new e-mail, which becomes the
-    /// username (#101).
+    /// username (v1/reset-username).
     /// </summary>
     [Activity(Theme = "@style/AppThemeWhite", ScreenOrientation = ScreenOrientation.Portrait)]
     public class OtpUsernameRecoveryThroughEmailActivity : RecoveryOtpActivity, IRecoveryUsernameOtpThroughEmailView

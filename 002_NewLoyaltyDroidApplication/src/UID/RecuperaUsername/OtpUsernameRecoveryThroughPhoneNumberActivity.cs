@@ -8,7 +8,7 @@ namespace NewLoyalty.Droid.Application.UID.RecuperaUsername
 {
     /// <summary>
     /// Changing the mobile-number username, last step: the code sent by SMS to the new number, which
-    /// becomes the username (#101).
+    /// becomes the username (v1/reset-username).
     /// </summary>
     [Activity(Theme = "@style/AppThemeWhite", ScreenOrientation = ScreenOrientation.Portrait)]
     public class OtpUsernameRecoveryThroughPhoneNumberActivity : RecoveryOtpActivity, IRecoveryUsernameOtpThroughPhoneNumberView

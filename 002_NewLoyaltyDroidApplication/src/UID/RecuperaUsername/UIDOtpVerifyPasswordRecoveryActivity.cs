@@ -8,7 +8,7 @@ namespace NewLoyalty.Droid.Application.UID.RecuperaUsername
 {
     /// <summary>
     /// Last page of the password recovery: the code sent to the e-mail or mobile number sets the new
-    /// password (#102); its thank-you page leads back to the login.
+    /// password (v1/reset-password); its thank-you page leads back to the login.
     /// </summary>
     [Activity(Theme = "@style/AppThemeWhite", ScreenOrientation = ScreenOrientation.Portrait)]
     public class UIDOtpVerifyPasswordRecoveryActivity : RecoveryOtpActivity, UIDOtpVerifyPasswordRecoveryPresenter.IUIDOtpVerifyPasswordRecovery

@@ -7,7 +7,7 @@ namespace NewLoyalty.Droid.Application.UID.RecuperaUsername
 {
     /// <summary>
     /// Completing the profile: the code sent to the new e-mail, which the account then gets (with
-    /// the tax code too when that was missing, #98).
+    /// the tax code too when that was missing).
     /// </summary>
     [Activity(Theme = "@style/AppThemeWhite", ScreenOrientation = ScreenOrientation.Portrait)]
     public class UsernameOtpThroughEmailCompleteProfileActivity : RecoveryOtpActivity, IOtpThroughEmailCompleteProfileView
