@@ -95,7 +95,7 @@ namespace NewLoyalty.Droid.Application.HomeProspect
         private void ConfigUiRefs()
         {
             closeIv.SetOnClickListener(this);
-            Tools.ExpandTouchArea(closeIv, 25);
+            Tools.ExpandTouchArea(closeIv, Helper.Constants.EXPAND_TOUCH_AREA_PX);
             appBar.OffsetChanged += AppBar_OffsetChanged;
         }
 

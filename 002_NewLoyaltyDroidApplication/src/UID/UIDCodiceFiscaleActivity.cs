@@ -57,7 +57,7 @@ namespace NewLoyalty.Droid.Application.UID
             };
             var backIv = FindViewById<ImageView>(Resource.Id.back_btn);
             backIv.Click += (sender, e) => presenter.TapButtonExitPage();
-            Tools.ExpandTouchArea(backIv, 25);
+            Tools.ExpandTouchArea(backIv, Helper.Constants.EXPAND_TOUCH_AREA_PX);
             Tools.LayoutIfIsTablet(ctaBt);
         }
 

@@ -80,7 +80,7 @@ namespace NewLoyalty.Droid.Application.UID
             Tools.LayoutIfIsTablet(nextButton);
             footerTv.PaintFlags = PaintFlags.UnderlineText;
             // Enlarges the tap target of the small close icon by 25 so it is easier to hit.
-            Tools.ExpandTouchArea(closeButton, 25);
+            Tools.ExpandTouchArea(closeButton, Helper.Constants.EXPAND_TOUCH_AREA_PX);
         }
 
         /// <summary>

@@ -120,7 +120,7 @@ namespace NewLoyalty.Droid.Application.UID
             prefissoEt.TextChanged += Prefix_TextChanged;
 
             Tools.LayoutIfIsTablet(ctaBt);
-            Tools.ExpandTouchArea(backIv, 25);
+            Tools.ExpandTouchArea(backIv, Helper.Constants.EXPAND_TOUCH_AREA_PX);
         }
 
         private void Prefix_TextChanged(object sender, TextChangedEventArgs e)

@@ -119,7 +119,7 @@ namespace NewLoyalty.Droid.Application.UID
         private void ConfigUiRefs()
         {
             backIv.SetOnClickListener(this);
-            Tools.ExpandTouchArea(backIv, 25);
+            Tools.ExpandTouchArea(backIv, Helper.Constants.EXPAND_TOUCH_AREA_PX);
             ctaBt.SetOnClickListener(this);
 
             passwordEt.TextChanged += PasswordEt_TextChanged;

@@ -50,7 +50,7 @@ namespace NewLoyalty.Droid.Application.Commons.Activity
         {
             icon.SetOnClickListener(this);
             // Enlarges the close icon's tap area, as the icon itself is small.
-            Tools.ExpandTouchArea(icon, 25);
+            Tools.ExpandTouchArea(icon, Helper.Constants.EXPAND_TOUCH_AREA_PX);
             ctaBt.SetOnClickListener(this);
             footerTv.SetOnClickListener(this);
         }

@@ -183,7 +183,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             // The back icon pops the fragment back stack rather than finishing the activity.
             backIv.Click += (sender, e) => { ((BaseActivity)Activity).BackStackFragment(); };
 
-            Tools.ExpandTouchArea(backIv, 25);
+            Tools.ExpandTouchArea(backIv, Helper.Constants.EXPAND_TOUCH_AREA_PX);
 
             #region Sections
             appBar = view.FindViewById<AppBarLayout>(Resource.Id.appBar);

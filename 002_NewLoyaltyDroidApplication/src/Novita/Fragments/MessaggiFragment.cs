@@ -52,7 +52,7 @@ namespace NewLoyalty.Droid.Application.Novita.Fragments
             backIv = view.FindViewById<ImageView>(Resource.Id.back_iv);
             backIv.SetOnClickListener(this);
             // Enlarges the back icon's touch area by 25 so the small icon is easier to hit.
-            Tools.ExpandTouchArea(backIv, 25);
+            Tools.ExpandTouchArea(backIv, Helper.Constants.EXPAND_TOUCH_AREA_PX);
             titleTv = view.FindViewById<TextView>(Resource.Id.title_tv);
             titleTv.Text = presenter.GetTitle;
 

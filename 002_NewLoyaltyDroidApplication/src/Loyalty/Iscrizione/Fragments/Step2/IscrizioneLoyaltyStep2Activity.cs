@@ -81,7 +81,7 @@ namespace NewLoyalty.Droid.Application.Loyalty.Iscrizione.Fragments.Step2 {
 
         private void ConfigUiRefs() {
             backIv.SetOnClickListener(this);
-            Tools.ExpandTouchArea(backIv, 25);
+            Tools.ExpandTouchArea(backIv, Helper.Constants.EXPAND_TOUCH_AREA_PX);
             emailEt.SetOnClickListener(this);
             regolamentoTv.SetOnClickListener(this);
             entraBt.SetOnClickListener(this);
