@@ -171,7 +171,7 @@ namespace NewLoyalty.Droid.Application.Core
         private void CreateNotificationChanell()
         {
             // Notification channels exist only from API 26; older versions post without one.
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 #region notification1
 

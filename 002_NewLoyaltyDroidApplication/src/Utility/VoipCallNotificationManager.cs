@@ -59,7 +59,7 @@ namespace NewLoyalty.Droid.Application.Utility
         {
             // Create the NotificationChannel, but only on API 26+ because
             // the NotificationChannel class is new and not in the support library
-            if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.O)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 // The channel's Low importance sets how these notifications behave, not the
                 // builder's priority.

@@ -962,7 +962,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         #region OreFree
 
         /// <summary>
-        /// Opens the ore-free confirmation with request code 900. The loader shown here is hidden
+        /// Opens the ore-free confirmation with request code CONFERMA_REQUEST. The loader shown here is hidden
         /// in OnActivityResult.
         /// </summary>
         public void AlertEditOreFree(AlertOreFree model)
@@ -970,19 +970,19 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             var intent = new Intent(Activity, typeof(ConfirmOreFreeActivity));
             intent.PutExtra(KEY_CONFERMA_MODIFICA, "1");
             intent.PutExtra("KEY_CONFERMA_MODIFICA_ORE_FREE_MODEL", JsonConvert.SerializeObject(model));
-            StartActivityForResult(intent, 900);
+            StartActivityForResult(intent, CONFERMA_REQUEST);
             Activity.OverridePendingTransition(Resource.Animation.translate_from_right, Resource.Animation.notanimation);
             Loader(true);
         }
 
         /// <summary>
-        /// Handles the result of the ore-free confirmation started with code 900. The "EXTRA"
+        /// Handles the result of the ore-free confirmation started with code CONFERMA_REQUEST. The "EXTRA"
         /// string selects the branch.
         /// </summary>
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
-            if (requestCode == 900)
+            if (requestCode == CONFERMA_REQUEST)
             {
                 RESULT_FROM_POP_UP = data?.GetStringExtra("EXTRA") ?? RESULT_CANCEL;
 
@@ -1115,7 +1115,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
         /// </summary>
         public void AreNotificationsEnabled(EventHandler eventHandler)
         {
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 var notificationManager = ((NotificationManager)Context.GetSystemService(Context.NotificationService));
                 if (!notificationManager.AreNotificationsEnabled())

@@ -458,7 +458,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
 
                 // On API 23 only, the labels are re-placed with RelativeLayout parameters measured
                 // from top's height.
-                if ((int)Android.OS.Build.VERSION.SdkInt == 23)
+                if (Android.OS.Build.VERSION.SdkInt == Android.OS.BuildVersionCodes.M)
                 {
                     RelativeLayout.LayoutParams paramInizio2 = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.WrapContent, RelativeLayout.LayoutParams.WrapContent);
                     paramInizio2.SetMargins(marginInizio, top.Height - 50, 0, 0);
