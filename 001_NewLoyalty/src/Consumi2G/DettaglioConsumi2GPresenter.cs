@@ -845,11 +845,11 @@ namespace NewLoyalty.Consumi2G
             hour = resultHour[indexHour].hour;
             view.SetVisibilityCTACalendar(true);
             view.SetMonthLabel(nominalDay + " " + day.ToString() + " " + month.ToLower(), true);
-            // Despite its name, day1 holds the start hour of the slot. For example hour "9" gives
-            // a label of "09-10" and hour "23" gives "23-24".
-            string day1 = int.Parse(hour).ToString("00");
-            string day2 = (int.Parse(day1) + 1).ToString("00");
-            view.SetVisibilityHourLabel(SessionManager.Instance.AppConfig.app.consumi2G.hourLabel + day1 + "-" + day2, true);
+            // The label runs from the slot's start hour to the next: hour "9" gives "09-10" and
+            // hour "23" gives "23-24".
+            string oraInizio = int.Parse(hour).ToString("00");
+            string oraFine = (int.Parse(oraInizio) + 1).ToString("00");
+            view.SetVisibilityHourLabel(SessionManager.Instance.AppConfig.app.consumi2G.hourLabel + oraInizio + "-" + oraFine, true);
             CTACalendarValue = CTACalendarValue.HOUR;
             // This works like the day arrows: only hours with consumption above zero are
             // reachable, and -1 results disable both arrows.

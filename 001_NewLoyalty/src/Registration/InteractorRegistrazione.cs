@@ -335,7 +335,7 @@ namespace NewLoyalty.Registration
            var urlTemplate = $"gestione unique idv1/account/***/consent".Replace("***", evvanixId);
            var result = await Connector.Instance.PostRequestAsync<UpdateConsentsResponse>(urlTemplate, request, MicroservicesNames.REGISTRATION, TypeRequest.ManualShowAlert, 1000);
             
-            return result != null && (object)result is UpdateConsentsResponse && ((object)result as UpdateConsentsResponse).data.success;
+            return result != null && result is UpdateConsentsResponse && (result as UpdateConsentsResponse).data.success;
         }
 
         /// <summary>

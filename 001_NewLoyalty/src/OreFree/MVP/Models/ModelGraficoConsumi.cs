@@ -53,9 +53,9 @@ namespace NewLoyalty.OreFree.MVP.Models
 
                 for (int i = 0; i < 24; i++)
                 {
-                    string temp1 = i.ToString("00");
-                    string temp2 = (i + 1).ToString("00");
-                    this.ore.Add(new ColonneGrafico("Orario " + temp1 + "-" + temp2, kwh[i]));
+                    string oraInizio = i.ToString("00");
+                    string oraFine = (i + 1).ToString("00");
+                    this.ore.Add(new ColonneGrafico("Orario " + oraInizio + "-" + oraFine, kwh[i]));
                 }
             }
 
