@@ -63,18 +63,18 @@ namespace NewLoyalty.Fibra.forniture
             {
                 if (this.Fibra != null && this.Fibra.forniture != null)
                 {
-                    IEnumerable<ItemFornituraFibra> enumerable = from tmp in this.Fibra.forniture
+                    IEnumerable<ItemFornituraFibra> attive = from tmp in this.Fibra.forniture
                                                                  where tmp.flagFornituraFibraAttiva.ToLower().Equals("si") && !tmp.commodity.ToLower().Equals("new")
                                                                  select tmp;
-                    IEnumerable<ItemFornituraFibra> enumerable2 = from tmp in this.Fibra.forniture
+                    IEnumerable<ItemFornituraFibra> nuove = from tmp in this.Fibra.forniture
                                                                   where tmp.commodity.ToLower().Equals("new")
                                                                   select tmp;
-                    int num = this.Fibra.forniture.Count<ItemFornituraFibra>();
-                    int num2 = (enumerable2 != null) ? enumerable2.Count<ItemFornituraFibra>() : 0;
-                    int num3 = (enumerable != null) ? enumerable.Count<ItemFornituraFibra>() : 0;
-                    // Reuses enumerable2 directly rather than num2; the LINQ query is never null.
-                    isMoreActived = (this.Fibra.forniture.Count<ItemFornituraFibra>() - enumerable2.Count<ItemFornituraFibra>() > 1);
-                    return num - num2 > 0 && num - num2 == num3;
+                    int totale = this.Fibra.forniture.Count<ItemFornituraFibra>();
+                    int numeroNuove = (nuove != null) ? nuove.Count<ItemFornituraFibra>() : 0;
+                    int numeroAttive = (attive != null) ? attive.Count<ItemFornituraFibra>() : 0;
+                    // Reuses nuove directly rather than numeroNuove; the LINQ query is never null.
+                    isMoreActived = (this.Fibra.forniture.Count<ItemFornituraFibra>() - nuove.Count<ItemFornituraFibra>() > 1);
+                    return totale - numeroNuove > 0 && totale - numeroNuove == numeroAttive;
                 }
             }
             catch (Exception ex)
@@ -98,16 +98,16 @@ namespace NewLoyalty.Fibra.forniture
                 }
                 if (this.Fibra != null && this.Fibra.forniture != null)
                 {
-                    IEnumerable<ItemFornituraFibra> enumerable = from tmp in this.Fibra.forniture
+                    IEnumerable<ItemFornituraFibra> nonDisponibili = from tmp in this.Fibra.forniture
                                                                  where !((tmp.flagFornituraSelezionabile.ToLower().Equals("si") || tmp.commodity.ToLower().Equals("new")) && (!tmp.flagFornituraFibraAttiva.ToLower().Equals("si") || tmp.commodity.ToLower().Equals("new"))) || (tmp.flagFornituraCoperta.ToLower().Equals("no") && !tmp.commodity.ToLower().Equals("new"))
                                                                  select tmp;
-                    IEnumerable<ItemFornituraFibra> enumerable2 = from tmp in this.Fibra.forniture
+                    IEnumerable<ItemFornituraFibra> nuove = from tmp in this.Fibra.forniture
                                                                   where tmp.commodity.ToLower().Equals("new")
                                                                   select tmp;
-                    int num = this.Fibra.forniture.Count<ItemFornituraFibra>();
-                    int num2 = (enumerable2 != null) ? enumerable2.Count<ItemFornituraFibra>() : 0;
-                    int num3 = (enumerable != null) ? enumerable.Count<ItemFornituraFibra>() : 0;
-                    return num - num2 == num3;
+                    int totale = this.Fibra.forniture.Count<ItemFornituraFibra>();
+                    int numeroNuove = (nuove != null) ? nuove.Count<ItemFornituraFibra>() : 0;
+                    int numeroNonDisponibili = (nonDisponibili != null) ? nonDisponibili.Count<ItemFornituraFibra>() : 0;
+                    return totale - numeroNuove == numeroNonDisponibili;
                 }
             }
             catch (Exception ex)
@@ -132,12 +132,12 @@ namespace NewLoyalty.Fibra.forniture
                     Fibra.forniture = new List<ItemFornituraFibra>();
                 }
                 string title_attiva_forniture = SessionManager.Instance.AppConfig.app.fibra.FibraForniture.title_attiva_forniture;
-                bool flag = false;
+                bool isMoreActived = false;
                 // The all active header takes precedence over the none available header.
-                if (TutteAttive(out flag))
+                if (TutteAttive(out isMoreActived))
                 {
                     title_attiva_forniture = SessionManager.Instance.AppConfig.app.fibra.FibraForniture.title_unica_attivata;
-                    if (flag)
+                    if (isMoreActived)
                     {
                         title_attiva_forniture = SessionManager.Instance.AppConfig.app.fibra.FibraForniture.title_tutte_attivate;
                     }
@@ -168,32 +168,32 @@ namespace NewLoyalty.Fibra.forniture
         {
             try
             {
-                bool flag;
+                bool nonSelezionabile;
                 if ((item.flagFornituraCoperta == null || item.flagFornituraCoperta.ToLower().Equals("si") || item.GetTypeFornituraFibra() == TypeFornituraFibra.FORNITURA_ATTIVA) && (item.flagFornituraFibraAttiva == null || !item.flagFornituraFibraAttiva.ToLower().Equals("si") || item.GetTypeFornituraFibra() == TypeFornituraFibra.FORNITURA_ATTIVA))
                 {
                     if (item.flagFornituraSelezionabile != null)
                     {
-                        flag = item.flagFornituraSelezionabile.ToLower().Equals("no");
+                        nonSelezionabile = item.flagFornituraSelezionabile.ToLower().Equals("no");
                     }
                     else
                     {
-                        flag = false;
+                        nonSelezionabile = false;
                     }
                 }
                 else
                 {
-                    flag = true;
+                    nonSelezionabile = true;
                 }
-                if (!flag)
+                if (!nonSelezionabile)
                 {
-                    bool flag2 = false;
+                    bool selezionato = false;
                     if (item.GetTypeFornituraFibra() == TypeFornituraFibra.FORNITURA_ATTIVA)
                     {
-                        flag2 = true;
+                        selezionato = true;
                     }
                     else if (item.flagFornituraSelezionabile.ToLower().Equals("si") && item.flagFornituraCoperta.ToLower().Equals("si"))
                     {
-                        flag2 = true;
+                        selezionato = true;
                     }
                     if (this.itemPrecedente != null && !this.itemPrecedente.Equals(item))
                     {
@@ -206,13 +206,13 @@ namespace NewLoyalty.Fibra.forniture
                         if (this.itemPrecedente != null && this.itemPrecedente.Equals(item))
                         {
                             this.itemPrecedente.flagSelezionato = !this.itemPrecedente.flagSelezionato;
-                            flag2 = item.flagSelezionato;
+                            selezionato = item.flagSelezionato;
                         }
                     }
                     // The tapped item becomes the tracked one, even when it ends up unselected.
                     this.itemPrecedente = item;
-                    item.flagSelezionato = flag2;
-                    this.Iview.EnableButton(flag2);
+                    item.flagSelezionato = selezionato;
+                    this.Iview.EnableButton(selezionato);
                     this.Iview.SetListForniture(this.Fibra.forniture);
                 }
             }
