@@ -84,24 +84,20 @@ namespace NewLoyalty.Home.Interactor
 		/// </summary>
 		public async Task<List<SezioneDettaglioStorico>> GetStoricoPagamentiQRCode()
 		{
-			List<SezioneDettaglioStorico> result;
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			dictionary.Add("canale", "M");
-			Dictionary<string, string> parameters = dictionary;
+			Dictionary<string, string> parameters = new Dictionary<string, string>();
+			parameters.Add("canale", "M");
 			BaseResponse baseResponse = await Connector.Instance.GetRequestAsync<ReponseArchivioQRcode>(parameters, "gestione webv1/bollette/fatture/qrcode", MicroservicesNames.PAG, TypeRequest.ManualShowAlertWithStatus, 1000);
 			if (baseResponse != null && baseResponse.Data != null && baseResponse.Data is ReponseArchivioQRcode)
 			{
-				Dictionary<string, List<ArchivioQRcode>> dictionary2 = new Dictionary<string, List<ArchivioQRcode>>();
+				Dictionary<string, List<ArchivioQRcode>> pagamentiPerAnno = new Dictionary<string, List<ArchivioQRcode>>();
 				ReponseArchivioQRcode reponseArchivioQRcode = baseResponse.Data as ReponseArchivioQRcode;
 				if (reponseArchivioQRcode.pagamenti == null || reponseArchivioQRcode.pagamenti.Count == 0)
 				{
 					if (baseResponse.Status != null && baseResponse.Status.code != null && baseResponse.Status.code == "-1")
 					{
-						result = new List<SezioneDettaglioStorico>();
-						return result;
+						return new List<SezioneDettaglioStorico>();
 					}
-					result = null;
-					return result;
+					return null;
 				}
 				foreach (ArchivioQRcode item in reponseArchivioQRcode.pagamenti)
 				{
@@ -111,20 +107,20 @@ namespace NewLoyalty.Home.Interactor
 						// Years become string keys; an unparseable date falls under "1" (year of
 						// MinValue).
 						string key = dateTime.Year.ToString() ?? "";
-						List<ArchivioQRcode> value;
-						if (!dictionary2.TryGetValue(key, out value))
+						List<ArchivioQRcode> pagamentiAnno;
+						if (!pagamentiPerAnno.TryGetValue(key, out pagamentiAnno))
 						{
-							value = new List<ArchivioQRcode>();
+							pagamentiAnno = new List<ArchivioQRcode>();
 						}
 						// Remove and re-add, so a year key keeps its original insertion slot only
 						// by implementation detail; the section order is not guaranteed by
 						// Dictionary.
-						if (dictionary2.ContainsKey(key))
+						if (pagamentiPerAnno.ContainsKey(key))
 						{
-							dictionary2.Remove(key);
+							pagamentiPerAnno.Remove(key);
 						}
-						value.Add(item);
-						dictionary2.Add(key, value);
+						pagamentiAnno.Add(item);
+						pagamentiPerAnno.Add(key, pagamentiAnno);
 					}
 				}
 				try
@@ -132,93 +128,91 @@ namespace NewLoyalty.Home.Interactor
 					List<SezioneDettaglioStorico> list = new List<SezioneDettaglioStorico>();
 					// Each year emits a header, then per payment four rows preceded by a space for
 					// the first payment and followed by a line, or a space after the last one.
-					for (int i = 0; i < dictionary2?.Count; i++)
+					for (int i = 0; i < pagamentiPerAnno?.Count; i++)
 					{
-						string text = dictionary2.Keys.ElementAt(i);
+						string anno = pagamentiPerAnno.Keys.ElementAt(i);
 						list.Add(new RowHeader
 						{
-							title = text,
+							title = anno,
 							tipoSezione = TipoSezione.HEADER
 						});
-						List<ArchivioQRcode> value2;
-						dictionary2.TryGetValue(text, out value2);
-						if (value2 != null)
+						List<ArchivioQRcode> pagamentiAnno;
+						pagamentiPerAnno.TryGetValue(anno, out pagamentiAnno);
+						if (pagamentiAnno != null)
 						{
-							int num = 0;
-							foreach (ArchivioQRcode item2 in value2)
+							int indice = 0;
+							foreach (ArchivioQRcode pagamento in pagamentiAnno)
 							{
-								RowDetail rowDetail = new RowDetail();
-								rowDetail.title = "N° documento";
-								rowDetail.desc = item2.numeroDocPagato;
-								rowDetail.tipoSezione = TipoSezione.ROW;
-								rowDetail.isBold = false;
-								RowDetail rowDetail2 = new RowDetail();
-								rowDetail2.title = "Numero Cliente";
-								rowDetail2.desc = item2.numeroCliente;
-								rowDetail2.tipoSezione = TipoSezione.ROW;
-								rowDetail2.isBold = false;
-								RowDetail rowDetail3 = new RowDetail();
-								rowDetail3.title = "Pagato il";
-								DateTime dateTime2 = DataFormatter.TryParse(item2.dataPagamento);
+								RowDetail rigaDocumento = new RowDetail();
+								rigaDocumento.title = "N° documento";
+								rigaDocumento.desc = pagamento.numeroDocPagato;
+								rigaDocumento.tipoSezione = TipoSezione.ROW;
+								rigaDocumento.isBold = false;
+								RowDetail rigaCliente = new RowDetail();
+								rigaCliente.title = "Numero Cliente";
+								rigaCliente.desc = pagamento.numeroCliente;
+								rigaCliente.tipoSezione = TipoSezione.ROW;
+								rigaCliente.isBold = false;
+								RowDetail rigaData = new RowDetail();
+								rigaData.title = "Pagato il";
+								DateTime dataPagata = DataFormatter.TryParse(pagamento.dataPagamento);
 								// Overwrites the item's raw date with its display form, so the
 								// source object is changed.
-								item2.dataPagamento = dateTime2.ToString("dd/MM/yyyy");
-								rowDetail3.desc = item2.dataPagamento;
-								rowDetail3.tipoSezione = TipoSezione.ROW;
-								rowDetail3.isBold = false;
-								RowDetail rowDetail4 = new RowDetail();
-								rowDetail4.title = "Importo";
-								if (!string.IsNullOrEmpty(item2.importo))
+								pagamento.dataPagamento = dataPagata.ToString("dd/MM/yyyy");
+								rigaData.desc = pagamento.dataPagamento;
+								rigaData.tipoSezione = TipoSezione.ROW;
+								rigaData.isBold = false;
+								RowDetail rigaImporto = new RowDetail();
+								rigaImporto.title = "Importo";
+								if (!string.IsNullOrEmpty(pagamento.importo))
 								{
 									// Only the separator is swapped: "12.50" shows as "12,50€",
 									// with no rounding or thousands grouping.
-									rowDetail4.desc = item2.importo.Replace(".", ",") + "€";
+									rigaImporto.desc = pagamento.importo.Replace(".", ",") + "€";
 								}
-								rowDetail4.tipoSezione = TipoSezione.ROW;
-								rowDetail4.isBold = true;
-								if (num == 0)
+								rigaImporto.tipoSezione = TipoSezione.ROW;
+								rigaImporto.isBold = true;
+								if (indice == 0)
 								{
-									RowDetail rowDetail5 = new RowDetail();
-									rowDetail5.title = " ";
-									rowDetail5.desc = " ";
-									rowDetail5.tipoSezione = TipoSezione.SPACE;
-									list.Add(rowDetail5);
+									RowDetail spazio = new RowDetail();
+									spazio.title = " ";
+									spazio.desc = " ";
+									spazio.tipoSezione = TipoSezione.SPACE;
+									list.Add(spazio);
 								}
-								list.Add(rowDetail);
-								list.Add(rowDetail2);
-								list.Add(rowDetail3);
-								list.Add(rowDetail4);
+								list.Add(rigaDocumento);
+								list.Add(rigaCliente);
+								list.Add(rigaData);
+								list.Add(rigaImporto);
 								// A single payment in a year gets a space both above and below it.
-								if (num != value2.Count - 1)
+								if (indice != pagamentiAnno.Count - 1)
 								{
-									RowDetail rowDetail6 = new RowDetail();
-									rowDetail6.title = " ";
-									rowDetail6.desc = " ";
-									rowDetail6.tipoSezione = TipoSezione.LINE;
-									list.Add(rowDetail6);
+									RowDetail linea = new RowDetail();
+									linea.title = " ";
+									linea.desc = " ";
+									linea.tipoSezione = TipoSezione.LINE;
+									list.Add(linea);
 								}
 								else
 								{
-									RowDetail rowDetail7 = new RowDetail();
-									rowDetail7.title = " ";
-									rowDetail7.desc = " ";
-									rowDetail7.tipoSezione = TipoSezione.SPACE;
-									list.Add(rowDetail7);
+									RowDetail spazio = new RowDetail();
+									spazio.title = " ";
+									spazio.desc = " ";
+									spazio.tipoSezione = TipoSezione.SPACE;
+									list.Add(spazio);
 								}
-								num++;
+								indice++;
 							}
 						}
 					}
-					result = list;
-					return result;
+					return list;
 				}
 				catch (Exception ex)
 				{
 					Logger.Log(ex);
 				}
 			}
-			result = null;
-			return result;
+			return null;
 		}
 	}
 }
