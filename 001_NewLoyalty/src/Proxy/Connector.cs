@@ -274,22 +274,22 @@ namespace NewLoyalty.Proxy
                         // a new T is built, which requires T to have a public parameterless
                         // constructor; otherwise this throws into the catch below.
                         genericResponse.Data = genericResponse.Data != null ? JsonConvert.DeserializeObject<T>(genericResponse.Data.ToString()) : (T)Activator.CreateInstance(typeof(T));
-                        bool flag = false;
+                        bool returnToCaller = false;
 
                         // A ManualShowAlertWithStatus request is returned to the caller whenever
                         // it has a Status or Meta, even a failing one, so the caller shows its own
                         // alert.
                         if (CheckManualShowAlertWithStatus(typeRequest, genericResponse))
-                            flag = true;
+                            returnToCaller = true;
 
                         // A successful response or a special case is handed back without going
                         // through ManagementError.
                         if (genericResponse.IsResponseSuccess())
-                            flag = true;
+                            returnToCaller = true;
                         else if (genericResponse.IsSpecialCase())
-                            flag = true;
+                            returnToCaller = true;
 
-                        if (flag)
+                        if (returnToCaller)
                         {
                             return genericResponse;
                         }
@@ -344,7 +344,7 @@ namespace NewLoyalty.Proxy
         /// </summary>
         private bool CheckManualShowAlertWithStatus(TypeRequest typeRequest, BaseResponse genericResponse)
         {
-            bool flag = false;
+            bool hasStatusOrMeta = false;
             if (typeRequest == TypeRequest.ManualShowAlertWithStatus)
             {
                 if (genericResponse.Status != null)
@@ -355,10 +355,10 @@ namespace NewLoyalty.Proxy
                 {
                     genericResponse.Meta = genericResponse.Meta;
                 }
-                flag = genericResponse.Status != null || genericResponse.Meta != null;
+                hasStatusOrMeta = genericResponse.Status != null || genericResponse.Meta != null;
             }
 
-            return flag;
+            return hasStatusOrMeta;
         }
 
 
@@ -479,17 +479,17 @@ namespace NewLoyalty.Proxy
                         if (genericResponse != null)
                         {
                             genericResponse.Data = genericResponse.Data != null ? JsonConvert.DeserializeObject<T>(genericResponse.Data.ToString()) : (T)Activator.CreateInstance(typeof(T));
-                            bool flag = false;
+                            bool returnToCaller = false;
 
                             if (CheckManualShowAlertWithStatus(typeRequest, genericResponse))
-                                flag = true;
+                                returnToCaller = true;
 
                             if (genericResponse.IsResponseSuccess())
-                                flag = true;
+                                returnToCaller = true;
                             else if (genericResponse.IsSpecialCase())
-                                flag = true;
+                                returnToCaller = true;
 
-                            if (flag)
+                            if (returnToCaller)
                             {
                                 return genericResponse;
                             }
@@ -626,17 +626,17 @@ namespace NewLoyalty.Proxy
                     if (genericResponse != null)
                     {
                         genericResponse.Data = genericResponse.Data != null ? JsonConvert.DeserializeObject<T>(genericResponse.Data.ToString()) : (T)Activator.CreateInstance(typeof(T));
-                        bool flag = false;
+                        bool returnToCaller = false;
 
                         if (CheckManualShowAlertWithStatus(typeRequest, genericResponse))
-                            flag = true;
+                            returnToCaller = true;
 
                         if (genericResponse.IsResponseSuccess())
-                            flag = true;
+                            returnToCaller = true;
                         else if (genericResponse.IsSpecialCase())
-                            flag = true;
+                            returnToCaller = true;
 
-                        if (flag)
+                        if (returnToCaller)
                         {
                             return genericResponse;
                         }
