@@ -179,7 +179,7 @@ namespace NewLoyalty.Proxy
 
                 // Fires after 40000 ms, that is 40 seconds. IsCancellationRequested then reaches
                 // ManagementError as the timeout flag.
-                this.cts.CancelAfter(TimeSpan.FromMilliseconds(40000));
+                this.cts.CancelAfter(TimeSpan.FromMilliseconds(ConstantConnector.SOCKET_TIMEOUT));
 
                 if (Constants.TYPE_SERVICE_POINTER == IsMock(url))
                 {
@@ -694,9 +694,9 @@ namespace NewLoyalty.Proxy
                 HttpClient _httpClient = new HttpClient();
                 _httpClient.DefaultRequestHeaders.Clear();
                 _httpClient.Timeout = new TimeSpan(0, 0, 40000);
-                // 2147483647 is int.MaxValue, so the buffer limit is effectively removed for large
+                // MaxPDFBufferSize is int.MaxValue, so the buffer limit is effectively removed for large
                 // PDFs.
-                _httpClient.MaxResponseContentBufferSize = 2147483647;
+                _httpClient.MaxResponseContentBufferSize = ConstantConnector.MaxPDFBufferSize;
 
                 _httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + SessionManager.Instance.Token);
                 _httpClient.DefaultRequestHeaders.Add("Transaction-Id", HelperConnector.GetStringForAuthorizationHeader());
@@ -1023,7 +1023,7 @@ namespace NewLoyalty.Proxy
                 var uri = new Uri(path);
 
 
-                this.cts.CancelAfter(TimeSpan.FromMilliseconds(40000));
+                this.cts.CancelAfter(TimeSpan.FromMilliseconds(ConstantConnector.SOCKET_TIMEOUT));
 
                 var request = new HttpRequestMessage(HttpMethod.Get, uri);
 
@@ -1038,12 +1038,12 @@ namespace NewLoyalty.Proxy
                 }
                 else
                 {
-                    timeout = 40000 / 1000;
+                    timeout = ConstantConnector.SOCKET_TIMEOUT / 1000;
                 }
 
                 _httpClient.DefaultRequestHeaders.Clear();
                 _httpClient.Timeout = new TimeSpan(0, 0, (int)timeout);
-                _httpClient.MaxResponseContentBufferSize = 2147483647;
+                _httpClient.MaxResponseContentBufferSize = ConstantConnector.MaxPDFBufferSize;
 
                 _httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + SessionManager.Instance.Token);
                 _httpClient.DefaultRequestHeaders.Add("Transaction-Id", HelperConnector.GetStringForAuthorizationHeader());
@@ -1407,7 +1407,7 @@ namespace NewLoyalty.Proxy
                         )
                     );
 
-                this.cts.CancelAfter(TimeSpan.FromMilliseconds(40000));
+                this.cts.CancelAfter(TimeSpan.FromMilliseconds(ConstantConnector.SOCKET_TIMEOUT));
 
                 var request = new HttpRequestMessage(HttpMethod.Get, uri);
 
@@ -1421,12 +1421,12 @@ namespace NewLoyalty.Proxy
                 }
                 else
                 {
-                    timeout = 40000 / 1000;
+                    timeout = ConstantConnector.SOCKET_TIMEOUT / 1000;
                 }
 
                 _httpClient.DefaultRequestHeaders.Clear();
                 _httpClient.Timeout = new TimeSpan(0, 0, (int)timeout);
-                _httpClient.MaxResponseContentBufferSize = 2147483647;
+                _httpClient.MaxResponseContentBufferSize = ConstantConnector.MaxPDFBufferSize;
 
                 _httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + SessionManager.Instance.Token);
                 _httpClient.DefaultRequestHeaders.Add("Transaction-Id", HelperConnector.GetStringForAuthorizationHeader());
@@ -1560,7 +1560,7 @@ namespace NewLoyalty.Proxy
 
                 bodyContent.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 
-                this.cts.CancelAfter(TimeSpan.FromMilliseconds(40000));
+                this.cts.CancelAfter(TimeSpan.FromMilliseconds(ConstantConnector.SOCKET_TIMEOUT));
 
                 HttpResponseMessage response = null;
                 if (httpMethod == HttpMethod.Post) response = await _httpClient.PostAsync(newUriAddress, bodyContent, this.cts.Token);
@@ -1649,7 +1649,7 @@ namespace NewLoyalty.Proxy
                 }
                 else
                 {
-                    TIMEOUT = 40000 / 1000;
+                    TIMEOUT = ConstantConnector.SOCKET_TIMEOUT / 1000;
                 }
 
                 this._httpClient.Timeout = new TimeSpan(0, 0, (int)TIMEOUT);

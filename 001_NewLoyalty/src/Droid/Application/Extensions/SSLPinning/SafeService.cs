@@ -53,7 +53,7 @@ namespace NewLoyalty.Droid.Application.Extensions.SSLPinning
 			// modifico il timeout
 			var setting = SessionManager.Instance.AppConfig;
 			// A missing config, a missing app section or a zero timeoutAPI falls back to 40000 ms, expressed in seconds.
-			TIMEOUT = (setting != null && setting.app != null && setting.app.timeoutAPI != 0) ? setting.app.timeoutAPI : 40000 / 1000;
+			TIMEOUT = (setting != null && setting.app != null && setting.app.timeoutAPI != 0) ? setting.app.timeoutAPI : Proxy.ConstantConnector.SOCKET_TIMEOUT / 1000;
 			// The value is read as whole seconds, so a timeoutAPI of 30 gives 30 s.
 			_httpClient.Timeout = new TimeSpan(0, 0, (int)TIMEOUT); ;
 		}
