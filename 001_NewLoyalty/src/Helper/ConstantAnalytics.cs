@@ -968,11 +968,10 @@ namespace NewLoyalty.Helper
         }
 
         /// <summary>
-        /// Despite its name, this overload tracks the QR "pay with one shot" pages, under the
-        /// novita section. Exceptions are logged with the full exception text and the event is
-        /// dropped.
+        /// Tracks the QR "pay with one shot" pages, under the novita section. Exceptions are
+        /// logged with the full exception text and the event is dropped.
         /// </summary>
-        public static void TracciaOreFree(QrCode qrcode)
+        public static void TracciaQrCode(QrCode qrcode)
         {
             try
             {

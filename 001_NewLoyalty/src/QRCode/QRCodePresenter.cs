@@ -44,7 +44,7 @@ namespace NewLoyalty.QRCode
 			// Cleared on each show so a code from an earlier scan is not reused.
 			SessionManager.Instance.ValidQRCode = string.Empty;
 
-			NewLoyalty.Helper.ConstantAnalytics.TracciaOreFree(ConstantAnalytics.QrCode.PagaConUnoScatto);
+			NewLoyalty.Helper.ConstantAnalytics.TracciaQrCode(ConstantAnalytics.QrCode.PagaConUnoScatto);
 		}
 
 		public void TapBack()

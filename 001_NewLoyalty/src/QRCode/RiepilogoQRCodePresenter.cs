@@ -32,7 +32,7 @@ namespace NewLoyalty.QRCode
 		{
 			view.SetInfoPage(TitleQrCode, SubTitleQrCode, TitleButton);
 			GetList();
-			ConstantAnalytics.TracciaOreFree(ConstantAnalytics.QrCode.BollettaInquadrata);
+			ConstantAnalytics.TracciaQrCode(ConstantAnalytics.QrCode.BollettaInquadrata);
 		}
 
 		public void TapBack()
@@ -58,7 +58,7 @@ namespace NewLoyalty.QRCode
 				IsRata = (riepilogoQrCode.TipologiaDocumento == "F" ? 0 : 1) != 0
 			};
 
-			ConstantAnalytics.TracciaOreFree(ConstantAnalytics.QrCode.PagaSia);
+			ConstantAnalytics.TracciaQrCode(ConstantAnalytics.QrCode.PagaSia);
 
 			this.view.CheckEmail(datapagamento, ActionPayment.QR_CODE_SIA);
 		}

@@ -26,7 +26,7 @@ namespace NewLoyalty.QRCode
 			// have run.
 			interactor = new QRCodeInteractor();
 
-			NewLoyalty.Helper.ConstantAnalytics.TracciaOreFree(ConstantAnalytics.QrCode.Storico);
+			NewLoyalty.Helper.ConstantAnalytics.TracciaQrCode(ConstantAnalytics.QrCode.Storico);
 
 			GetStoricoPagamentiQRCode().ContinueWith(arg => { });
 		}

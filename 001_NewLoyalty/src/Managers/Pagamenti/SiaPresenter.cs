@@ -484,8 +484,8 @@ namespace NewLoyalty.Managers.Pagamenti
             }
             else if (_action == ActionPayment.QR_CODE_SIA)
             {
-                ConstantAnalytics.QrCode oreFreeAction = model.typeThankYouPage == TypeThankYouPage.OK_PAGE ? ConstantAnalytics.QrCode.Esito_ok : ConstantAnalytics.QrCode.Esito_ko;
-                ConstantAnalytics.TracciaOreFree(oreFreeAction);
+                ConstantAnalytics.QrCode qrCodeAction = model.typeThankYouPage == TypeThankYouPage.OK_PAGE ? ConstantAnalytics.QrCode.Esito_ok : ConstantAnalytics.QrCode.Esito_ko;
+                ConstantAnalytics.TracciaQrCode(qrCodeAction);
             }
             _iview?.ShowThankYouPage(model);
         }
