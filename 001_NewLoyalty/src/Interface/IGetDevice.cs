@@ -27,7 +27,7 @@ namespace NewLoyalty.Interface
 
         string GetOsMobile();
 
-        string GetDnsAddress();
+        string GetIpAddress();
 
 		void LogToConsole(string text);
 	}

@@ -1671,9 +1671,9 @@ namespace NewLoyalty.Proxy
                 this._httpClient.DefaultRequestHeaders.TryAddWithoutValidation("SOURCECHANNEL", ConstantConnector.APP);
                 this._httpClient.DefaultRequestHeaders.TryAddWithoutValidation("CHANNELKEY", Constants.ChannelKey);
 
-                string dnsAddress = ServiceBoot.Instance.GetDevice.GetDnsAddress();
+                string clientIp = ServiceBoot.Instance.GetDevice.GetIpAddress();
 
-                this._httpClient.DefaultRequestHeaders.TryAddWithoutValidation("client_ip", dnsAddress);
+                this._httpClient.DefaultRequestHeaders.TryAddWithoutValidation("client_ip", clientIp);
 
 
                 // DISSERVICEKEY is sent only when the flag is on or the user is whitelisted. The

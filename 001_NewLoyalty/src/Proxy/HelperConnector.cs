@@ -207,7 +207,7 @@ namespace NewLoyalty.Proxy
             HttpRequestMessage message = new HttpRequestMessage(HttpMethod.Get, uriNew);
             var tid = Guid.NewGuid().ToString();
             var sid = SessionManager.Instance.SID.ToString();
-            var clientIp = ServiceBoot.Instance.GetDevice.GetDnsAddress();
+            var clientIp = ServiceBoot.Instance.GetDevice.GetIpAddress();
             message.Headers.Add(ConstantConnector.CLIENT_IP, clientIp);
             message.Headers.Add(ConstantConnector.TID, tid);
             message.Headers.Add(ConstantConnector.SID, sid);

@@ -52,7 +52,7 @@ namespace NewLoyalty.Models.Merge
             inputMocK = string.Empty;
             String tipoOperation = GetStringForTipoOperation(TipoOperation.MERGE);
             MergeRequest mergeRequest = new MergeRequest();
-            mergeRequest.ip_address = ServiceBoot.Instance.GetDevice.GetDnsAddress();
+            mergeRequest.ip_address = ServiceBoot.Instance.GetDevice.GetIpAddress();
             mergeRequest.idProcesso = SessionManager.Instance.SID.ToString();
             mergeRequest.tipoOperazione = tipoOperation;
             mergeRequest.requestAction = GetStringForRequestAction(RequestAction.CONFIG_PROCESS);
@@ -95,7 +95,7 @@ namespace NewLoyalty.Models.Merge
                 inputMocK = string.Empty;
                 String tipoOperation = GetStringForTipoOperation(TipoOperation.MIGRAZIONE);
                 MergeRequest mergeRequest = new MergeRequest();
-                mergeRequest.ip_address = ServiceBoot.Instance.GetDevice.GetDnsAddress();
+                mergeRequest.ip_address = ServiceBoot.Instance.GetDevice.GetIpAddress();
                 mergeRequest.idProcesso = SessionManager.Instance.SID.ToString();
                 mergeRequest.tipoOperazione = tipoOperation;
                 mergeRequest.requestAction = GetStringForRequestAction(RequestAction.CONFIG_PROCESS);

@@ -97,10 +97,10 @@ namespace NewLoyalty.Droid.Application.Utility.Boot
         }
 
         /// <summary>
-        /// Despite the name, this returns the Wi-Fi IP address. The int is used as IPAddress
+        /// The Wi-Fi IP address. The int is used as IPAddress
         /// expects, so the little-endian value Android gives reads in the usual order.
         /// </summary>
-        public string GetDnsAddress()
+        public string GetIpAddress()
         {
             try
             {
