@@ -2500,19 +2500,18 @@ namespace NewLoyalty.Helper
 
             var pagename = string.Empty;
             var esito = "esito";
-            // This holds "ok" or "ko" despite its name.
-            var esitoKo = "ok";
+            var esitoOkKo = "ok";
             var esController = "esito ok";
 
             //type esito ko
             if (type == Type.Esito_TrackState_ko)
             {
                 esController = "esito ko";
-                esitoKo = "ko";
+                esitoOkKo = "ko";
             }
             else if (type == Type.Esito_Action_ko || type == Type.Esito_Action_ok)
             {
-                esitoKo = type == Type.Esito_Action_ko ? "ko" : "ok";
+                esitoOkKo = type == Type.Esito_Action_ko ? "ko" : "ok";
                 // For actions, esController becomes the action suffix. Example: Esito_Action_ko
                 // sends action "registrazioneEsitoKo" with source "registrazione:esito ko".
                 esController = type == Type.Esito_Action_ko ? "EsitoKo" : "EsitoOk";
@@ -2585,7 +2584,7 @@ namespace NewLoyalty.Helper
                     break;
                 case Type.Esito_Action_ko:
                 case Type.Esito_Action_ok:
-                    var combineSorgente = eePageNameRegistrazione + esito + " " + esitoKo;
+                    var combineSorgente = eePageNameRegistrazione + esito + " " + esitoOkKo;
                     var combineSEzione = eeSezioneRegistrazione + esController;
                     RootRegistrazioneAction(combineSorgente, combineSEzione);
                     break;

@@ -50,20 +50,20 @@ namespace NewLoyalty.SuperUser
         /// </summary>
         public void Validate()
         {
-            bool isOk = false;
-            bool isOk2 = false;
+            bool isEmailValid = false;
+            bool isUpnValid = false;
             if (this.email != null)
             {
                 Match match = Regex.Match(this.email, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,50})+)$");
-                isOk = match.Success;
+                isEmailValid = match.Success;
             }
 
             if (this.upn != null)
             {
-                isOk2 = !string.IsNullOrEmpty(this.upn);
+                isUpnValid = !string.IsNullOrEmpty(this.upn);
             }
 
-            Iview.EnableButton(isOk || isOk2);
+            Iview.EnableButton(isEmailValid || isUpnValid);
         }
 
         public void SetUpn(string upn)

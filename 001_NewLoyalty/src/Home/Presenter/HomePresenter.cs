@@ -389,20 +389,20 @@ namespace NewLoyalty.Home.Presenter
                 }
                 else
                 {
-                    bool isApp1;
-                    isApp1 = tipoUtente == HomeLoyaltyUtility.UserTypeLoyalty.ISCRIVIBILE;
-                    isApp1 |= tipoUtente == HomeLoyaltyUtility.UserTypeLoyalty.RECESSO;
+                    bool iscrivibileORecesso;
+                    iscrivibileORecesso = tipoUtente == HomeLoyaltyUtility.UserTypeLoyalty.ISCRIVIBILE;
+                    iscrivibileORecesso |= tipoUtente == HomeLoyaltyUtility.UserTypeLoyalty.RECESSO;
 
                     // The per-user first-opening flag is set before navigating, so an enrollable
                     // or withdrawn user is sent to enrolment automatically only once. After that
                     // it happens only when the Loyalty tab is tapped.
-                    if (isApp1 && !sharedSetting.GetBoolean(SessionManager.Instance.Username + "Iscrizione_Loyalty_First_Opening", false))
+                    if (iscrivibileORecesso && !sharedSetting.GetBoolean(SessionManager.Instance.Username + "Iscrizione_Loyalty_First_Opening", false))
                     {
                         isHomeTabClicked = false;
                         sharedSetting.Set(SessionManager.Instance.Username + "Iscrizione_Loyalty_First_Opening", true);
                         GoToIscrizioneLoyalty();
                     }
-                    else if (!OnViewReady && isApp1)
+                    else if (!OnViewReady && iscrivibileORecesso)
                     {
                         isHomeTabClicked = false;
                         GoToIscrizioneLoyalty();

@@ -137,9 +137,9 @@ namespace NewLoyalty.Registration.UniqueId
 		/// </summary>
 		private bool ValidPass()
 		{
-			bool flag = Regex.Match(this.password, "((?=.*\\d)(?=.*[a-z])(?=.*[A-Z]).{8,30})$").Success;
-			Logger.Log("Password valid : " + flag.ToString());
-			return flag;
+			bool isValid = Regex.Match(this.password, "((?=.*\\d)(?=.*[a-z])(?=.*[A-Z]).{8,30})$").Success;
+			Logger.Log("Password valid : " + isValid.ToString());
+			return isValid;
 		}
 
 		/// <summary>

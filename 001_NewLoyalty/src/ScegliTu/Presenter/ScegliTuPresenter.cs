@@ -141,10 +141,10 @@ namespace NewLoyalty.ScegliTu.Presenter
 		/// </summary>
 		public void OnItemClicked(int index)
 		{
-			// flag is true only when no KO result was given; alpha 0.5 dims the continue button.
-			bool flag = esitoScegliTuModelKo != null ? false : true;
-			float alpha = flag ? 1f : 0.5f;
-			if (!flag)
+			// abilitato is true only when no KO result was given; alpha 0.5 dims the continue button.
+			bool abilitato = esitoScegliTuModelKo != null ? false : true;
+			float alpha = abilitato ? 1f : 0.5f;
+			if (!abilitato)
 			{
 
 				var alert = new ConfermaModel()
@@ -165,12 +165,12 @@ namespace NewLoyalty.ScegliTu.Presenter
 				ConstantAnalytics.TracciaScegliTu(ConstantAnalytics.ScegliTuTrack.cambioPianoNonDisponibile, activePlanName?.ToLower(), selectedPlanName?.ToLower(),"");
 
 				this._view.ShowAlert(alert);
-				this._view.EnableContinueButton(flag, alpha);
+				this._view.EnableContinueButton(abilitato, alpha);
 				this._view.SetBorderColorCell(index, string.Empty);
 			}
 			else
 			{
-				this._view.EnableContinueButton(flag, alpha);
+				this._view.EnableContinueButton(abilitato, alpha);
 				// Only an allowed tap stores the selection; after a KO tap selectedPlan keeps its
 				// previous value, possibly null.
 				this.selectedPlan = activablePlanList[index];
