@@ -172,13 +172,13 @@ namespace NewLoyalty.Droid.Application.Utility
         /// </summary>
         public static void TriggerRestart(Context context)
         {
-            var activity2 = CrossCurrentActivity.Current.Activity;
-            Intent mStartActivity = new Intent(activity2, typeof(SplashActivity));
+            var activity = CrossCurrentActivity.Current.Activity;
+            Intent mStartActivity = new Intent(activity, typeof(SplashActivity));
             mStartActivity.AddFlags(ActivityFlags.ClearTop);
             mStartActivity.AddFlags(ActivityFlags.NewTask);
-            activity2.StartActivity(mStartActivity);
-            activity2.Finish();
-            activity2.OverridePendingTransition(Resource.Animation.fade_in, Resource.Animation.fade_out);
+            activity.StartActivity(mStartActivity);
+            activity.Finish();
+            activity.OverridePendingTransition(Resource.Animation.fade_in, Resource.Animation.fade_out);
             Java.Lang.Runtime.GetRuntime().Exit(0);
         }
 

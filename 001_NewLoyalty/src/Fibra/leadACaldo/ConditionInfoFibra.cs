@@ -14,8 +14,7 @@ namespace NewLoyalty.Fibra.leadACaldo
             {
                 string markDown = SessionManager.Instance.AppConfig.app.fibra.leadConfFibra.privacy;
                 string url = Models.AppConfig.Link.GetUrl("privacyFibra", false);
-                var group = markDown.Replace("#privacyFibra#", url);
-                return group;
+                return markDown.Replace("#privacyFibra#", url);
             }
         }
         /// <summary>

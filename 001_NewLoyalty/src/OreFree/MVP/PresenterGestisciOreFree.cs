@@ -190,10 +190,10 @@ namespace NewLoyalty.OreFree.MVP
                 int x = 0;
                 foreach (ResponseFreeSlot d in fasciaGiornaliera.freeSlotList)
                 {
-                    var fascia2 = NewLoyalty.OreFree.Utilities.DataFormatter.TodayFormatted(d.date);
+                    var giornoFormattato = NewLoyalty.OreFree.Utilities.DataFormatter.TodayFormatted(d.date);
                     var data = NewLoyalty.OreFree.Utilities.DataFormatter.TodaySoloGiornoFormatted(d.date);
-                    var fascia3 = NewLoyalty.OreFree.Utilities.DataFormatter.FasciaFormatted(d.slot, card.numeroOreFree);
-                    ModelGestioneOreFree gio = new ModelGestioneOreFree(data, fascia2, fascia3, DESCR, true, false, TipoFascia.fascia_giornaliera, card, d.date);
+                    var fasciaFormattata = NewLoyalty.OreFree.Utilities.DataFormatter.FasciaFormatted(d.slot, card.numeroOreFree);
+                    ModelGestioneOreFree gio = new ModelGestioneOreFree(data, giornoFormattato, fasciaFormattata, DESCR, true, false, TipoFascia.fascia_giornaliera, card, d.date);
                     list.Add(gio);
                     gio.IsEnableRipristina = fasciaBaseIsChanged;
                     try

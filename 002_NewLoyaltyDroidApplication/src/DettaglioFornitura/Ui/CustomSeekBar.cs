@@ -89,7 +89,7 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             else
             {
                 // A zero balance puts the thumb in the centre and draws only a zero-width mark.
-                SetProgress(50, false);
+                SetProgress(half_progress, false);
                 rect.Set(MeasuredWidth / 2f, MeasuredHeight / 2 - seekbar_height / 2, MeasuredWidth / 2f, MeasuredHeight / 2f + seekbar_height / 2);
                 paint.Color = Color.ParseColor(saldo.textColor);
                 canvas.DrawRoundRect(rect, CORNER_RADIUS_RECT, CORNER_RADIUS_RECT, paint);

@@ -411,19 +411,19 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Ui
             // children.
             top.RemoveAllViews();
 
-            double w1 = calculateWidth(start.Text);
-            double x1 = calculateWidth(stop.Text);
+            double startWidth = calculateWidth(start.Text);
+            double stopWidth = calculateWidth(stop.Text);
 
-            double y1 = calculateWidth(fine.Text);
-            double z1 = calculateWidth(inizio.Text);
+            double fineWidth = calculateWidth(fine.Text);
+            double inizioWidth = calculateWidth(inizio.Text);
 
             // Centres each label on its block edge. For example, Width 170, leftSize 2 and text 40
             // px wide give 340 - 20 = 320.
-            int marginLeft = (Width * leftSize) - (int)(w1 / 2);
-            int marginRight = (Width * (valoreFree + leftSize)) - (int)(x1 / 2);
+            int marginLeft = (Width * leftSize) - (int)(startWidth / 2);
+            int marginRight = (Width * (valoreFree + leftSize)) - (int)(stopWidth / 2);
 
-            int marginInizio = (Width * leftSize) - (int)(z1 / 2);
-            int marginFine = (Width * (valoreFree + leftSize)) - (int)(y1 / 2);
+            int marginInizio = (Width * leftSize) - (int)(inizioWidth / 2);
+            int marginFine = (Width * (valoreFree + leftSize)) - (int)(fineWidth / 2);
 
             LinearLayout.LayoutParams paramstart = new LinearLayout.LayoutParams(Width, LinearLayout.LayoutParams.FillParent);
             paramstart.SetMargins(marginLeft, 0, 0, 10);

@@ -150,11 +150,10 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
 
             /// <summary>
             /// The values are raw pixels rather than dp, so the indent looks narrower on dense
-            /// screens; the resources variable is never read.
+            /// screens.
             /// </summary>
             public void SetPaddingSeparationView()
             {
-                var resources = context.Resources;
                 var left = 20;
                 var top = 0;
                 var right = 10;
