@@ -99,10 +99,10 @@ namespace NewLoyalty.Managers.Dispositive
 
         private static bool IsMultiBillCode(string code_esito)
         {
-            return code_esito != null && (code_esito.Equals("CRM-00045") ||
-                    code_esito.Equals("CRM-00021") ||
-                        code_esito.Equals("CRM-00025") ||
-                            code_esito.Equals("CRM-00040"));
+            return code_esito != null && (code_esito.Equals(Constants.SFDC_CODE_OK_UPDATE_BW) ||
+                    code_esito.Equals(Constants.SFDC_CODE_OK_DIS_MMP) ||
+                        code_esito.Equals(Constants.SFDC_CODE_OK_UPDATE_MAD_MASTER) ||
+                            code_esito.Equals(Constants.SFDC_CODE_OK_UPDATE_MMP));
         }
     }
 }

@@ -356,7 +356,7 @@ namespace NewLoyalty.Managers.Dispositive
         //se arriva un certo codice response arrivato dalla SF non apparirai una page alert di esito, ma si dovrà chiudere la webview del dispositiva attuiale..
         public bool IsCanceledTapCTA(string code_esito)
         {
-            return code_esito != null && (code_esito.Equals("CRM-00048") || code_esito.Equals("CRM-00022"));
+            return code_esito != null && (code_esito.Equals(Constants.SFDC_CODE_CANC_DIS_BW_MASTER) || code_esito.Equals(Constants.SFDC_CODE_CANC_MMP_MASTER));
         }
 
         /// <summary>
