@@ -162,8 +162,9 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Fragments
             (Activity as BaseActivity).ShowThankYouActivity(model);
 
             // Pops every back-stack entry except the bottom one, so the earlier plan-selection
-            // steps close while the first screen stays. The count is read again on each pass as
-            // entries are popped; with 4 entries the loop runs twice.
+            // steps close while the first screen stays. The pops are queued and run after this
+            // method, so the count read on each pass stays the same; with 4 entries the loop runs
+            // three times.
             for (int i = 0; i < (Activity as BaseActivity).GetBackStackEntryCount() - 1; i++)
             {
                 (Activity as BaseActivity).BackStackFragment();
