@@ -61,6 +61,20 @@ namespace NewLoyalty.Tests
         }
 
         [Fact]
+        public void TwoGDailyList_LabelsEveryDayOfTheMonth_TheFirstReadingsDayToo()
+        {
+            var readings = new System.Collections.Generic.List<NewLoyalty.Consumi2G.Model.Consumi2GMensile>
+            {
+                new NewLoyalty.Consumi2G.Model.Consumi2GMensile("01.02.2025", "1.5", true),
+                new NewLoyalty.Consumi2G.Model.Consumi2GMensile("02.02.2025", "2", false)
+            };
+            NewLoyalty.Managers.SessionManager.Instance.AppConfig = new NewLoyalty.Models.AppConfig { app = new NewLoyalty.Models.AppConfig.EvvanixEnergiaApp { consumi2G = new NewLoyalty.Models.AppConfig.Consumi2G() } };
+            var days = new NewLoyalty.Consumi2G.DettaglioConsumi2GPresenter(null, null).GetInvoiceCosumptions(readings);
+            Assert.Equal(Enumerable.Range(1, 28).Select(d => d.ToString()), days.Select(d => d.day));
+            Assert.Equal(1.5f, days[0].floatConsumption);
+        }
+
+        [Fact]
         public void TwoGConsumption_AMonthPickedInTheCalendarSumsTheMetersReadings()
         {
             var app = Lorenzo("row fornitureRv 0");

@@ -656,6 +656,7 @@ namespace NewLoyalty.Consumi2G
                 {
 
                     Consumi2GMensile consumption = new Consumi2GMensile();
+                    consumption.day = i.ToString() ?? "";
 
                     foreach (Consumi2GMensile item in consumi2GMensili)
                     {
@@ -680,10 +681,6 @@ namespace NewLoyalty.Consumi2G
                             consumption.consumption = "0";
                             consumption.isReal = false;
                         }
-                        // The day label is set only inside the inner loop, so it stays unset when
-                        // the input list is empty. An empty input also makes the access to index 0
-                        // above throw, which the catch handles.
-                        consumption.day = i.ToString() ?? "";
                     }
                     resultDays.Add(consumption);
                 }
