@@ -53,9 +53,10 @@ namespace NewLoyalty.Tests
             var app = new AppSession(backend.Url);
             LogIn(app, "elena.blu@example.it", "Mare2024!");
             Account(app);
-            // The profile lookup (v1/account) is the recovery area's endpoint: where it is not served, its failure alert shows.
-            if (app.Run("row account_rv 2", "screen").Contains("dialog:"))
-                app.Run("tap ok");
+            // The profile (v1/account) lists each username once, then the password.
+            var profile = app.Run("row account_rv 2") + app.WaitFor("\"Password\"");
+            Assert.Contains("profiloRv: RecyclerView 3 rows", profile);
+            Assert.Contains("row 1: \"Username cellulare\"", profile);
 
             Assert.Contains("activity: ConfermaActivity", app.Run("tap elimina_tv", "screen"));
             Assert.Contains("elimina_tv", app.Run("back", "screen"));

@@ -165,7 +165,6 @@ namespace NewLoyalty.Droid.Application.Home.Fragments
                 list = new List<ItemDatiProfiloUnico>();
             }
             list.Add(new ItemDatiProfiloUnico("Username email", email, TipoRigaProfilo.ROW));
-            list.Add(new ItemDatiProfiloUnico("Username email", email, TipoRigaProfilo.ROW));
             list.Add(new ItemDatiProfiloUnico("Username cellulare", phoneNumber, TipoRigaProfilo.ROW));
             list.Add(new ItemDatiProfiloUnico("Password", "********", TipoRigaProfilo.ROW));
 
