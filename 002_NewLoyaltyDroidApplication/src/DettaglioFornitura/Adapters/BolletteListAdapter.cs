@@ -164,19 +164,25 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                     {
                         sectionListener?.OnInfoClicked(TipoSezioneFornitura.BOLLETTE);
                     };
+                    // Attached once, like the info icon's: the tap reports the row bound last.
+                    multibill.Click += (c, d) =>
+                    {
+                        OnMultibillClick();
+                    };
                 }
 
                 if (isPlaceholder)
                 {
-                    // This writes back into the model. Each rebind of a title over 60 characters
-                    // adds another "<br>" pair and makes it longer. The enlarged WrapContent
-                    // height also stays on the holder when it is reused for other rows.
+                    // A title over 60 characters is shown between two "<br>"; the model keeps its
+                    // own title. The enlarged WrapContent height stays on the holder when it is
+                    // reused for header or archive rows.
+                    string title = model?.title;
                     if (model != null && model.title != null && model.title.Length > 60)
                     {
                         relativeLo.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent,ViewGroup.LayoutParams.WrapContent);
-                        model.title = "<br>"+model.title + "<br>";
+                        title = "<br>"+model.title + "<br>";
                     }
-                    placeholderTv.TextFormatted = Tools.GetSpannedFromHtml(model?.title);
+                    placeholderTv.TextFormatted = Tools.GetSpannedFromHtml(title);
 
                     placeholderRl.Visibility = ViewStates.Visible;
                     // An empty or null title means the content is still loading, so a spinner is
@@ -222,12 +228,6 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
                     var text = NewLoyalty.Utils.Core.FormatterHelper.GetFormattedStringFromConfig(key,
                         list2);
                     multibill.TextFormatted = Tools.GetSpannedFromHtml(text);
-                    // A new handler is attached on every bind that has a multibill. After N binds
-                    // of this holder, one tap calls OnMultibillClick N times.
-                    multibill.Click += (c, d) =>
-                    {
-                        OnMultibillClick();
-                    };
                 }
                 else
                 {

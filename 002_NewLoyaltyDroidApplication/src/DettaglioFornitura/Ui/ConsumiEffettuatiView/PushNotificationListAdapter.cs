@@ -181,19 +181,17 @@ namespace NewLoyalty.Droid.Application.DettaglioFornitura.Adapters
             {
 
                 // Titles longer than 50 characters get the row resized to wrap its content and are
-                // padded with a line break above and below.
+                // shown with a line break above and below; the model keeps its own title.
+                string title = model?.title;
                 if (model != null && model.title != null && model.title.Length > 50)
                 {
                     relativeLo.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
-                    // The padding is written back into the model, so the title grows on each
-                    // rebind and is longer than 50 again, adding more breaks every time the row
-                    // scrolls back into view.
-                    model.title = "<br>" + model.title + "<br>";
+                    title = "<br>" + model.title + "<br>";
                 }
 
                 // The title is parsed as HTML, which is why the padding uses <br> tags rather than
                 // newline characters.
-                placeholderTv.TextFormatted = Tools.GetSpannedFromHtml(model?.title);
+                placeholderTv.TextFormatted = Tools.GetSpannedFromHtml(title);
                 placeholderRl.Visibility = ViewStates.Visible;
 
                 arrowImage.Visibility = ViewStates.Gone;
