@@ -22,7 +22,7 @@ namespace NewLoyalty.Fibra.redirect
             // Records completion of the coverage check each time the view is ready.
             ConstantAnalytics.TracciaFibra(ConstantAnalytics.FibraType.VerificaCoperturaCompletata);
             ModelRedirectBody model = new ModelRedirectBody();
-            Iview.SetTitlePage(model.title);
+            Iview.SetTitlePage(model.titlePage);
             Iview.SetPage(model);
             Iview.SetButtons(model.buttonAccedi, model.buttonHome);
         }
