@@ -357,7 +357,7 @@ namespace NewLoyalty.Registration
             
             if (result2 != null && result2.Data != null && result2.Data is OTPVerifyResponse)
             {
-                   return (result2.Data as OTPVerifyResponse).data.success ? OtpResult.otp_ok : OtpResult.error;
+                   return (result2.Data as OTPVerifyResponse).data?.success == true ? OtpResult.otp_ok : OtpResult.error;
             }
             return OtpResult.error;
         }
